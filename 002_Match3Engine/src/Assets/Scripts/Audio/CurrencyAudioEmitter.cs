@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Audio
+{
+    public class CurrencyAudioEmitter : AudioEmitter
+    {
+        public SoftCurrencyType currency;
+
+        private void OnCurrencyChanged(SoftCurrencyType arg1, ValueChangedArgs<int> arg2)
+        {
+            // Plays only when this currency goes up, never when it goes down.
+            if(arg1 == currency && arg2.New > arg2.Old)
+            {
+                PlayUISound();
+            }
+        }
+
+        private void OnEnable()
+        {
+            // The game controller must exist when this is enabled.
+            GameController.Instance.OnCurrencyChanged += OnCurrencyChanged;
+
+        }
+
+        private void OnDisable()
+        {
+            if(GameController.HasInstance)
+                GameController.Instance.OnCurrencyChanged -= OnCurrencyChanged;
+        }
+    }
+}

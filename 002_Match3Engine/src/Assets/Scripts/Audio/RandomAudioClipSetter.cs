@@ -1,0 +1,152 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+using DG.Tweening;
+using UnityEngine;
+
+namespace Assets.Scripts.Audio
+{
+	public class RandomAudioClipSetter : AudioMixerGroupSetter
+	{
+	    public List<AudioClipStruct> audioClips;
+		public bool byVisibility = true;
+		public float clipChangeTime;
+		public float fadeDuration;
+		protected bool setted;
+		protected float sourceVolume;
+		protected Tween currentTween;
+		protected float nextChangeTime;
+		protected Coroutine checkRoutine;
+		/// <summary>
+		/// Returns false when the base Set fails or there are no clips. The volume is stored and
+		/// then muted, so fades start from silence and FadeIn can restore it.
+		/// </summary>
+		public override bool Set()
+		{
+			bool flag = !base.Set();
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				bool flag2 = this.audioClips.Count == 0;
+				if (flag2)
+				{
+					result = false;
+				}
+				else
+				{
+					this.sourceVolume = this.audioSource.volume;
+					this.audioSource.volume = 0f;
+					bool flag3 = this.SetRandomClip();
+					bool flag4 = flag3 && this.audioSource.playOnAwake;
+					if (flag4)
+					{
+						this.audioSource.Play();
+					}
+					this.setted = flag3;
+					this.nextChangeTime = Time.time + this.clipChangeTime;
+					// Without visibility, clip rotation starts here and keeps running. With
+					// visibility, OnBecameVisible starts it.
+					bool flag5 = !this.byVisibility;
+					if (flag5)
+					{
+						this.checkRoutine = base.StartCoroutine(this.CkeckRoutine());
+					}
+					result = flag3;
+				}
+			}
+			return result;
+		}
+		/// <summary>
+		/// Checks once per frame. After clipChangeTime seconds it picks a random clip, possibly the
+		/// same one, and restarts playback.
+		/// </summary>
+		public IEnumerator CkeckRoutine()
+		{
+			while (true)
+			{
+				bool flag = Time.time > this.nextChangeTime;
+				if (flag)
+				{
+					this.SetRandomClip();
+					this.nextChangeTime = Time.time + this.clipChangeTime;
+					this.audioSource.Play();
+				}
+				yield return true;
+			}
+		}
+		protected bool SetRandomClip()
+		{
+			bool flag = this.audioClips.Count == 0;
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				// The upper bound is exclusive, so the index stays within 0 to Count-1.
+				int index = UnityEngine.Random.Range(0, this.audioClips.Count);
+                var _clipName = audioClips[index];
+				AssetBundleAudioClip assetBundleAudioClip = MonoSingleton<AudioManager>.Instance.GetAssetBundleAudioClip(_clipName.containerName, _clipName.clipName);
+				this.audioSource.clip = assetBundleAudioClip.GetSource();
+				this.audioSource.volume *= assetBundleAudioClip.volumeScale;
+				result = true;
+			}
+			return result;
+		}
+		public void DoFade(float endValue, float duration)
+		{
+			// Does nothing before a successful Set.
+			bool flag = !this.setted;
+			if (!flag)
+			{
+				bool flag2 = this.currentTween != null && !this.currentTween.IsComplete();
+				if (flag2)
+				{
+					// Kill(false) stops the running fade without completing it, so volume
+					// continues from where it stopped.
+					this.currentTween.Kill(false);
+				}
+				this.currentTween = this.audioSource.DOFade(endValue, duration);
+			}
+		}
+		public void FadeOut()
+		{
+			this.DoFade(0f, this.fadeDuration);
+		}
+		public void FadeIn()
+		{
+			this.DoFade(this.sourceVolume, this.fadeDuration);
+		}
+		protected void OnBecameVisible()
+		{
+			bool flag = this.byVisibility;
+			if (flag)
+			{
+				// Zero forces a new clip on the first frame after becoming visible.
+				this.nextChangeTime = 0f;
+				this.checkRoutine = base.StartCoroutine(this.CkeckRoutine());
+				this.FadeIn();
+			}
+		}
+		protected void OnBecameInvisible()
+		{
+			bool flag = this.byVisibility;
+			if (flag)
+			{
+				bool flag2 = this.checkRoutine != null;
+				if (flag2)
+				{
+					base.StopCoroutine(this.checkRoutine);
+				}
+				// The fade still runs after the coroutine stops.
+				this.FadeOut();
+			}
+		}
+	}
+}

@@ -1,0 +1,36 @@
+using Business;
+
+namespace Assets.Scripts.Cutscene
+{
+	public class ActionIncreaseBusinessLevel : ActionBase
+	{
+		public string BusinessName;
+		public int Level;
+		
+		public override void Start()
+		{
+			base.Start();
+			IncreaseBusinessLevel();
+			Finish();
+		}
+		
+		public override void ForceFinish()
+		{
+			base.ForceFinish();
+			IncreaseBusinessLevel();
+		}
+		
+		private void IncreaseBusinessLevel()
+		{
+            var item = MonoSingleton<GameController>.Instance.BuildManager.GetItemWithName(BusinessName);
+            if(item != null)
+            {
+                // Level is added, not assigned. For example, level 2 plus a Level of 1 gives 3. A
+                // skipped step adds it as well.
+                item.level += Level;
+                // Refreshes the skin so the building shows its new level.
+                item.businessBuilding.UpdateSkin();
+            }
+		}
+	}
+}

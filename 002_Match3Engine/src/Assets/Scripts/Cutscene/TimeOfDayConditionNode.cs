@@ -1,0 +1,15 @@
+using Assets.Scripts.Cutscene.Attributes;
+
+namespace Assets.Scripts.Cutscene
+{
+    [NodeGroup("Old")]
+    internal class TimeOfDayConditionNode : ConditionNode
+    {
+        public TimeOfDay timeOfDay;
+
+        public override void Update()
+        {
+            _state = DateTimeUtils.IsTimeOfDay(timeOfDay);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Attribute for audio.
+/// </summary>
+public class AudioDatabaseNameAttribute : StringArrayAttribute
+{
+}

@@ -1,0 +1,10 @@
+abstract public class BaseData
+{
+	virtual public void Update()
+	{
+	}
+
+	virtual public void Apply()
+	{
+	}
+}

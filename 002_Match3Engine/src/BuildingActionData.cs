@@ -1,0 +1,13 @@
+using System;
+
+using Assets.Scripts.Buildings;
+/// <summary>
+/// Serializable so Unity can save and show it in inspector fields.
+/// </summary>
+[Serializable]
+public class BuildingActionData
+{
+	public string Name;
+	public string NavigationPointName;
+	public int DirectionToLook;
+}

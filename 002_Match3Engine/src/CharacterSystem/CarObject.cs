@@ -1,0 +1,27 @@
+using UnityEngine;
+
+
+namespace CharacterSystem
+{
+    /// <summary>
+    /// Car character that copies its name into its MainCharacterAI, if one is present.
+    /// </summary>
+    public class CarObject : BaseCharacter
+    {
+        GameController _gameController;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            // Runs after base.Awake so the name is already set when it is copied.
+            CharacterAI = GetComponent<MainCharacterAI>();
+            if (CharacterAI!= null)
+                CharacterAI.characterName = characterName;
+        }
+
+        void Start()
+        {
+        }
+    
+    }
+}

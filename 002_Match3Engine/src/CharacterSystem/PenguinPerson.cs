@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace CharacterSystem
+{
+    public class PenguinPerson : BaseCharacter
+    {
+        private GameController _gameController;
+
+        protected override void Awake()
+        {
+            base.Awake();
+
+            CharacterAI = GetComponent<MainCharacterAI>();
+            if (CharacterAI != null)
+            {
+                CharacterAI.characterName = characterName;
+            }
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component does nothing at runtime.
+/// </summary>
+public class DisableIfEditor : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using Match3Engine;
+using Match3Engine.General.Analytics;
+using UnityEngine;
+
+public class FinishLevelButton : BaseTestObject
+{
+    public void OnButtonClick()
+    {
+        // Only acts when the test flag was set at Awake.
+        if (isTest)
+        {
+            SessionAssistant.logic.ForceFinish();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+[CreateAssetMenu(menuName = "Scriptable Objects/GameObject DataBase")]
+public class GameObjectDataBase : AssetDataBase<GameObject, AssetBundleGameObject>
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes which booster a gift grants.
+/// </summary>
+public interface IBoosterGift
+{
+    BoosterType ValueType { get; }
+}

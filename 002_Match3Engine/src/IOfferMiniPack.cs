@@ -1,0 +1,7 @@
+public interface IOfferMiniPack
+{
+    /// <summary>
+    /// ParrentOffer keeps its spelling; renaming it means changing every implementer.
+    /// </summary>
+    ISpecialOffer ParrentOffer { get; }
+}

@@ -1,0 +1,43 @@
+using Match3Engine.Core.Filtering;
+using System.Collections.Generic;
+
+namespace Match3Engine.DragonRocketImpl.TargetFinding
+{
+    /// <summary>
+    /// Collects the slots of colored items that sit in a slot and adds a random pick of them, minus
+    /// blacklisted slots, to the targets.
+    /// </summary>
+    public class ColoredItemFinder : IFinder<Slot>
+    {
+        private List<Slot> _cacheItemlist;
+        private CastFilter<ColoredItem, Slot> _itemTargetFilter;
+
+        public ColoredItemFinder()
+        {
+            _cacheItemlist = new List<Slot>();
+            _itemTargetFilter = new CastFilter<ColoredItem, Slot>(item => item.parentSlot != null, item => item.parentSlot.slot);
+        }
+
+        /// <summary>
+        /// Leaves result untouched when no colored items are cached; the reused scratch list is
+        /// cleared before each fill.
+        /// </summary>
+        public void Get(ref List<Slot> result, int count, List<Slot> blacklist, FieldAssistant field)
+        {
+            var itemList = field.GetCachedItems<ColoredItem>();
+            if (itemList != null && 0 < itemList.Count)
+            {
+                _cacheItemlist.Clear();
+                _itemTargetFilter.Filtrate(ref _cacheItemlist, itemList);
+                result.RandomMigrate(_cacheItemlist, count, blacklist);
+            }
+        }
+
+        public void Destroy()
+        {
+            _cacheItemlist.Clear();
+            _cacheItemlist = null;
+            _itemTargetFilter = null;
+        }
+    }
+}

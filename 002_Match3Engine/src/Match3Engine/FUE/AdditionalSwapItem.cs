@@ -1,0 +1,10 @@
+using Match3Engine;
+using UnityEngine;
+
+namespace Match3Engine.FUE
+{
+    public class AdditionalSwapItem : AdditionalItem
+    {
+
+    }
+}

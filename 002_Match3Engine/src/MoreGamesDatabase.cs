@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Scriptable Objects/MoreGamesDatabase")]
+public class MoreGamesDatabase : ScriptableObject
+{
+    public List<ItemInfo> items;
+}
+
+[System.Serializable]
+public class ItemInfo
+{
+    public string name;
+    public string urlAndroid;
+    public string urlIos;
+    public string urlSite;
+    public AssetBundleSprite imageLink;
+
+    /// <summary>
+    /// Amazon builds get urlSite, and every other build gets urlAndroid. urlIos is never read here.
+    /// </summary>
+    public string GetUrl()
+    {
+        if (GeneralSettings.IsAmazonBuild())
+        {
+            return urlSite;
+        }
+
+        return
+            urlAndroid;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Network.InGameEvents
+{
+	[Serializable]
+	public class EventsRequest : GameServerPostRequest<EventRequestData, EventsResponse>
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using EventData;
+
+namespace Spin
+{
+    /// <summary>
+    /// Save data for a spin event: adds the chosen segment id.
+    /// </summary>
+    public class SpinData : SEvent
+    {
+        public string segmentId;
+    }
+}

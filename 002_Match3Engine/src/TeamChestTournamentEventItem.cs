@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "SpecialEvent/TeamChestTournamentItem")]
+public class TeamChestTournamentEventItem : TeamsTournamentEventItem
+{
+    protected TeamsChestPart GetActivePart()
+    {
+        var part = GetPart<TeamsChestPart>();
+        return part;
+    }
+
+    public override bool IsEventEnd()
+    {
+        // Ends as soon as the chest part is no longer available, even if the base schedule still
+        // runs.
+        return !GetActivePart().IsAvailable || base.IsEventEnd();
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class UIAdsRewardGift : UIBaseGift
+{  
+    public override Gifts.GiftNode Origin
+    {
+        get
+        {
+            return origin;
+        }
+        set
+        {
+            origin = value;
+            // Text refreshes on each assignment; a value of 3 shows "x3".
+            text.text = "x" + origin.Value;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UIFUEObjectStoryPhotos : UIFUEObject
+{
+    UIQuestJournalWindow _journalWindow;
+
+    public override void OnOpen(UIGameFUEWindow fueWindow)
+    {
+        base.OnOpen(fueWindow);
+
+        _journalWindow = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
+        // Escape is blocked before the journal is opened.
+        _journalWindow.PreventWindowEscape(true);
+
+        UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").ForceOpenJournal();
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class UIFirstCutscene : MonoBehaviour
+{
+    public AssetBundleGameObject cutsceneReference;
+    public UnityEvent onEnd;
+
+    // Start is called before the first frame update
+    private void Start()
+    {
+        var source = cutsceneReference.GetSource();
+        // The prefab becomes a child of this transform and must carry a CallbackEvent, which
+        // forwards to onEnd.
+        var ual = Instantiate(source, transform);
+        var comp = ual.GetComponent<MonoBehaviourEvents.CallbackEvent>();
+        comp.AddListener(onEnd.Invoke);
+    }
+}

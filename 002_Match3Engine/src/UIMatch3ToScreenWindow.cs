@@ -1,0 +1,62 @@
+using Assets.Scripts.Common.Managers;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Reward summary window: a title plus three coin items for the level, move and timer bonuses.
+/// </summary>
+public class UIMatch3ToScreenWindow : UIBaseWindow
+{
+    [HideInInspector]
+    public string text;
+    [HideInInspector]
+    public float levelBonusCount;
+    [HideInInspector]
+    public float moveBonusCount;
+    [HideInInspector]
+    public float timerBonusCount;
+    public TMP_Text titleText;
+    public UICurrencyItem levelBonus;
+    public UICurrencyItem moveBonus;
+    public UICurrencyItem timerBonus;
+
+    /// <summary>
+    /// A count of exactly 0 hides that item. Its type and text are still written, so a count of 150
+    /// shows "150".
+    /// </summary>
+    public void SetData(string text = "", float levelBonusCount = 0, float moveBonusCount = 0, float timerBonusCount = 0)
+    {
+        this.text = text;
+        this.levelBonusCount = levelBonusCount;
+        this.moveBonusCount = moveBonusCount;
+        this.timerBonusCount = timerBonusCount;
+
+        titleText.text = text;
+        
+        // The three bonuses follow the same rule, each checked on its own.
+        if (levelBonusCount == 0)
+        {
+            levelBonus.gameObject.SetActive(false);
+        }
+
+        levelBonus.SetType(SoftCurrencyType.Coins);
+        levelBonus.SetText(levelBonusCount.ToString());
+
+        if (moveBonusCount == 0)
+        {
+            moveBonus.gameObject.SetActive(false);
+        }
+
+        moveBonus.SetType(SoftCurrencyType.Coins);
+        moveBonus.SetText(moveBonusCount.ToString());
+
+        if (timerBonusCount == 0)
+        {
+            timerBonus.gameObject.SetActive(false);
+        }
+
+        timerBonus.SetType(SoftCurrencyType.Coins);
+        timerBonus.SetText(timerBonusCount.ToString());
+    }
+}

@@ -1,0 +1,10 @@
+ using UnityEngine;
+
+/// <summary>
+/// Common contract for progress displays: show needValue out of maxValue, animating from oldValue
+/// when asked.
+/// </summary>
+public abstract class UIProgress : MonoBehaviour
+{
+    public abstract void SetData(int maxValue, int needValue, int oldValue, bool needAnimation, bool isFull = false);
+}

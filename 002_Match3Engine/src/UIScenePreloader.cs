@@ -1,0 +1,35 @@
+using System.Collections.Generic; 
+using UnityEngine; 
+
+public class UIScenePreloader : MonoBehaviour {
+  public string[] preloadPrefabs;
+  public List<UIBaseWindow> preloadInstances;
+
+  private void Awake() {
+    // Never unsubscribed, so the static event keeps a reference to this object after it is
+    // destroyed.
+    GameController.OnGameReady += OnStart;
+  }
+
+  private void OnStart() {
+    foreach (var preloadPrefab in preloadPrefabs) {
+      var instance = MonoSingleton<UIMainController>.Instance.GetWindow(preloadPrefab);
+      if (instance) {
+        instance.OpenWindow();
+        // Only windows found and opened here are closed in OnDestroy.
+        preloadInstances.Add(instance);
+      }
+    }
+  }
+
+  private void OnDestroy() {
+    // Skips closing when the controller is already gone, as during scene unload or shutdown.
+    if (MonoSingleton<UIMainController>.HasInstance) {
+      foreach (var preloadInstance in preloadInstances) {
+        if (preloadInstance) {
+          preloadInstance.CloseWindow();
+        }
+      }
+    }
+  }
+}

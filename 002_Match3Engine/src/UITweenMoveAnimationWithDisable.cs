@@ -1,0 +1,31 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class UITweenMoveAnimationWithDisable : UITweenMoveAnimation
+{
+    /// <summary>
+    /// This Awake replaces the base one, so from/to positions keep their serialized values.
+    /// </summary>
+    void Awake()
+    {
+        gameObject.SetActive(isElementShown);
+    }
+
+    public override void HideElement(UIAnimationMode mode = UIAnimationMode.Default)
+    {
+        base.HideElement(mode);
+        // This replaces the base OnComplete callback, so onHideComplete does not fire for tweened
+        // hides.
+        GetLastTween().OnComplete(() =>
+        {
+            gameObject.SetActive(false);
+        });
+    }
+
+    public override void ShowElement(UIAnimationMode mode = UIAnimationMode.Default)
+    {
+        gameObject.SetActive(true);
+        // Always tweens in Default mode, whatever mode is passed.
+        base.ShowElement(UIAnimationMode.Default);
+    }
+}

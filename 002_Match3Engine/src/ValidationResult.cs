@@ -1,0 +1,10 @@
+public enum ValidationResult
+{
+    Success,
+    Failed,
+    Error,
+    /// <summary>
+    /// This stays separate from Success so test purchases can be told apart.
+    /// </summary>
+    SuccessTest,
+}
