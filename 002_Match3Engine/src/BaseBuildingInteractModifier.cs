@@ -1,5 +1,5 @@
 using UnityEngine;
-using LocalNotification;
+using static LocalNotification;
 
 /// <summary>
 /// Modifiers must sit on an object that also has a BuildingInteract component.

@@ -7,7 +7,7 @@ using Ads;
 using Assets.Scripts.Quests;
 using UnityEngine;
 using BuildingSettingsSpace;
-using LocalNotification;
+using static LocalNotification;
 
 /// <summary>
 /// State decides which dictionary skin lookups use: progress steps or purchasable options.

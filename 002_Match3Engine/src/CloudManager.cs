@@ -1,4 +1,4 @@
-using App;
+using static App;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using Assets.Scripts.Cutscene;
 using Match3Engine;
 using Products;
-using EventData;
+using static EventData;
 using UnityEngine.Events;
 
 /// <summary>

@@ -1,4 +1,4 @@
-using TrackerData;
+using static TrackerData;
 
 /// <summary>
 /// Receives STracker data from the TrackerData namespace.

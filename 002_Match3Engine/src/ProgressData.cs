@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Match3Engine;
 using Match3Engine.Core;
-using SocialServices;
+using static SocialServices;
 
 [Serializable]
 public class ProgressData : BaseData, ISerializationCallbackReceiver

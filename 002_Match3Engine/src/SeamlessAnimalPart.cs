@@ -1,5 +1,5 @@
 using Assets.Scripts.Cutscene;
-using EventData;
+using static EventData;
 using InGameEvents;
 using UnityEngine;
 

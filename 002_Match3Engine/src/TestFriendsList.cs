@@ -1,4 +1,4 @@
-using FacebookActions;
+using static FacebookActions;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -6,7 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.ComplexImage;
+using static UnityEngine.UI.ComplexImage;
 using Google2u;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using Facebook.Unity;
-using SocialServices;
+using static SocialServices;
 using UnityEngine;
 
 /// <summary>

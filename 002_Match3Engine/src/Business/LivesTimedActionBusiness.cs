@@ -1,5 +1,5 @@
 #pragma warning disable 2649, 0649, 0108
-using App;
+using static App;
 using UnityEngine;
 
 namespace Business

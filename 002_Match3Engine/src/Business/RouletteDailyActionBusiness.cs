@@ -1,5 +1,5 @@
 #pragma warning disable 2649, 0649
-using App;
+using static App;
 using UnityEngine;
 
 namespace Business

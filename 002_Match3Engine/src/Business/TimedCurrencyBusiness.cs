@@ -1,5 +1,5 @@
 #pragma warning disable 2649, 0649, 0618
-using App;
+using static App;
 using System;
 using UnityEngine;
 

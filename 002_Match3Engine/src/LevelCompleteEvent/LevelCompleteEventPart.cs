@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Cutscene;
-using EventData;
+using static EventData;
 using InGameEvents;
 using Match3Engine;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Core.InputModule.Handlers;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 
 namespace Match3Engine
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Core.InputModule.Handlers;
 using Match3Engine.ObjectPool;
 using Match3Engine.Memento;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 
 namespace Match3Engine
 {

@@ -2,7 +2,7 @@ using System;
 using Core.InputModule.Handlers;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability.Handling;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Extension;
 using UnityEngine;

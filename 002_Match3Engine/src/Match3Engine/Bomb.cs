@@ -5,7 +5,7 @@ using Core.InputModule.Handlers;
 using Match3Engine.BonusCreator.Builders;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability.Handling;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.Builder;
 using Match3Engine.Core.Chipset.Builder;
 using Match3Engine.Core.Chipset.Resource;

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Explosions;
 using Match3Engine.Extension;

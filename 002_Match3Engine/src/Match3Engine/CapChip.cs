@@ -3,7 +3,7 @@ using System.Collections;
 using DG.Tweening;
 using Match3Engine.Core.Random;
 using UnityEngine;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.Ability.Go.Transform;
 using Match3Engine.Core.Ability.Interface;
 using Match3Engine.Core.Ability.View;

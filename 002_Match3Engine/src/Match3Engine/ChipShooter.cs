@@ -7,7 +7,7 @@ namespace Match3Engine
     using System.Linq;
     using System.Collections;
     using Utility;
-    using Core.Ability.Interact;
+    using static Core.Ability.Interact;
     using System;
     using DG.Tweening;
     using ChipShooterImpl;

@@ -1,6 +1,6 @@
 namespace Match3Engine
 {
-    using Core.Ability.Interact;
+    using static Core.Ability.Interact;
     using UnityEngine;
 
     public abstract class CollectibleChip : Chip

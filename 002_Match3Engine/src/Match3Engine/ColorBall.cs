@@ -2,7 +2,7 @@ namespace Match3Engine
 {
     using System.Collections;
     using global::Core.InputModule.Handlers;
-    using Core.Ability.Interact;
+    using static Core.Ability.Interact;
     using ObjectPool;
     using UnityEngine;
     using Match3Engine.Builder.Resource;

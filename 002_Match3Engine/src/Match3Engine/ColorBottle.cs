@@ -1,7 +1,7 @@
 using Match3Engine.Builder.Resource;
 using Match3Engine.Core.Ability;
 using System;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using System.Linq;
 using UnityEngine;
 using Core.InputModule.Handlers;

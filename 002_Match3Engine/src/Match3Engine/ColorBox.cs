@@ -4,7 +4,7 @@ namespace Match3Engine
     using Miscellaneous;
     using Blockers;
     using Core;
-    using Core.Ability.Interact;
+    using static Core.Ability.Interact;
     using BlockImpl;
     using Core.EventSystem;
     using global::Core.InputModule.Handlers;

@@ -1,6 +1,6 @@
 using Match3Engine.Core.Ability;
 using System;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using System.Collections.Generic;
 using UnityEngine;
 using Match3Engine.Core.EventSystem;

@@ -2,7 +2,7 @@ using DG.Tweening;
 using Match3Engine.Builder;
 using Match3Engine.Builder.Resource;
 using Match3Engine.Core;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.DragonRocketImpl;
 using Match3Engine.Explosions;

@@ -1,5 +1,5 @@
 using Match3Engine.Builder.Resource;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Core.InputModule.Handlers;
 using Match3Engine.ObjectPool;
 using Match3Engine.Props;

@@ -1,6 +1,6 @@
 using Match3Engine.Core.Ability;
 using Match3Engine.FlowerbedImpl;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using UnityEngine;
 using Match3Engine.Core.EventSystem;
 using Core.InputModule.Handlers;

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.ObjectPool;
 using UnityEngine;
 

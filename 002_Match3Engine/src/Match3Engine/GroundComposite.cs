@@ -1,6 +1,6 @@
 using Core.InputModule.Handlers;
 using Match3Engine.Core;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.ObjectPool;
 using UnityEngine;

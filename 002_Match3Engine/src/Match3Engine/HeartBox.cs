@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Match3Engine.Core;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Extension;
 using Match3Engine.ObjectPool;

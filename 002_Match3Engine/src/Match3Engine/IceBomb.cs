@@ -2,7 +2,7 @@ using System.Collections;
 using Match3Engine.Abilities;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Extension;
 using Match3Engine.ObjectPool;
 using UnityEngine;

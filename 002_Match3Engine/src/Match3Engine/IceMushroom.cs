@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Match3Engine.Abilities;
 using Match3Engine.Core;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using UnityEngine;
 
 namespace Match3Engine

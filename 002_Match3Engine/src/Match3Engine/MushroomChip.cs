@@ -1,5 +1,5 @@
 using System.Collections;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Levels;
 using Match3Engine.Pause;
 using UnityEngine;

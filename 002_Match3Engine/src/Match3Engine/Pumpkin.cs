@@ -1,7 +1,7 @@
 using Core.InputModule.Handlers;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.ObjectPool;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Core.InputModule.Handlers;
 using Match3Engine.Abilities;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.ObjectPool;
 using UnityEngine;

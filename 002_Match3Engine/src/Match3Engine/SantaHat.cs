@@ -1,6 +1,6 @@
 using System.Collections;
 using Core.InputModule.Handlers;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Creator;
 using Match3Level;
 using Match3Level.Event;

@@ -5,7 +5,7 @@ using Core.InputModule;
 using Core.InputModule.Handlers;
 using Match3Engine.Abilities;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using UnityEngine;
 using UnityEngine.Events;
 

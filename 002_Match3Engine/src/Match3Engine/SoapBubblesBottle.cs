@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Core.InputModule.Handlers;
 using DG.Tweening;
 using Match3Engine.Abilities;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.ObjectPool;
 using Match3Engine.Utility;

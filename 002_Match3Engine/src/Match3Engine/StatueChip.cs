@@ -1,6 +1,6 @@
 using System;
 using Core.InputModule.Handlers;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.ObjectPool;
 using Match3Logic.LevelEditor;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Collections;
 
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Abilities;
 using UnityEngine;
 

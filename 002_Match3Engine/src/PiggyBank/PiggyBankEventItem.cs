@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EventData;
+using static EventData;
 using InGameEvents;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using EventData;
+using static EventData;
 
 namespace Spin
 {

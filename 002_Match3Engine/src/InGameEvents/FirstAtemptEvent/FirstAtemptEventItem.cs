@@ -1,5 +1,5 @@
 using Products;
-using EventData;
+using static EventData;
 using Assets.Scripts.Cutscene;
 using Match3Engine;
 using System.Collections.Generic;

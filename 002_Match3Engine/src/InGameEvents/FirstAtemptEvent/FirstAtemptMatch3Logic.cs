@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Products;
-using EventData;
+using static EventData;
 
 using Match3Engine;
 using Match3Engine.CombinationSystem;

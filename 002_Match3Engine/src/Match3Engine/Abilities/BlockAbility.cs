@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Match3Engine.Abilities
 {
     using Core.Ability;
-    using Core.Ability.Interact;
+    using static Core.Ability.Interact;
     using Core;
     using global::Core.InputModule.Handlers;
     using Match3Engine.Extension;

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Match3Engine.Abilities
 {
     using Core.Ability;
-    using Core.Ability.Interact;
+    using static Core.Ability.Interact;
     using global::Core.InputModule.Handlers;
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Core.InputModule.Handlers;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using UnityEngine;
 
 namespace Match3Engine.Abilities

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Core;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Extension;
 using UnityEngine;

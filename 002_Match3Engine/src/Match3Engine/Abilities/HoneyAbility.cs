@@ -2,7 +2,7 @@ using Core.InputModule.Handlers;
 using Match3Engine.Abilities.Extension;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using System.Collections.Generic;
 using UnityEngine;

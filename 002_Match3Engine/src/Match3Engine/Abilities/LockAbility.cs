@@ -1,6 +1,6 @@
 using Core.InputModule.Handlers;
 using Match3Engine.Core.Ability;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 
 namespace Match3Engine.Explosions
 {

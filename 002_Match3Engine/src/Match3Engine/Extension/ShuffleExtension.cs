@@ -1,5 +1,5 @@
 using Match3Engine.Core.Ability.Handling;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.Ability.Resolving;
 using Match3Engine.Extension;
 

@@ -1,6 +1,6 @@
 using Match3Engine.Core.Ability;
 using Match3Engine.Core.Ability.Handling;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.Ability.Resolving;
 using Match3Engine.Extension;
 

@@ -8,7 +8,7 @@ using Assets.Scripts.Core.LocalStorage;
 using DataTransfer;
 using UnityEngine.Emoji;
 using System.Collections.Generic;
-using CharacterData;
+using static CharacterData;
 using CharacterSystem;
 
 

@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Cutscene
 {
-    using SocialServices;
+    using static SocialServices;
 	using System;
 
     /// <summary>

@@ -1,5 +1,5 @@
 using Core.InputModule.Handlers;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 
 using UnityEngine;
 

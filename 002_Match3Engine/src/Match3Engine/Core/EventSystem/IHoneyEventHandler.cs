@@ -1,7 +1,7 @@
 using Core.Utilities;
 using UnityEngine;
 using Match3Engine.Abilities;
-using Match3Engine.Core.Ability.Interact;
+using static Match3Engine.Core.Ability.Interact;
 
 namespace Match3Engine.Core.EventSystem
 {

@@ -1,0 +1,293 @@
+// Stand-in for the game's own backend server, which is not part of this code and is not rebuilt.
+// A plain HttpListener on 127.0.0.1 that the host and the tests start. It answers the endpoints the
+// game calls under <base>/v2/<op> with the envelope the game reads ({"status":"ok","code":0,"data":...}
+// or an error status and code), computed from the request and its own state: players, their last
+// save, gift inboxes, teams and tournament scores. The lists (versions, bundles, events, offers,
+// tournaments, teams) come from its data file, ServerData.json beside the build output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace GameServerStandIn
+{
+    public class LocalGameServer : IDisposable
+    {
+        class Player
+        {
+            public string Id, Token, Session, Name;
+            public JsonNode State;
+            public long SaveDate;
+            public string TeamId;
+            public readonly List<JsonObject> Inbox = new List<JsonObject>();
+            public readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
+        }
+
+        readonly HttpListener listener = new HttpListener();
+        readonly JsonObject data;
+        readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
+        readonly List<JsonObject> teams = new List<JsonObject>();
+        readonly object gate = new object();
+        int nextId = 1000;
+
+        /// <summary>Only a test's own call may set this: the next purchase check is accepted once.</summary>
+        public bool AcceptNextPurchase { get; set; }
+
+        public int Port { get; }
+        public string BaseUrl => $"http://127.0.0.1:{Port}/";
+        /// <summary>The ops asked for, in order (what a test can read back).</summary>
+        public List<string> Requests { get; } = new List<string>();
+
+        public LocalGameServer(int port, string dataFile = null)
+        {
+            Port = port;
+            dataFile = dataFile ?? Path.Combine(AppContext.BaseDirectory, "ServerData.json");
+            data = JsonNode.Parse(File.ReadAllText(dataFile)).AsObject();
+            foreach (var team in (data["teams"] as JsonArray) ?? new JsonArray())
+                teams.Add(team.DeepClone().AsObject());
+            listener.Prefixes.Add(BaseUrl);
+        }
+
+        public LocalGameServer Start()
+        {
+            listener.Start();
+            new Thread(Serve) { IsBackground = true, Name = "LocalGameServer" }.Start();
+            return this;
+        }
+
+        public void Dispose()
+        {
+            try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (Exception) { return; }
+                string reply;
+                try { reply = Answer(context.Request); }
+                catch (Exception e) { reply = Error(500, e.Message); }
+                var bytes = Encoding.UTF8.GetBytes(reply);
+                context.Response.ContentType = "application/json";
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        }
+
+        string Answer(HttpListenerRequest request)
+        {
+            var path = request.Url.AbsolutePath.Trim('/');
+            if (!path.StartsWith("v2/")) return Error(404, "unknown path");
+            var op = path.Substring(3);
+            string text;
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) text = reader.ReadToEnd();
+            var body = string.IsNullOrWhiteSpace(text) ? new JsonObject() : (JsonNode.Parse(text) as JsonObject ?? new JsonObject());
+            lock (gate)
+            {
+                Requests.Add(op);
+                var player = FindPlayer(request.Headers["Authorization"]);
+                return Handle(op, body, player);
+            }
+        }
+
+        Player FindPlayer(string authorization)
+        {
+            if (string.IsNullOrEmpty(authorization)) return null;
+            var key = authorization.Substring(authorization.IndexOf(' ') + 1);
+            return players.Values.FirstOrDefault(p => p.Session == key || p.Token == key);
+        }
+
+        string Handle(string op, JsonObject body, Player player)
+        {
+            if (op.StartsWith("bundles_v2/")) return data["bundles"].ToJsonString();
+            switch (op)
+            {
+                case "versions": return Ok(data["versions"].DeepClone());
+                case "link.login": return Login(body);
+                case "offers.list": return Ok(data["offers"].DeepClone());
+                case "advertise.init": return new JsonObject { ["inuse"] = false }.ToJsonString();
+                case "log": return Ok(null);
+            }
+            if (player == null) return Error(401, "no session");
+            switch (op)
+            {
+                case "link.service": return Ok(null);
+                case "state.load":
+                    return Ok(new JsonObject
+                    {
+                        ["state"] = player.State?.DeepClone(), ["date"] = player.SaveDate.ToString(), ["ts"] = NowMs().ToString(),
+                        ["debug"] = false, ["qa"] = false, ["uls"] = false, ["uss"] = false
+                    });
+                case "state.save": return Save(body, player);
+                case "state.check_v2":
+                    return Ok(new JsonObject { ["requests"] = 0, ["gifts"] = player.Inbox.Count, ["payments"] = new JsonArray(), ["ts"] = NowMs() });
+                case "purchase.verification":
+                    if (!AcceptNextPurchase) return Error(4, "purchase not verified");
+                    AcceptNextPurchase = false;
+                    return Ok(new JsonObject { ["id"] = "t" + (nextId++), ["test"] = false, ["deposits"] = new JsonArray() });
+                case "events.list.authorize": return Ok(data["events"].DeepClone());
+                case "offers_v3.event":
+                case "track":
+                case "notifications.enqueue": return Ok(null);
+                case "gifts_v2.all":
+                case "gifts_v2.list": return Ok(new JsonArray(player.Inbox.Select(g => (JsonNode)g.DeepClone()).ToArray()));
+                case "gifts_v2.send": return SendGifts(body, player);
+                case "gifts_v2.accept":
+                    var from = (body["from"] as JsonArray)?.Select(x => x.ToString()).ToList() ?? new List<string>();
+                    player.Inbox.RemoveAll(g => from.Contains(g["user"].ToString()));
+                    return Ok(null);
+                case "tournament.list_v2":
+                case "tournament.score_v2": return Tournaments(body, player);
+                case "tournament.finish": return Ok(TournamentOf(player, body["id"]?.ToString()));
+                case "tournament.lb": return LeaderBoard(body);
+            }
+            if (op.StartsWith("team.")) return Team(op.Substring(5), body, player);
+            return Error(1, "unknown op " + op);
+        }
+
+        string Login(JsonObject body)
+        {
+            var token = body["token"]?.ToString();
+            bool isNew = token == null || !players.Values.Any(p => p.Token == token);
+            Player player;
+            if (isNew)
+            {
+                player = new Player { Id = (nextId++).ToString(), Token = Guid.NewGuid().ToString("N"), Name = body["name"]?.ToString() };
+                players[player.Id] = player;
+            }
+            else player = players.Values.First(p => p.Token == token);
+            player.Session = Guid.NewGuid().ToString("N");
+            return Ok(new JsonObject
+            {
+                ["id"] = player.Id, ["token"] = player.Token, ["session"] = player.Session, ["reason"] = "",
+                ["ab"] = new JsonArray(), ["abEvents"] = new JsonArray(), ["isNewUser"] = isNew, ["ip"] = "127.0.0.1",
+                ["gdpr"] = false, ["maxLevels"] = data["maxLevels"]?.DeepClone() ?? new JsonArray()
+            });
+        }
+
+        string Save(JsonObject body, Player player)
+        {
+            long previous = body["previous"]?.GetValue<long>() ?? 0;
+            if (player.State != null && previous != player.SaveDate) return Error(100, "the save's base is stale");
+            player.State = body["state"]?.DeepClone();
+            player.SaveDate = Math.Max(NowMs(), player.SaveDate + 1);
+            return Ok(new JsonObject { ["date"] = player.SaveDate.ToString() });
+        }
+
+        string SendGifts(JsonObject body, Player player)
+        {
+            foreach (var to in (body["to"] as JsonArray) ?? new JsonArray())
+                if (players.TryGetValue(to.ToString(), out var friend))
+                    friend.Inbox.Add(new JsonObject
+                    {
+                        ["user"] = player.Id, ["name"] = player.Name, ["fbid"] = "", ["aid"] = 0, ["message"] = body["message"]?.ToString(),
+                        ["typeId"] = body["typeId"]?.DeepClone(), ["amount"] = body["amount"]?.DeepClone(), ["isReq"] = body["requests"]?.DeepClone(),
+                        ["date"] = NowMs() / 1000
+                    });
+            return Ok(null);
+        }
+
+        string Tournaments(JsonObject body, Player player)
+        {
+            foreach (var score in (body["scores"] as JsonArray) ?? new JsonArray())
+            {
+                var type = score["type"].ToString();
+                player.Scores[type] = player.Scores.GetValueOrDefault(type) + score["value"].GetValue<int>();
+            }
+            var list = new JsonArray();
+            foreach (var t in (data["tournaments"] as JsonArray) ?? new JsonArray())
+                list.Add(TournamentOf(player, t["id"].ToString()));
+            return Ok(list);
+        }
+
+        JsonNode TournamentOf(Player player, string id)
+        {
+            var t = ((data["tournaments"] as JsonArray) ?? new JsonArray()).FirstOrDefault(x => x["id"].ToString() == id)?.DeepClone();
+            if (t != null) t["s"] = player.Scores.GetValueOrDefault(t["type"].ToString());
+            return t;
+        }
+
+        string LeaderBoard(JsonObject body)
+        {
+            var type = body["type"]?.ToString();
+            var ranked = players.Values.Where(p => type != null && p.Scores.ContainsKey(type)).OrderByDescending(p => p.Scores[type]).ToList();
+            var list = new JsonArray(ranked.Select((p, i) => (JsonNode)new JsonObject
+            {
+                ["id"] = p.Id, ["rank"] = i + 1, ["aid"] = 0, ["name"] = p.Name, ["score"] = p.Scores[type], ["avatar"] = 0, ["isTeam"] = false, ["fb"] = "", ["mine"] = false
+            }).ToArray());
+            return Ok(new JsonArray(new JsonObject { ["type"] = type, ["id"] = type, ["totalCount"] = ranked.Count, ["pointTarget"] = 0, ["list"] = list }));
+        }
+
+        string Team(string op, JsonObject body, Player player)
+        {
+            JsonObject team = teams.FirstOrDefault(t => t["tid"].ToString() == player.TeamId);
+            switch (op)
+            {
+                case "create":
+                    team = new JsonObject
+                    {
+                        ["tid"] = (nextId++).ToString(), ["name"] = body["name"]?.ToString(), ["aid"] = body["aid"]?.DeepClone() ?? 0,
+                        ["d"] = body["d"]?.ToString() ?? "", ["tt"] = body["tt"]?.DeepClone() ?? 0, ["ml"] = body["ml"]?.DeepClone() ?? 0,
+                        ["ce"] = player.Id, ["mc"] = 0, ["members"] = new JsonArray()
+                    };
+                    teams.Add(team);
+                    Join(team, player);
+                    return Ok(null);
+                case "update":
+                    if (team == null) return Error(104, "not in a team");
+                    foreach (var key in new[] { "name", "aid", "d", "tt", "ml" })
+                        if (body[key] != null) team[key] = body[key].DeepClone();
+                    return Ok(null);
+                case "my": return team == null ? Error(104, "not in a team") : Ok(team.DeepClone());
+                case "join":
+                    if (player.TeamId != null) return Error(105, "already in a team");
+                    team = teams.FirstOrDefault(t => t["tid"].ToString() == body["teamId"]?.ToString());
+                    if (team == null) return Error(106, "no such team");
+                    Join(team, player);
+                    return Ok(0);
+                case "exit":
+                    if (team == null) return Error(104, "not in a team");
+                    var members = (JsonArray)team["members"];
+                    members.Remove(members.First(m => m["uid"].ToString() == player.Id));
+                    team["mc"] = members.Count;
+                    player.TeamId = null;
+                    return Ok(null);
+                case "members":
+                    team = teams.FirstOrDefault(t => t["tid"].ToString() == body["teamId"]?.ToString()) ?? team;
+                    return team == null ? Error(106, "no such team") : Ok(team["members"].DeepClone());
+                case "find":
+                    var name = body["teamName"]?.ToString() ?? "";
+                    return Ok(new JsonArray(teams.Where(t => t["name"].ToString().Contains(name, StringComparison.OrdinalIgnoreCase))
+                        .Select(t => t.DeepClone()).ToArray()));
+                case "chat.messages": return Ok(new JsonObject { ["lastMessageTime"] = 0, ["messages"] = new JsonArray() });
+                case "chat.have-a-new-message": return Ok(false);
+            }
+            return Error(1, "unknown op team." + op);
+        }
+
+        void Join(JsonObject team, Player player)
+        {
+            var members = (JsonArray)team["members"];
+            members.Add(new JsonObject { ["uid"] = player.Id, ["name"] = player.Name, ["aid"] = 0, ["s"] = 0 });
+            team["mc"] = members.Count;
+            player.TeamId = team["tid"].ToString();
+        }
+
+        static long NowMs() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+        static string Ok(JsonNode payload) =>
+            new JsonObject { ["status"] = "ok", ["code"] = 0, ["data"] = payload }.ToJsonString();
+
+        static string Error(int code, string message) =>
+            new JsonObject { ["status"] = "error", ["code"] = code, ["gameErrorMessage"] = message }.ToJsonString();
+    }
+}
