@@ -1,5 +1,4 @@
 using Match3Engine;
-using Match3Engine.General.Analytics;
 using UnityEngine;
 
 public class AddMovesButton : BaseTestObject

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.Data;
 using DevToDev;
 
 /// <summary>

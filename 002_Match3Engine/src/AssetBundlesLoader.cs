@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
-using Core.DailyGift;
-using I2.Loc;
 using InGameEvents;
 using Match3Engine.FUE;
 using Match3Level;
@@ -12,7 +10,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Object = UnityEngine.Object;
 using BuildingSettingsSpace;
-using Core.JournalNewsPopup;
 
 public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
     public enum AssetBundlesVariant {

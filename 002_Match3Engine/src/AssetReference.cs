@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Property attribute naming the expected asset type; the parameterless constructor leaves type

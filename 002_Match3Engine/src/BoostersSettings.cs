@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Resource.Assets;
-using Assets.Scripts.Resource;
 
 /// <summary>
 /// Constructor seeds one item per BoosterType so the asset starts with an entry for every enum

@@ -476,7 +476,7 @@ public class Building
 	/// count as options. A duplicate name within one dictionary makes Add throw ArgumentException.
 	/// If several default steps exist, the last one wins.
 	/// </summary>
-	public bool ReadFromBuildingData(BuildingData data)
+	public bool ReadFromBuildingData(BuildingSettingsSpace.BuildingData data)
 	{
 		if (SkinOptions == null)
 		{
@@ -496,7 +496,7 @@ public class Building
 		}
 		for (int i = 0; i < data.steps.Count; i++)
 		{
-			BuildingData.StepData step = data.steps [i];
+			BuildingSettingsSpace.BuildingData.StepData step = data.steps [i];
 			BuildingSkinOption skinOption = new BuildingSkinOption ();	
 			skinOption.BuildingId = buildingName;
 			skinOption.Name = step.name;
@@ -508,13 +508,13 @@ public class Building
 			skinOption.status = step.status;
 			switch (step.stepType)
 			{
-				case BuildingData.StepData.StepType.@default:
+				case BuildingSettingsSpace.BuildingData.StepData.StepType.@default:
 					DefaultSkin = skinOption;
 					break;
-				case BuildingData.StepData.StepType.progress:
+				case BuildingSettingsSpace.BuildingData.StepData.StepType.progress:
 					SkinProgress.Add(skinOption.Name, skinOption);					
 					break;
-				case BuildingData.StepData.StepType.final:
+				case BuildingSettingsSpace.BuildingData.StepData.StepType.final:
 				default:
 					SkinOptions.Add(skinOption.Name, skinOption);					
 					break;

@@ -1,6 +1,5 @@
 using System;
 
-using Assets.Scripts.Buildings;
 /// <summary>
 /// Serializable so Unity can save and show it in inspector fields.
 /// </summary>

@@ -1,9 +1,7 @@
-using SelbeFen.Control;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using ZalbeVio.Scripts;
 using UnityEngine.Events;
 using System.Linq;
 

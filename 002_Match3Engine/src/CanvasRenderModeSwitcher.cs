@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using CanvasRendererMode;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Applies a named canvas mode and reverts it when the linked window closes, if a window is set.

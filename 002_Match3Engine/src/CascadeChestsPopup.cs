@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Match3Engine.UI;
 using TMPro;
 using Products;
-using Products.PackConfig;
 using ControlledLayout;
 using Spine.Unity;
-using Controllers.Analytics.Receivers;
 using Match3Engine;
-using static InGameEvents.RandomRewardPart;
 
 public class CascadeChestsPopup : UISpecialEventPopup
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
-using Match3Engine.UI;
 using TMPro;
 using Products;
-using Products.PackConfig;
 using ControlledLayout;
 using Spine.Unity;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Match3Engine.UI;
 using TMPro;
 using Match3Engine;
 

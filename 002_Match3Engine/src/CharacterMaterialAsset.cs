@@ -8,7 +8,7 @@ public class CharacterMaterialAsset : MonoBehaviour
     public string bundleName;
     public string materialPath;
 
-    [AssetPath(typeof(Material), "materialPath", "bundleName", isNotCheckLocal: true)]
+    [AssetPath(typeof(Material), "materialPath", "bundleName")]
     public string materialGUID;
 
     private Material m_material;

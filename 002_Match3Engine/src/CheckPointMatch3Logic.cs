@@ -18,7 +18,7 @@ public class CheckPointMatch3Logic : CoreTaskLogicEventPart, ITryAgainHandler
     {
         // Active only on the level whose type and key match the level part's data; data is set in
         // OnInit.
-        return data.type == Match3Type && data.key == LevelKey;
+        return data.type == LevelLoadController.Match3Type && data.key == LevelKey;
     }
 
     public override void OnInit()

@@ -1,4 +1,5 @@
 using System;
+using CyroNia.SafetyResolver;
 
 /// <summary>
 /// Carries one resolution request through the asynchronous load. localState and serverSave are

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.EventSystem.SocialServices;
 using UnityEngine;
 
 public class Entry : MonoBehaviour

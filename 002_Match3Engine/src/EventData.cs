@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using InGameEvents;
 
-using Unity.Collections;
 using UnityEngine;
-using SavingSystem;
 
 /// <summary>
 /// Key/value store kept as a list because Unity cannot serialize a dictionary; lookup is linear.

@@ -1,5 +1,4 @@
 using System;
-using Core.Gui;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,6 +1,4 @@
-using Assets.Scripts.UI.Pages;
 
-using Velrivel.Scripts.Features.Avatar;
 
 using SimpleJSON;
 
@@ -11,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Input;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

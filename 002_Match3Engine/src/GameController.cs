@@ -1,34 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Core.Servers;
-using Assets.Scripts.UI.InGameEvents;
-using Assets.Scripts.UI.Mainscreen;
 using Facebook.Unity;
 using Match3Engine.Core.EventSystem;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
 #if RALSARIO_IAP_SUPPORT
 using UnityEngine.Purchasing;
 #endif
 using Assets.Scripts.UI;
-using Assets.Scripts.UI.PowerUps;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.CameraHandling;
 using Assets.Scripts.Quests;
 using CharacterSystem;
 using Culling;
 using Notifications;
 using UnityEngine;
-using RALSARIO.Analytics;
-using Assets.Scripts.UI.Services;
 using Assets.Scripts.Core;
 using Match3Engine;
 using UnityEngine.UI;
 using InGameEvents;
 using InGameEvents.Storage;
-using RaltaRenToolkit;
-using RaltaRenToolkit.AnalyticsModule;
-using RaltaRenToolkit.Analytics.Handlers;
-using GameServer = Assets.Scripts.Core.Servers.GameServer;
 
 public class GameController : MonoSingleton<GameController>
 {
@@ -102,7 +92,7 @@ public class GameController : MonoSingleton<GameController>
 
     public SpecialOffersController SpecialOffers { get; set; }
 
-    public EventController EventController { get; set; }
+    public InGameEvents.EventController EventController { get; set; }
 
     public AnimalAreaController AnimalAreaController { get; set; }
 
@@ -494,7 +484,7 @@ public class GameController : MonoSingleton<GameController>
         IapController.Instance.ReadAdditionalProductsData();
         SpecialOffers = new SpecialOffersController();
 
-        EventController = new EventController(
+        EventController = new InGameEvents.EventController(
             GameServer.Instance.EventServer,
             new EventStorageHandler());
         EventController.Init(

@@ -3,8 +3,6 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Server;
 using System;
 using UnityEngine.Networking;
-using DataModel;
-using Core.Purchaser;
 
 public class GameServerUpdater : MonoBehaviour
 {

@@ -4,11 +4,8 @@ using System.Collections;
 using BackOfficeSDK;
 using Tournaments.Network;
 using InGameEvents.Network;
-using AdvertisingId;
 using Assets.Scripts.Core;
 using SocialNetwork;
-using UI.Missions;
-using Monetization;
 
 /// <summary>
 /// Singleton client for the game backend: login and service linking, save upload/download with

@@ -1,5 +1,4 @@
 using Assets.Scripts.Quests;
-using Assets.Scripts.Utils;
 using InGameEvents;
 using UnityEngine;
 

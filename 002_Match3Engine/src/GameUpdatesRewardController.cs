@@ -33,7 +33,7 @@ public class GameUpdatesRewardController : ScriptableObject
 
     public void StartEvent()
     {
-        EventData data = new EventData();
+        Network.InGameEvents.EventData data = new Network.InGameEvents.EventData();
         data.id = eventId;
         // Times are multiplied by 1000, so the event stores milliseconds while eventDuration is in
         // the same unit as GetCurrentTime.

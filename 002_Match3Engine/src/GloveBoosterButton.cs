@@ -3,7 +3,7 @@ using DG.Tweening;
 using Match3Engine;
 using Match3Engine.Core;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Core.InputModule.Handlers;
+using Core.InputModule.Handlers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

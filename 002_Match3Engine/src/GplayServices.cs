@@ -1,4 +1,3 @@
-using Assets.Scripts.Managers;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using System;

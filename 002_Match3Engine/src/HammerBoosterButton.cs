@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Match3Engine.Configuration;
 using Match3Engine.Core.EventSystem;
 using Core.InputModule.Handlers;
-using Match3Engine.Exceptions;
 using TMPro;
-using Tools.Attributes;
 using UnityEngine;
 using UnityEngine.UI;
-using Match3Engine.Core.AgentsModule;
-using Match3Engine.Infrastructure;
 
 public class HammerBoosterButton : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core;
-using Assets.Scripts.UI.PopupController.Offers.Loot;
 using UnityEngine;
 
 [Serializable]

@@ -1,5 +1,3 @@
-using CommonStructs;
-using Quests;
 
 /// <summary>
 /// Payment analytics: deposit triggers, sending and results of transactions, bank popups and

@@ -1,4 +1,3 @@
-using Zenject;
 
 /// <summary>
 /// The open and action events share the same DTOMoreGames payload type.

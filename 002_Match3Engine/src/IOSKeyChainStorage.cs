@@ -1,5 +1,4 @@
 using SimpleJSON;
-using Calnenor.Ads;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Game.SaveSystem;
 using System.IO;
 using System.Text;
 using UnityEngine;

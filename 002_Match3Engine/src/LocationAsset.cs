@@ -1,5 +1,4 @@
 using System;
-using Driver2.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Driver2.UI;
 using UnityEngine;
 
 public class LocationAssetManager : MonoBehaviour {

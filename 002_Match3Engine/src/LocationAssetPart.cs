@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Driver2.UI;
-using Gameplay.Environment;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

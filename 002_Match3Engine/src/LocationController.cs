@@ -4,10 +4,6 @@ using Assets.Scripts.Cutscene;
 using BuildingSettingsSpace;
 using Match3Engine;
 using Match3Engine.Core;
-using Match3Engine.Events;
-using Match3Engine.Events.Actions;
-using Match3Engine.Events.Listeners;
-using Match3Engine.Events.SubEvents;
 
 
 
@@ -229,7 +225,7 @@ public class LocationController
         // top of earlier ones. Calling this again updates existing buildings in place.
         for (int i = 0; i < settings.building.Count; i++)
         {
-            BuildingData data = settings.building[i];
+            BuildingSettingsSpace.BuildingData data = settings.building[i];
             string name = data.name;
 			
 			Building building;

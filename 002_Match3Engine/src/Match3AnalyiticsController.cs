@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using DTO;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
 using Match3Engine.Explosions;
 using Match3Level;
 using RALSARIO.Referrals;
@@ -486,7 +486,7 @@ public class Match3AnalyiticsController : MonoSingleton<Match3AnalyiticsControll
         MonoSingleton<AnalyticsController>.Instance.Call<ILevelHandler>(x => x.ProgressionEndLevel(trackData));
 
         // Referral progress is sent only for won main levels and uses the stored Match3Level.
-        if (completed && match3Type == Match3Type.Main)
+        if (completed && match3Type == Match3Type.Default)
         {
             //Функционал для обновления прогресса рефералов сервером
             StorageController sc = MonoSingleton<StorageController>.Instance;

@@ -4,7 +4,6 @@ using UnityEngine;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Explosions;
-using static Match3Engine.Level;
 
 /// <summary>
 /// Turns play events into Animator triggers on the mascot; an empty trigger name turns that

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Match3Level;
 using UnityEngine;
 using Match3Engine;
+using InGameEvents;
 
 /// <summary>
 /// Base for event parts that hook into a match-3 level; every hook raises its matching event and

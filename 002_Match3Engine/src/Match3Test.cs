@@ -1,11 +1,8 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Meta.Map.Service;
-using Assets.Scripts.Utils;
 using Match3Engine;
 using Match3Engine.Extension;
 using System.Collections.Generic;
-using Match3Engine.System;
 
 /// <summary>
 /// Test bot that starts the configured match-three level whenever the main scene is up, and
@@ -27,7 +24,7 @@ public class Match3Test : BaseTest
         // current; an unknown key for a non-main type is ignored.
         if (initialData.level > 0)
         {
-            if (initialData.type == Match3Type.Main)
+            if (initialData.type == Match3Type.Default)
             {
                 MonoSingleton<StorageController>.Instance.Progress.Match3Level = initialData.level;
             }

@@ -1,5 +1,4 @@
 using Products;
-using Products.Data;
 using SocialNetwork;
 using System;
 using System.Collections.Generic;

@@ -6,5 +6,6 @@ public enum MovementType
     /// From is zero, so an unset MovementType field reads as From.
     /// </summary>
     From,
-    To
+    To,
+    fallFromSky
 }

@@ -1,8 +1,5 @@
 using Business;
-using Assets.Scripts.Main.InfoPopups;
 using Assets.Scripts.Quests;
-using Assets.Scripts.Settings;
-using DailyBonus.Scripts;
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using CyroNia.SafetyResolver;
 /// <summary>
 /// Resolver used when the internet becomes available; it counts as a mismatch case but keeps the
 /// local saves automatically.

@@ -1,3 +1,4 @@
+using CyroNia.SafetyResolver;
 /// <summary>
 /// Resolver used on the map; not a mismatch case, and local saves are kept automatically.
 /// </summary>

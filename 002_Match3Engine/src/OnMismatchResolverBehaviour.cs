@@ -1,3 +1,4 @@
+using CyroNia.SafetyResolver;
 /// <summary>
 /// Mismatch resolver with auto-merge disabled, so it supplies its own title and description text
 /// keys.

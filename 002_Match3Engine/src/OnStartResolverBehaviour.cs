@@ -1,3 +1,4 @@
+using CyroNia.SafetyResolver;
 /// <summary>
 /// Resolver used at startup; not a mismatch case, and local saves are kept automatically.
 /// </summary>

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.UI;
 using UnityEngine;
 
 public class OpenPopupAction : MonoBehaviour

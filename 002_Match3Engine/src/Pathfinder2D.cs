@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
+using Pathfinding;
 
 /// <summary>
 /// Grid A* pathfinder. Requests are queued and served over frames, and each result is handed back

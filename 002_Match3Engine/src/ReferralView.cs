@@ -1,6 +1,5 @@
 using Assets.Scripts.Core;
 
-using Common;
 
 using Referrals;
 

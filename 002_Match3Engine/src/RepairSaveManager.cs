@@ -3,18 +3,13 @@ using System.Linq;
 using System.Collections.Generic;
 using Match3Engine;
 using UnityEngine;
-using Calnenor.ComponentModel;
 using Assets.Scripts.Quests;
 
 using Assets.Scripts.Core;
 using Culling;
-using Match3Engine.IapBoosters;
 using Facebook.Unity;
-using Calnenor.Ads;
-using Calnenor.Analytics;
 using Shop;
 using Training;
-using Academy;
 
 /// <summary>
 /// Brings an old save up to date with the current chapter and day, driven by the quest database
@@ -486,7 +481,7 @@ public class RepairSaveManager
 		{
 			return;
 		}
-		SharingSettings sharing = MonoSingleton<Calnenor.Ads.SharingManager>.Instance.settings;
+		SharingSettings sharing = MonoSingleton<SharingManager>.Instance.settings;
 		FUEData fueData = MonoSingleton<StorageController>.Instance.data.fueData;
 		GameSettings.SharingInfo sharingSettings = MonoSingleton<GameController>.Instance.GameSettings.sharingSettings;
 		

@@ -4,12 +4,11 @@ using Ads;
 using Mails;
 using Match3Engine;
 using Tooltips;
-using Calnenor.Ads;
-using Calnenor.Education;
+using Training;
+using Assets.Scripts.Quests;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-using Academy;
 
 /// <summary>
 /// Caches loaded assets by name for the whole session, until ClearCache.

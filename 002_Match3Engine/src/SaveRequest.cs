@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Server;
 using UnityEngine;
-using DataModel;
 
 [Serializable]
 public class JSONUtilityData

@@ -1,7 +1,6 @@
 using System;
 using SimpleJSON;
 using Assets.Scripts.Server;
-using DataModel;
 
 [Serializable]
 public class SaveResponse : BaseServerResponse

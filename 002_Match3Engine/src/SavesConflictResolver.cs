@@ -1,4 +1,5 @@
 using System;
+using CyroNia.SafetyResolver;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;

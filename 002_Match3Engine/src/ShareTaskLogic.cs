@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Match3Engine;
-using FruitMatch;
 using Facebook.Unity;
 
 public class ShareTaskLogic : CoreTaskLogic

@@ -4,7 +4,7 @@ using Assets.Scripts.Cutscene;
 /// <summary>
 /// Opens the monthly reward popup and logs each product it grants.
 /// </summary>
-[NodeGroup("MonthlyOffer", null, false)]
+[NodeGroup("MonthlyOffer")]
 public class ShowRewardPart : InGameEvents.EventPart
 {
 	public string rewardWindowId;

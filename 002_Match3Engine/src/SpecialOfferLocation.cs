@@ -9,6 +9,7 @@ public enum SpecialOfferLocation
     BankPack = 128,
     OutOfMoves = 256,
     TryAgain = 512,
+    GameNotification = 1024,
     DefaultOrNoLives = 36,
     BankPackOrNoLives = 160,
     /// <summary>

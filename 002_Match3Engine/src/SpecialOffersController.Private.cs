@@ -9,7 +9,6 @@ using IAP;
 using SimpleJSON;
 using System;
 using UnityEngine;
-using Event = Assets.Scripts.Core.EventSystem.Event;
 using Random = UnityEngine.Random;
 
 public partial class SpecialOffersController : IPaymentHandler

@@ -1,6 +1,5 @@
 using Assets.Scripts.Core;
 using IAP;
-using Mth;
 
 public partial class SpecialOffersController : IPaymentHandler
 {

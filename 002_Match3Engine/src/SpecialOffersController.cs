@@ -1,14 +1,13 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.EventSystem;
+using EventManager = Assets.Scripts.Core.EventSystem.EventManager;
 using Assets.Scripts.Server;
 using IAP;
-using Mth;
 using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Event = Assets.Scripts.Core.EventSystem.Event;
 using Random = UnityEngine.Random;
 
 [Serializable]

@@ -1,5 +1,6 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.EventSystem;
+using EventManager = Assets.Scripts.Core.EventSystem.EventManager;
 using Bank;
 using IAP;
 using Products;

@@ -1,4 +1,3 @@
-using Network.Validation;
 using TMPro;
 using UnityEngine;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ABTestSystem;
 using Assets.Scripts.Core;
 using BackOfficeSDK;
 using DG.Tweening;
-using InAppPurchase;
 using InGameEvents;
 using Match3Engine;
 using Network.InGameEvents;
@@ -16,13 +14,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Assets.Scripts;
-using Assets.Scripts.Core.Utils;
-using Match3Engine.JSON;
-using Network.Validation;
 using RALSARIO.Referrals;
 using RALSARIO.SmartShare;
 using Object = UnityEngine.Object;
-using ABTestController = ABTestSystem.ABTestController;
 
 /// <summary>
 /// Debug panel wiring tester actions to game controllers; most handlers are bound to UI events in
@@ -178,7 +172,7 @@ public class TestPopup : UIPopupWindow
 
 	private void StartEvent(string id)
 	{
-		var eventData = new EventData();
+		var eventData = new Network.InGameEvents.EventData();
 		eventData.id = id;
 		// Time is in seconds, scaled to milliseconds; the event lasts one hour, e.g. now 1000
 		// gives start 1000000 and end 4600000.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Analytics;
 using UnityEngine;
 
 [System.Serializable]

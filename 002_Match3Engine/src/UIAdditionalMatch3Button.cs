@@ -1,6 +1,5 @@
 using System;
 using Match3Engine;
-using Alvoza.GameData;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -120,7 +120,7 @@ public class UIAdvertisementGift : MonoBehaviour
 	private Vector3 GetEndPoint(RewardType rewardType)
 	{
 		var endPoint = Vector3.zero;
-		if(rewardType == RewardType.SoftCurrency)
+		if(rewardType == RewardType.Coins)
 		{
 			UICurrencyItem coinImage = gameUI.currencyController.GetCurrencyItem(SoftCurrencyType.Coins);
 			endPoint = coinImage.transform.position;

@@ -10,10 +10,10 @@ using Assets.Scripts.Core;
 
 using Products;
 
-using Facebook.MiniJSON;
 using Facebook.Unity;
 
 using Match3Engine;
+using Ads;
 
 using Random = UnityEngine.Random;
 

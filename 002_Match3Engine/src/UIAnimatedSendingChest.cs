@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CustomTween;
 using DG.Tweening;
 using Spine.Unity;
-using TabTale.Utilities;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using TabTale.Utilities;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Products;
-using Products.PackConfig;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

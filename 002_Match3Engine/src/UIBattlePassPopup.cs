@@ -5,9 +5,7 @@ using UnityEngine.UI;
 using ControlledLayout;
 using TMPro;
 using Products;
-using Products.PackConfig;
 using UnityEngine.Events;
-using static InGameEvents.RandomRewardPart;
 
 public class UIBattlePassPopup : UISpecialEventPopup
 {

@@ -1,11 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
-using Match3Engine.Core.Animations;
 using System;
-using static InGameEvents.RandomRewardPart;
-using Products.PackConfig;
 using Products;
-using Controllers.Analytics.Receivers;
 
 public class UIBattlePassRewardElement : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using InGameCurrencies.Currencies;
 using Tournaments.Network;
 using UnityEngine;
 using UnityEngine.Events;

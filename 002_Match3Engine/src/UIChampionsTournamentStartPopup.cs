@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 
-using InGameCurrencies.Currencies;
 using Teams;
 using Tournaments.Network;
 

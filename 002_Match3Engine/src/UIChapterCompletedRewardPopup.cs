@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.UI.Popups;
 
 using ProductsPack = Products.ProductsPack;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
-using ChapterMap;
 using TMPro;
 using DG.Tweening;
 

@@ -131,7 +131,7 @@ public class UICharacterDialogueWindow : UIBaseWindow
         
     public void HideDialoguePanel(bool immediately = false)
     {
-        dialogueAnimation.HideElement(immediately ? UIAnimationMode.Immediately : UIAnimationMode.Off);
+        dialogueAnimation.HideElement(immediately ? UIAnimationMode.Immediate : UIAnimationMode.Default);
         // Completing the sequence applies its end state at once instead of leaving it half-run.
         if (dialogueSequence != null) dialogueSequence.Complete();
 

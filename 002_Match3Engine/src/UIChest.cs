@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using Products;
-using ProductsFilters;
-using TabTale;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

@@ -3,7 +3,7 @@ using UnityEngine;
 using System;
 using System.Linq;
 
-public abstract class UIContainer<T, TOrigin> : MonoBehaviour where T : UIObject<TOrigin>
+public abstract class UIContainer<T, TOrigin> : MonoBehaviour where T : UIObject<TOrigin> where TOrigin : class
 {
     public T elementTemplate;
     public RectTransform elementsRoot;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class UIContainerWithPool<T, TOrigin> : UIContainer<T, TOrigin> where T : UIObject<TOrigin>, IPoolableObject
+public abstract class UIContainerWithPool<T, TOrigin> : UIContainer<T, TOrigin> where T : UIObject<TOrigin>, IPoolableObject where TOrigin : class
 {
     /// <summary>
     /// Object will be activate/ on UIObjectPool created from object use [Instantiate/Destroy]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MovementEffects;
 using DG.Tweening;
 using UnityEngine.UI;
 using Ads;

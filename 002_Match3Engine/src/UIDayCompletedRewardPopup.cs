@@ -2,7 +2,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using Assets.Scripts.UI.Popups;
 
 using ProductsPack = Products.ProductsPack;
 using Product = Products.Product;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Language = Match3Engine.Localization.Language;
 
 /// <summary>
 /// Combo popup: scales and fades in, holds, fades out, then destroys itself.

@@ -1,6 +1,4 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Analytics.Components;
-using Assets.Scripts.Core.UI;
 using Match3Engine;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.UI;
 using Business;
 using NewJournal;
 using UnityEngine;

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using Match3Engine;
-using Match3Engine.Common;
-using static Match3Engine.Utils;
 using Products;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Match3Scr.Core;
 using LogSystem;
 using UnityEngine;
 

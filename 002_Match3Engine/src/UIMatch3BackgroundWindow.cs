@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils;
 using UnityEngine.UI;
 
 public class UIMatch3BackgroundWindow : UIBaseWindow

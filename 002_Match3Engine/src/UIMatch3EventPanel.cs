@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Zenject;
 
 public class UIMatch3EventPanel : UIBaseWindow
 {

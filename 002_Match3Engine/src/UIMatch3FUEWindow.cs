@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Gameplay.FUE;
 using DG.Tweening;
 using Match3Engine.FUE;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System.Collections;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Core.Serialization;
-using Match3Engine.FieldContent;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Cutscene;

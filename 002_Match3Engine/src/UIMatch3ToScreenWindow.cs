@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Managers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

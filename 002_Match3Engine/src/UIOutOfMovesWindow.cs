@@ -1,9 +1,7 @@
 using Ads;
 using DG.Tweening;
-using Obdador.Base.Prefab;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Core.Loop.Hooks;
 using Products;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using InGameEvents;
 using PiggyBank;
 using TMPro;
 using UnityEngine;
-using Google2u;
 
 /// <summary>
 /// Menu notification showing the bank balance, or the localized full text once the bank is full.

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using static UnityEngine.UI.ComplexImage;
-using Google2u;
 
 /// <summary>
 /// Bank popup: balance, progress bar with a mark per purchase tier, price of the active tier and

@@ -2,7 +2,6 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Enums;
 
-using I2.Loc;
 
 using TMPro;
 

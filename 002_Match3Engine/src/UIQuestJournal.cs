@@ -234,7 +234,7 @@ public class UIQuestJournal : MonoBehaviour
                 true);
             }
 
-            EventManager.Notify<IQuestHandler>(x => x.CompleteQuest(element.Quest));
+            EventManager.Notify<Assets.Scripts.Quests.EventSystem.IQuestHandler>(x => x.CompleteQuest(element.Quest));
         }
     }
 

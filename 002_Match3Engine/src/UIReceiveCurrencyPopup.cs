@@ -1,4 +1,3 @@
-using Obdador.Base.Prefab;
 using DG.Tweening;
 using Match3Engine;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Match3Engine;
-using Match3Engine.EditorUtils;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Sync;
 using BackOfficeSDK;
 using LogSystem;
 using Match3Engine;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using System;
-using Assets.Scripts.Utils;
 using ControlledLayout;  
 
 public class UISpecialOfferPopup : UIBaseSpecialOfferPopup

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Shared;
 using UnityEngine;
 using UnityEngine.UI;
 

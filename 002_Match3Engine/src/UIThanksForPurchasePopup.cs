@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 using Products;
 using TMPro;
 using UnityEngine.UI;
 using ControlledLayout;
-using Assets.Scripts.Utils;
 
 public class UIThanksForPurchasePopup : UIPopupWindow
 {

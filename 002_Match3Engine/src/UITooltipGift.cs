@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Gifts;
-using Zenject;
 
 public class UITooltipGift : UIBaseGift
 {

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using Assets.Scripts.UI.Common;
 
 public class UITournamentNotification : UIEventNotification {
 

@@ -1,11 +1,8 @@
-using Core.CommandDispatcher.Commands;
 using DG.Tweening;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
 using System.Collections.Generic;
 using Ads;
-using Messages;
-using Services.Resources;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Gifts;
 using UnityEngine;
-using Zenject;
 
 public class UIUnlimitedLivesGift : UIBaseGift
 {

@@ -1,8 +1,4 @@
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Cutscene.Actions;
-using Assets.Scripts.Cutscene.Actions.CutsceneActions;
-using Assets.Scripts.Cutscene.Actions.LoadContainer;
-using Assets.Scripts.Cutscene.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CameraSystem;
 using UnityEngine;
 
 [System.Serializable]

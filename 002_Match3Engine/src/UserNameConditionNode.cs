@@ -1,4 +1,3 @@
-using Assets.Scripts.Cutscene.Attributes;
 
 [Assets.Scripts.Cutscene.NodeGroup("Other/Test")]
 public class UserNameConditionNode : Assets.Scripts.Cutscene.ConditionNode

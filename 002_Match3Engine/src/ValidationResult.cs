@@ -7,4 +7,5 @@ public enum ValidationResult
     /// This stays separate from Success so test purchases can be told apart.
     /// </summary>
     SuccessTest,
+    FailedTestModeCheck,
 }

@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Cutscene;
 using BackOfficeSDK;
-using Services;
 using UnityEngine;
 
 namespace Ads

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.UI.Popups.BankPopup.Data;
 using AnalyticsUtils;
 using Bank;
-using ProgressService;
 using UnityEngine;
 
 namespace AppsFlyerTracker

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.UI.Popups.BankPopup.Data;
 using UnityEngine;
 
 namespace AppsFlyerTracker

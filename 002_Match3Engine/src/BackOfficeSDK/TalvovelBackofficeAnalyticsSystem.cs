@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Match3Engine;
+using DevToDev;
 
 namespace BackOfficeSDK
 {

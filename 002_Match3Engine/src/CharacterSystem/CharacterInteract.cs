@@ -1,5 +1,4 @@
 using UnityEngine;
-using GUISystem;
 using UnityEngine.EventSystems;
 
 

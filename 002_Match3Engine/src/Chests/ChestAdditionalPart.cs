@@ -1,6 +1,5 @@
 using Assets.Scripts.Cutscene;
 using Match3Engine.Abilities;
-using Match3Engine.Models;
 using UnityEngine;
 
 

@@ -33,7 +33,7 @@ namespace ConditionalChestEvent
         /// </summary>
         public void LaunchEvent()
         {
-            var data = new EventData();
+            var data = new Network.InGameEvents.EventData();
 
             data.id = id;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Logic;
 using Chests;
 using Match3Engine;
 using System.Collections.Generic;

@@ -303,6 +303,7 @@ namespace CyleTra
 
 namespace CyleTra
 {
+    using RequestData = Backoffice.RequestData;
     [Serializable]
     public class SaveList<T>
     {

@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace CyleTra
 {
+    using RequestData = Backoffice.RequestData;
     /// <summary>
     /// Хранилище событий аналитики для мобильных платформ
     /// </summary>

@@ -1,4 +1,3 @@
-using Backoffice.Events;
 using System.Collections.Generic;
 using UnityEngine;
 

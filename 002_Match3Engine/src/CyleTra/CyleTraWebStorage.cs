@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace CyleTra
 {
+    using RequestData = Backoffice.RequestData;
     /// <summary>
     /// Хранилище событий аналитики для WebGL
     /// </summary>

@@ -4,6 +4,7 @@ using Assets.Scripts.Quests.EventSystem;
 using UnityEngine;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.EventSystem;
+using EventManager = Assets.Scripts.Core.EventSystem.EventManager;
 using Assets.Scripts.Cutscene;
 using InGameEvents;
 using System.Linq;
@@ -11,7 +12,7 @@ using System.Linq;
 namespace DailyTasks
 {
 	[NodeGroup("DailyTasks")]
-	public class DailyTaskCompleteQuestLogic : EventPart, IQuestHandler
+	public class DailyTaskCompleteQuestLogic : EventPart, Assets.Scripts.Quests.EventSystem.IQuestHandler
 	{
 		protected DailyTaskSubEventItem eventItem;
 		[SerializeField] protected List<string> questLines = new List<string>();

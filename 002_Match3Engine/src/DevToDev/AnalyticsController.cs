@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using DevToDev;
 using System;
 using Assets.Scripts.Core;

@@ -6,7 +6,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.Events;
-using MultibetControllerNamespace;
 using InGameEvents;
 
 namespace EventStarter

@@ -1,4 +1,3 @@
-using MultibetControllerNamespace;
 using UnityEngine;
 using UnityEngine.Events;
 using Assets.Scripts.Cutscene;

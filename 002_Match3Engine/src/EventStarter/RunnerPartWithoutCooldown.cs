@@ -1,6 +1,5 @@
 namespace EventStarter
 {
-    using MultibetControllerNamespace;
     using UnityEngine;
     using UnityEngine.Events;
 

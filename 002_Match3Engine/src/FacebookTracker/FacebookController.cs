@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Core;
-using Assets.Scripts.UI.Popups.BankPopup.Data;
 using AnalyticsUtils;
 using Facebook.Unity;
-using ProgressService;
 using UnityEngine;
 
 namespace FacebookTracker

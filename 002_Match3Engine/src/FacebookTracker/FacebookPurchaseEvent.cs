@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Popups.BankPopup.Data;
 using UnityEngine;
 
 namespace FacebookTracker

@@ -1,6 +1,7 @@
 using System;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.EventSystem;
+using EventManager = Assets.Scripts.Core.EventSystem.EventManager;
 using IAP;
 using UnityEngine.Events;
 

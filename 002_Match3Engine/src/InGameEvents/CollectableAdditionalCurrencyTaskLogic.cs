@@ -6,15 +6,9 @@ using Match3Engine.Core.EventSystem;
 using System;
 using Match3Engine.Core;
 using DG.Tweening;
-using Match3Engine.Core.Animations;
 using System.Collections.Generic;
-using Match3Engine.UI;
 using UnityEngine.Events;
 using Spine.Unity;
-using Match3Engine.Core.Display;
-using InGameEvents.Handlers;
-using AnalyticsHandlers;
-using Assets.SimpleLocalization.Scripts;
 
 namespace InGameEvents
 {

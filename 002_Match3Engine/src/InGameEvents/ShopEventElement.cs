@@ -1,6 +1,5 @@
 using Assets.Scripts.Core;
 using Products;
-using Assets.Scripts.Core.UI;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
 using Shop;

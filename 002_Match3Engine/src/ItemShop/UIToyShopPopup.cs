@@ -1,4 +1,3 @@
-using Assets.Scripts.GameServices.Events;
 using Products;
 using TMPro;
 using UnityEngine;

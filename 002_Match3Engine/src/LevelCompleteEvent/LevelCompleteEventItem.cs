@@ -3,7 +3,6 @@ using static EventData;
 using InGameEvents;
 using Match3Engine;
 using UnityEngine;
-using Google2u;
 
 namespace LevelCompleteEvent
 {

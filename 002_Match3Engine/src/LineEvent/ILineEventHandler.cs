@@ -1,5 +1,4 @@
 using LineEvent;
-using UI.InGameEventWindow;
 
 namespace LineEvent
 {

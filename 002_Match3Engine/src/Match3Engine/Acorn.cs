@@ -1,7 +1,5 @@
-using Core.ResourceManagment;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Evolution;
 using System.Collections;
 using Match3Engine.ObjectPool;
 using UnityEngine;

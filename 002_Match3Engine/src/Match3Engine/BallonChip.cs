@@ -1,7 +1,6 @@
 using Core.InputModule.Handlers;
 using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Core.Extension;
 using UnityEngine;
 
 namespace Match3Engine
@@ -72,7 +71,7 @@ namespace Match3Engine
             return true;
         }
         
-        protected override bool DoSwap(IHandlerVisitor visitor, Core.Ability.Handling.Side swapSide)
+        protected override bool DoSwap(IHandlerVisitor visitor, Side swapSide)
         {
             visitor.OnSwap(this, swapSide);
             return true;

@@ -1,11 +1,8 @@
 using System.Collections;
-using Match3Engine.Core.Ability.Handling;
 using static Match3Engine.Core.Ability.Interact;
-using Match3Engine.Core.Ability.Resolving;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Explosions;
 using UnityEngine;
-using Match3Engine.Core.Extension;
 
 namespace Match3Engine
 {

@@ -144,7 +144,7 @@ namespace Match3Engine
             }
             eventCountBorn = SessionAssistant.EventCount;
 
-            PoolManager pool = SessionAssistant.main.Pool;
+            ObjectPool.PoolManager pool = SessionAssistant.main.Pool;
             string id = "BlockCrush";
             AutoPushParticleEffect.Memento data = new AutoPushParticleEffect.Memento();
             data.position = transform.position;

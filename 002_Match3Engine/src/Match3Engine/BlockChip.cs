@@ -1,13 +1,11 @@
 using System;
 using Core.InputModule.Handlers;
 using Match3Engine.Core;
-using Match3Engine.Core.Ability.Handling;
 using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Extension;
 using UnityEngine;
 using Match3Engine.Builder.Resource;
-using Match3Engine.Core.Extension;
 using Match3Engine.BlockImpl;
 
 namespace Match3Engine

@@ -1,7 +1,5 @@
-using Match3Engine.Evolution;
 using UnityEngine;
 using System.Collections;
-using Core.ResourceManagment;
 using Match3Engine.ObjectPool;
 using Match3Engine.Memento;
 namespace Match3Engine 

@@ -1,12 +1,8 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using Match3Engine.Core.Random;
 using UnityEngine;
 using static Match3Engine.Core.Ability.Interact;
-using Match3Engine.Core.Ability.Go.Transform;
-using Match3Engine.Core.Ability.Interface;
-using Match3Engine.Core.Ability.View;
 using Match3Engine.Core.EventSystem;
 using Random = UnityEngine.Random;
 

@@ -1,7 +1,5 @@
 namespace Match3Engine
 {
-    using Predicates;
-    using Match3Logic;
     using ObjectPool;
     using UnityEngine;
     using System.Linq;
@@ -366,7 +364,7 @@ namespace Match3Engine
         {
             return FieldAssistant.main.GetRandomSlotToReplaceChip(true, s =>
             {
-                return !blacklist.Baned(s) && s.GetChip() && s.GetChip().powerup == Constants.PowerupType.None
+                return !blacklist.Baned(s) && s.GetChip() && s.GetChip().powerup == Chip.PowerupType.None
                                            && SessionAssistant.logic.CanReplaceItem(s.GetChip().id);
             });
         }

@@ -1,8 +1,6 @@
 namespace Match3Engine
 {
     using Builder.Resource;
-    using Miscellaneous;
-    using Blockers;
     using Core;
     using static Core.Ability.Interact;
     using BlockImpl;

@@ -2,11 +2,9 @@ using Match3Engine.Builder.Resource;
 using static Match3Engine.Core.Ability.Interact;
 using Core.InputModule.Handlers;
 using Match3Engine.ObjectPool;
-using Match3Engine.Props;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MREngine.Service;
 
 namespace Match3Engine
 {

@@ -1,4 +1,3 @@
-using MREngine.Service;
 using UnityEngine;
 
 namespace Match3Engine

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Assets.Scripts.Core.Logic.TutorialWindow;
 using UnityEngine;
 using Match3Engine.FUE;
 using System.Collections;

@@ -5,7 +5,6 @@ using UnityEngine;
 using Match3Engine.Abilities;
 using Match3Engine.Abilities.Extension;
 using Match3Engine.Abilities.Path;
-using Match3Engine.Abilities.Shell;
 using Match3Engine.Core;
 using Match3Level;
 using Match3Engine.Core.Chipset;
@@ -15,7 +14,6 @@ using Debug = UnityEngine.Debug;
 using Math = UnityEngine.Mathf;
 using HiddenAnimal = Match3Engine.Abilities.HiddenAnimalAbility;
 using Random = UnityEngine.Random;
-using Wall = WallLib.Wall;
 
 namespace Match3Engine {
 	public class FieldAssistant : MonoBehaviour {
@@ -2064,10 +2062,10 @@ namespace Match3Engine {
 			return GetNewBombByRadius(slot.x, slot.y, slot.transform.position, radius, lockPow, shellPow);
 		}
 
-		public Chip ReplaceRandomChipToPowerup(int radius, bool simple) {
+		public Chip ReplaceRandomChipToPowerup(int radius, bool simple = true) {
 			// Only plain chips with no powerup, which the game logic allows to be replaced, are
 			// candidates.
-			Slot target = GetRandomSlotToReplaceChip(simple, new Predicate<Slot>(s => s.GetChip() && s.GetChip().powerup == Constants.ChipPowerup.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id)));
+			Slot target = GetRandomSlotToReplaceChip(simple, new Predicate<Slot>(s => s.GetChip() && s.GetChip().powerup == Chip.PowerupType.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id)));
 			if (target != null) {
 				return AddPowerup(target.x, target.y, radius);
 			}
@@ -2075,7 +2073,7 @@ namespace Match3Engine {
 		}
 
 		public Chip ReplaceRandomChipToSwapRocket() {
-			Slot target = GetRandomSlotToReplaceChip(true, new Predicate<Slot>(s => s.GetChip() && s.GetChip().powerup == Constants.ChipPowerup.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id)), false);
+			Slot target = GetRandomSlotToReplaceChip(true, new Predicate<Slot>(s => s.GetChip() && s.GetChip().powerup == Chip.PowerupType.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id)), false);
 			if (target && target.GetChip()) {
 				target.GetChip().HideChip();
 				return GetNewSwapRocket(target.x, target.y, target.transform.position);
@@ -2084,7 +2082,7 @@ namespace Match3Engine {
 		}
 
 		public Chip ReplaceRandomChipToRainbow() {
-			Slot target = GetRandomSlotToReplaceChip(true, new Predicate<Slot>(s => s.GetChip() && s.GetChip().powerup == Constants.ChipPowerup.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id)), false);
+			Slot target = GetRandomSlotToReplaceChip(true, new Predicate<Slot>(s => s.GetChip() && s.GetChip().powerup == Chip.PowerupType.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id)), false);
 			if (target != null) {
 				target.GetChip().HideChip();
 				return GetNewRainbow(target.x, target.y, target.transform.position);

@@ -5,7 +5,6 @@ using Core;
 using Match3Engine.Abilities;
 using Match3Engine.Core;
 using static Match3Engine.Core.Ability.Interact;
-using Match3Engine.Core.Collector;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Extension;
 using Match3Engine.Memento;

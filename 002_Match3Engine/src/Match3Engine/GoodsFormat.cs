@@ -1,6 +1,5 @@
 namespace Match3Engine
 {
-    using Match3Bonus;
     
     /// <summary>
     /// Base for purchasable extras; carries no data of its own and only groups the kinds below.

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using one;
 using UnityEngine;
 using Match3Engine;
 using Match3Engine.Abilities;

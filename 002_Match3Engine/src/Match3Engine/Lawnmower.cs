@@ -2,7 +2,6 @@ using System.Collections;
 using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Explosions;
 using Match3Engine.LawnmowerBuilder;
-using Match3Engine.Levels;
 using Match3Engine.Memento;
 using Match3Engine.ObjectPool;
 using UnityEngine;
@@ -192,7 +191,7 @@ namespace Match3Engine {
                 count++;
             }
 
-            PoolManager pool = SessionAssistant.main.Pool;
+            ObjectPool.PoolManager pool = SessionAssistant.main.Pool;
             // The radius indexes the effect table, so it must be within its bounds.
             string effectName = Constants.BombCrushEffects[_destroyExplosionRadius];
             AutoPushParticleEffect.Memento memento = new AutoPushParticleEffect.Memento();

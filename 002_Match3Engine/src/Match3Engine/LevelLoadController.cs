@@ -7,6 +7,7 @@ using UnityEngine;
 using Assets.Scripts.Core;
 using Match3Engine.Core;
 using Match3Engine.Core.EventSystem;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
 using Match3Engine.Creator;
 using Match3Level;
 
@@ -248,7 +249,7 @@ namespace Match3Engine {
 			var levelKey = string.Empty;
 			// For a typed level the levelNum argument is ignored and CurrentLevel is used. The
 			// folder part is lowercased, but fileName added below is not.
-			if(Match3Type != Match3Type.NONE) {
+			if(Match3Type != Match3Type.Default) {
 				levelKey = LevelKey;
 				path += Match3Type + "/" + LevelKey + "/";
 				path = path.ToLower();
@@ -333,7 +334,7 @@ namespace Match3Engine {
 					}
 				}
 			}
-			// When Match3Type is NONE this clears LevelKey to empty.
+			// When Match3Type is Default this clears LevelKey to empty.
 			LevelKey = levelKey;
 			return currFieldData;
 		}

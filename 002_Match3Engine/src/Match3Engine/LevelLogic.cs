@@ -7,7 +7,7 @@ namespace Match3Engine {
     using Match3Engine.Core.Chipset;
     using Match3Engine.Core.Chipset.Resource;
     using Match3Engine.Core.EventSystem;
-    using Match3Engine.Scoring;
+    using EventManager = Match3Engine.Core.EventSystem.EventManager;
     using UnityEngine;
     using UnityEngine.Events;
     using Random = UnityEngine.Random;

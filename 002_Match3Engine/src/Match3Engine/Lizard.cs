@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Core.ResourceManagment;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
 using System.Collections;

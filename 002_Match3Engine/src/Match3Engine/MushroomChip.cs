@@ -1,7 +1,5 @@
 using System.Collections;
 using static Match3Engine.Core.Ability.Interact;
-using Match3Engine.Levels;
-using Match3Engine.Pause;
 using UnityEngine;
 
 namespace Match3Engine {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Core.InputModule.Handlers;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Evolution;
 using Match3Engine.ObjectPool;
 using UnityEngine;
 using Match3Engine.Memento;

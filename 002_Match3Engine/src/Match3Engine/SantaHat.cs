@@ -3,7 +3,6 @@ using Core.InputModule.Handlers;
 using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Creator;
 using Match3Level;
-using Match3Level.Event;
 using UnityEngine;
 
 namespace Match3Engine

@@ -3,9 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Match3Engine.Abilities;
-using CyroNex.ZipZap;
 using UnityEngine;
-using static Match3Level;
+using Match3Level;
 
 namespace Match3Engine
 {

@@ -51,8 +51,8 @@ namespace Match3Engine
         public static event Action OnSetBoughtBoosters;
         public static event Action OnEndSession;
 
-        public PoolManager pool;
-        public PoolManager Pool => pool;
+        public ObjectPool.PoolManager pool;
+        public ObjectPool.PoolManager Pool => pool;
 
         private bool isInit;
         private Logic.FieldAnalyzing.Hint.Hint _hint;
@@ -337,8 +337,8 @@ namespace Match3Engine
             // replaceable by the level, and not a collected goal item.
             Predicate<Slot> replaceCondition = (s) =>
                       CanReplaceChip(s, true) &&
-                       s.GetChip().powerup == Powerup.None &&
-                       s.GetChip().bonus == PowerupBonus.None && 
+                       s.GetChip().powerup == Chip.PowerupType.None &&
+                       s.GetChip().bonus == Chip.BonusType.None && 
                        logic.CanReplaceItem(s.GetChip().id) &&
                        !logic.CollectionItem(s.GetChip().id);
             FieldAssistant.main.GetSlots(replaceCondition, ref targetSlots);
@@ -425,7 +425,7 @@ namespace Match3Engine
 
         private IEnumerator StartFUE()
         {
-            var fueSettings = MonoSingleton<AssetBundlesLoader>.Instance.GetFUESettings();
+            var fueSettings = MonoSingleton<AssetBundlesLoader>.Instance.GetFUESettings(null, "FUESettings");
             FUEItem fueitem = null;
             yield return StartCoroutine(CheckDynamicFUE());
 
@@ -471,7 +471,7 @@ namespace Match3Engine
             // Raises matching while tutorials are checked, which holds the board still. StartFUE
             // later resets it to zero.
             matching++;
-            var fueSettings = MonoSingleton<AssetBundlesLoader>.Instance.GetFUESettings();
+            var fueSettings = MonoSingleton<AssetBundlesLoader>.Instance.GetFUESettings(null, "FUESettings");
             var fueData = MonoSingleton<Assets.Scripts.Core.StorageController>.Instance.data.fueData;
             int minLvl = -1;
             FUEItem mainFueItem = null;

@@ -794,6 +794,16 @@ namespace Match3Engine
             return 20;
         }
 
+        protected override void SetInstanceLayer(int layer)
+        {
+            if (GetChip()) GetChip().SetLayer(layer);
+        }
+
+        // A slot is the bottom of the stack: it sits on no other root.
+        public override AbilityRoot GetRoot() { return null; }
+
+        public override void SetRoot(AbilityRoot root) { Debug.LogErrorFormat("A slot cannot be put on a root. P.S. My name is {0}", transform.name); }
+
         public bool HasBlock()
         {
             // Unlike GetChip, this needs a SlotForChip component. BlockChip and ColorBox chips

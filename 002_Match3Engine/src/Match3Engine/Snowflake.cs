@@ -3,9 +3,7 @@ using Core.InputModule.Handlers;
 using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.ObjectPool;
-using Match3Logic.LevelEditor;
 using UnityEngine;
-using UnityQueryString;
 
 namespace Match3Engine
 {

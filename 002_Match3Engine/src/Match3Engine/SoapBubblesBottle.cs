@@ -232,8 +232,8 @@ namespace Match3Engine
 			// for one.
 			System.Predicate<Slot> condition = s =>
 				SessionAssistant.CanReplaceChip(s, true)
-				&& s.GetChip().powerup == Constants.Powerup.None
-				&& s.GetChip().bonus == Constants.Bonus.None
+				&& s.GetChip().powerup == Chip.PowerupType.None
+				&& s.GetChip().bonus == Chip.BonusType.None
 				&& SessionAssistant.logic.CanReplaceItem(s.GetChip().id)
 				&& !s.GetPortal()
 				&& s.GetChip().GetComponent<Panther>() == null
@@ -256,7 +256,7 @@ namespace Match3Engine
 			return FieldAssistant.main.GetRandomSlotToReplaceChip(true,
 				s => blacklist.Baned(s) == false
 				     && s.GetChip()
-				     && s.GetChip().powerup == Constants.Powerup.None
+				     && s.GetChip().powerup == Chip.PowerupType.None
 				     && SessionAssistant.logic.CanReplaceItem(s.GetChip().id));
 		}
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Match3Engine;
-using FruitMatch;
 
 namespace Match3Engine
 {

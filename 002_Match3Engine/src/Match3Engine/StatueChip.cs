@@ -2,7 +2,6 @@ using System;
 using Core.InputModule.Handlers;
 using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.ObjectPool;
-using Match3Logic.LevelEditor;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,7 +1,6 @@
 using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.ObjectPool;
-using Match3Engine.Splines;
 using UnityEngine;
 
 namespace Match3Engine

@@ -5,9 +5,7 @@ using static Match3Engine.Core.Ability.Interact;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.ObjectPool;
 using Match3Engine.Utility;
-using Match3Logic.LevelEditor;
 using UnityEngine;
-using UnityQueryString;
 
 namespace Match3Engine
 {

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Match3Engine;
-using Match3Engine.Audio;
-using Core.Pool;
 using Core.InputModule.Handlers;
 using DG.Tweening;
 using Match3Engine.Core;
@@ -18,7 +16,7 @@ namespace Match3Engine {
 
 
         protected override void AttackBox() {
-			PoolManager pManager = SessionAssistant.main.Pool;
+			ObjectPool.PoolManager pManager = SessionAssistant.main.Pool;
 			const string redEffect = "RedBoxCrash";
 			pManager.Pop(redEffect, new Match3Engine.ObjectPool.AutoPushParticleEffect.Memento() {
 				position = this.transform.position,
@@ -28,7 +26,7 @@ namespace Match3Engine {
 			// Clamps the power level so a level past the last effect still plays the strongest
 			// crush effect instead of indexing out of range.
 			string attackEffect = crushEffects[Mathf.Clamp(_powerLevel, 0, crushEffects.Length - 1)];
-			PoolManager pManager2 = SessionAssistant.main.Pool;
+			ObjectPool.PoolManager pManager2 = SessionAssistant.main.Pool;
 			pManager2.Pop(attackEffect, new Match3Engine.ObjectPool.AutoPushParticleEffect.Memento() {
 				position = this.transform.position,
 				rotation = Quaternion.identity

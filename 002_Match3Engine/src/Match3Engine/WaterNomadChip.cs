@@ -6,7 +6,6 @@ using Match3Engine.Core;
 using Match3Engine.Core.EventSystem;
 using Core.InputModule.Handlers;
 using UnityEngine;
-using Match3Engine.Audio;
 using Spine.Unity;
 using static Match3Engine.Core.Ability.Interact;
 

@@ -7,7 +7,6 @@ namespace Match3Level
     using UnityEngine.Serialization;
     using System.ComponentModel;
     using System.Xml.Serialization;
-    using Match3Bonus;
     
     [Serializable]
     public class LevelReward

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace MonthlyRewardEvent
 {
-	[NodeGroup("MonthlyOffer", null, false)]
+	[NodeGroup("MonthlyOffer")]
 	public class DailyRunnerPart : InGameEvents.EventPart
 	{
 		/// <summary>

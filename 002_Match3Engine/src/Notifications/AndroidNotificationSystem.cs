@@ -1,5 +1,4 @@
 using System;
-using AndroidCustomNotifications.Notifications;
 using InGameEvents;
 using Assets.Scripts.Quests;
 using UnityEngine;

@@ -1,9 +1,8 @@
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Cutscene.Actions;
 using Products;
 using UnityEngine;
 using Assets.Scripts.Core.EventSystem;
-using Assets.Scripts.Core.EventSystem.Events;
+using EventManager = Assets.Scripts.Core.EventSystem.EventManager;
 using InGameEvents;
 using Assets.Scripts.Core;
 using UnityEngine.Events;

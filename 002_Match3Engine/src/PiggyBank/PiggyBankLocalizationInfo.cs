@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.EventSystem.Events;
 using UnityEngine;
  
  namespace PiggyBank

@@ -6,7 +6,6 @@ using PiggyBank.Match3;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
-using Google2u;
 
 namespace PiggyBank
 {
@@ -238,7 +237,7 @@ namespace PiggyBank
 
             yield return new WaitForSeconds(flyDuration);
 
-            PoolManager poolManager = SessionAssistant.main.Pool;
+            Match3Engine.ObjectPool.PoolManager poolManager = SessionAssistant.main.Pool;
 
             string key = "GetElement_match3";
             var data = new AutoPushParticleEffect.Memento();

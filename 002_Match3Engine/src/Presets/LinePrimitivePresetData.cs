@@ -3,6 +3,7 @@ using UnityEngine.UI.Extensions;
 
 namespace Presets
 {
+	using Gradient = UnityEngine.Gradient;
 	/// <summary>
 	/// Line preset; OnEnable copies every serialized setting into runtime fields that the getters
 	/// return.

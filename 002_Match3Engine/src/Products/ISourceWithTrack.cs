@@ -1,8 +1,4 @@
-using Assets.Scripts.UI.Managers;
 using UnityEngine;
-using UI.Utility;
-using Assets.Scripts.Utils;
-using Modules.Analytics;
 
 
 namespace Products

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Assets.Scripts.Core;
-using Assets.Scripts.Quests.Products;
+using Products;
 
 namespace Rating
 {
@@ -167,7 +167,7 @@ public class RatingController : ScriptableObject
         public int level;
         public int pointsNeeded;
         [Expanded]
-        public Assets.Scripts.Quests.Products.BaseProductsPack pack;
+        public BaseProductsPack pack;
     }
 }
 

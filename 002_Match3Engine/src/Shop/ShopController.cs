@@ -1,5 +1,4 @@
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.UI._2Dx.Windows;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.UI.CustomClasses;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

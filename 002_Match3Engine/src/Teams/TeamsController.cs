@@ -5,10 +5,7 @@ using Assets.Scripts.Cutscene;
 using Assets.Scripts.Core;
 using Teams.Network;
 using UnityEngine.Events;
-using Assets.Scripts.UI.Windows;
 using Facebook.Unity;
-using Assets.Scripts.UI.Services;
-using Gameplay.Features.HeroTower.Scripts.Core.UI;
 
 namespace Teams
 {
@@ -523,7 +520,7 @@ namespace Teams
 							Description = serverTeam.d,
 							MinLevel = serverTeam.ml,
 							Badge = serverTeam.aid,
-							Type = (serverTeam.tt == 0) ? TeamType.Public : TeamType.Private,
+							Type = (serverTeam.tt == 0) ? TeamType.Opened : TeamType.Closed,
 							TeamCreaterId = serverTeam.ce,
 							Language = serverTeam.lg,
 							MembersCount = serverTeam.mc,
@@ -942,7 +939,7 @@ namespace Teams
 						Description = response.data.d,
 						MinLevel = response.data.ml,
 						Badge = response.data.aid,
-						Type = (response.data.tt == 0) ? TeamType.Public : TeamType.Private,
+						Type = (response.data.tt == 0) ? TeamType.Opened : TeamType.Closed,
 						TeamCreaterId = response.data.ce,
 						Language = response.data.lg,
 						MembersCount = response.data.mc,
@@ -1101,7 +1098,7 @@ namespace Teams
 						Description = teamsResponseData.d,
 						MinLevel = teamsResponseData.ml,
 						Badge = teamsResponseData.aid,
-						Type = (teamsResponseData.tt == 0) ? TeamType.Public : TeamType.Private,
+						Type = (teamsResponseData.tt == 0) ? TeamType.Opened : TeamType.Closed,
 						TeamCreaterId = teamsResponseData.ce,
 						Language = teamsResponseData.lg,
 						MembersCount = teamsResponseData.mc,

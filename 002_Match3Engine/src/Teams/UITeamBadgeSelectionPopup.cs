@@ -1,5 +1,4 @@
 using ControlledLayout;
-using Messenger;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,6 +5,7 @@ using Assets.Scripts.Cutscene;
 using Match3Engine;
 using Products;
 using UnityEngine;
+using InGameEvents;
 
 namespace Treasures
 {

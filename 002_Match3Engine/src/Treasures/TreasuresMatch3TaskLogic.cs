@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
 using Products;
+using InGameEvents;
 
 namespace Treasures
 {

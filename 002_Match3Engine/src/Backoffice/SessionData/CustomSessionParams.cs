@@ -77,11 +77,11 @@ namespace Backoffice.SessionData
         /// </summary>
         SParam paramValue;
 
-        public SessionParam(int id, string paramKeyId, string paramValueId)
+        public SessionParam(int attribute_id, string attribute_name, string attribute_value)
         {
-            this.id = id;
-            this.paramKeyId = paramKeyId;
-            this.paramValueId = paramValueId;
+            this.id = attribute_id;
+            this.paramKeyId = attribute_name;
+            this.paramValueId = attribute_value;
         }
 
         public string ParamKeyId

@@ -1,4 +1,3 @@
-using Calnenor.Ads;
 
 namespace CyroNia.SafetyResolver
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.Events;
-using MultibetControllerNamespace;
 using InGameEvents;
 
 namespace InGameEvents.FirstAtemptEvent

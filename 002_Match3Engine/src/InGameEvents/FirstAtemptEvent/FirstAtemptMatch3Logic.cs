@@ -5,11 +5,9 @@ using Products;
 using static EventData;
 
 using Match3Engine;
-using Match3Engine.CombinationSystem;
 
 using Facebook.Unity;
 
-using MultibetControllerNamespace;
 
 using Assets.Scripts.Cutscene;
 

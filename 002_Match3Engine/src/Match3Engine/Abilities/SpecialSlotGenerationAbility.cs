@@ -1,4 +1,3 @@
-using Manager;
 using Match3Engine;
 using Match3Engine.Core.Chipset;
 using Match3Engine.Creator;
@@ -102,7 +101,7 @@ namespace Match3Engine.Abilities
             
         }
 
-        public SlotGenerator.ChipCreatedEvent OnChipGenerated = new SlotGenerator.ChipCreatedEvent();
+        public SlotGenerator.ChipCreatedEvent OnChipGenerated;
 
         /// <summary>
         /// Must run before Update, since Update and Attack use slot and chipsetImpl set here.

@@ -1,10 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Zenject;
 using Match3Engine;
-using Match3Manage.StageContent;
-using Match3Content;
-using Match3Engine.Adds;
 using Match3Engine.Creator;
 namespace Match3Engine.Creator
 {

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Zenject;
 using Match3Engine;
-using Match3Manage.StageContent;
-using Match3Content;
-using Match3Engine.Adds;
 using Match3Engine.Creator;
 
 namespace Match3Engine.Creator

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using static Match3Engine.Core.Ability.Interact;
 
 namespace Match3Engine.Explosions
 {

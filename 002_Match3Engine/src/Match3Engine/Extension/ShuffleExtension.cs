@@ -1,6 +1,4 @@
-using Match3Engine.Core.Ability.Handling;
 using static Match3Engine.Core.Ability.Interact;
-using Match3Engine.Core.Ability.Resolving;
 using Match3Engine.Extension;
 
 namespace Match3Engine.Extension

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using DG.Tweening;
 
-using Utils;
 
 namespace Match3Engine.FUE
 {

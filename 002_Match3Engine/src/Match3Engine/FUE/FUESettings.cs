@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.MenusLogic.ContentFUE;
 using UnityEngine;
 
 namespace Match3Engine.FUE

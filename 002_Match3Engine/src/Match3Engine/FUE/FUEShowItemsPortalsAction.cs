@@ -6,7 +6,6 @@ using Assets.Scripts.Cutscene;
 using DG.Tweening;
 using UnityEngine.Events;
 
-using Utils;
 
 namespace Match3Engine.FUE
 {

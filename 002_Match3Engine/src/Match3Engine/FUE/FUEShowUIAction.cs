@@ -7,7 +7,6 @@ using Assets.Scripts.Cutscene;
 using DG.Tweening;
 using UnityEngine.Events;
 
-using Utils;
 
 namespace Match3Engine.FUE
 {

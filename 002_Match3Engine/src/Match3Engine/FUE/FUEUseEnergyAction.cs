@@ -9,7 +9,6 @@ using DG.Tweening;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-using Utils;
 
 namespace Match3Engine.FUE
 {

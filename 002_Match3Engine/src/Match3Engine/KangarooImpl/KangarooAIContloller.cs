@@ -4,7 +4,6 @@ using Match3Engine.Abilities;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Utility;
 using UnityEngine;
-using Match3Engine.Levels;
 
 namespace Match3Engine.KangarooImpl {
     /// <summary>

@@ -1,10 +1,6 @@
 using System;
 using Match3Engine;
-using Match3Engine.Levels;
 using Match3Engine.NewCreator;
-using Match3Engine.Services.Match3Levels;
-using Match3Engine.PlacementHelpers;
-using Match3Engine.PrefabLinkDrawing;
 
 using TMPro;
 using UnityEngine;
@@ -100,13 +96,13 @@ namespace Match3Engine.NewCreator {
       string key = match3KeyText.text;
       var levelsData = MonoSingleton<StorageController>.Instance.Progress.additionalMatch3Levels;
       var const1 = levelsData.Find(x => x.type == type && x.key == key);
-      // A registered type/key pair stores its own level number; otherwise only the Regular type
+      // A registered type/key pair stores its own level number; otherwise only the Default type
       // moves the main progress counter, and other unregistered types change no saved progress.
       if (const1 != null)
       {
         const1.level = numeric;
       }
-      else if (type == Match3Type.Regular)
+      else if (type == Match3Type.Default)
       {
         MonoSingleton<StorageController>.Instance.Progress.Match3Level = numeric;
       }

@@ -1,4 +1,3 @@
-using Match3Creator;
 using TMPro;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Match3Engine;
 using Match3Engine.Creator;
-using Match3Engine.PlacementHelpers;
 using Match3Engine.NewCreator;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Match3Engine;
-using Match3Engine.PlacementHelpers.Placeable;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Match3Engine.FUE;
 namespace Match3Engine.NewFUE
 {
     [Assets.Scripts.Cutscene.NodeGroup("Action")]

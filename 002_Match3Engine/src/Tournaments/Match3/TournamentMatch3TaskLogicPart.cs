@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
-using CustomUI.Extensions;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Explosions;

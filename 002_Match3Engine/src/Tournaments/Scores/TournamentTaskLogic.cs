@@ -216,7 +216,7 @@ namespace Tournaments.Scores
 					var flyDuration = flyObj.FlyTo(targetPosition, Vector3.one, 1f);
 					yield return new WaitForSeconds(flyDuration);
 				}
-				PoolManager poolManager = SessionAssistant.main.Pool;
+				Match3Engine.ObjectPool.PoolManager poolManager = SessionAssistant.main.Pool;
 				string poolElement = "GetElement_match3";
 				AutoPushParticleEffect.Memento memento = new AutoPushParticleEffect.Memento();
 				{

@@ -3,8 +3,6 @@ using DG.Tweening;
 using InGameEvents;
 using Match3Engine;
 using Match3Engine.ObjectPool;
-using Match3Engine.ObjectPool.UI;
-using Match3Engine.Scripts;
 using TMPro;
 using Tournaments.Match3;
 using UnityEngine;

@@ -1,12 +1,7 @@
 using System;
 using System.Threading;
-using Assets.CommonScripts.Custom.Zip;
-using Assets.CommonScripts.Debug;
 using Assets.Scripts.Cutscene;
 using UnityEngine;
-using Assets.Scripts.Core.LocalStorage;
-using DataTransfer;
-using UnityEngine.Emoji;
 using System.Collections.Generic;
 using static CharacterData;
 using CharacterSystem;

@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Cutscene
 {
-	using Progress;
 	using Quests;
 
 	/// <summary>

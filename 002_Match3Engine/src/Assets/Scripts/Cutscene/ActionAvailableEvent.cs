@@ -1,4 +1,5 @@
 using Assets.Scripts.Quests;
+using InGameEvents;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Scripting;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
-using Assets.Scripts.Utils;
 using Assets.Scripts.Quests;
-using Assets.Scripts.Quests.Conditions;
 using UnityEngine.Purchasing;
 
 namespace Assets.Scripts.Cutscene

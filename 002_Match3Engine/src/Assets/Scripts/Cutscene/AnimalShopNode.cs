@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Core.UI;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

@@ -1,5 +1,4 @@
 using Assets.Scripts.UI;
-using Assets.Scripts.UI.Popups;
 
 namespace Assets.Scripts.Cutscene {
 	[NodeGroup("UI")]

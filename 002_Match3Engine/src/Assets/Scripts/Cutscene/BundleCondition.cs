@@ -1,4 +1,3 @@
-using Assets.Scripts.Cutscene.Debugging.Attributes;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Cutscene.Debugging.Attributes;
 using Match3Engine;
 using UnityEngine;
 

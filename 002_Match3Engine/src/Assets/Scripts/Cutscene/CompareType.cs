@@ -1,12 +1,14 @@
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// Three-way comparison result; there is no combined greater-or-equal value.
+    /// Comparison kind. GreaterOrEqual is used only by ActionConditionMatch3Level;
+    /// CompareTypeUtility.Compare handles the three basic values.
     /// </summary>
     public enum CompareType
     {
         Greater,
         Equal,
-        Less
+        Less,
+        GreaterOrEqual
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Cutscene.Attributes;
 using Assets.Scripts.Quests;
 
 namespace Assets.Scripts.Cutscene

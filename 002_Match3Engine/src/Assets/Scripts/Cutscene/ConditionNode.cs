@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Assets.Scripts.Cutscene.Attributes;
 
 namespace Assets.Scripts.Cutscene
 {

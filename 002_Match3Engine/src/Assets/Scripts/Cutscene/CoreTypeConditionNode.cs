@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Cutscene.Attributes;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

@@ -1,4 +1,3 @@
-using Assets.Scripts.Cutscene.Attributes;
 
 namespace Assets.Scripts.Cutscene
 {
@@ -16,7 +15,7 @@ namespace Assets.Scripts.Cutscene
 
     public class CurrencyCondition : ConditionNode
     {
-        public SoftCurrencyType type;
+        public global::SoftCurrencyType type;
         public int amount;
         public CompareType compareType;
 
@@ -32,12 +31,5 @@ namespace Assets.Scripts.Cutscene
             
             _state = compareType.Compare(currency, amount);
         }
-    }
-
-    public enum CompareType
-    {
-        Greater,
-        Equal,
-        Less,
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Core;
-using Assets.Scripts.Cutscene.Attributes;
 
 namespace Assets.Scripts.Cutscene
 {

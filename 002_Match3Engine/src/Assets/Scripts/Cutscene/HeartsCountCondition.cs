@@ -1,4 +1,3 @@
-using Assets.Scripts.Cutscene.Attributes;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.UI.Windows;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.UI.Windows;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Cutscene.Attributes;
 using Match3Engine;
 
 namespace Assets.Scripts.Cutscene

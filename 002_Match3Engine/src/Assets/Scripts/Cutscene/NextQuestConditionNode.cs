@@ -1,4 +1,3 @@
-using Assets.Scripts.Cutscene.Attributes;
 using Assets.Scripts.Quests;
 
 namespace Assets.Scripts.Cutscene

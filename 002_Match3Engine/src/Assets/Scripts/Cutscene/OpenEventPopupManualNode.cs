@@ -1,5 +1,4 @@
 using InGameEvents;
-using Analytics;
 using Assets.Scripts.Cutscene;
 
 namespace Assets.Scripts.Cutscene

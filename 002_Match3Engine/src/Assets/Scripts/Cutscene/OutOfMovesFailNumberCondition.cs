@@ -1,4 +1,3 @@
-using Assets.Scripts.Cutscene.Attributes;
 using Match3Engine;
 using UnityEngine;
 

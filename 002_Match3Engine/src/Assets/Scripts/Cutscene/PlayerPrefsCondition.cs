@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Cutscene.Attributes;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.CharacterSystem;
 using System.Linq;
 
 namespace Assets.Scripts.Cutscene

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.CharacterSystem;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts.Progress;
 using Assets.Scripts.Quests;
 using UnityEngine;
 using System;

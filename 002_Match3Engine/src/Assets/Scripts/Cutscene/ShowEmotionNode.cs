@@ -3,7 +3,6 @@ using System;
 
 namespace Assets.Scripts.Cutscene
 {
-    using Assets.Scripts.CharacterSystem;
 
     [Serializable]
     [NodeGroup("Character")]

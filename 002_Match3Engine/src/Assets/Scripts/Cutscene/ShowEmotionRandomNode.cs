@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace Assets.Scripts.Cutscene
 {
-    using Assets.Scripts.CharacterSystem;
 
     /// <summary>
     /// Picks one emotion name at random from emotionsList and spawns it on the character.

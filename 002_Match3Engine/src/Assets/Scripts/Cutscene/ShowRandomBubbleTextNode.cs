@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.CharacterSystem;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.CharacterSystem;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Cutscene
 {
-	using Assets.Scripts.Progress;
 	using Assets.Scripts.Quests;
 	using System.Collections.Generic;
 	using UnityEngine;

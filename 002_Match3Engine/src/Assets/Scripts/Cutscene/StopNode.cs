@@ -1,7 +1,5 @@
-using Assets.Scripts.Progress;
 using Assets.Scripts.Quests;
 using System;
-using Assets.Scripts.CharacterSystem;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Cutscene.Debugging.Attributes;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Cutscene.Attributes;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Cutscene
 {
-	using Assets.Scripts.Kernel.Plugins.Tournaments;
 	using System;
 	using UnityEngine;
 

@@ -4,7 +4,6 @@ using Assets.Scripts.Quests;
 
 namespace Assets.Scripts.Cutscene
 {
-	using Analytics;
 
 	/// <summary>
 	/// Sends a quest completed analytics event and finishes at once.

@@ -2,8 +2,6 @@ using Match3Engine;
 using Match3Engine.Abilities;
 using Match3Engine.Extension;
 using Match3Engine.ObjectPool;
-using Match3Engine.ObjectPool.Specials;
-using Core.ControlModule;
 using UnityEngine;
 
 namespace Core.InputModule.Handlers {
@@ -203,14 +201,14 @@ namespace Core.InputModule.Handlers {
         }
         public void OnClick(Flowerbed flowerbed) {
             if (_selectedSlot == null) {
-                // Active ropes get their own sound. Of the remaining types only Box has a distinct
+                // Active ropes get their own sound. Of the remaining types only the box (DisActiveRopes) has a distinct
                 // effect, and every other type falls back to the generic poke without sound.
                 if (flowerbed.typeFlowerbed == Flowerbed.TypeFlowerBed.ActiveRopes) {
                     AudioAssistant.Shot("Click_Well");
                     SessionAssistant.main.Pool.Pop("PokeEffect", new AutoPushParticleEffect.Memento { position = flowerbed.transform.position, rotation = Quaternion.identity });;
                 } else {
                     switch (flowerbed.typeFlowerbed) {
-                        case Flowerbed.TypeFlowerBed.Box:
+                        case Flowerbed.TypeFlowerBed.DisActiveRopes:
                             AudioAssistant.Shot("Click_Box");
                             SessionAssistant.main.Pool.Pop("WoodTap", new AutoPushParticleEffect.Memento { position = flowerbed.transform.position, rotation = Quaternion.identity });
                             break;

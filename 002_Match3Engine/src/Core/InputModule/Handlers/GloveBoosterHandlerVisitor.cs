@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Match3Engine;
 using Match3Engine.Extension;
+using Abilities = Match3Engine.Abilities;
 
 namespace Core.InputModule.Handlers
 {
@@ -354,8 +355,8 @@ namespace Core.InputModule.Handlers
 		{
 			string swapAnimation = AnimationAssistant.main.GetSwapAnimation(swapSide);
 			string swapAnimationOposite = AnimationAssistant.main.GetSwapAnimationOposite(swapSide);
-			swappedChip.animController.PlayAnimation(swapAnimation, loop: false);
-			targetChip.animController.PlayAnimation(swapAnimationOposite, loop: false);
+			swappedChip.animController.PlayAnimation(swapAnimation, queue: false);
+			targetChip.animController.PlayAnimation(swapAnimationOposite, queue: false);
 			swappedChip.swappingState = targetChip.swappingState = true;
 			swappedChip.swappingAnim = targetChip.swappingAnim = true;
 			AnimationAssistant.main.ShowSwapEffect(swappedChip.transform.position, swapSide);

@@ -1,4 +1,3 @@
-using Core.Utilities;
 using UnityEngine;
 using Match3Engine.Abilities;
 using static Match3Engine.Core.Ability.Interact;

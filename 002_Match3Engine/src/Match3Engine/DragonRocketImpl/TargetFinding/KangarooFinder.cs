@@ -38,8 +38,8 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
           
           side = ability.Direction;
           
-          // Side.Nothing means no move is pending, so that kangaroo contributes no target.
-          if (side != Side.Nothing)
+          // Side.Null means no move is pending, so that kangaroo contributes no target.
+          if (side != Side.Null)
           {
             _cacheItemlist.Add(raw.parentSlot.slot[side]);
           }

@@ -35,8 +35,8 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
 
           var ability = raw.parentSlot.slot.GetAbility<Abilities.PantherPathAbility>();
           side = ability.Direction;
-          // A Direction of Side.Nothing means no move is pending, so that panther gives no target.
-          if (side != Side.Nothing)
+          // A Direction of Side.Null means no move is pending, so that panther gives no target.
+          if (side != Side.Null)
           {
             _cacheItemlist.Add(raw.parentSlot.slot[side]);
           }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Match3Engine.Logic.FieldAnalyzing.Hint
 {

@@ -1,6 +1,5 @@
 using Match3Engine.Logic.FieldAnalyzing.Common;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Match3Engine.Logic.FieldAnalyzing.Hint
 {

@@ -1,5 +1,4 @@
 using Match3Engine.Logic.FieldAnalyzing.Common;
-using UnityEngine.Assertions;
 
 namespace Match3Engine.Logic.FieldAnalyzing.Shuffle
 {

@@ -1,7 +1,6 @@
 using Match3Engine.Extension;
 using Match3Engine.Logic.FieldAnalyzing.Shuffle.Combination;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Match3Engine.Logic.FieldAnalyzing.Hint.Combination
 {

@@ -1,6 +1,5 @@
 using Match3Engine.Extension;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Match3Engine.Logic.FieldAnalyzing.Shuffle.Combination
 {

@@ -1,0 +1,8 @@
+/// <summary>
+/// The ad network the old ad manager uses.
+/// </summary>
+public enum AdvertisementSource
+{
+    UnityAds,
+    Supersonic
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The mixer groups AudioManager.GetMixer hands out.
+/// </summary>
+public enum AudioMixerGroupType
+{
+    SFX,
+    Music,
+}

@@ -1,0 +1,43 @@
+// Stand-in for Unity's UnityEngine.EventSystems.UIBehaviour: base of the UI components, with the engine messages as
+// overridable methods.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+
+        protected virtual void OnEnable() { }
+
+        protected virtual void Start() { }
+
+        protected virtual void OnDisable() { }
+
+        protected virtual void OnDestroy() { }
+
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+
+        protected virtual void OnValidate() { }
+
+        protected virtual void Reset() { }
+
+        protected virtual void OnRectTransformDimensionsChange() { }
+
+        protected virtual void OnBeforeTransformParentChanged() { }
+
+        protected virtual void OnTransformParentChanged() { }
+
+        protected virtual void OnDidApplyAnimationProperties() { }
+
+        protected virtual void OnCanvasGroupChanged() { }
+
+        protected virtual void OnCanvasHierarchyChanged() { }
+
+        public bool IsDestroyed()
+        {
+            return this == null;
+        }
+    }
+}

@@ -1,0 +1,139 @@
+// Stand-in engine (no Unity counterpart as a type): how Resources and AssetBundle read assets from folders.
+// An asset at path P (relative to the folder, without extension, or with Unity's extension like ".asset"):
+//   TextAsset         the file P.txt/.xml/.json/.bytes/.csv (or P itself)
+//   ScriptableObject  the JSON file P.json or P.asset.json: CreateInstance + JsonUtility.FromJsonOverwrite;
+//                     a "$type" member names the class when the caller asks for a base class
+//   GameObject or a component   P.prefab.json if present: {"ComponentClass": {its fields}, ...} built as a
+//                     prefab; else a blank placeholder prefab named after P's last part
+//   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine.StandIn
+{
+    internal static class AssetFiles
+    {
+        static readonly string[] TextExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml" };
+
+        internal static bool IsArt(Type type)
+        {
+            return !typeof(TextAsset).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(Object);
+        }
+
+        // basePath + one of the extensions; a name given with Unity's ".asset"/".prefab" is tried without it too.
+        static string FirstExisting(string basePath, params string[] extensions)
+        {
+            foreach (string ext in extensions)
+                if (File.Exists(basePath + ext)) return basePath + ext;
+            foreach (string unityExt in new[] { ".asset", ".prefab" })
+                if (basePath.EndsWith(unityExt, StringComparison.OrdinalIgnoreCase))
+                    return FirstExisting(basePath.Substring(0, basePath.Length - unityExt.Length), extensions);
+            return null;
+        }
+
+        static string ShortName(string path)
+        {
+            string n = path.Replace('\\', '/');
+            int slash = n.LastIndexOf('/');
+            if (slash >= 0) n = n.Substring(slash + 1);
+            int dot = n.IndexOf('.');
+            return dot > 0 ? n.Substring(0, dot) : n;
+        }
+
+        // Loads the asset at basePath (folder + relative path); null when the data is not there.
+        internal static Object Load(string basePath, Type type)
+        {
+            string name = ShortName(basePath);
+            if (typeof(TextAsset).IsAssignableFrom(type))
+            {
+                string file = File.Exists(basePath) ? basePath : FirstExisting(basePath, TextExtensions);
+                return file == null ? null : new TextAsset(File.ReadAllBytes(file), name);
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))
+            {
+                string file = FirstExisting(basePath, ".json", ".asset.json");
+                if (file != null)
+                {
+                    Object so = LoadScriptable(file, type, name);
+                    if (so != null || type != typeof(Object)) return so;
+                }
+                if (type != typeof(Object)) return null;
+                return Load(basePath, typeof(TextAsset));
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                string file = FirstExisting(basePath, ".prefab.json");
+                GameObject prefab = file != null ? LoadPrefab(file, name) : (GameObject)Placeholders.Named(typeof(GameObject), name);
+                if (prefab == null || type == typeof(GameObject)) return prefab;
+                return prefab.GetComponent(type);
+            }
+            return Placeholders.Blank(type, name);
+        }
+
+        static ScriptableObject LoadScriptable(string file, Type type, string name)
+        {
+            string json = File.ReadAllText(file);
+            Type concrete = type;
+            using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
+            {
+                JsonElement t;
+                if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("$type", out t))
+                {
+                    Type named = TypeFinder.Find(t.GetString(), typeof(ScriptableObject));
+                    if (named != null && type.IsAssignableFrom(named)) concrete = named;
+                }
+            }
+            if (concrete.IsAbstract || concrete == typeof(ScriptableObject) || concrete == typeof(Object)) return null;
+            ScriptableObject so = Engine.CreateScriptableObject(concrete, name);
+            JsonUtility.FromJsonOverwrite(json, so);
+            Placeholders.Fill(so, null, 0);
+            Engine.AwakeScriptableObject(so);
+            return so;
+        }
+
+        static GameObject LoadPrefab(string file, string name)
+        {
+            Engine.Suspend();
+            try
+            {
+                GameObject go = Placeholders.CreateRoot(name, Type.EmptyTypes, true);
+                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+                    foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+                    {
+                        Type ct = TypeFinder.Find(p.Name, typeof(Component));
+                        if (ct == null || ct.IsAbstract)
+                        {
+                            Debug.LogWarning("Prefab " + file + ": no component class " + p.Name);
+                            continue;
+                        }
+                        Component c = Engine.AddComponent(go, ct);
+                        if (c == null) continue;
+                        if (p.Value.ValueKind == JsonValueKind.Object) JsonUtility.FromJsonOverwrite(p.Value.GetRawText(), c);
+                        Placeholders.Fill(c, go, 0);
+                    }
+                return go;
+            }
+            finally
+            {
+                Engine.Resume();
+            }
+        }
+
+        // The assets under a folder, as relative paths (a data file's ".json" left out: "X.asset.json" is "X.asset").
+        internal static List<string> List(string folder)
+        {
+            List<string> result = new List<string>();
+            if (!Directory.Exists(folder)) return result;
+            foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+            {
+                string rel = Path.GetRelativePath(folder, file).Replace('\\', '/');
+                if (rel.EndsWith(".json", StringComparison.OrdinalIgnoreCase)) rel = rel.Substring(0, rel.Length - 5);
+                if (!result.Contains(rel)) result.Add(rel);
+            }
+            result.Sort(StringComparer.Ordinal);
+            return result;
+        }
+    }
+}

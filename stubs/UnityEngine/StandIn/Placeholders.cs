@@ -1,0 +1,183 @@
+// Stand-in engine: placeholders for what Unity would take from scene and prefab data, which does not exist
+// here. When the host builds a scene root or a prefab, each null serialized field of a Unity object type
+// gets a blank object of the declared type, a few levels deep (Host.PlaceholderDepth): a GameObject or a
+// component on a new child GameObject (or on a prefab when the field's name says "prefab"), a
+// ScriptableObject, a blank asset. Lists stay empty. A placeholder GameObject asked for a component it lacks
+// adds a blank one. Named(...) gives the blank asset a data file names (cached per type and name).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.StandIn
+{
+    internal static class Placeholders
+    {
+        static readonly Dictionary<string, Object> s_Named = new Dictionary<string, Object>();
+
+        internal static void Reset() { s_Named.Clear(); }
+
+        // Fills target (a component, a ScriptableObject or a [Serializable] value inside one) at the given depth.
+        internal static void Fill(object target, GameObject owner, int depth)
+        {
+            Fill(target, owner, depth, 0);
+        }
+
+        static void Fill(object target, GameObject owner, int depth, int nesting)
+        {
+            if (target == null || depth >= Host.PlaceholderDepth) return;
+            Engine.Suspend();
+            try
+            {
+                foreach (FieldInfo f in SerializedFields.Get(target.GetType()))
+                {
+                    Type t = f.FieldType;
+                    if (typeof(Object).IsAssignableFrom(t))
+                    {
+                        if ((Object)f.GetValue(target) != null) continue;
+                        Object made = Make(t, f.Name, owner, depth + 1);
+                        if (made != null) f.SetValue(target, made);
+                    }
+                    else if (nesting < 3 && t.IsClass && t != typeof(string) && !t.IsArray && !SerializedFields.IsList(t))
+                    {
+                        Fill(f.GetValue(target), owner, depth, nesting + 1);
+                    }
+                }
+            }
+            finally
+            {
+                Engine.Resume();
+            }
+        }
+
+        static Object Make(Type t, string name, GameObject owner, int depth)
+        {
+            bool prefab = owner == null || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            if (t == typeof(GameObject)) return NewGameObject(name, owner, depth, prefab, false);
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+                GameObject go = NewGameObject(name, owner, depth, prefab, t == typeof(RectTransform));
+                if (typeof(Transform).IsAssignableFrom(t)) return go.m_Transform;
+                Component c = Engine.AddComponent(go, t);
+                Fill(c, go, depth);
+                return c;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(t))
+            {
+                if (t.IsAbstract) return null;
+                ScriptableObject so = Engine.CreateScriptableObject(t, name);
+                Fill(so, null, depth);
+                Engine.AwakeScriptableObject(so);
+                return so;
+            }
+            return Blank(t, name);
+        }
+
+        static GameObject NewGameObject(string name, GameObject owner, int depth, bool asset, bool rect)
+        {
+            rect |= owner != null && owner.m_Transform is RectTransform;
+            GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            go.m_PlaceholderDepth = depth;
+            if (asset) Engine.MakeAsset(go);
+            else Engine.SetParent(go.m_Transform, owner.m_Transform, false);
+            return go;
+        }
+
+        // A placeholder GameObject asked for a component it lacks: the missing prefab would have held it.
+        internal static Component AddMissing(GameObject go, Type type)
+        {
+            if (go.m_PlaceholderDepth < 0 || go.m_Destroyed || type.IsAbstract || type.IsInterface
+                || !typeof(Component).IsAssignableFrom(type) || typeof(Transform).IsAssignableFrom(type)) return null;
+            Engine.Suspend();
+            try
+            {
+                Component c = Engine.AddComponent(go, type);
+                if (c != null) Fill(c, go, go.m_PlaceholderDepth);
+                return c;
+            }
+            finally
+            {
+                Engine.Resume();
+            }
+        }
+
+        // A root object the host builds (a scene root or a test's object): its fields get placeholders.
+        internal static GameObject CreateRoot(string name, Type[] components, bool asset)
+        {
+            Engine.Suspend();
+            try
+            {
+                bool rect = Array.IndexOf(components, typeof(RectTransform)) >= 0;
+                GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+                go.m_PlaceholderDepth = 0;
+                if (asset) Engine.MakeAsset(go);
+                foreach (Type t in components)
+                {
+                    if (typeof(Transform).IsAssignableFrom(t)) continue;
+                    Component c = Engine.AddComponent(go, t);
+                    Fill(c, go, 0);
+                }
+                return go;
+            }
+            finally
+            {
+                Engine.Resume();
+            }
+        }
+
+        // The blank asset a data file names. For a GameObject or a component type, a prefab: the name is the
+        // class name of the component it holds (a GameObject of another name holds nothing, and fills as asked).
+        internal static Object Named(Type t, string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            string key = t.FullName + "|" + name;
+            Object found;
+            if (s_Named.TryGetValue(key, out found) && found != null) return found;
+            Object made;
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            {
+                Type ct = TypeFinder.Find(name, typeof(Component));
+                if (ct != null && (ct.IsAbstract || !t.IsAssignableFrom(ct) && t != typeof(GameObject))) ct = null;
+                if (ct == null && t != typeof(GameObject) && !t.IsAbstract) ct = t;
+                GameObject go = CreateRoot(name, ct == null ? Type.EmptyTypes : new[] { ct }, true);
+                made = t == typeof(GameObject) ? go : ct == null ? null : go.GetComponent(ct);
+            }
+            else if (typeof(ScriptableObject).IsAssignableFrom(t))
+            {
+                made = Resources.Load(name, t);
+                if (made == null && !t.IsAbstract) made = Make(t, name, null, 0);
+            }
+            else made = Blank(t, name);
+            if (made != null) s_Named[key] = made;
+            return made;
+        }
+
+        // A blank engine asset (Sprite, Texture2D, AudioClip, Material...) of that name.
+        internal static Object Blank(Type t, string name)
+        {
+            if (t.IsAbstract || t.IsInterface) return null;
+            Object o = SerializedFields.NewInstance(t) as Object;
+            if (o == null)
+            {
+                ConstructorInfo best = null;
+                foreach (ConstructorInfo c in t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (best == null || c.GetParameters().Length < best.GetParameters().Length) best = c;
+                if (best == null) return null;
+                ParameterInfo[] ps = best.GetParameters();
+                object[] args = new object[ps.Length];
+                for (int i = 0; i < ps.Length; i++)
+                    args[i] = ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
+                try
+                {
+                    o = best.Invoke(args) as Object;
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
+            }
+            if (o != null) o.name = name;
+            return o;
+        }
+    }
+}
