@@ -20,6 +20,56 @@ public class AnalyticsConstants
 		Rewarded
 	}
 
+	/// <summary>
+	/// Movement source type ids (movement_source_type_id) by name.
+	/// </summary>
+	public enum ProductMovementSource
+	{
+		Location = GS_MOVEMENT_SOURCE_TYPE_LOCATION
+	}
+
+	/// <summary>
+	/// Movement source ids (movement_source_id) by name.
+	/// </summary>
+	public static class ProductMovementSourceString
+	{
+		public const string Location = GS_MOVEMENT_SOURCE_ID_LOCATION;
+	}
+
+	/// <summary>
+	/// Product action ids (product_action_id) of things the game itself gives or takes.
+	/// </summary>
+	public enum ProductMovementType
+	{
+		ReceivedByPlayerFromApp = GS_PRODUCT_ACTION_RECEIVE,
+		SpendedByPlayerFromApp = GS_PRODUCT_ACITON_SPEND
+	}
+
+	/// <summary>
+	/// Product action ids (product_action_id) of rewards.
+	/// </summary>
+	public enum ProductMovementActionId
+	{
+		Rewarded = GS_PRODUCT_ACTION_RECEIVED_AS_REWARD
+	}
+
+	/// <summary>
+	/// Movement source type of income the game pays out on the map (business buildings): the
+	/// location.
+	/// </summary>
+	public enum MovementSourceType
+	{
+		ReceivedFromGame = GS_MOVEMENT_SOURCE_TYPE_LOCATION
+	}
+
+	/// <summary>
+	/// Product action id of income paid as a reward.
+	/// </summary>
+	public enum ProductActionType
+	{
+		Reward = GS_PRODUCT_ACTION_RECEIVED_AS_REWARD
+	}
+
     public const string PARAM_NONE = "none";
 
     public const string DEFAULT_KEY = "";
@@ -960,7 +1010,7 @@ public class AnalyticsConstants
 				productID = AnalyticsConstants.GS_PRODUCT_GOLD_ID;
 				productName = AnalyticsConstants.GS_PRODUCT_GOLD;
 				break;
-			case SoftCurrencyType.Keys:
+			case SoftCurrencyType.Stars: // reported as the Keys product (quest prices; see UINotEnoughKeysWindow)
 				productID = AnalyticsConstants.GS_PRODUCT_KEYS_ID;
 				productName = AnalyticsConstants.GS_PRODUCT_KEYS;
 				break;

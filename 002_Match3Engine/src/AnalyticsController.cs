@@ -39,6 +39,55 @@ public class AnalyticsController : MonoSingleton<AnalyticsController>
 		}
 	}
 
+	/// <summary>
+	/// An ad event, handed to the ad handlers as their DTOAd.
+	/// </summary>
+	public void TrackAd(TrackAdData data)
+	{
+		DTOAd dto = new DTOAd
+		{
+			target = data.target,
+			end = data.end,
+			rewardType = data.rewardType,
+			rewardCount = data.rewardCount,
+			sourceTypeId = data.sourceTypeId,
+			isDepositor = data.isDepositor,
+			levelId = data.levelId
+		};
+		Call<IAdsHandler>(x => x.Ad(dto));
+	}
+
+	public void TrackCoinsReceived(int coinsReceived, TrackCoinsData data)
+	{
+		Call<ICoinsHandler>(x => x.CoinsReceived(coinsReceived, data));
+	}
+
+	/// <summary>
+	/// A completed quest, handed to the quest handlers as their DTOQuest.
+	/// </summary>
+	public void TrackQuestComplete(TrackQuestData data)
+	{
+		DTOQuest dto = new DTOQuest
+		{
+			taskId = data.taskId,
+			taskType = data.taskType,
+			taskActionId = data.taskActionId,
+			currencySpent = data.currencySpent,
+			levelId = data.levelId,
+			locationUnlocked = data.locationUnlocked,
+			currencyBalance = data.currencyBalance
+		};
+		Call<IQuestHandler>(x => x.QuestComplete(dto));
+	}
+
+	/// <summary>
+	/// The tournament scores after a level.
+	/// </summary>
+	public void TrackTournament(TrackTournamentData data)
+	{
+		Call<ITournamentsHandler>(x => x.TournamentUpdate(data));
+	}
+
 	protected override void Init()
 	{
 		DontDestroyOnLoad(gameObject);

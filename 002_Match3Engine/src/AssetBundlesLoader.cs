@@ -136,7 +136,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
 
     #region Asset Bundles load
 
-    public T GetResourceAsset<T>(string bundleName, string path, string assetName, string extension, bool useAssetsCache = true)
+    public T GetResourceAsset<T>(string bundleName, string path, string assetName, string extension = "asset", bool useAssetsCache = true)
         where T : Object {
         // Resource assets resolve to "Assets/Prefabs/ResBundles/<path>/<name>.<ext>".
         string fullPath = string.Format("{0}/{1}/{2}.{3}", "Assets/Prefabs/ResBundles", path, assetName, extension);
@@ -269,7 +269,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
             assetName, "asset");
     }
 
-    public TextStyleAtlassesSettings GetTextStyleAtlassesSettings(string path, string assetName) {
+    public TextStyleAtlassesSettings GetTextStyleAtlassesSettings(string path = null, string assetName = "TextStyleAtlassesSettings") {
         return GetSettingsAsset<ScriptableObject>("settings", path,
             assetName, "asset") as TextStyleAtlassesSettings;
     }
@@ -324,7 +324,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
     }
 
     public T GetSettingsAsset<T>(string bundleName, string path, string assetName,
-        string extension) where T : Object {
+        string extension = "asset") where T : Object {
         string fullPath;
 
         // A null or empty path drops the middle segment, giving

@@ -17,9 +17,9 @@ public class CoroutineQueue
 
 	private int _active;
 
-	public CoroutineQueue(int maxActive, Func<IEnumerator, Coroutine> starter)
+	public CoroutineQueue(uint maxActive, Func<IEnumerator, Coroutine> starter)
 	{
-		_maxActive = Math.Max(1, maxActive);
+		_maxActive = (int)Math.Max(1u, maxActive);
 		_starter = starter;
 	}
 

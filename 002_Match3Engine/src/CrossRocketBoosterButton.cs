@@ -233,14 +233,14 @@ public class CrossRocketBoosterButton : MonoBehaviour
 	{
 		if (MonoSingleton<GameController>.Instance.IsBoosterSelected(BoosterType.CrossRocket))
 		{
-			ControlAssistant.main.SwitchContext(Match3Engine.Core.InputModule.Handlers.DefaultHandlerVisitor.GetInstance());
+			ControlAssistant.main.SwitchContext(Core.InputModule.Handlers.DefaultHandlerVisitor.GetInstance());
 			MonoSingleton<GameController>.Instance.DeselectBooster(BoosterType.CrossRocket);
 			SwitchTaskPanel();
 			ActiveBaseElements(false);
 		}
 		else
 		{
-			ControlAssistant.main.SwitchContext(Match3Engine.Core.InputModule.Handlers.CrossRocketBoosterHandlerVisitor.GetInstance());
+			ControlAssistant.main.SwitchContext(Core.InputModule.Handlers.CrossRocketBoosterHandlerVisitor.GetInstance());
 			MonoSingleton<GameController>.Instance.SelectBooster(BoosterType.CrossRocket);
 			SwitchTaskPanel();
 			ActiveBaseElements(true);

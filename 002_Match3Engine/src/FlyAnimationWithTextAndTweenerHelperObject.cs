@@ -21,7 +21,7 @@ public class FlyAnimationWithTextAndTweenerHelperObject : FlyAnimationWithTextOb
             UnityEngine.Random.Range(0.8f, 1f);
 
         var tween = tweenHelper.Play(transform, transform.position, pos, tweenId, 
-            canvasGroup: canvasGroup, duration: duration);
+            targetCanvasGroup: canvasGroup, duration: duration);
 
         // The returned duration is used by callers to destroy the object, so it must match the
         // tween length.

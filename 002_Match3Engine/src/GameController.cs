@@ -1095,13 +1095,13 @@ public class GameController : MonoSingleton<GameController>
     public bool TrySpendCoins(int amount)
     {
         bool hasCurrency = StorageController.Instance.Progress.HasCurrency(SoftCurrencyType.Coins, amount);
-        bool hasCurrencyWithDevToDev = hasCurrency && StorageController.Instance.Progress.HasCurrency(SoftCurrencyType.DevToDevCoins, amount);
 
-        if (hasCurrencyWithDevToDev || !CameraController.Instance._currentLocationSettings.Spendable)
+        // This version has no per-location settings (no non-spendable location): coins are spent
+        // when the balance covers them, and every spend counts towards the day's DevToDev total.
+        if (hasCurrency)
         {
             AddCurrency(amount * -1, SoftCurrencyType.Coins);
-            if (CameraController.Instance._currentLocationSettings.Spendable)
-                StorageController.Instance.Progress.SpendDevToDevCoins(amount);
+            StorageController.Instance.Progress.SpendDevToDevCoins(amount);
             return true;
         }
         return false;
@@ -1199,7 +1199,7 @@ public class GameController : MonoSingleton<GameController>
         }
     }
 
-    public int GetMatch3Level(string key, Match3Type type)
+    public int GetMatch3Level(string key, Match3Type type = Match3Type.Default)
     {
         if (type == Match3Type.Default && string.IsNullOrEmpty(key))
         {

@@ -433,7 +433,7 @@ public class HUDController : MonoSingleton<HUDController> {
     Instance.SettingsPanelTrans.HideElement();
   }
 
-  public static void ShowAlice( bool happy ) {
+  public static void ShowAlice( bool happy = false ) {
     if ( happy ) {
       Instance.characterWin.ShowElement();
     } else {
@@ -441,7 +441,7 @@ public class HUDController : MonoSingleton<HUDController> {
     }
   }
 
-  public static void HideAlice( bool happy ) {
+  public static void HideAlice( bool happy = false ) {
     if ( happy ) {
       Instance.characterWin.HideElement();
     } else {

@@ -1,28 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Instantiates a copy of a component's object for the calling object: under parent (the
-/// original's own parent when none is given), placed first or last among its siblings, and
-/// switched on or off when active is given (otherwise it keeps the original's state).
+/// Instantiates a copy of a component's object for the calling object (any object; it only names
+/// who asks): under parent (the original's own parent when none is given), placed first or last
+/// among its siblings, and switched on or off when active is given (otherwise it keeps the
+/// original's state).
 /// </summary>
 public static class InstantiateExtension
 {
-	public static T InstantiateClone<T>(this Component owner, T original, Transform parent = null, Sibling sibling = Sibling.SetAsLastSibling, bool? active = null, bool worldPositionStays = false) where T : Component
+	public static T InstantiateClone<T>(this object owner, T original, Transform parent = null, Sibling sibling = Sibling.SetAsLastSibling, bool? active = null, bool worldPositionStays = false) where T : Component
 	{
 		return Clone(original, parent, sibling, active, worldPositionStays);
 	}
 
-	public static T InstantiateClone<T>(this Component owner, T original, Sibling sibling, bool? active = null) where T : Component
-	{
-		return Clone(original, null, sibling, active, false);
-	}
-
-	public static T InstantiateClone<T>(this GameObject owner, T original, Transform parent = null, Sibling sibling = Sibling.SetAsLastSibling, bool? active = null, bool worldPositionStays = false) where T : Component
-	{
-		return Clone(original, parent, sibling, active, worldPositionStays);
-	}
-
-	public static T InstantiateClone<T>(this GameObject owner, T original, Sibling sibling, bool? active = null) where T : Component
+	public static T InstantiateClone<T>(this object owner, T original, Sibling sibling, bool? active = null) where T : Component
 	{
 		return Clone(original, null, sibling, active, false);
 	}

@@ -49,9 +49,9 @@ public class InvokeHelper : MonoSingleton<InvokeHelper>
 		Runner.StartCoroutine(WaitRoutine(() => action(arg), yieldInstruction));
 	}
 
-	public static int Invoke<T>(Action<T> action, T arg, float delay)
+	public static int Invoke<T>(Action<T> action, T arg, float delay, bool repeat = false)
 	{
-		return Invoke(() => action(arg), delay, false);
+		return Invoke(() => action(arg), delay, repeat);
 	}
 
 	public static int Invoke<T1, T2>(Action<T1, T2> action, T1 arg1, T2 arg2, float delay)

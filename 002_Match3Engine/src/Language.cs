@@ -13,11 +13,19 @@ public static class Language
 {
 	private const string LANGUAGE_KEY = "Language";
 
+	private const string TEXT_BUNDLE = "settings_text";
+
 	private static LanguageSettings _settings;
 
 	private static LanguageCode? _currentLanguage;
 
 	private static readonly Dictionary<string, Dictionary<string, string>> _sheets = new Dictionary<string, Dictionary<string, string>>();
+
+	/// <summary>
+	/// Sheets that could not be read, with whether the text bundle was loaded then; such a sheet is
+	/// looked for again only once the bundle's state has changed.
+	/// </summary>
+	private static readonly Dictionary<string, bool> _missingSheets = new Dictionary<string, bool>();
 
 	/// <summary>
 	/// Fires when a requested switch could not be made; the language stays as it was.
@@ -139,11 +147,13 @@ public static class Language
 			return;
 		}
 		_sheets.Clear();
+		_missingSheets.Clear();
 		_currentLanguage = code;
 		if (GetSheet(settings.predefSheetTitle) == null && GetSheet(settings.defaultSheetTitle) == null)
 		{
 			Debug.LogWarningFormat("No texts for language {0}", code);
 			_sheets.Clear();
+			_missingSheets.Clear();
 			_currentLanguage = previous;
 			EventHelper.SafeCall(OnAbortSwitch);
 			return;
@@ -174,12 +184,19 @@ public static class Language
 		{
 			return sheet;
 		}
+		bool bundleLoaded = MonoSingleton<AssetBundlesLoader>.HasInstance && MonoSingleton<AssetBundlesLoader>.Instance.IsAssetBundleLoaded(TEXT_BUNDLE);
+		bool loadedAtMiss;
+		if (_missingSheets.TryGetValue(sheetTitle, out loadedAtMiss) && loadedAtMiss == bundleLoaded)
+		{
+			return null;
+		}
 		LanguageAsset asset = ResourceManager.GetLanguageFileAsset(CurrentLanguage(), sheetTitle);
 		if (asset == null)
 		{
-			// Not kept, so the sheet is read once its bundle has loaded.
+			_missingSheets[sheetTitle] = bundleLoaded;
 			return null;
 		}
+		_missingSheets.Remove(sheetTitle);
 		sheet = asset.ToDictionary();
 		_sheets[sheetTitle] = sheet;
 		return sheet;

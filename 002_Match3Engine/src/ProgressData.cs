@@ -352,6 +352,23 @@ public class ProgressData : BaseData, ISerializationCallbackReceiver
         return m_Currency.ContainsKey((int)type);
     }
 
+    /// <summary>
+    /// True when the currency is tracked and its balance covers amount.
+    /// </summary>
+    public bool HasCurrency(SoftCurrencyType type, int amount)
+    {
+        int value;
+        return Currency.TryGetValue((int)type, out value) && value >= amount;
+    }
+
+    /// <summary>
+    /// At least one heart left to take.
+    /// </summary>
+    public bool HasEnoughHearts()
+    {
+        return Hearts > 0;
+    }
+
     public int GetCurrency(SoftCurrencyType type = SoftCurrencyType.Stars)
     {
         return Currency[(int)type];

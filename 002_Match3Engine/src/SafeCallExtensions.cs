@@ -1,7 +1,8 @@
 using System;
+using UnityEngine.Events;
 
 /// <summary>
-/// action.SafeCall(...) for delegates that may be null; the work is EventHelper.SafeCall's.
+/// action.SafeCall(...) for delegates and UnityEvents that may be null; the work is EventHelper.SafeCall's.
 /// </summary>
 public static class SafeCallExtensions
 {
@@ -18,5 +19,15 @@ public static class SafeCallExtensions
 	public static void SafeCall<T1, T2>(this Action<T1, T2> action, T1 param1, T2 param2)
 	{
 		EventHelper.SafeCall(action, param1, param2);
+	}
+
+	public static void SafeCall(this UnityEvent action)
+	{
+		EventHelper.SafeCall(action);
+	}
+
+	public static void SafeCall<T>(this UnityEvent<T> action, T param)
+	{
+		EventHelper.SafeCall(action, param);
 	}
 }

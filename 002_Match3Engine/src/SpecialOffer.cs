@@ -44,7 +44,7 @@ public abstract class SpecialOffer : ISpecialOffer
     {
         var currency = CurrencyTypeExtensions.GetCurrencyType(json["type"]);
 
-        if (currency == CurrencyType.Store)
+        if (currency == CurrencyType.RealMoney)
         {
             // Store offers with a non-empty "segments" array get the advanced type; an absent
             // array counts as empty.

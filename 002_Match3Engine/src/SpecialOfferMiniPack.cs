@@ -27,7 +27,7 @@ public abstract class SpecialOfferMiniPack : ISpecialOffer, IOfferMiniPack
     {
         var currency = CurrencyTypeExtensions.GetCurrencyType(json["type"]);
 
-        if (currency == CurrencyType.Store)
+        if (currency == CurrencyType.RealMoney)
         {
             var offer = new StoreSpecialOfferMiniPack();
             offer.InitByJSON(json, parrent.OfferVersion);

@@ -115,7 +115,7 @@ public class TaskPanelHelperView : MonoBehaviour
 			_goalCounter.text = $"{count}/{_goalCount}";
 			// Passes the previous progress so the bar can animate from the old value to the new
 			// one.
-			_progressBar.SetData(_goalCount, count, _currentProgress, fast: true);
+			_progressBar.SetData(_goalCount, count, _currentProgress, needAnimation: true);
 			_currentProgress = count;
 			if (_currentProgress == _goalCount)
 			{

@@ -73,7 +73,7 @@ public class UIAdvertisementPopup : UIPopupWindow
     }
 
     /// <summary>
-    /// Cached on first read, so later changes to the manager's rewards are not seen by this popup.
+    /// Cached on first read from the game's pack storage under PackName.
     /// </summary>
     public virtual WeightedProductsPack GiftsPack
     {
@@ -81,7 +81,7 @@ public class UIAdvertisementPopup : UIPopupWindow
         {
             if (giftsPack == null)
             {
-                giftsPack = MonoSingleton<AdvertisementManager>.Instance.rewards;
+                giftsPack = MonoSingleton<GameController>.Instance.ProductPackStorage.GetPack<WeightedProductsPack>(PackName);
             }
 
             return giftsPack;
@@ -135,12 +135,11 @@ public class UIAdvertisementPopup : UIPopupWindow
     }
 
     /// <summary>
-    /// The request refers to the reward by its index in the pack, so the pack order must match
-    /// wherever the request is resolved. A product missing from Products gives an index of -1.
+    /// The request refers to the reward by its pack key and product id (a pack request).
     /// </summary>
     protected virtual RequestInfo GetRequest(UIBaseProduct gift)
     {
-        return new RequestInfo(null, RequestInfo.RequestType.Gift, GiftsPack.Products.IndexOf((WeightedProduct)gift.Origin), PackName);
+        return new PackRequestInfo((Product)gift.Origin);
     }
 
     /// <summary>
@@ -186,7 +185,7 @@ public class UIAdvertisementPopup : UIPopupWindow
         {
             RequestInfo request = GetRequest(gift.Gift);
 
-            MonoSingleton<RequestsManager>.Instance.AddRequest(request);
+            MonoSingleton<RequestsManager>.Instance.AddPackRequest(request.Product);
         }
         TrackAdsAnalytics(gift);
     }

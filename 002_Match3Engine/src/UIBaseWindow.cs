@@ -6,9 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Base of every window. A window lives under UIMainController's windows root (or under its parent
 /// window), is found by nameId, and stays inactive until it is opened. Opening and closing go
-/// through the states OpenAnimation -> Opened and CloseAnimation -> Closed; when the window has a
-/// windowAnimation the final state comes after the animation has finished playing, on a later
-/// frame.
+/// through the states OpenAnimation -> Opened and CloseAnimation -> Closed; the final state comes
+/// on a later frame, after the windowAnimation (when there is one) has finished playing.
 /// </summary>
 public class UIBaseWindow : MonoBehaviour
 {
@@ -36,6 +35,11 @@ public class UIBaseWindow : MonoBehaviour
 	public RectTransform windowBase;
 
 	public UIBaseWindowAnimation windowAnimation;
+
+	/// <summary>
+	/// Art the window loads from the bundles when it is created.
+	/// </summary>
+	public UIAssetReferences assetReferences;
 
 	/// <summary>
 	/// Extra roots, found by name, that child windows can be placed under.
@@ -106,6 +110,10 @@ public class UIBaseWindow : MonoBehaviour
 	{
 		if (!_created)
 		{
+			if (assetReferences != null)
+			{
+				assetReferences.LoadAssets();
+			}
 			CreateWindow();
 			_created = true;
 		}
@@ -129,7 +137,8 @@ public class UIBaseWindow : MonoBehaviour
 		{
 			windowAnimation.PlayOpenAnimation();
 		}
-		if (windowAnimation != null && isActiveAndEnabled)
+		// The window counts as opened on a later frame, once its animation (if any) has played.
+		if (isActiveAndEnabled)
 		{
 			_stateRoutine = StartCoroutine(FinishStateRoutine(WindowState.Opened));
 		}
@@ -148,9 +157,12 @@ public class UIBaseWindow : MonoBehaviour
 		StopStateRoutine();
 		SwitchState(WindowState.CloseAnimation);
 		EventHelper.SafeCall(OnWindowClosed);
-		if (windowAnimation != null && isActiveAndEnabled)
+		if (windowAnimation != null)
 		{
 			windowAnimation.PlayCloseAnimation();
+		}
+		if (isActiveAndEnabled)
+		{
 			_stateRoutine = StartCoroutine(FinishStateRoutine(WindowState.Closed));
 		}
 		else

@@ -9,7 +9,7 @@ public class UIEventWindow : UIPopupWindow
     public bool hideHUDOnOpen;
 
     [SerializeField] protected InGameEvents.CompositeEventItem m_Item;
-    [SerializeField] protected Sibling m_Sibling = null;
+    [SerializeField] protected Sibling m_Sibling;
 
     public virtual Sibling Sibling
     {

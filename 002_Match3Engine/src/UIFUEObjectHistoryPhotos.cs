@@ -4,9 +4,9 @@ public class UIFUEObjectHistoryPhotos : UIFUEObject
 {
     UIQuestJournalWindow _journalWindow;
 
-    public override void OnOpen(UIGameFUEWindow fueWindow)
+    public override void OnOpen(string key, UIGameFUEWindow fueWindow)
     {
-        base.OnOpen(fueWindow);
+        base.OnOpen(key, fueWindow);
 
         _journalWindow = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
         // Escape is blocked before the journal opens, so the guide cannot be dismissed by closing

@@ -4,9 +4,9 @@ public class UIFUEObjectStoryPhotos : UIFUEObject
 {
     UIQuestJournalWindow _journalWindow;
 
-    public override void OnOpen(UIGameFUEWindow fueWindow)
+    public override void OnOpen(string key, UIGameFUEWindow fueWindow)
     {
-        base.OnOpen(fueWindow);
+        base.OnOpen(key, fueWindow);
 
         _journalWindow = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
         // Escape is blocked before the journal is opened.

@@ -250,7 +250,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
 		}
 		else
 		{
-			GplayServices.InitAndConnect(trySilentConnection: true);
+			GplayServices.InitAndConnect(isManually: false);
 		}
 	}
 

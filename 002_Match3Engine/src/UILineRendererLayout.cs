@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI.Extensions;
 
 /// <summary>
-/// Draws lineRenderer through the given children, in order, so the line joins the elements of a
-/// row wherever the layout has put them.
+/// Lays its children out along lineRenderer: evenly spaced over the line's length, the first at
+/// its start and the last at its end (a single child in the middle).
 /// </summary>
 public class UILineRendererLayout : MonoBehaviour
 {
@@ -21,27 +21,25 @@ public class UILineRendererLayout : MonoBehaviour
 		set
 		{
 			_childrens = value ?? new List<Transform>();
-			UpdateLine();
+			Arrange();
 		}
 	}
 
-	private void LateUpdate()
-	{
-		UpdateLine();
-	}
-
-	private void UpdateLine()
+	private void Arrange()
 	{
 		if (lineRenderer == null)
 		{
 			return;
 		}
-		_childrens.RemoveAll(x => x == null);
-		Vector2[] points = new Vector2[_childrens.Count];
-		for (int i = 0; i < _childrens.Count; i++)
+		int count = _childrens.Count;
+		for (int i = 0; i < count; i++)
 		{
-			points[i] = lineRenderer.transform.InverseTransformPoint(_childrens[i].position);
+			if (_childrens[i] == null)
+			{
+				continue;
+			}
+			float t = count == 1 ? 0.5f : (float)i / (count - 1);
+			_childrens[i].position = lineRenderer.transform.TransformPoint(lineRenderer.GetPointAt(t));
 		}
-		lineRenderer.Points = points;
 	}
 }

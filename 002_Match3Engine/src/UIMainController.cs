@@ -115,8 +115,9 @@ public class UIMainController : MonoSingleton<UIMainController>
 			if (!string.IsNullOrEmpty(sceneWindows[i].nameId) && !HasWindow(sceneWindows[i].nameId))
 			{
 				AddWindow(sceneWindows[i]);
-				// A window the scene shows from the start counts as opened.
-				if (sceneWindows[i].gameObject.activeInHierarchy)
+				// A window the scene shows from the start (a direct child of the root) counts as
+				// opened.
+				if (sceneWindows[i].transform.parent == windowsRoot && sceneWindows[i].gameObject.activeInHierarchy)
 				{
 					sceneWindows[i].ShowWindowImmediately();
 				}

@@ -43,7 +43,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
 		int currentOverrideLevel = LevelLoadController.CurrentOverrideLevel;
 		// One less than the configured maximum level for this type and key.
 		int maxLevel = ResourceManager.GetGameSettings().GetMaxMatch3Level(match3Type, levelKey) - 1;
-		if (LevelLoadController.Match3Type == Match3Type.Main || LevelLoadController.Match3Type == Match3Type.Additional)
+		if (LevelLoadController.Match3Type == Match3Type.Default || LevelLoadController.Match3Type == Match3Type.Additional)
 		{
 			// An override level number, when non-zero, is shown instead of the real level.
 			LevelNum.text = string.Format(Language.Get("TasksForLevelWindow.TitleFmt", "Common"), (currentOverrideLevel != 0) ? currentOverrideLevel : currentLevel);
@@ -203,7 +203,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
 			if (booster == BoosterType.TwoBombs || booster == BoosterType.Lightning || booster == BoosterType.DynamiteAndLightning)
 			{
 				// Accepted purchases are handled only for the three pre-level booster types.
-				if (MonoSingleton<GameController>.Instance.TryBuy3Boosters(booster, usePredictBreakPattern: false))
+				if (MonoSingleton<GameController>.Instance.TryBuy3Boosters(booster, fromMatch3: false))
 				{
 					if (!boughtBoostersBeforeLvl.ContainsKey(booster))
 					{
@@ -216,7 +216,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
 					}
 					EventManager.Notify<IBoosterHandler>(delegate(IBoosterHandler x)
 					{
-						x.BuyBooster(booster);
+						x.BuyBooster(booster, 3);
 					});
 					// A bought booster is selected right away.
 					MonoSingleton<GameController>.Instance.SelectBooster(booster);

@@ -76,6 +76,6 @@ public class UIPopupWindow : UIBaseWindow
 	/// </summary>
 	protected IEnumerator WaitFor(Func<bool> condition, float interval)
 	{
-		return Utils.WaitFor(condition, interval);
+		return Match3Engine.Utils.WaitFor(condition, interval);
 	}
 }

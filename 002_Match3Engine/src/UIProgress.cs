@@ -6,5 +6,5 @@
 /// </summary>
 public abstract class UIProgress : MonoBehaviour
 {
-    public abstract void SetData(int maxValue, int needValue, int oldValue, bool needAnimation, bool isFull = false);
+    public abstract void SetData(int maxValue, int needValue, int oldValue = 0, bool needAnimation = true, bool isFull = false);
 }

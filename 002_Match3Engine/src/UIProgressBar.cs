@@ -39,7 +39,7 @@ public class UIProgressBar : UIProgress
 
     #region Methods
 
-    public override void SetData(int maxValue, int needValue, int oldValue, bool needAnimation, bool isFull = false)
+    public override void SetData(int maxValue, int needValue, int oldValue, bool needAnimation = true, bool isFull = false)
     {
         if (!_slider)
         {

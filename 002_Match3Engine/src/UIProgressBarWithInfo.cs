@@ -51,7 +51,7 @@ public class UIProgressBarWithInfo : UIProgressBar
 
     #region Methods
 
-    public override void SetData(int maxValue, int needValue, int oldValue, bool needAnimation, bool isFull = false)
+    public override void SetData(int maxValue, int needValue, int oldValue, bool needAnimation = true, bool isFull = false)
     {
         base.SetData(maxValue, needValue, oldValue, needAnimation, isFull);
 

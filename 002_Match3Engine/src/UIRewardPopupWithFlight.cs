@@ -144,7 +144,7 @@ public class UIRewardPopupWithFlight : UIRewardPopup {
 
     protected void SendSingle(Sequence seq, UIBaseProduct gift, IAnchor endPosition, GameObject effect, float flyDelay = 0f, float flyEffectDelay = 0f)
     {
-        var flyHardCurrency = productsFlyHelper.Play(gift.transform, gift.transform.position, endPosition.Position.position, SEND_GIFTS, canvasGroup: gift.canvasGroup);
+        var flyHardCurrency = productsFlyHelper.Play(gift.transform, gift.transform.position, endPosition.Position.position, SEND_GIFTS, targetCanvasGroup: gift.canvasGroup);
 
         flyHardCurrency.OnComplete(() => {
             // Each gift leaves the gifts list on arrival and is destroyed 0.1 s later.

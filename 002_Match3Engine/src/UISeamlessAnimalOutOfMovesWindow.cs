@@ -133,7 +133,7 @@ public class UISeamlessAnimalOutOfMovesWindow : UIOutOfMovesWindow
 			uiBankPopup.OpenPopup(buySourceTypeId, buySourceId, key, callback: x => {
 				OpenPopup(buyCallback, false);
 				HUDController.ShowAlice(false);
-				}, fromHud: false);
+				}, queue: false);
 			CloseWindow();
 			HUDController.HideAlice(false);
 		}

@@ -203,7 +203,7 @@ public class UISettingsWindow : UIPopupWindow, ILocalize
         else
         {
             // The toggle reflects the real connect result only once the async connect completes.
-            GplayServices.InitAndConnect(showLoading: true, onCompleted: (x) => { _gpToggle.isOn = x; });
+            GplayServices.InitAndConnect(isManually: true, callBack: (x) => { _gpToggle.isOn = x; });
         }
     }
 

@@ -62,7 +62,7 @@ public class UISpeedUpPopup : UIPopupWindow
         else
         {
             var bankPopup = MonoSingleton<UIMainController>.Instance.GetWindow<UIBankPopup>("BankPopup");
-            bankPopup.OpenPopup("journal", "speed_up", x => { });
+            bankPopup.OpenPopup(new IntConstant { key = "journal" }, new IntConstant { key = "speed_up" }, "speed_up", x => { });
         }
     }
 

@@ -57,7 +57,7 @@ public class UITryLevelAgainWindow : UIBaseWindow
         // A nonzero override level takes precedence over the current level for the title.
         var cl = LevelLoadController.CurrentOverrideLevel != 0 ? LevelLoadController.CurrentOverrideLevel : LevelLoadController.CurrentLevel;
 
-        if (LevelLoadController.Match3Type == Match3Type.Main || LevelLoadController.Match3Type == Match3Type.Additional)
+        if (LevelLoadController.Match3Type == Match3Type.Default || LevelLoadController.Match3Type == Match3Type.Additional)
         {
             LevelNum.text = string.Format(Language.Get("PopupTitle.Level", "Match3"), cl);
         }
@@ -104,8 +104,8 @@ public class UITryLevelAgainWindow : UIBaseWindow
         
         FieldCamera.Instance.ShowField();
         
-        HUDController.HideAlice(forceHide: true);
-        HUDController.HideAlice(forceHide: false);
+        HUDController.HideAlice(true);
+        HUDController.HideAlice(false);
         HUDController.HideInventory();
         HUDController.ShowHUD();
         
@@ -139,8 +139,8 @@ public class UITryLevelAgainWindow : UIBaseWindow
 
                 FieldCamera.Instance.ShowField();
                 
-                HUDController.HideAlice(forceHide: true);
-                HUDController.HideAlice(forceHide: false);
+                HUDController.HideAlice(true);
+                HUDController.HideAlice(false);
                 HUDController.HideInventory();
                 HUDController.ShowHUD();
             }
@@ -241,11 +241,11 @@ public class UITryLevelAgainWindow : UIBaseWindow
         {
             UpdateBoosters();
             
-            HUDController.ShowAlice(forced: false);
+            HUDController.ShowAlice(false);
         });
 
         // Alice is hidden while the bank is open and shown again in its callback.
-        HUDController.HideAlice(forceHide: false);
+        HUDController.HideAlice(false);
     }
 
     public void UpdateBoosters()

@@ -58,11 +58,29 @@ namespace BackOfficeSDK
         // Raised once the SDK has started, with whether it succeeded.
         public static event Action<bool> Initialize;
 
+        static bool starting;
+
+        // A host reset starts a new run of the app: the SDK is not started.
+        static BackOffice()
+        {
+            UnityEngine.StandIn.Host.Resetting += () =>
+            {
+                starting = false;
+                IsInitialized = false;
+            };
+        }
+
+        // Starts the SDK; it reports itself initialised on the next frame.
         public static void InitSDK()
         {
-            if (IsInitialized) return;
-            IsInitialized = true;
-            SdkCallbacks.NextFrame(() => Initialize?.Invoke(true));
+            if (IsInitialized || starting) return;
+            starting = true;
+            SdkCallbacks.NextFrame(() =>
+            {
+                starting = false;
+                IsInitialized = true;
+                Initialize?.Invoke(true);
+            });
         }
 
         // The FAQ pages are fetched from the back office on demand; there is nothing to prepare.

@@ -134,3 +134,35 @@ namespace DG.Tweening.Plugins
         }
     }
 }
+
+namespace DG.Tweening
+{
+    using DG.Tweening.Core;
+    using DG.Tweening.Plugins.Options;
+
+    public static class PathTweenExtensions
+    {
+        // Turns the target along its way as it moves (around Z for the 2D path modes, facing the
+        // direction of travel in 3D). The direction is taken from the last step's movement.
+        public static TweenerCore<Vector3, Path, PathOptions> SetLookAt(this TweenerCore<Vector3, Path, PathOptions> t, float lookAhead,
+            Vector3? forwardDirection = null, Vector3? up = null)
+        {
+            Transform tr = t != null ? t.target as Transform : null;
+            if (tr == null || t.plugOptions.mode == PathMode.Ignore) return t;
+            DOSetter<Vector3> move = t.setter;
+            DOGetter<Vector3> read = t.getter;
+            PathMode mode = t.plugOptions.mode;
+            Vector3 upAxis = up ?? Vector3.up;
+            t.setter = x =>
+            {
+                Vector3 before = read();
+                move(x);
+                Vector3 dir = x - before;
+                if (dir.sqrMagnitude < 1e-10f) return;
+                if (mode == PathMode.Full3D) tr.rotation = Quaternion.LookRotation(dir, upAxis);
+                else tr.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
+            };
+            return t;
+        }
+    }
+}

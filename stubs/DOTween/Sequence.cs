@@ -1,6 +1,7 @@
 // Stand-in for DOTween's DG.Tweening.Sequence: a timeline of tweens and callbacks placed by Append,
 // Join, Insert, Prepend and intervals, played as one tween (delay, loops, ease of its own).
 using System.Collections.Generic;
+using DG.Tweening.Core;
 using DG.Tweening.Core.Enums;
 
 namespace DG.Tweening
@@ -16,7 +17,7 @@ namespace DG.Tweening
         }
 
         internal readonly List<Item> items = new List<Item>();
-        // Where the last Append/Prepend placed its tween: Join puts the next one there too.
+        // Where the last tween, callback or interval was placed: Join puts the next tween there too.
         internal float lastTweenInsertTime;
         // Where the timeline stood after the previous step (-1 = not yet stepped).
         float lastPosition = -1f;

@@ -11,6 +11,21 @@ namespace DG.Tweening.Core
         static readonly List<Tween> activeTweens = new List<Tween>();
         static DOTweenComponent component;
 
+        // A host reset ends the run: every tween is dropped without callbacks.
+        static TweenManager()
+        {
+            UnityEngine.StandIn.Host.Resetting += () =>
+            {
+                foreach (Tween t in activeTweens)
+                {
+                    t.active = false;
+                    t.isPlaying = false;
+                }
+                activeTweens.Clear();
+                component = null;
+            };
+        }
+
         internal static IEnumerable<Tween> ActiveTweens => activeTweens;
 
         internal static void AddActive(Tween t)

@@ -95,6 +95,7 @@ namespace DG.Tweening
             return s;
         }
 
+        // Places the tween where the last tween, callback or interval was added.
         public static Sequence Join(this Sequence s, Tween t)
         {
             if (s == null || !s.active || s.startupDone) return s;
@@ -105,6 +106,7 @@ namespace DG.Tweening
         public static Sequence Insert(this Sequence s, float atPosition, Tween t)
         {
             if (s == null || !s.active || s.startupDone) return s;
+            s.lastTweenInsertTime = atPosition;
             s.InsertTween(atPosition, t);
             return s;
         }
@@ -112,6 +114,7 @@ namespace DG.Tweening
         public static Sequence AppendInterval(this Sequence s, float interval)
         {
             if (s == null || !s.active || s.startupDone) return s;
+            s.lastTweenInsertTime = s.duration;
             s.duration += interval;
             return s;
         }
@@ -120,12 +123,14 @@ namespace DG.Tweening
         {
             if (s == null || !s.active || s.startupDone) return s;
             s.ShiftAll(interval);
+            s.lastTweenInsertTime = 0f;
             return s;
         }
 
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
             if (s == null || !s.active || s.startupDone || callback == null) return s;
+            s.lastTweenInsertTime = s.duration;
             s.InsertCallbackAt(s.duration, callback);
             return s;
         }
@@ -133,6 +138,7 @@ namespace DG.Tweening
         public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
         {
             if (s == null || !s.active || s.startupDone || callback == null) return s;
+            s.lastTweenInsertTime = atPosition;
             s.InsertCallbackAt(atPosition, callback);
             return s;
         }

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity): FB, AccessToken, the result
 // interfaces and delegates. It signs nobody in: Init completes, a login attempt comes back cancelled,
-// and calls that need a signed-in user (Graph API, app requests, sharing, payments) come back with an
-// error. Callbacks arrive on the next frame, as the SDK's do. App events are accepted and dropped.
+// calls that need a signed-in user (Graph API, app requests, payments) come back with an error, and
+// the share dialog comes back cancelled. Callbacks arrive on the next frame, as the SDK's do. App
+// events are accepted and dropped.
 using System;
 using System.Collections.Generic;
 using SdkStandIn;
@@ -47,7 +48,7 @@ namespace Facebook.Unity
     }
 
     // One result object serves every kind of call.
-    internal class Result : ILoginResult, IGraphResult, IAppRequestResult, IShareResult, IPayResult
+    internal class StandInResult : ILoginResult, IGraphResult, IAppRequestResult, IShareResult, IPayResult
     {
         public string Error { get; private set; }
         public IDictionary<string, object> ResultDictionary { get; private set; }
@@ -59,9 +60,9 @@ namespace Facebook.Unity
         public string PostId => null;
         public long ErrorCode { get; private set; }
 
-        public static Result CancelledByUser()
+        public static StandInResult CancelledByUser()
         {
-            return new Result
+            return new StandInResult
             {
                 Cancelled = true,
                 RawResult = "{\"cancelled\":true}",
@@ -69,10 +70,10 @@ namespace Facebook.Unity
             };
         }
 
-        public static Result NotLoggedIn()
+        public static StandInResult NotLoggedIn()
         {
             const string message = "User is not logged in";
-            return new Result
+            return new StandInResult
             {
                 Error = message,
                 ErrorCode = 190,
@@ -107,6 +108,12 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized { get; private set; }
 
+        // A host reset starts a new run of the app: the SDK is not initialised.
+        static FB()
+        {
+            UnityEngine.StandIn.Host.Resetting += () => IsInitialized = false;
+        }
+
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
@@ -119,37 +126,38 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            Answer(callback, Result.CancelledByUser());
+            Answer(callback, StandInResult.CancelledByUser());
         }
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            Answer(callback, Result.CancelledByUser());
+            Answer(callback, StandInResult.CancelledByUser());
         }
 
         public static void LogOut() { }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
-            Answer(callback, Result.NotLoggedIn());
+            Answer(callback, StandInResult.NotLoggedIn());
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
         {
-            Answer(callback, Result.NotLoggedIn());
+            Answer(callback, StandInResult.NotLoggedIn());
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
             IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "",
             FacebookDelegate<IAppRequestResult> callback = null)
         {
-            Answer(callback, Result.NotLoggedIn());
+            Answer(callback, StandInResult.NotLoggedIn());
         }
 
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null,
             FacebookDelegate<IShareResult> callback = null)
         {
-            Answer(callback, Result.NotLoggedIn());
+            // The share dialog needs the Facebook app or a browser; without one it closes unposted.
+            Answer(callback, StandInResult.CancelledByUser());
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) { }
@@ -164,11 +172,11 @@ namespace Facebook.Unity
                 int? quantityMax = null, string requestId = null, string pricepointId = null, string testCurrency = null,
                 FacebookDelegate<IPayResult> callback = null)
             {
-                Answer(callback, Result.NotLoggedIn());
+                Answer(callback, StandInResult.NotLoggedIn());
             }
         }
 
-        static void Answer<T>(FacebookDelegate<T> callback, Result result) where T : IResult
+        static void Answer<T>(FacebookDelegate<T> callback, StandInResult result) where T : IResult
         {
             if (callback == null) return;
             SdkCallbacks.NextFrame(() => callback((T)(IResult)result));

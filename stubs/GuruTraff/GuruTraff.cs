@@ -75,6 +75,11 @@ public static class GuruTraffStandIn
     // Ready videos by placement ("" = any placement) and how each ends.
     static readonly List<KeyValuePair<string, AdOutcome>> ready = new List<KeyValuePair<string, AdOutcome>>();
 
+    static GuruTraffStandIn()
+    {
+        UnityEngine.StandIn.Host.Resetting += Reset;
+    }
+
     public static void MakeVideoReady(string placement = null, AdOutcome outcome = AdOutcome.Completed)
     {
         ready.Add(new KeyValuePair<string, AdOutcome>(placement ?? "", outcome));

@@ -38,7 +38,7 @@ public class IronSource
 
     public bool isRewardedVideoAvailable()
     {
-        return appKey != null && IronSourceStandIn.readyVideos > 0;
+        return appKey != null && IronSourceStandIn.ReadyVideos > 0;
     }
 
     public void showRewardedVideo()
@@ -53,8 +53,7 @@ public class IronSource
             SdkCallbacks.NextFrame(() => IronSourceEvents.RaiseShowFailed(new IronSourceError(509, "Show Fail - No ads to show")));
             return;
         }
-        IronSourceStandIn.readyVideos--;
-        AdOutcome outcome = IronSourceStandIn.outcome;
+        AdOutcome outcome = IronSourceStandIn.Take();
         SdkCallbacks.NextFrame(() =>
         {
             if (outcome == AdOutcome.Completed) IronSourceEvents.RaiseRewarded(new IronSourcePlacement(placementName, "Reward", 1));
@@ -123,11 +122,24 @@ public static class IronSourceStandIn
     internal static int readyVideos;
     internal static AdOutcome outcome = AdOutcome.Completed;
 
+    static IronSourceStandIn()
+    {
+        UnityEngine.StandIn.Host.Resetting += Reset;
+    }
+
     // Makes one rewarded video available; showing it ends as `outcome` says.
     public static void MakeRewardedVideoReady(AdOutcome outcome = AdOutcome.Completed)
     {
         readyVideos++;
         IronSourceStandIn.outcome = outcome;
+    }
+
+    internal static int ReadyVideos => readyVideos;
+
+    internal static AdOutcome Take()
+    {
+        readyVideos--;
+        return outcome;
     }
 
     // Back to no fill.

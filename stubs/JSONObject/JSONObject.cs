@@ -40,7 +40,8 @@ public class JSONObject
             || val is ulong || val is ushort || val is float || val is double || val is decimal))
             return new JSONObject(Type.NUMBER) { n = Convert.ToDouble(val, CultureInfo.InvariantCulture), str = Convert.ToString(val, CultureInfo.InvariantCulture) };
         // Any other value (a SimpleJSON node, say) goes in as the JSON text it writes.
-        if (val is SimpleJSON.JSONNode node) return new JSONObject(Type.BAKED) { str = node is SimpleJSON.JSONData ? Quote(node.Value) : node.ToString() };
+        if (val is SimpleJSON.JSONNode node)
+            return node == null ? new JSONObject(Type.NULL) : new JSONObject(Type.BAKED) { str = node.ToString() };
         return new JSONObject(Type.STRING) { str = val.ToString() };
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing and UnityEngine.Purchasing.Extension): the billing
-// side of the game. It initialises, a frame later, with the products the game configured (with the
-// placeholder metadata Unity's own fake store gives: "$0.01", USD) and answers every purchase unpaid:
+// side of the game. It initialises, a frame later, with the products the game configured (priced as a
+// test set with StandIn.Billing.SetPrice, else with the placeholder metadata Unity's own fake store
+// gives: "$0.01", USD) and answers every purchase unpaid:
 // OnPurchaseFailed(product, UserCancelled). Only a test may make the next purchase paid, through the
 // stand-in-only switch StandIn.Billing.NextPurchasePaid; that purchase then reaches ProcessPurchase
 // with a Google Play style receipt and stays pending until ConfirmPendingPurchase.
@@ -255,9 +256,7 @@ namespace UnityEngine.Purchasing
         {
             this.listener = listener;
             storeName = builder.module.StoreName;
-            collection = new ProductCollection(builder.products
-                .Select(d => new Product(d, new ProductMetadata("$0.01", "Fake title for " + d.id, "Fake description", "USD", 0.01m)))
-                .ToArray());
+            collection = new ProductCollection(builder.products.Select(d => new Product(d, StandIn.Billing.MetadataFor(d))).ToArray());
         }
 
         public ProductCollection products => collection;
@@ -342,9 +341,40 @@ namespace UnityEngine.Purchasing.StandIn
         // One-shot: the next InitiatePurchase goes through as paid instead of being cancelled.
         public static bool NextPurchasePaid;
 
+        // A host reset starts a new run: the switch is off and the record empty.
+        static Billing()
+        {
+            UnityEngine.StandIn.Host.Resetting += () =>
+            {
+                NextPurchasePaid = false;
+                paidPurchases.Clear();
+                prices.Clear();
+            };
+        }
+
         // Product ids that went through as paid, in order.
         internal static readonly List<string> paidPurchases = new List<string>();
         public static IReadOnlyList<string> PaidPurchases => paidPurchases;
+
+        static readonly Dictionary<string, KeyValuePair<decimal, string>> prices = new Dictionary<string, KeyValuePair<decimal, string>>();
+
+        // The price the store reports for a product (by product id or store-specific id) from the next
+        // initialisation on.
+        public static void SetPrice(string productId, decimal price, string isoCurrencyCode = "USD")
+        {
+            prices[productId] = new KeyValuePair<decimal, string>(price, isoCurrencyCode);
+        }
+
+        internal static ProductMetadata MetadataFor(ProductDefinition d)
+        {
+            KeyValuePair<decimal, string> price;
+            if (prices.TryGetValue(d.id, out price) || prices.TryGetValue(d.storeSpecificId, out price))
+            {
+                string text = price.Key.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+                return new ProductMetadata(price.Value == "USD" ? "$" + text : text + " " + price.Value, d.id, "", price.Value, price.Key);
+            }
+            return new ProductMetadata("$0.01", "Fake title for " + d.id, "Fake description", "USD", 0.01m);
+        }
 
         internal static bool TakePaidSwitch()
         {

@@ -12,6 +12,16 @@ namespace SdkStandIn
         static readonly List<Action> queue = new List<Action>();
         static SdkCallbackRunner runner;
 
+        // A host reset ends the run: answers still waiting are dropped.
+        static SdkCallbacks()
+        {
+            UnityEngine.StandIn.Host.Resetting += () =>
+            {
+                queue.Clear();
+                runner = null;
+            };
+        }
+
         public static void NextFrame(Action action)
         {
             if (action == null) return;

@@ -30,7 +30,7 @@ namespace Ads
             // When no window matches popupId, a completed video has no visible effect.
             if (window)
             {
-                window.OpenPopup(provider, placement, null, false);
+                window.OpenPopup(placement, null, false);
             }
         }
     }

@@ -421,6 +421,7 @@ namespace Match3Engine
                 }
             }
 
+            bool made = false;
             if (target && SessionAssistant.IsPlaying)
             {
                 Chip current = target.GetChip();
@@ -429,12 +430,18 @@ namespace Match3Engine
                     current.HideChip();
                 }
 
-                SessionAssistant.main.CreateEffect(target.transform.position);
                 FieldAssistant.main.GetNewBombByRadius(px, py, target.transform.position, radius);
+                made = true;
             }
 
             SessionAssistant.main.matching--;
             SessionAssistant.main.collapsing--;
+
+            // The appear effect comes last, after the board is free again.
+            if (made)
+            {
+                SessionAssistant.main.CreateEffect(target.transform.position);
+            }
         }
 
         #endregion

@@ -30,7 +30,7 @@ namespace Match3Engine
             var mainScaleTween =_transform.DOScale(settings.finishFlyScale, flyDuration).SetEase(settings.flyScaleCurve);
             
             var hideTween = _transform.DOScale(settings.finishHideScale, settings.hideDuration)
-                .OnStart(() => { artRoot.Fade(new Color(1, 1, 1, 0),settings.hideDuration); }).SetEase(Ease.Linear);
+                .OnStart(() => { artRoot.Fade(new Color(1, 1, 1, 0),settings.hideDuration, 0f); }).SetEase(Ease.Linear);
             
             var sequence = DOTween.Sequence();
             

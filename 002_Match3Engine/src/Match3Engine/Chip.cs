@@ -116,7 +116,8 @@ namespace Match3Engine
                 defScale = transform.localScale;
             }
 
-            FieldAssistant.main.allChips.Add(this);
+            if (FieldAssistant.main)
+                FieldAssistant.main.allChips.Add(this);
             ChipSet.OnCreate(this);
         }
 
@@ -142,11 +143,13 @@ namespace Match3Engine
         /// Moves the chip toward the centre of its slot, accelerating like a fall. While it moves it
         /// holds one count of SessionAssistant.gravity; on arrival it releases it, takes a new
         /// movement id (the last chip to land is where a powerup is made) and plays its landing.
-        /// A chip that is being swapped is moved by the swap instead.
+        /// A chip that is being swapped is moved by the swap instead, and nothing moves while the
+        /// session is not playing.
         /// </summary>
         protected virtual void Update()
         {
-            if (!SessionAssistant.main)
+            // A paused session (or a shuffle, which tweens the chips itself) holds every chip.
+            if (!SessionAssistant.main || !SessionAssistant.main.isPlaying)
                 return;
 
             if (!parentSlot || swappingAnim)
@@ -258,12 +261,21 @@ namespace Match3Engine
             Destroy(gameObject);
         }
 
+        /// <summary>
+        /// The chip itself, for code that asks any board piece for its chip.
+        /// </summary>
+        public Chip GetChip()
+        {
+            return this;
+        }
+
         public bool IsMatcheble()
         {
             if (!parentSlot || destroing || matching || collapseToPowerup || move || swappingAnim)
                 return false;
 
-            return !LockMatch && id >= 0;
+            // An empty chip only holds a cell; it never matches.
+            return !LockMatch && id >= 0 && chipType != ChipType.Empty;
         }
 
         public int GetPotencial()

@@ -115,19 +115,28 @@ namespace Match3Engine
             SetViewOffset(targetOffset);
         }
 
+        /// <summary>
+        /// The view is moved through the camera's transform (this object's when it has no camera).
+        /// </summary>
+        private Transform View
+        {
+            get { return Camera ? Camera.transform : transform; }
+        }
+
         private float GetViewOffset()
         {
             Vector3 centre = FieldAssistant.main ? FieldAssistant.main.transform.position : Vector3.zero;
-            return transform.position.x - centre.x;
+            return View.position.x - centre.x;
         }
 
         private void SetViewOffset(float offset)
         {
             Vector3 centre = FieldAssistant.main ? FieldAssistant.main.transform.position : Vector3.zero;
-            Vector3 position = transform.position;
+            Transform view = View;
+            Vector3 position = view.position;
             position.x = centre.x + offset;
             position.y = centre.y;
-            transform.position = position;
+            view.position = position;
         }
 
         private void StopMoving()

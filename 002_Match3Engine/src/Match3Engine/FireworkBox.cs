@@ -222,7 +222,7 @@ namespace Match3Engine
 
             blacklist.Unban(target);
 
-            SessionAssistant.main.Pool.Push<FireworkFly>("FireworkRocket", rocket);
+            SessionAssistant.main.Pool.Push("FireworkRocket", rocket);
 
             // These two decrements match the increments in Attack and SpawnFireworkRoutine for the
             // launch path.

@@ -41,6 +41,7 @@ namespace Match3Engine {
         }
 
         public event UnityAction OnFirstMoveMaked;
+        public event UnityAction<int> OnCollectEnergy;
 
         protected float _timeLeft;
         protected int _movesCount;
@@ -647,6 +648,7 @@ namespace Match3Engine {
             ParticleSystem system = flyEnergy.GetComponentInChildren<ParticleSystem>();
             StopEmission(system);
             _energyBottle.AddLiquid(energy);
+            EventHelper.SafeCall(OnCollectEnergy, energy);
             SessionAssistant.main.processing--;
             // The fly object is kept until its particle system has run for one full duration, so
             // the trail can fade out.

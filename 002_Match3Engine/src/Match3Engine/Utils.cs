@@ -187,7 +187,7 @@ namespace Match3Engine
 		/// <summary>
 		/// The vector turned by angle degrees in the XY plane.
 		/// </summary>
-		public static Vector3 Rotate2DVec(Vector3 vector, float angle)
+		public static Vector3 Rotate2DVec(this Vector3 vector, float angle)
 		{
 			float radians = angle * Mathf.Deg2Rad;
 			float sin = Mathf.Sin(radians);
@@ -230,13 +230,21 @@ namespace Match3Engine
 		}
 
 		/// <summary>
-		/// Waits until the condition holds, checking it every interval seconds.
+		/// Waits until the condition holds, checking it every interval seconds (every frame when no
+		/// interval is given).
 		/// </summary>
-		public static IEnumerator WaitFor(Func<bool> condition, float interval)
+		public static IEnumerator WaitFor(Func<bool> condition, float interval = 0f)
 		{
 			while (!condition())
 			{
-				yield return new WaitForSeconds(interval);
+				if (interval > 0f)
+				{
+					yield return new WaitForSeconds(interval);
+				}
+				else
+				{
+					yield return null;
+				}
 			}
 		}
 

@@ -2,6 +2,7 @@ using System;
 using InGameEvents;
 using Assets.Scripts.Quests;
 using UnityEngine;
+using Area730.Notifications;
 using Business;
 
 namespace Notifications

@@ -85,6 +85,15 @@ namespace Products
 				child.Track(productActionId, adsPlacement);
 			}
 		}
+
+		public override void Track(int productActionId, int count)
+		{
+			for (int i = 0; i < m_ChildProducts.Count; i++)
+			{
+				Product child = m_ChildProducts[i];
+				child.Track(productActionId, count);
+			}
+		}
 	}
 
 	/// <summary>

@@ -8,6 +8,11 @@ namespace Products
 	/// </summary>
 	public abstract class ProductSource : ScriptableObject
 	{
+		/// <summary>
+		/// Product action id of rewards paid by a combined (multi-part) event: received as a reward.
+		/// </summary>
+		public const int ECombainedEvent = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD;
+
 		[SerializeField]
 		protected string m_Id;
 

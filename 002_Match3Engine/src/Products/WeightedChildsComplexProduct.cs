@@ -94,6 +94,14 @@ namespace Products
 				weightedProduct.Track(productActionId, adsPlacement);
 			}
 		}
+		public override void Track(int productActionId, int count)
+		{
+			if (m_RandomIndex != -1)
+			{
+				WeightedProduct weightedProduct = m_ChildProducts[m_RandomIndex];
+				weightedProduct.Track(productActionId, count);
+			}
+		}
 
 		#endregion
 	}

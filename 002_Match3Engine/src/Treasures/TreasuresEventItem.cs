@@ -59,7 +59,7 @@ namespace Treasures
         /// </summary>
         public override UIEventNotification GetNotificationElementPrefab()
         {
-            if (string.IsNullOrEmpty(notificationName))
+            if (string.IsNullOrEmpty(notificationObject.name))
             {
                 return null;
             }
@@ -82,7 +82,7 @@ namespace Treasures
 
         public override void ShowNotificationItem()
         {
-            if (string.IsNullOrEmpty(notificationName))
+            if (string.IsNullOrEmpty(notificationObject.name))
             {
                 return;
             }

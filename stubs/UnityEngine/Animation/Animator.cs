@@ -24,7 +24,7 @@ namespace UnityEngine
             public int triggerFrame;
         }
 
-        RuntimeAnimatorController m_Controller;
+        [SerializeField] RuntimeAnimatorController m_Controller;
         readonly Dictionary<int, Param> m_Params = new Dictionary<int, Param>();
         readonly List<int> m_ParamOrder = new List<int>();
 
@@ -121,8 +121,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-
-        public int parameterCount => parameters.Length;
 
         Param Get(int hash, string name, Kind kind)
         {

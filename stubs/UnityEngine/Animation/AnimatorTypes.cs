@@ -79,8 +79,6 @@ namespace UnityEngine
 
         public RuntimeAnimatorController() { }
 
-        public AnimationClip[] animationClips => (AnimationClip[])(m_AnimationClips ?? new AnimationClip[0]).Clone();
-
         internal AnimatorStandInState FindState(int hash)
         {
             if (m_States == null) return null;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Playables (PlayableGraph, DirectorUpdateMode, Playable) and UnityEngine.Animations
+// Stand-in for Unity's UnityEngine.Playables (PlayableGraph, DirectorUpdateMode) and UnityEngine.Animations
 // (AnimationClipPlayable, AnimationPlayableOutput): plain holders of what the code connects; playing a graph
 // animates nothing.
 namespace UnityEngine.Playables

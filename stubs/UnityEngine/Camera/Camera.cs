@@ -19,7 +19,7 @@ namespace UnityEngine
         [SerializeField] int m_CullingMask = -1;
         [SerializeField] Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         [SerializeField] Rect m_NormalizedViewPortRect = new Rect(0f, 0f, 1f, 1f);
-        [SerializeField] RenderTexture m_TargetTexture;
+        RenderTexture m_TargetTexture;
         float m_Aspect = -1f;
 
         public Camera()

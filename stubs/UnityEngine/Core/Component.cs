@@ -3,7 +3,6 @@
 // OnDisable through the stand-in's lifecycle) and isActiveAndEnabled.
 using System;
 using System.Collections.Generic;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -63,7 +62,7 @@ namespace UnityEngine
             {
                 if (m_Enabled == value) return;
                 m_Enabled = value;
-                if (m_GameObject != null) Engine.RefreshComponent(this);
+                if (m_GameObject != null) StandIn.Engine.RefreshComponent(this);
             }
         }
 

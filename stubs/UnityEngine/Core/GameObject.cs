@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -16,7 +15,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;          // a prefab/asset: exists but is in no scene, gets no messages
         internal int m_PlaceholderDepth = -1; // >= 0: a stand-in placeholder, fills missing components
-        internal SceneData m_Scene;       // meaningful on root objects
+        internal StandIn.LoadedScene m_Scene;       // meaningful on root objects
         string m_Name;
         string m_Tag = "Untagged";
 
@@ -30,7 +29,7 @@ namespace UnityEngine
             bool rect = false;
             if (components != null)
                 foreach (Type t in components) if (t == typeof(RectTransform)) rect = true;
-            Engine.InitGameObject(this, rect);
+            StandIn.Engine.InitGameObject(this, rect);
             if (components != null)
                 foreach (Type t in components)
                     if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
@@ -67,11 +66,19 @@ namespace UnityEngine
             }
         }
 
+        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), activeSelf or activeInHierarchy.")]
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value) return;
+            bool was = activeInHierarchy;
             m_ActiveSelf = value;
-            Engine.RefreshActivation(this);
+            if (was != activeInHierarchy) StandIn.Engine.RefreshActivation(this);
         }
 
         public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
@@ -82,7 +89,7 @@ namespace UnityEngine
         {
             get
             {
-                SceneData s = m_Transform.root.m_GameObject.m_Scene;
+                StandIn.LoadedScene s = m_Transform.root.m_GameObject.m_Scene;
                 return s == null ? default(Scene) : new Scene(s.handle);
             }
         }
@@ -91,12 +98,12 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)Engine.AddComponent(this, typeof(T));
+            return (T)StandIn.Engine.AddComponent(this, typeof(T));
         }
 
         public Component AddComponent(Type componentType)
         {
-            return Engine.AddComponent(this, componentType);
+            return StandIn.Engine.AddComponent(this, componentType);
         }
 
         public T GetComponent<T>()
@@ -108,7 +115,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            return Placeholders.AddMissing(this, type);
+            return StandIn.Placeholders.AddMissing(this, type);
         }
 
         public T[] GetComponents<T>()
@@ -137,7 +144,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component found = FindInChildren(this, type, includeInactive);
-            if (found == null && (includeInactive || ActiveInTree)) found = Placeholders.AddMissing(this, type);
+            if (found == null && (includeInactive || ActiveInTree)) found = StandIn.Placeholders.AddMissing(this, type);
             return found;
         }
 
@@ -218,14 +225,14 @@ namespace UnityEngine
             bool received = false;
             foreach (Component c in m_Components.ToArray())
                 if (c is MonoBehaviour mb && !mb.m_Destroyed)
-                    received |= Messages.SendByName(mb, methodName, value);
+                    received |= StandIn.Messages.SendByName(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
         {
-            return Engine.FindGameObject(name);
+            return StandIn.Engine.FindGameObject(name);
         }
     }
 

@@ -4,7 +4,6 @@
 // DestroyImmediate, DontDestroyOnLoad and FindObject(s)OfType. The work is done in UnityEngine.StandIn.
 using System;
 using System.Collections.Generic;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -75,101 +74,101 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.Instantiate(original, null, false, null, null);
+            return StandIn.Cloner.Instantiate(original, null, false, null, null);
         }
 
         public static Object Instantiate(Object original, Transform parent)
         {
-            return Cloner.Instantiate(original, parent, false, null, null);
+            return StandIn.Cloner.Instantiate(original, parent, false, null, null);
         }
 
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
         {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
+            return StandIn.Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Instantiate(original, null, true, position, rotation);
+            return StandIn.Cloner.Instantiate(original, null, true, position, rotation);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
         {
-            return Cloner.Instantiate(original, parent, true, position, rotation);
+            return StandIn.Cloner.Instantiate(original, parent, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, false, null, null);
+            return (T)StandIn.Cloner.Instantiate(original, null, false, null, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, false, null, null);
+            return (T)StandIn.Cloner.Instantiate(original, parent, false, null, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
+            return (T)StandIn.Cloner.Instantiate(original, parent, worldPositionStays, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, true, position, rotation);
+            return (T)StandIn.Cloner.Instantiate(original, null, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, true, position, rotation);
+            return (T)StandIn.Cloner.Instantiate(original, parent, true, position, rotation);
         }
 
         // ---- Destroy -----------------------------------------------------------------------------
 
         public static void Destroy(Object obj)
         {
-            Engine.QueueDestroy(obj, 0f);
+            StandIn.Engine.QueueDestroy(obj, 0f);
         }
 
         public static void Destroy(Object obj, float t)
         {
-            Engine.QueueDestroy(obj, t);
+            StandIn.Engine.QueueDestroy(obj, t);
         }
 
         public static void DestroyObject(Object obj)
         {
-            Engine.QueueDestroy(obj, 0f);
+            StandIn.Engine.QueueDestroy(obj, 0f);
         }
 
         public static void DestroyObject(Object obj, float t)
         {
-            Engine.QueueDestroy(obj, t);
+            StandIn.Engine.QueueDestroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj)
         {
-            Engine.DestroyNow(obj);
+            StandIn.Engine.DestroyNow(obj);
         }
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
-            Engine.DestroyNow(obj);
+            StandIn.Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            Scenes.MoveToDontDestroyOnLoad(target);
+            StandIn.Scenes.MoveToDontDestroyOnLoad(target);
         }
 
         // ---- Find --------------------------------------------------------------------------------
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return (T)Engine.FindObjectOfType(typeof(T), false);
+            return (T)StandIn.Engine.FindObjectOfType(typeof(T), false);
         }
 
         public static Object FindObjectOfType(Type type)
         {
-            return Engine.FindObjectOfType(type, false);
+            return StandIn.Engine.FindObjectOfType(type, false);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -179,7 +178,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
-            List<Object> found = Engine.FindObjectsOfType(typeof(T), includeInactive);
+            List<Object> found = StandIn.Engine.FindObjectsOfType(typeof(T), includeInactive);
             T[] result = new T[found.Count];
             for (int i = 0; i < found.Count; i++) result[i] = (T)found[i];
             return result;
@@ -187,7 +186,7 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            return Engine.FindObjectsOfType(type, false).ToArray();
+            return StandIn.Engine.FindObjectsOfType(type, false).ToArray();
         }
 
     }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.RectTransform: a Transform for UI with anchors, pivot, anchored position
 // and size. The values are kept as set; rect and the local position are derived from them and the parent's
 // rect as Unity does (rect size = parent size * (anchorMax - anchorMin) + sizeDelta).
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.ScriptableObject: a data object. CreateInstance gives its serialized
 // fields Unity's defaults (empty strings and lists, new [Serializable] values) and calls Awake and OnEnable.
 using System;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -9,14 +8,14 @@ namespace UnityEngine
     {
         public static ScriptableObject CreateInstance(string className)
         {
-            Type t = TypeFinder.Find(className, typeof(ScriptableObject));
+            Type t = StandIn.TypeFinder.Find(className, typeof(ScriptableObject));
             return t == null ? null : CreateInstance(t);
         }
 
         public static ScriptableObject CreateInstance(Type type)
         {
-            ScriptableObject so = Engine.CreateScriptableObject(type, null);
-            Engine.AwakeScriptableObject(so);
+            ScriptableObject so = StandIn.Engine.CreateScriptableObject(type, null);
+            StandIn.Engine.AwakeScriptableObject(so);
             return so;
         }
 

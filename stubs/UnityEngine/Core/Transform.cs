@@ -2,7 +2,6 @@
 // local/world position, rotation and scale, computed through the parent chain (no skew, as Unity's TRS).
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -86,6 +85,11 @@ namespace UnityEngine
             set { rotation = Quaternion.LookRotation(value); }
         }
 
+        public Matrix4x4 localToWorldMatrix
+        {
+            get { return Matrix4x4.TRS(position, rotation, lossyScale); }
+        }
+
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + localPosition;
@@ -120,7 +124,7 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            Engine.SetParent(this, parent, worldPositionStays);
+            StandIn.Engine.SetParent(this, parent, worldPositionStays);
         }
 
         public Transform root
@@ -156,7 +160,7 @@ namespace UnityEngine
         List<Transform> Siblings()
         {
             if (m_Parent != null) return m_Parent.m_Children;
-            SceneData s = m_GameObject.m_Scene;
+            StandIn.LoadedScene s = m_GameObject.m_Scene;
             return s != null ? s.roots : null;
         }
 

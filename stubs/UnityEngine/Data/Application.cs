@@ -4,7 +4,6 @@
 // OpenURL and Quit are recorded on the Host for tests; logMessageReceived is fed by Debug.
 using System;
 using System.IO;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -15,28 +14,28 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        public static string persistentDataPath { get { return Host.PersistentDataPath; } }
-        public static string streamingAssetsPath { get { return Path.Combine(Host.DataRoot, "StreamingAssets"); } }
-        public static string dataPath { get { return Host.DataRoot; } }
+        public static string persistentDataPath { get { return StandIn.Host.PersistentDataPath; } }
+        public static string streamingAssetsPath { get { return Path.Combine(StandIn.Host.DataRoot, "StreamingAssets"); } }
+        public static string dataPath { get { return StandIn.Host.DataRoot; } }
         public static string absoluteURL { get { return ""; } }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static string version { get { return Host.Version; } }
-        public static string identifier { get { return Host.BundleIdentifier; } }
-        public static SystemLanguage systemLanguage { get { return Host.Language; } }
-        public static NetworkReachability internetReachability { get { return Host.Reachability; } }
+        public static string version { get { return StandIn.Host.Version; } }
+        public static string identifier { get { return StandIn.Host.BundleIdentifier; } }
+        public static SystemLanguage systemLanguage { get { return StandIn.Host.Language; } }
+        public static NetworkReachability internetReachability { get { return StandIn.Host.Reachability; } }
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url)
         {
-            Host.LastOpenedUrl = url;
+            StandIn.Host.LastOpenedUrl = url;
         }
 
         public static void Quit()
         {
-            Host.QuitRequested = true;
+            StandIn.Host.QuitRequested = true;
         }
 
         // Not supported on Android in Unity: answers false, as the player does there.

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -67,7 +66,7 @@ namespace UnityEngine
 
         string Resolve(string assetName)
         {
-            List<string> all = AssetFiles.List(m_Folder);
+            List<string> all = StandIn.AssetFiles.List(m_Folder);
             string wanted = assetName.Replace('\\', '/').Trim('/');
             foreach (string rel in all)
                 if (string.Equals(rel, wanted, StringComparison.OrdinalIgnoreCase)) return rel;
@@ -92,11 +91,11 @@ namespace UnityEngine
         {
             if (m_Destroyed || string.IsNullOrEmpty(name)) return null;
             string rel = Resolve(name);
-            if (rel == null && !AssetFiles.IsArt(type)) return null;
+            if (rel == null && !StandIn.AssetFiles.IsArt(type)) return null;
             string key = (rel ?? name) + "|" + type.FullName;
             Object found;
             if (m_Assets.TryGetValue(key, out found) && found != null) return found;
-            found = AssetFiles.Load(Path.Combine(m_Folder, rel ?? ShortName(name)), type);
+            found = StandIn.AssetFiles.Load(Path.Combine(m_Folder, rel ?? ShortName(name)), type);
             if (found != null && !type.IsInstanceOfType(found)) found = null;
             if (found != null) m_Assets[key] = found;
             return found;
@@ -130,7 +129,7 @@ namespace UnityEngine
         public Object[] LoadAllAssets(Type type)
         {
             List<Object> list = new List<Object>();
-            foreach (string rel in AssetFiles.List(m_Folder))
+            foreach (string rel in StandIn.AssetFiles.List(m_Folder))
             {
                 if (rel.EndsWith(".unity", StringComparison.OrdinalIgnoreCase)) continue;
                 Object o = LoadAsset(rel, type);
@@ -141,14 +140,14 @@ namespace UnityEngine
 
         public string[] GetAllAssetNames()
         {
-            List<string> names = AssetFiles.List(m_Folder);
+            List<string> names = StandIn.AssetFiles.List(m_Folder);
             names.RemoveAll(n => n.EndsWith(".unity", StringComparison.OrdinalIgnoreCase));
             return names.ConvertAll(n => n.ToLowerInvariant()).ToArray();
         }
 
         public string[] GetAllScenePaths()
         {
-            List<string> names = AssetFiles.List(m_Folder);
+            List<string> names = StandIn.AssetFiles.List(m_Folder);
             names.RemoveAll(n => !n.EndsWith(".unity", StringComparison.OrdinalIgnoreCase));
             return names.ToArray();
         }

@@ -4,8 +4,10 @@
 //   ScriptableObject  the JSON file P.json or P.asset.json: CreateInstance + JsonUtility.FromJsonOverwrite;
 //                     a "$type" member names the class when the caller asks for a base class
 //   GameObject or a component   P.prefab.json if present: {"ComponentClass": {its fields}, ...} built as a
-//                     prefab; else a blank placeholder prefab named after P's last part
+//                     prefab; else a blank placeholder prefab named after P's last part (holding the component
+//                     class of that name if there is one; a placeholder adds any other component asked of it)
 //   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name
+//   no type (Object)  a ScriptableObject JSON with "$type", else a text file, else a prefab as above
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +62,7 @@ namespace UnityEngine.StandIn
                     if (so != null || type != typeof(Object)) return so;
                 }
                 if (type != typeof(Object)) return null;
-                return Load(basePath, typeof(TextAsset));
+                return Load(basePath, typeof(TextAsset)) ?? Load(basePath, typeof(GameObject));
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {

@@ -11,7 +11,6 @@ using System.Reflection;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using UnityEngine.Serialization;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -38,7 +37,7 @@ namespace UnityEngine
             if (obj is ISerializationCallbackReceiver receiver) receiver.OnBeforeSerialize();
             w.WriteStartObject();
             if (depth < MaxDepth)
-                foreach (FieldInfo f in SerializedFields.Get(obj.GetType()))
+                foreach (FieldInfo f in StandIn.SerializedFields.Get(obj.GetType()))
                 {
                     w.WritePropertyName(f.Name);
                     WriteValue(w, f.GetValue(obj), f.FieldType, depth + 1);
@@ -62,7 +61,7 @@ namespace UnityEngine
             if (type == typeof(char)) { w.WriteNumberValue((int)(char)value); return; }
             if (type == typeof(ulong)) { w.WriteNumberValue((ulong)value); return; }
             if (type.IsPrimitive) { w.WriteNumberValue(Convert.ToInt64(value)); return; }
-            Type element = SerializedFields.ElementType(type);
+            Type element = StandIn.SerializedFields.ElementType(type);
             if (element != null)
             {
                 w.WriteStartArray();
@@ -71,7 +70,7 @@ namespace UnityEngine
                 w.WriteEndArray();
                 return;
             }
-            if (value == null) value = depth < MaxDepth ? SerializedFields.NewInstance(type) : null;
+            if (value == null) value = depth < MaxDepth ? StandIn.SerializedFields.NewInstance(type) : null;
             if (value == null) { w.WriteStartObject(); w.WriteEndObject(); return; }
             WriteObject(w, value, depth);
         }
@@ -83,7 +82,7 @@ namespace UnityEngine
             if (string.IsNullOrWhiteSpace(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             if (typeof(Object).IsAssignableFrom(type))
                 throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            object target = SerializedFields.NewInstance(type);
+            object target = StandIn.SerializedFields.NewInstance(type);
             if (target == null) throw new ArgumentException("Cannot create an instance of " + type.FullName);
             using (JsonDocument doc = Parse(json))
                 ReadInto(doc.RootElement, target, 0);
@@ -112,7 +111,7 @@ namespace UnityEngine
         static void ReadInto(JsonElement element, object target, int depth)
         {
             if (element.ValueKind != JsonValueKind.Object || depth > MaxDepth) return;
-            foreach (FieldInfo f in SerializedFields.Get(target.GetType()))
+            foreach (FieldInfo f in StandIn.SerializedFields.Get(target.GetType()))
             {
                 JsonElement member;
                 if (!TryMember(element, f, out member)) continue;
@@ -134,7 +133,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 if (e.ValueKind != JsonValueKind.String || e.GetString().Length == 0) return null;
-                return Placeholders.Named(type, e.GetString());
+                return StandIn.Placeholders.Named(type, e.GetString());
             }
             if (e.ValueKind == JsonValueKind.Null) return type.IsValueType ? existing : type == typeof(string) ? "" : null;
             if (type == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
@@ -159,7 +158,7 @@ namespace UnityEngine
                 if (type == typeof(ulong) && e.ValueKind == JsonValueKind.Number && e.TryGetUInt64(out ulong ul)) return ul;
                 return Convert.ChangeType(Math.Truncate(d), type, System.Globalization.CultureInfo.InvariantCulture);
             }
-            Type element = SerializedFields.ElementType(type);
+            Type element = StandIn.SerializedFields.ElementType(type);
             if (element != null)
             {
                 if (e.ValueKind != JsonValueKind.Array) return existing;
@@ -171,7 +170,7 @@ namespace UnityEngine
                 return array;
             }
             if (e.ValueKind != JsonValueKind.Object) return existing;
-            object target = existing ?? SerializedFields.NewInstance(type);
+            object target = existing ?? StandIn.SerializedFields.NewInstance(type);
             if (target == null) return existing;
             ReadInto(e, target, depth);
             return target;

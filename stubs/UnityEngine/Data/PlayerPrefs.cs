@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.PlayerPrefs: int, float and string values by key, persisted to
-// <persistentDataPath>/PlayerPrefs.json (written on Save, when the app pauses or quits, and on Host.Reset).
+// <persistentDataPath>/PlayerPrefs.json (written on Save, when the app pauses or quits, and on StandIn.Host.Reset).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -12,11 +11,11 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
-        static string Root { get { return Path.Combine(Host.DataRoot, "Resources"); } }
+        static string Root { get { return Path.Combine(StandIn.Host.DataRoot, "Resources"); } }
 
         static string Key(string path, Type type)
         {
-            string kind = typeof(TextAsset).IsAssignableFrom(type) ? "text" : AssetFiles.IsArt(type) ? type.FullName : "object";
+            string kind = typeof(TextAsset).IsAssignableFrom(type) ? "text" : StandIn.AssetFiles.IsArt(type) ? type.FullName : "object";
             return kind + "|" + path;
         }
 
@@ -31,7 +30,7 @@ namespace UnityEngine
             string key = Key(path, systemTypeInstance);
             Object found;
             if (s_Loaded.TryGetValue(key, out found) && found != null && systemTypeInstance.IsInstanceOfType(found)) return found;
-            found = AssetFiles.Load(Path.Combine(Root, path), systemTypeInstance);
+            found = StandIn.AssetFiles.Load(Path.Combine(Root, path), systemTypeInstance);
             if (found != null && !systemTypeInstance.IsInstanceOfType(found)) found = null;
             if (found != null) s_Loaded[key] = found;
             return found;
@@ -50,7 +49,7 @@ namespace UnityEngine
         {
             path = (path ?? "").Replace('\\', '/').Trim('/');
             List<Object> list = new List<Object>();
-            foreach (string rel in AssetFiles.List(Path.Combine(Root, path)))
+            foreach (string rel in StandIn.AssetFiles.List(Path.Combine(Root, path)))
             {
                 Object o = Load(path.Length == 0 ? rel : path + "/" + rel, systemTypeInstance);
                 if (o != null) list.Add(o);

@@ -11,10 +11,7 @@ namespace UnityEngine
     public sealed class Gyroscope
     {
         public bool enabled { get; set; }
-        public Vector3 rotationRate => Vector3.zero;
         public Vector3 rotationRateUnbiased => Vector3.zero;
-        public Vector3 gravity => new Vector3(0f, -1f, 0f);
-        public Quaternion attitude => Quaternion.identity;
     }
 
     public static class Input
@@ -96,12 +93,6 @@ namespace UnityEngine
         {
             if (IsDown(Get(s_Buttons, buttonName, false))) return true;
             return buttonName == "Fire1" && (GetMouseButtonDown(0) || GetKeyDown(KeyCode.LeftControl));
-        }
-
-        public static bool GetButton(string buttonName)
-        {
-            if (IsHeld(Get(s_Buttons, buttonName, false))) return true;
-            return buttonName == "Fire1" && (GetMouseButton(0) || GetKey(KeyCode.LeftControl));
         }
 
         public static float GetAxis(string axisName)

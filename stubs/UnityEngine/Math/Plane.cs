@@ -19,8 +19,6 @@ namespace UnityEngine
         public Vector3 normal { get => m_Normal; set => m_Normal = value; }
         public float distance { get => m_Distance; set => m_Distance = value; }
 
-        public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
-
         // True when the ray meets the plane in front of its origin; enter is the distance along the ray
         // (negative, with false, when the plane lies behind; 0 with false when the ray runs parallel).
         public bool Raycast(Ray ray, out float enter)

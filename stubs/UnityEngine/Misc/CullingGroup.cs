@@ -17,13 +17,9 @@ namespace UnityEngine
     {
         internal int m_Index;
         internal bool m_IsVisible;
-        internal bool m_WasVisible;
 
         public int index => m_Index;
         public bool isVisible => m_IsVisible;
-        public bool wasVisible => m_WasVisible;
-        public bool hasBecomeVisible => m_IsVisible && !m_WasVisible;
-        public bool hasBecomeInvisible => !m_IsVisible && m_WasVisible;
     }
 
     public class CullingGroup : IDisposable

@@ -28,7 +28,7 @@ namespace UnityEngine.SocialPlatforms
     internal sealed class LocalUserStandIn : ILocalUser
     {
         public string userName => "";
-        public string id => "0";
+        public string id => "";
         public bool authenticated => false;
         public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
     }

@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
-        public Rect textureRect => m_Rect;
         public Vector2 pivot => m_Pivot;
         public float pixelsPerUnit => m_PixelsPerUnit;
         public Vector4 border => m_Border;

@@ -3,7 +3,9 @@ namespace UnityEngine
 {
     public sealed class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
+        [SerializeField] Sprite m_Sprite;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
         public bool flipY { get; set; }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.SceneManagement.Scene: a handle to a loaded (or once loaded) scene.
 using System.Collections.Generic;
-using UnityEngine.StandIn;
 
 namespace UnityEngine.SceneManagement
 {
@@ -12,11 +11,11 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_Handle; } }
 
-        SceneData Data { get { return Scenes.ByHandle(m_Handle); } }
+        StandIn.LoadedScene Data { get { return StandIn.Scenes.ByHandle(m_Handle); } }
 
-        public string name { get { SceneData d = Data; return d == null ? null : d.name; } }
-        public int buildIndex { get { SceneData d = Data; return d == null ? -1 : d.buildIndex; } }
-        public bool isLoaded { get { SceneData d = Data; return d != null && d.isLoaded; } }
+        public string name { get { StandIn.LoadedScene d = Data; return d == null ? null : d.name; } }
+        public int buildIndex { get { StandIn.LoadedScene d = Data; return d == null ? -1 : d.buildIndex; } }
+        public bool isLoaded { get { StandIn.LoadedScene d = Data; return d != null && d.isLoaded; } }
 
         public bool IsValid() { return Data != null; }
 
@@ -30,7 +29,7 @@ namespace UnityEngine.SceneManagement
         public void GetRootGameObjects(List<GameObject> rootGameObjects)
         {
             rootGameObjects.Clear();
-            SceneData d = Data;
+            StandIn.LoadedScene d = Data;
             if (d == null) return;
             foreach (Transform t in d.roots) if (!t.m_Destroyed) rootGameObjects.Add(t.m_GameObject);
         }

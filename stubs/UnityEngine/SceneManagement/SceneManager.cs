@@ -3,7 +3,6 @@
 // the end of the current frame (at once between frames); LoadSceneAsync reaches progress 0.9 on the next frame and
 // activates on the one after; UnloadSceneAsync completes on the next frame.
 using UnityEngine.Events;
-using UnityEngine.StandIn;
 
 namespace UnityEngine.SceneManagement
 {
@@ -19,13 +18,13 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static Scene GetActiveScene() { return new Scene(Scenes.Active.handle); }
+        public static Scene GetActiveScene() { return new Scene(StandIn.Scenes.Active.handle); }
 
-        public static bool SetActiveScene(Scene scene) { return Scenes.SetActive(Scenes.ByHandle(scene.handle)); }
+        public static bool SetActiveScene(Scene scene) { return StandIn.Scenes.SetActive(StandIn.Scenes.ByHandle(scene.handle)); }
 
         public static Scene GetSceneByName(string name)
         {
-            SceneData s = Scenes.FindLoaded(name);
+            StandIn.LoadedScene s = StandIn.Scenes.FindLoaded(name);
             return s == null ? default(Scene) : new Scene(s.handle);
         }
 
@@ -33,24 +32,24 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            int index = Scenes.BuildIndexOf(sceneName);
+            int index = StandIn.Scenes.BuildIndexOf(sceneName);
             if (index < 0)
             {
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
-            Scenes.Load(index, mode);
+            StandIn.Scenes.Load(index, mode);
         }
 
-        public static void LoadScene(int sceneBuildIndex) { Scenes.Load(sceneBuildIndex, LoadSceneMode.Single); }
+        public static void LoadScene(int sceneBuildIndex) { StandIn.Scenes.Load(sceneBuildIndex, LoadSceneMode.Single); }
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Scenes.Load(sceneBuildIndex, mode); }
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { StandIn.Scenes.Load(sceneBuildIndex, mode); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            int index = Scenes.BuildIndexOf(sceneName);
+            int index = StandIn.Scenes.BuildIndexOf(sceneName);
             if (index < 0)
             {
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
@@ -63,7 +62,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
         {
-            if (!Scenes.Exists(sceneBuildIndex))
+            if (!StandIn.Scenes.Exists(sceneBuildIndex))
             {
                 Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings");
                 return null;
@@ -79,7 +78,7 @@ namespace UnityEngine.SceneManagement
                     return false;
                 }
                 if (!op.allowSceneActivation) return false;
-                Scenes.LoadNow(sceneBuildIndex, mode);
+                StandIn.Scenes.LoadNow(sceneBuildIndex, mode);
                 return true;
             });
             return op;
@@ -89,19 +88,19 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
         {
-            foreach (SceneData s in Scenes.Loaded)
+            foreach (StandIn.LoadedScene s in StandIn.Scenes.Loaded)
                 if (s.buildIndex == sceneBuildIndex) return UnloadSceneAsync(new Scene(s.handle));
             return null;
         }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
-            SceneData s = Scenes.ByHandle(scene.handle);
+            StandIn.LoadedScene s = StandIn.Scenes.ByHandle(scene.handle);
             if (s == null || !s.isLoaded) return null;
             AsyncOperation op = new AsyncOperation();
             op.StandInDriveBy(() =>
             {
-                Scenes.UnloadNow(s, true);
+                StandIn.Scenes.UnloadNow(s, true);
                 return true;
             });
             return op;

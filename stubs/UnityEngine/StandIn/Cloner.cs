@@ -27,6 +27,7 @@ namespace UnityEngine.StandIn
                         if (pair.Key is Component && !(pair.Key is Transform))
                             SerializedFields.CopyFields(pair.Key, pair.Value, remap);
                     clone.name = srcGo.name + "(Clone)";
+                    Engine.RefreshActivation(clone);
                     Transform ct = clone.m_Transform;
                     if (parent != null) Engine.SetParent(ct, parent, false);
                     if (position.HasValue)

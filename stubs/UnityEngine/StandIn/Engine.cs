@@ -11,22 +11,28 @@ namespace UnityEngine.StandIn
         internal static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<ScriptableObject> s_ScriptableObjects = new List<ScriptableObject>();
-        static readonly List<GameObject> s_PendingActivation = new List<GameObject>();
+        static readonly List<Object> s_Pending = new List<Object>(); // GameObjects and components, in order
         static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         static int s_Suspend;
         internal static bool s_InFrame;
+
+        // FindObjectOfType answers are kept until anything is added, activated, deactivated, moved or destroyed
+        // (singletons look themselves up very often).
+        static int s_Version;
+        static readonly Dictionary<Type, KeyValuePair<int, Object>> s_FindCache = new Dictionary<Type, KeyValuePair<int, Object>>();
 
         // ---- creation ----------------------------------------------------------------------------------
 
         internal static void InitGameObject(GameObject go, bool rect)
         {
+            s_Version++;
             Transform t = rect ? new RectTransform() : new Transform();
             t.m_GameObject = go;
             t.m_Awoken = true;
             go.m_Transform = t;
             go.m_Components.Add(t);
             s_GameObjects.Add(go);
-            SceneData scene = Scenes.ForNewObject();
+            LoadedScene scene = Scenes.ForNewObject();
             go.m_Scene = scene;
             scene.roots.Add(t);
         }
@@ -34,6 +40,7 @@ namespace UnityEngine.StandIn
         // Takes a root object out of its scene: it becomes an asset (a prefab), present but not live.
         internal static void MakeAsset(GameObject go)
         {
+            s_Version++;
             if (go.m_Transform.m_Parent == null && go.m_Scene != null) go.m_Scene.roots.Remove(go.m_Transform);
             go.m_Scene = null;
             go.m_IsAsset = true;
@@ -87,6 +94,7 @@ namespace UnityEngine.StandIn
 
         internal static void Attach(GameObject go, Component c)
         {
+            s_Version++;
             c.m_GameObject = go;
             go.m_Components.Add(c);
             if (c is MonoBehaviour mb) s_Behaviours.Add(mb);
@@ -114,6 +122,7 @@ namespace UnityEngine.StandIn
 
         internal static ScriptableObject CreateScriptableObject(Type type, string name)
         {
+            s_Version++;
             if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
             {
                 Debug.LogError("Instance of " + (type == null ? "null" : type.FullName) + " couldn't be created because it is not a ScriptableObject type");
@@ -143,17 +152,22 @@ namespace UnityEngine.StandIn
         {
             if (--s_Suspend > 0) return;
             s_Suspend = 0;
-            while (s_PendingActivation.Count > 0)
+            while (s_Pending.Count > 0)
             {
-                GameObject[] pending = s_PendingActivation.ToArray();
-                s_PendingActivation.Clear();
-                foreach (GameObject go in pending) if (!go.m_Destroyed) RefreshActivation(go);
+                Object[] pending = s_Pending.ToArray();
+                s_Pending.Clear();
+                foreach (Object o in pending)
+                {
+                    if (o.m_Destroyed) continue;
+                    if (o is GameObject go) RefreshActivation(go); else RefreshComponent((Component)o);
+                }
             }
         }
 
         internal static void RefreshActivation(GameObject go)
         {
-            if (s_Suspend > 0) { s_PendingActivation.Add(go); return; }
+            s_Version++;
+            if (s_Suspend > 0) { s_Pending.Add(go); return; }
             if (go.m_Destroyed) return;
             bool active = go.activeInHierarchy;
             foreach (Component c in go.m_Components.ToArray()) RefreshComponent(c);
@@ -166,7 +180,8 @@ namespace UnityEngine.StandIn
 
         internal static void RefreshComponent(Component c)
         {
-            if (s_Suspend > 0) { s_PendingActivation.Add(c.m_GameObject); return; }
+            s_Version++;
+            if (s_Suspend > 0) { s_Pending.Add(c); return; }
             if (c.m_Destroyed || c.m_GameObject == null) return;
             bool active = c.m_GameObject.activeInHierarchy;
             if (active && !c.m_Awoken)
@@ -210,6 +225,7 @@ namespace UnityEngine.StandIn
 
         internal static void DestroyNow(Object obj)
         {
+            s_Version++;
             if (ReferenceEquals(obj, null) || obj.m_Destroyed) return;
             if (obj is GameObject go) { DestroyGameObject(go); return; }
             if (obj is Transform)
@@ -271,6 +287,7 @@ namespace UnityEngine.StandIn
 
         internal static void SetParent(Transform t, Transform parent, bool worldPositionStays)
         {
+            s_Version++;
             if (ReferenceEquals(parent, null) || parent.m_Destroyed) parent = null;
             if (parent == t.m_Parent) return;
             if (parent != null && parent.IsChildOf(t))
@@ -281,8 +298,9 @@ namespace UnityEngine.StandIn
             Vector3 wp = t.position;
             Quaternion wr = t.rotation;
             Vector3 ws = t.lossyScale;
+            bool wasActive = t.m_GameObject.activeInHierarchy;
             GameObject rootGo = t.root.m_GameObject;
-            SceneData scene = rootGo.m_Scene;
+            LoadedScene scene = rootGo.m_Scene;
             bool asset = rootGo.m_IsAsset;
             if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
             else if (t.m_GameObject.m_Scene != null) t.m_GameObject.m_Scene.roots.Remove(t);
@@ -305,15 +323,19 @@ namespace UnityEngine.StandIn
                 Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
                 t.m_LocalScale = new Vector3(ps.x == 0f ? 0f : ws.x / ps.x, ps.y == 0f ? 0f : ws.y / ps.y, ps.z == 0f ? 0f : ws.z / ps.z);
             }
-            RefreshActivation(t.m_GameObject);
+            if (wasActive != t.m_GameObject.activeInHierarchy) RefreshActivation(t.m_GameObject);
         }
 
         // ---- finding -------------------------------------------------------------------------------------
 
         internal static Object FindObjectOfType(Type type, bool includeInactive)
         {
+            KeyValuePair<int, Object> cached;
+            if (!includeInactive && s_FindCache.TryGetValue(type, out cached) && cached.Key == s_Version) return cached.Value;
             List<Object> all = FindObjectsOfType(type, includeInactive, true);
-            return all.Count > 0 ? all[0] : null;
+            Object found = all.Count > 0 ? all[0] : null;
+            if (!includeInactive) s_FindCache[type] = new KeyValuePair<int, Object>(s_Version, found);
+            return found;
         }
 
         internal static List<Object> FindObjectsOfType(Type type, bool includeInactive)
@@ -409,7 +431,8 @@ namespace UnityEngine.StandIn
             s_GameObjects.Clear();
             s_Behaviours.Clear();
             s_ScriptableObjects.Clear();
-            s_PendingActivation.Clear();
+            s_Pending.Clear();
+            s_FindCache.Clear();
             s_Suspend = 0;
             s_InFrame = false;
         }

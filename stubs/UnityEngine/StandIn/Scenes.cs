@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine.StandIn
 {
-    internal sealed class SceneData
+    internal sealed class LoadedScene
     {
         public int handle;
         public string name;
@@ -19,12 +19,12 @@ namespace UnityEngine.StandIn
     internal static class Scenes
     {
         static readonly List<KeyValuePair<string, Action>> s_Registered = new List<KeyValuePair<string, Action>>();
-        static readonly Dictionary<int, SceneData> s_ByHandle = new Dictionary<int, SceneData>();
-        static readonly List<SceneData> s_Loaded = new List<SceneData>();
+        static readonly Dictionary<int, LoadedScene> s_ByHandle = new Dictionary<int, LoadedScene>();
+        static readonly List<LoadedScene> s_Loaded = new List<LoadedScene>();
         static readonly List<Action> s_PendingLoads = new List<Action>();
-        static SceneData s_Active;
-        static SceneData s_Building;
-        static SceneData s_DontDestroy;
+        static LoadedScene s_Active;
+        static LoadedScene s_Building;
+        static LoadedScene s_DontDestroy;
         static int s_NextHandle;
 
         internal static void Reset()
@@ -42,27 +42,27 @@ namespace UnityEngine.StandIn
             s_Registered.Add(new KeyValuePair<string, Action>(name, builder));
         }
 
-        internal static SceneData ByHandle(int handle)
+        internal static LoadedScene ByHandle(int handle)
         {
-            SceneData s;
+            LoadedScene s;
             return handle != 0 && s_ByHandle.TryGetValue(handle, out s) ? s : null;
         }
 
-        static SceneData NewScene(string name, int buildIndex)
+        static LoadedScene NewScene(string name, int buildIndex)
         {
-            SceneData s = new SceneData { handle = ++s_NextHandle, name = name, buildIndex = buildIndex };
+            LoadedScene s = new LoadedScene { handle = ++s_NextHandle, name = name, buildIndex = buildIndex };
             s_ByHandle[s.handle] = s;
             return s;
         }
 
         // The scene a new root object goes to: the one being built, else the active one (made if none).
-        internal static SceneData ForNewObject()
+        internal static LoadedScene ForNewObject()
         {
             if (s_Building != null) return s_Building;
             return Active;
         }
 
-        internal static SceneData Active
+        internal static LoadedScene Active
         {
             get
             {
@@ -76,7 +76,7 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static IList<SceneData> Loaded { get { return s_Loaded; } }
+        internal static IList<LoadedScene> Loaded { get { return s_Loaded; } }
 
         internal static void MoveToDontDestroyOnLoad(Object target)
         {
@@ -113,9 +113,9 @@ namespace UnityEngine.StandIn
 
         internal static bool Exists(int buildIndex) { return buildIndex >= 0 && buildIndex < s_Registered.Count; }
 
-        internal static SceneData FindLoaded(string name)
+        internal static LoadedScene FindLoaded(string name)
         {
-            foreach (SceneData s in s_Loaded) if (s.name == name) return s;
+            foreach (LoadedScene s in s_Loaded) if (s.name == name) return s;
             return null;
         }
 
@@ -145,17 +145,17 @@ namespace UnityEngine.StandIn
         internal static Scene LoadNow(int buildIndex, LoadSceneMode mode)
         {
             KeyValuePair<string, Action> entry = s_Registered[buildIndex];
-            SceneData old = s_Active;
+            LoadedScene old = s_Active;
             if (mode == LoadSceneMode.Single)
-                foreach (SceneData s in s_Loaded.ToArray()) UnloadNow(s, false);
+                foreach (LoadedScene s in s_Loaded.ToArray()) UnloadNow(s, false);
             string name = entry.Key;
             int slash = name.LastIndexOf('/');
             if (slash >= 0) name = name.Substring(slash + 1);
-            SceneData scene = NewScene(name, buildIndex);
+            LoadedScene scene = NewScene(name, buildIndex);
             s_Loaded.Add(scene);
             bool becomesActive = mode == LoadSceneMode.Single || s_Active == null;
             if (becomesActive) s_Active = scene;
-            SceneData outer = s_Building;
+            LoadedScene outer = s_Building;
             s_Building = scene;
             Engine.Suspend();
             try
@@ -179,7 +179,7 @@ namespace UnityEngine.StandIn
             return sc;
         }
 
-        internal static void UnloadNow(SceneData s, bool raiseActiveChange)
+        internal static void UnloadNow(LoadedScene s, bool raiseActiveChange)
         {
             if (!s.isLoaded && !s_Loaded.Contains(s)) return;
             foreach (Transform root in s.roots.ToArray())
@@ -195,11 +195,11 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static bool SetActive(SceneData s)
+        internal static bool SetActive(LoadedScene s)
         {
             if (s == null || !s.isLoaded || s == s_DontDestroy) return false;
             if (s == s_Active) return true;
-            SceneData old = s_Active;
+            LoadedScene old = s_Active;
             s_Active = s;
             SceneManager.RaiseActiveSceneChanged(old == null ? default(Scene) : new Scene(old.handle), new Scene(s.handle));
             return true;

@@ -37,9 +37,9 @@ namespace InGameEvents.FirstAtemptEvent
         {
             base.StartLevel();
             _afterComplete = false;
-            if(MonoSingleton<Match3Engine.Match3AnalyiticsController>.HasInstance)
+            if(MonoSingleton<Match3AnalyiticsController>.HasInstance)
             {
-                Match3Engine.Match3AnalyiticsController.Instance.additionalEventProgress2 = 0;
+                Match3AnalyiticsController.Instance.additionalEventProgress2 = 0;
             }
         }
 
@@ -72,9 +72,9 @@ namespace InGameEvents.FirstAtemptEvent
             // The bonus is applied before LosingValue is reset, so it is picked by the state of
             // this attempt.
             _firstAtemptEventItem.AddBonus(GetBonus());
-            if(MonoSingleton<Match3Engine.Match3AnalyiticsController>.HasInstance)
+            if(MonoSingleton<Match3AnalyiticsController>.HasInstance)
             {
-                Match3Engine.Match3AnalyiticsController.Instance.additionalEventProgress2 = GetBonus();
+                Match3AnalyiticsController.Instance.additionalEventProgress2 = GetBonus();
             }
             _afterComplete = true;
             _firstAtemptEventItem.LosingValue = 0;

@@ -52,7 +52,7 @@ namespace Assets.Scripts.Cutscene {
 
 			// Loads the quest icon set from the "commonresources" bundle, not from built-in
 			// resources.
-			SpriteDataBase spriteDataBase = AssetBundlesLoader.Instance.GetResourceAsset<SpriteDataBase>("commonresources", "UI/QuestIcons", "QuestIcons", "asset", buildInResources: false);
+			SpriteDataBase spriteDataBase = AssetBundlesLoader.Instance.GetResourceAsset<SpriteDataBase>("commonresources", "UI/QuestIcons", "QuestIcons", "asset", false);
 			var icon = spriteDataBase.GetAsset(quest.GetQuestIconName());
 
             // Title key is "<quest id>.Title" in the "Quests" sheet.

@@ -1,72 +1,71 @@
-using System.Collections.Generic;
-
 namespace UnityEngine.UI.Extensions
 {
 	/// <summary>
-	/// A UI polyline through Points (in local space), lineThickness wide, one quad per segment,
-	/// coloured along its length by Gradient (times the graphic's colour).
+	/// A UILineRenderer coloured along its length by Gradient (times the graphic's colour).
+	/// PointsToDraw is the number of points the line is drawn through (0 until it has points).
 	/// </summary>
-	public class UISimpleLineRenderer : MaskableGraphic
+	public class UISimpleLineRenderer : UILineRenderer
 	{
-		[SerializeField]
-		private Vector2[] m_points = new Vector2[0];
-
-		public float lineThickness = 2f;
-
 		public UnityEngine.Gradient Gradient = new UnityEngine.Gradient();
 
-		public Vector2[] Points
+		public int PointsToDraw
 		{
 			get
 			{
-				return m_points;
+				return GetDrawnPoints().Length;
 			}
-			set
+		}
+
+		/// <summary>
+		/// The point at fraction t (0 to 1) of the drawn line's length, in local space.
+		/// </summary>
+		public Vector2 GetPointAt(float t)
+		{
+			Vector2[] points = GetDrawnPoints();
+			if (points.Length == 0)
 			{
-				m_points = value ?? new Vector2[0];
-				SetVerticesDirty();
+				return Vector2.zero;
 			}
+			float total = 0f;
+			for (int i = 1; i < points.Length; i++)
+			{
+				total += Vector2.Distance(points[i - 1], points[i]);
+			}
+			float target = Mathf.Clamp01(t) * total;
+			for (int i = 1; i < points.Length; i++)
+			{
+				float length = Vector2.Distance(points[i - 1], points[i]);
+				if (target <= length && length > 0f)
+				{
+					return Vector2.Lerp(points[i - 1], points[i], target / length);
+				}
+				target -= length;
+			}
+			return points[points.Length - 1];
 		}
 
 		protected override void OnPopulateMesh(VertexHelper vh)
 		{
-			vh.Clear();
-			if (m_points.Length < 2)
+			base.OnPopulateMesh(vh);
+			Vector2[] points = GetDrawnPoints();
+			if (points.Length < 2)
 			{
 				return;
 			}
-			float total = 0f;
-			for (int i = 1; i < m_points.Length; i++)
+			Vector2 start = points[0];
+			Vector2 end = points[points.Length - 1];
+			Vector2 axis = end - start;
+			float lengthSquared = axis.sqrMagnitude;
+			UIVertex vertex = new UIVertex();
+			for (int i = 0; i < vh.currentVertCount; i++)
 			{
-				total += Vector2.Distance(m_points[i - 1], m_points[i]);
+				vh.PopulateUIVertex(ref vertex, i);
+				// Position along the line from its first to its last point, 0 to 1.
+				Vector2 offset = (Vector2)vertex.position - start;
+				float time = lengthSquared > 0f ? Mathf.Clamp01(Vector2.Dot(offset, axis) / lengthSquared) : 0f;
+				vertex.color = Gradient.Evaluate(time) * color;
+				vh.SetUIVertex(vertex, i);
 			}
-			float passed = 0f;
-			for (int i = 1; i < m_points.Length; i++)
-			{
-				Vector2 start = m_points[i - 1];
-				Vector2 end = m_points[i];
-				float length = Vector2.Distance(start, end);
-				if (length <= 0f)
-				{
-					continue;
-				}
-				Vector2 side = new Vector2(start.y - end.y, end.x - start.x) / length * (lineThickness * 0.5f);
-				Color startColor = GetColor(total > 0f ? passed / total : 0f);
-				passed += length;
-				Color endColor = GetColor(total > 0f ? passed / total : 1f);
-				int index = vh.currentVertCount;
-				vh.AddVert(start - side, startColor, Vector4.zero);
-				vh.AddVert(start + side, startColor, Vector4.zero);
-				vh.AddVert(end + side, endColor, Vector4.zero);
-				vh.AddVert(end - side, endColor, Vector4.zero);
-				vh.AddTriangle(index, index + 1, index + 2);
-				vh.AddTriangle(index + 2, index + 3, index);
-			}
-		}
-
-		private Color GetColor(float time)
-		{
-			return Gradient.Evaluate(time) * color;
 		}
 	}
 }
