@@ -3,7 +3,6 @@
 // player's part from the splash scene to the town map. The game's classes are named by string and
 // reached through `dynamic`, so this file builds whatever part of the game is in the build.
 using System;
-using System.Reflection;
 using Dorbero.Loader;
 using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
@@ -37,10 +36,10 @@ public static class GameStart
     static void BuildSplashScreen()
     {
         dynamic sceneLoader = Root("SceneLoader", "SceneLoader");
-        sceneLoader.scenesSettings = Resources.Load("Scenes/ScenesSettings", GameType("ScenesArraySO"));
+        sceneLoader.scenesSettings = (dynamic)Resources.Load("Scenes/ScenesSettings", GameType("ScenesArraySO"));
         Root("GameController", "GameController");
         Root("AssetBundlesLoader", "AssetBundlesLoader");
-        Root("Server", "Assets.Scripts.Server.Server", "GameServerAPI", "GameServerUpdater");
+        Root("Server", "Assets.Scripts.Server.Server", "GameServerAPI", "GameServerUpdater").enabled = false;
         Root("AnalyticsController", "AnalyticsController");
 
         dynamic ui = Root("UI", "UnityEngine.RectTransform", "UnityEngine.Canvas", "UIMainController");
@@ -92,7 +91,7 @@ public static class GameStart
         int start = Time.frameCount;
 
         if (!Host.RunUntil(StartScreenOpen, maxFrames))
-            return "the StartScreen window to open";
+            return "the StartScreen window to open (it is " + WindowState("StartScreen") + ")";
         dynamic startScreen = Instance("UIMainController").GetWindow("StartScreen", false);
         GameObject startButton = startScreen.StartButton;
         Debug.Log("[host] pressing Start on the StartScreen window");
@@ -100,7 +99,7 @@ public static class GameStart
             return "the StartScreen's Start button to take a click";
 
         if (!Host.RunUntil(MapUp, maxFrames - (Time.frameCount - start)))
-            return "the town map: GameController.GameStarted=" + GameStarted() + ", GameUI window open=" + WindowOpen("GameUI");
+            return "the town map (GameController.GameStarted is " + GameStarted() + ", the GameUI window is " + WindowState("GameUI") + ")";
         Debug.Log("[host] the town map is up after " + (Time.frameCount - start) + " frames");
         return null;
     }
@@ -124,7 +123,7 @@ public static class GameStart
 
     public static bool GameStarted()
     {
-        return (bool)GameType("GameController").GetProperty("GameStarted", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+        return (bool)GameType("GameController").GetProperty("GameStarted", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetValue(null);
     }
 
     public static bool WindowOpen(string windowName)
@@ -132,6 +131,14 @@ public static class GameStart
         dynamic ui = Instance("UIMainController");
         if (ui == null || !ui.HasWindow(windowName)) return false;
         return ui.GetWindow(windowName, false).IsWindowCompletelyOpen();
+    }
+
+    /// <summary>A window's state for the log: its WindowState, or "not there".</summary>
+    public static string WindowState(string windowName)
+    {
+        dynamic ui = Instance("UIMainController");
+        if (ui == null || !ui.HasWindow(windowName)) return "not there";
+        return ui.GetWindow(windowName, false).CurrentState.ToString();
     }
 
     /// <summary>The live object of a game class (null when there is none), as the game's own code reaches it.</summary>

@@ -56,7 +56,7 @@ public class AvatarContainer : MonoBehaviour
 		// Facebook avatars need login first; selection is applied only once user info arrives.
 		if (avatarById.isFb && !FacebookActions.IsFacebookLoggedIn())
 		{
-			FacebookActions.LoginToFbWithInternetChecking(FacebookActions.FbLoginRewardedType.None, null);
+			FacebookActions.LoginToFbWithInternetChecking(FacebookActions.FbLoginRewardedType.None);
 			// A new handler is added on every such click and never removed, so each pending click
 			// applies when info arrives.
 			FacebookActions.OnUserInfoReady += new Action<FacebookActions.UserInfo>(delegate(FacebookActions.UserInfo x)

@@ -54,7 +54,7 @@ public class ChampionsTournamentPart : TeamTournamentPart
 		}
 	}
 
-	public virtual void GetChampionsLeaderBoard(Action<ChampionsTournamentLeaderboardData> callback, TeamLeaderboardTypes teamTableType)
+	public virtual void GetChampionsLeaderBoard(Action<ChampionsTournamentLeaderboardData> callback, TeamLeaderboardTypes teamTableType = TeamLeaderboardTypes.general)
 	{
 		GameServer.Instance.TournamentServer.GetChampionsLeaderBoards(delegate(ChampionsTournamentLeaderBoardResponse x)
 		{

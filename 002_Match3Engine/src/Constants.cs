@@ -12,11 +12,12 @@ public static class Constants
 	/// <summary>
 	/// Kinds of pieces a level can ask for by number (level data, generators, shooters). The
 	/// numbers are the ids the level files use: 0-5 the simple fruits, 8 jam, 10 water, 21-24 the
-	/// bombs by radius, 1003 ice mushroom, 1036 heart drop.
+	/// bombs by radius, 1003 ice mushroom, 1036 heart drop; 100 marks a cell that gets no chip
+	/// (-1 in a level file means a random chip).
 	/// </summary>
 	public enum ChipType
 	{
-		NoChip = -1,
+		NoChip = 100,
 		Cherry = 0,
 		Apple = 1,
 		Bilberry = 2,

@@ -80,6 +80,14 @@ public class GameController : MonoSingleton<GameController>
     }
 
     public int AbsenceTimeInSeconds { get; private set; }
+
+    /// <summary>
+    /// The same absence in whole minutes.
+    /// </summary>
+    public int AbsenceTimeInMinutes
+    {
+        get { return AbsenceTimeInSeconds / 60; }
+    }
     public bool InitLoad { get; private set; }
 
     public JournalController Journal { get; private set; }
@@ -1100,7 +1108,7 @@ public class GameController : MonoSingleton<GameController>
         // when the balance covers them, and every spend counts towards the day's DevToDev total.
         if (hasCurrency)
         {
-            AddCurrency(amount * -1, SoftCurrencyType.Coins);
+            AddCurrency(amount * -1, SoftCurrencyType.Coins, false);
             StorageController.Instance.Progress.SpendDevToDevCoins(amount);
             return true;
         }
@@ -1254,7 +1262,7 @@ public class GameController : MonoSingleton<GameController>
         return StorageController.Instance.Progress.HasCurrency(type, count);
     }
 
-    public bool TrySubstractCurrency(int starsToSubstract, SoftCurrencyType type)
+    public bool TrySubstractCurrency(int starsToSubstract, SoftCurrencyType type, bool ignoreSave = false)
     {
         if (starsToSubstract < 0)
         {
@@ -1263,7 +1271,9 @@ public class GameController : MonoSingleton<GameController>
 
         if (HasCurrencyAmount(starsToSubstract, type))
         {
-            AddCurrency(starsToSubstract * -1, type);
+            // The public AddCurrency refuses negative amounts: the deduction goes through the
+            // private overload.
+            AddCurrency(starsToSubstract * -1, type, ignoreSave);
             return true;
         }
         return false;

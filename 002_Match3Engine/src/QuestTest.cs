@@ -90,7 +90,7 @@ public class QuestTest : BaseTest
 
             // Autostart quests are completed without resetting the timer; other quests reset
             // m_CurrentTime so the timeout counts from their start.
-            if (m_CurrentQuest.Autostart)
+            if (m_CurrentQuest.IsZeroQuest)
             {
                 m_CurrentQuest.Complete();
                 RunNextQuest();

@@ -185,7 +185,10 @@ public class UIBaseWindow : MonoBehaviour
 	/// </summary>
 	public void ShowWindowImmediately()
 	{
-		OpenWindow();
+		if (!IsWindowVisible())
+		{
+			OpenWindow();
+		}
 		if (windowAnimation != null)
 		{
 			windowAnimation.ShowImmediately();
@@ -202,7 +205,10 @@ public class UIBaseWindow : MonoBehaviour
 	/// </summary>
 	public void HideWindowImmediately()
 	{
-		CloseWindow();
+		if (IsWindowVisible())
+		{
+			CloseWindow();
+		}
 		if (windowAnimation != null)
 		{
 			windowAnimation.HideImmediately();

@@ -70,9 +70,9 @@ public class UIChangeLevelMenu : MonoBehaviour
 			MonoSingleton<StorageController>.Instance.Progress.Match3Level = num;
 		}
 		match3LevelInput.text = string.Empty;
-		Match3Engine.LevelLoadController.SetKey(key);
-		Match3Engine.LevelLoadController.SetMatch3Type(type);
-		Match3Engine.LevelLoadController.SetCurrentLevelNum(num);
+		Match3Engine.LevelLoadController.LevelKey = key;
+		Match3Engine.LevelLoadController.Match3Type = type;
+		Match3Engine.LevelLoadController.CurrentLevel = num;
 		UISettingsWindow uISettingsWindow = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
 		uISettingsWindow.SwitchWindow("TasksForLevel");
 		// Saves after the loader and window switch so the new level stays after a restart.

@@ -262,7 +262,7 @@ public class UICharacterDialogueWindow : UIBaseWindow
         MonoSingleton<ActionManager>.Instance.SkipDialogActions();
     }
 
-    public void PlayDialogueAnimation(string dialogueObjectName, DialogueObjectActionType type, string actionValue)
+    public void PlayDialogueAnimation(string dialogueObjectName, DialogueObjectActionType type, string actionValue = "")
     {
         var dialogueGO = GetDialogueGO(dialogueObjectName);
         dialogueGO.DoAction(type, actionValue);

@@ -211,7 +211,7 @@ public class UILizardRunAwayWindow : UIPopupWindow
 
     protected void Exit()
     {
-        MonoSingleton<Match3AnalyiticsController>.Instance.EndMatch3();
+        MonoSingleton<Match3AnalyiticsController>.Instance.EndMatch3(false);
         SessionAssistant.main.EndSession();
         GameController.Instance.TrySubstractHeart();
         CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Denied });
@@ -233,7 +233,7 @@ public class UILizardRunAwayWindow : UIPopupWindow
     /// </summary>
     protected void ForceExit()
     {
-        MonoSingleton<Match3AnalyiticsController>.Instance.EndMatch3();
+        MonoSingleton<Match3AnalyiticsController>.Instance.EndMatch3(false);
 
         SessionAssistant.main.EndSession();
         GameController.Instance.TrySubstractHeart();

@@ -28,7 +28,7 @@ public class UIMainController : MonoSingleton<UIMainController>
 	[SerializeField]
 	private PopupDatabase builtInPopupDatabase;
 
-	public RectTransform windowsRoot;
+	public Transform windowsRoot;
 
 	public Transform poolContainer;
 
@@ -82,11 +82,13 @@ public class UIMainController : MonoSingleton<UIMainController>
 	{
 		base.Init();
 		DontDestroyOnLoad(gameObject);
-		if (windowsRoot == null)
+		// The roots must lie under this canvas; anything else (unset, or a stand-in object) is
+		// replaced by the canvas itself and a pool object under it.
+		if (windowsRoot == null || !windowsRoot.IsChildOf(transform))
 		{
-			windowsRoot = transform as RectTransform;
+			windowsRoot = transform;
 		}
-		if (poolContainer == null)
+		if (poolContainer == null || !poolContainer.IsChildOf(transform))
 		{
 			poolContainer = new GameObject("Pool").transform;
 			poolContainer.SetParent(transform, false);

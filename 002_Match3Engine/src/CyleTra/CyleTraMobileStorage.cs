@@ -45,7 +45,7 @@ namespace CyleTra
                 string filenameWithoutExt = sessionPath + '/' + DateTime.Now.ToString("MM_dd_yyyy_HH_mm_ss_ffff");
 
                 if (IsEncrypt)
-                    File.WriteAllBytes(filenameWithoutExt + ".dat", EventData.Encrypt());
+                    File.WriteAllBytes(filenameWithoutExt + ".dat", SerializeHelper.Encrypt(EventData));
                 else
                     File.WriteAllText(filenameWithoutExt + ".json", EventData);
 

@@ -17,9 +17,9 @@ namespace Pathfinding
         public float zCoord;
         public bool walkable;
 
-        public float F;
-        public float G;
-        public float H;
+        public int F;
+        public int G;
+        public int H;
         public Node parent;
         public int sortedIndex = -1;
 
@@ -32,6 +32,15 @@ namespace Pathfinding
             this.xCoord = xCoord;
             this.zCoord = zCoord;
             this.walkable = walkable;
+        }
+
+        /// <summary>
+        /// A copy of a grid cell reached from parent during the search.
+        /// </summary>
+        public Node(int x, int y, float yCoord, int id, float xCoord, float zCoord, bool walkable, Node parent)
+            : this(x, y, yCoord, id, xCoord, zCoord, walkable)
+        {
+            this.parent = parent;
         }
 
         public Vector3 position

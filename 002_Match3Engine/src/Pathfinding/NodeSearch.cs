@@ -7,9 +7,9 @@ namespace Pathfinding
     public class NodeSearch
     {
         public int ID;
-        public float F;
+        public int F;
 
-        public NodeSearch(int id, float f)
+        public NodeSearch(int id, int f)
         {
             ID = id;
             F = f;

@@ -23,6 +23,7 @@ namespace UnityEngine
 
         public FieldType GetStatic<FieldType>(string fieldName) => default(FieldType);
 
+        public void SetStatic<FieldType>(string fieldName, FieldType value) { }
 
         public void Dispose() { }
     }

@@ -52,8 +52,11 @@ namespace UnityEngine.Animations
         public AnimationClip clip { get; private set; }
 
         public static AnimationClipPlayable Create(PlayableGraph graph, AnimationClip clip)
-            => new AnimationClipPlayable { graph = graph, clip = clip };
+            => new AnimationClipPlayable { graph = graph, clip = clip, speed = 1 };
 
+        public double speed { get; private set; }
+
+        public void SetSpeed(double value) { speed = value; }
     }
 
     public struct AnimationPlayableOutput

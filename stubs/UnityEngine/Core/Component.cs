@@ -32,6 +32,7 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
+        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }

@@ -421,12 +421,19 @@ namespace UnityEngine.StandIn
         internal static void DestroyEverything()
         {
             s_DestroyQueue.Clear();
+            for (int pass = 0; pass < 3; pass++)
+                foreach (GameObject go in s_GameObjects.ToArray())
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+                    {
+                        try { DestroyNow(go); }
+                        catch (Exception e) { Debug.LogException(e); }
+                    }
+            // What OnDestroy handlers made on the way out goes too, without messages.
             foreach (GameObject go in s_GameObjects.ToArray())
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
-                {
-                    try { DestroyNow(go); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
             foreach (ScriptableObject so in s_ScriptableObjects.ToArray()) so.m_Destroyed = true;
             s_GameObjects.Clear();
             s_Behaviours.Clear();

@@ -22,14 +22,14 @@ namespace Assets.Scripts.Cutscene
 		
 		private void IncreaseBusinessLevel()
 		{
-            var item = MonoSingleton<GameController>.Instance.BuildManager.GetItemWithName(BusinessName);
+            var item = MonoSingleton<GameController>.Instance.BuildManager.GetItemById(BusinessName);
             if(item != null)
             {
                 // Level is added, not assigned. For example, level 2 plus a Level of 1 gives 3. A
                 // skipped step adds it as well.
-                item.level += Level;
+                item.CurrentLevel += Level;
                 // Refreshes the skin so the building shows its new level.
-                item.businessBuilding.UpdateSkin();
+                item.BusinessBuilding.UpdateSkin();
             }
 		}
 	}

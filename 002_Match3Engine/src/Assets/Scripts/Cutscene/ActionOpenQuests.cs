@@ -27,7 +27,7 @@ namespace Assets.Scripts.Cutscene
 			window = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
 
 			window.OpenWindow();
-			window.OpenQuestTab(true);
+			window.TabGroup.OpenTab("Quests");
 		}
 	}
 }

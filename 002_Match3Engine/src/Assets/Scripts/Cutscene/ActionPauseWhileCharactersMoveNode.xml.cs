@@ -10,7 +10,7 @@ namespace Assets.Scripts.Cutscene
 		public List<string> CharactersNames;
 		
 		[XmlAttribute ("type")]
-		public override string Type
+		public string Type
 		{
 			get { return "pausewhilecharactersmove"; }
 			protected set { }
@@ -19,7 +19,7 @@ namespace Assets.Scripts.Cutscene
 		/// <summary>
 		/// The action is given this node's list instance itself, not a copy.
 		/// </summary>
-		public override ActionBase GetAction(ActionStage parentStage)
+		public ActionBase GetAction(ActionStage parentStage)
 		{
 			var action = new ActionPauseWhileCharactersMove();
 			action.DoNotWaitForFinish = DoNotWaitForFinish;

@@ -13,7 +13,7 @@ namespace Assets.Scripts.Cutscene
 		/// The type is fixed. The empty setter discards any deserialized value.
 		/// </summary>
 		[XmlAttribute ("type")]
-		public override string Type { 
+		public string Type { 
 			get { return "addquest"; }
 			protected set { }
 		}

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Cutscene
 			Training.TrainingItem item = MonoSingleton<Training.TrainingController>.Instance.trainingItems.Find(x => x.key == Name);
 			if (item)
 			{
-				Sprite icon = item.icon;
+				Sprite icon = item.notificationIcon;
 				// The localisation key is the item key with ".Key" appended, looked up in the
 				// "Training" table.
 				string text = Language.Get(item.key + ".Key", "Training");

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Cutscene
     {
          public string areaId;
          public int rewardValue;
-         public SoftCurrencyType currencyType;
+         public global::SoftCurrencyType currencyType;
          private UIAreaRewardPopup areaRewardPopup;
 
         public override void Start()

@@ -82,5 +82,11 @@ namespace Assets.Scripts.Quests
         public List<AreaQuest> animalQuests = new List<AreaQuest>();
         public List<DisabledWaypoint> disabledWaypoints = new List<DisabledWaypoint>();
         public List<DisabledCulling> disabledCulling = new List<DisabledCulling>();
+
+        /// <summary>
+        /// The highest main match-3 level an old save may reach when its Materials levels are
+        /// merged into the main line.
+        /// </summary>
+        public int match3LevelCap;
     }
 }

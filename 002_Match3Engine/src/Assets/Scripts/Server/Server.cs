@@ -372,7 +372,7 @@ public class Server : MonoSingleton<Server>
                         if (build > 0 && notRequired > 0 && build < notRequired)
                         {
                             pop.updateType = UIUpdatePopup.UpdateType.SoftUpdate;
-							pop.OpenPopup(x => callback(), andForceJustForFun : false);
+							pop.OpenPopup(x => callback(), queue : false);
 
                             return;
                         }
@@ -470,7 +470,7 @@ public class Server : MonoSingleton<Server>
                 // для пользователей с багованной версией андройда
                 if (sslError && !gs.UseHTTP)
                 {
-                    gs.SwithToHttpProtocol();
+                    gs.SwithToHttpProtocol(true);
                     DownloadBundleList();
                 }
                 else if (!isSuccessServerLoaded)

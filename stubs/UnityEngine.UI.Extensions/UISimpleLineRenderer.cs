@@ -1,9 +1,8 @@
+// Stand-in for Unity UI Extensions' UISimpleLineRenderer: a UILineRenderer coloured along its length by Gradient
+// (times the graphic's colour). PointsToDraw is the number of points the line is drawn through (0 until it has
+// points); GetPointAt gives a point at a fraction of the drawn line's length.
 namespace UnityEngine.UI.Extensions
 {
-	/// <summary>
-	/// A UILineRenderer coloured along its length by Gradient (times the graphic's colour).
-	/// PointsToDraw is the number of points the line is drawn through (0 until it has points).
-	/// </summary>
 	public class UISimpleLineRenderer : UILineRenderer
 	{
 		public UnityEngine.Gradient Gradient = new UnityEngine.Gradient();
