@@ -90,7 +90,7 @@ public static class GameStart
         SceneManager.LoadScene(SplashScene);
         int start = Time.frameCount;
 
-        if (!Host.RunUntil(StartScreenOpen, maxFrames))
+        if (!RunUntil(StartScreenOpen, maxFrames))
             return "the StartScreen window to open (it is " + WindowState("StartScreen") + ")";
         dynamic startScreen = Instance("UIMainController").GetWindow("StartScreen", false);
         GameObject startButton = startScreen.StartButton;
@@ -98,7 +98,7 @@ public static class GameStart
         if (!Pointer.Click(startButton))
             return "the StartScreen's Start button to take a click";
 
-        if (!Host.RunUntil(MapUp, maxFrames - (Time.frameCount - start)))
+        if (!RunUntil(MapUp, maxFrames - (Time.frameCount - start)))
             return "the town map (GameController.GameStarted is " + GameStarted() + ", the GameUI window is " + WindowState("GameUI") + ")";
         Debug.Log("[host] the town map is up after " + (Time.frameCount - start) + " frames");
         return null;
@@ -108,7 +108,24 @@ public static class GameStart
     public static void Pause()
     {
         Host.Pause(true);
-        Host.RunFrames(30);
+        RunUntil(() => false, 30);
+    }
+
+    /// <summary>
+    /// Frames at Unity's pace, 60 a second of real time, so that replies from the network come
+    /// within the game's own time limits as they would on a device.
+    /// </summary>
+    public static bool RunUntil(Func<bool> condition, int maxFrames)
+    {
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (condition()) return true;
+            Host.RunFrame();
+            int ahead = (int)((i + 1) * 1000L / 60 - clock.ElapsedMilliseconds);
+            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+        }
+        return condition();
     }
 
     public static bool StartScreenOpen()
