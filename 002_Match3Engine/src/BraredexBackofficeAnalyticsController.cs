@@ -998,6 +998,22 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
 	}
 
 	/// <summary>
+	/// A product movement given by its values, sent as a DTOProduct.
+	/// </summary>
+	public void ProductMovements(int productId, string productName, int movementSourceTypeId, int productActionId, int amount, int priceCoins, string offerId, string movementSourceId) {
+		ProductMovements(new DTOProduct {
+			productId = productId,
+			productName = productName,
+			movement_source_type_id = movementSourceTypeId,
+			product_action_id = productActionId,
+			amount = amount,
+			priceCoins = priceCoins,
+			offerId = offerId,
+			movement_source_id = movementSourceId
+		});
+	}
+
+	/// <summary>
 	/// Trigger view events.
 	/// </summary>
 	/// <param name="iapProduct"></param>

@@ -82,7 +82,7 @@ public class UIMainController : MonoSingleton<UIMainController>
 	{
 		base.Init();
 		DontDestroyOnLoad(gameObject);
-		// The roots must lie under this canvas; anything else (unset, or a stand-in object) is
+		// The roots must lie under this canvas; anything else (unset, or an object elsewhere) is
 		// replaced by the canvas itself and a pool object under it.
 		if (windowsRoot == null || !windowsRoot.IsChildOf(transform))
 		{

@@ -109,7 +109,7 @@ namespace Match3Engine.NewFUE
 
         protected virtual void ShowMask(FUEMaskProperties data, Vector2 position, float fromOpacity = 0, float toOpacity = 1, float fromScale = 0, float toScale = 1, float duration = 1)
         {
-            var mask = FUEController.fueInProgress.mask;
+            var mask = FUEController.fueInProgress.mask.GetComponent<UIImageMaskController>();
 
             mask.isOn = data.isOn;
             mask.ApplyOnAwake = data.applyOnAWake;
@@ -152,7 +152,7 @@ namespace Match3Engine.NewFUE
 
         protected virtual void HideMask(float delay)
         {
-            var mask = FUEController.fueInProgress.mask;
+            var mask = FUEController.fueInProgress.mask.GetComponent<UIImageMaskController>();
 
             DOTween.To(() => mask.opacity, x => { mask.opacity = x; mask.ApplyParams(); }, 0, delay);
         }

@@ -29,10 +29,10 @@ namespace Match3Engine.NewFUE
             if (MonoSingleton<GameController>.Instance.GetBoosterCount(BoosterType.Hammer) > 0)
                 MonoSingleton<GameController>.Instance.AddBooster(BoosterType.Hammer, -1);
             MonoSingleton<GameController>.Instance.AddBooster(BoosterType.Hammer, 1);
-            MonoSingleton<BraredexBackofficeAnalyticsController>.Instance.ProductMovements(
+            MonoSingleton<AnalyticsController>.Instance.Call<BraredexBackofficeAnalyticsController>(x => x.ProductMovements(
                 11, "BoosterHammer",
                 AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-                8, 1, 0, string.Empty, "Match3");
+                8, 1, 0, string.Empty, "Match3"));
             HUDController.RefreshBoosterButton();
             // The button stays locked until the grant and refresh are done.
             HUDController.HiddenLockBoosterButton(false);

@@ -20,13 +20,13 @@ namespace Match3Engine.NewFUE
 			var boosterCount = MonoSingleton<GameController>.Instance.GetBoosterCount(boosterType);
 			// Mask raycasts are switched off so taps reach the board while waiting, then switched
 			// back on.
-			FUEController.fueInProgress.mask.mask.raycastTarget = false;
+			FUEController.fueInProgress.mask.GetComponent<UIImageMaskController>().mask.raycastTarget = false;
 			yield return new WaitUntil(delegate
 			{
 				// Only a decrease counts, so gaining boosters while waiting never ends the step.
 				return MonoSingleton<GameController>.Instance.GetBoosterCount(boosterType) < boosterCount;
 			});
-			FUEController.fueInProgress.mask.mask.raycastTarget = true;
+			FUEController.fueInProgress.mask.GetComponent<UIImageMaskController>().mask.raycastTarget = true;
 			isFinished = true;
 		}
 	}
