@@ -1,15 +1,21 @@
 // The start of the game as Unity would run it, for the host program and the tests: the scenes the
 // code loads by name with the root objects each holds (what the scene files would say), and the
-// player's part from the splash scene to the town map. The game's classes are named by string and
-// reached through `dynamic`, so this file builds whatever part of the game is in the build.
+// player's part from the splash scene to the town map.
 using System;
+using System.Diagnostics;
+using System.Threading;
+using Assets.Scripts.Core;
+using Assets.Scripts.Cutscene;
+using Assets.Scripts.Quests;
+using Business;
 using Dorbero.Loader;
+using Match3Engine;
 using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 
 public static class GameStart
@@ -17,17 +23,13 @@ public static class GameStart
     public const string SplashScene = "SplashScreen";
     public const string Match3Scene = "Match3Scene";
 
-    /// <summary>The main (town map) scene: GameConstants.MAIN_SCENE.</summary>
-    public static string MainScene
-    {
-        get { return (string)GameType("GameConstants").GetField("MAIN_SCENE").GetValue(null); }
-    }
+    static bool s_LogoPlayed;
 
     /// <summary>Registers the scenes the code loads by name, in build order.</summary>
     public static void Register()
     {
         Host.RegisterScene(SplashScene, BuildSplashScreen);
-        Host.RegisterScene(MainScene, BuildMainScene);
+        Host.RegisterScene(GameConstants.MAIN_SCENE, BuildMainScene);
         Host.RegisterScene(Match3Scene, BuildMatch3Scene);
     }
 
@@ -35,76 +37,110 @@ public static class GameStart
     // start screen on it, and the logo animation.
     static void BuildSplashScreen()
     {
-        dynamic sceneLoader = Root("SceneLoader", "SceneLoader");
-        sceneLoader.scenesSettings = (dynamic)Resources.Load("Scenes/ScenesSettings", GameType("ScenesArraySO"));
-        Root("GameController", "GameController");
-        Root("AssetBundlesLoader", "AssetBundlesLoader");
-        Root("Server", "Assets.Scripts.Server.Server", "GameServerAPI", "GameServerUpdater").enabled = false;
-        Root("AnalyticsController", "AnalyticsController");
+        Host.CreateRoot<SceneLoader>().scenesSettings = Resources.Load<ScenesArraySO>("Scenes/ScenesSettings");
+        // The managers that outlive scene changes share the GameController's object, which it
+        // keeps through scene loads.
+        Host.CreateRoot("GameController", typeof(GameController), typeof(ActionManager), typeof(QuestSystem),
+            typeof(BuildManager), typeof(AudioManager));
+        Host.CreateRoot<AssetBundlesLoader>();
+        // The updater starts disabled; GameServer enables it once it has something to check.
+        Host.CreateRoot("Server", typeof(Assets.Scripts.Server.Server), typeof(GameServerAPI), typeof(GameServerUpdater))
+            .GetComponent<GameServerUpdater>().enabled = false;
+        Host.CreateRoot<AnalyticsController>();
 
-        dynamic ui = Root("UI", "UnityEngine.RectTransform", "UnityEngine.Canvas", "UIMainController");
-        GameObject startScreenObject = Object.Instantiate(Host.Prefab("UIStartScreenWindow"), (Transform)ui.windowsRoot, false);
-        startScreenObject.name = "StartScreen";
-        dynamic startScreen = startScreenObject.GetComponent(GameType("UIStartScreenWindow"));
-        startScreen.nameId = "StartScreen";
-        GameObject startButton = startScreen.StartButton;
-        startButton.GetComponent<Button>().onClick.AddListener(() => startScreen.OnStartButtonClick());
+        UIMainController ui = Host.CreateRoot("UI", typeof(RectTransform), typeof(Canvas), typeof(UIMainController))
+            .GetComponent<UIMainController>();
+        UIStartScreenWindow startScreen = Object.Instantiate(Host.Prefab<UIStartScreenWindow>(), ui.windowsRoot, false);
+        startScreen.name = startScreen.nameId = UIConstants.WINDOW_START_SCREEN;
+        startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.OnStartButtonClick);
 
         UIAnimationLogo logo = Host.CreateRoot<UIAnimationLogo>("Logo");
         logo.startDelay = 0.5f;
         logo.duration = 2f;
-        logo.OnFinish.AddListener(() => Instance("SceneLoader").HideSplashScreen());
+        logo.OnFinish.AddListener(() => SceneLoader.Instance.HideSplashScreen());
+        logo.OnFinish.AddListener(() => s_LogoPlayed = true);
     }
 
-    // The town map: its scene managers and the UI preloader that opens the main window once the
+    // The town map: its camera, its art, and the UI preloader that opens the main window once the
     // game is ready.
     static void BuildMainScene()
     {
-        Root("ActionManager", "Assets.Scripts.Cutscene.ActionManager");
-        Root("QuestSystem", "Assets.Scripts.Quests.QuestSystem");
-        Root("BuildManager", "Business.BuildManager");
-        Root("Main Camera", "UnityEngine.Camera", "CameraController");
-        Root("LocationAssetManager", "LocationAssetManager");
-        Root("AudioManager", "AudioManager");
-        dynamic preloader = Root("UIScenePreloader", "UIScenePreloader");
-        preloader.preloadPrefabs = new[] { "GameUI" };
+        GameObject camera = Host.CreateRoot("Main Camera", typeof(Camera), typeof(KeyboardInputController), typeof(CameraController));
+        camera.GetComponent<CameraController>().inputController = camera.GetComponent<KeyboardInputController>();
+        Host.CreateRoot<LocationAssetManager>();
+        Host.CreateRoot<UIScenePreloader>().preloadPrefabs = new[] { UIConstants.WINDOW_GAME_UI };
     }
 
     // The match-3 level.
     static void BuildMatch3Scene()
     {
-        Root("LevelLoadController", "Match3Engine.LevelLoadController");
-        Root("SessionAssistant", "Match3Engine.SessionAssistant");
-        Root("FieldAssistant", "Match3Engine.FieldAssistant");
-        Root("ControlAssistant", "Match3Engine.ControlAssistant");
-        Root("BoostManager", "Match3Engine.BoostManager");
-        Root("HUDController", "HUDController");
+        Host.CreateRoot<LevelLoadController>();
+        Host.CreateRoot<SessionAssistant>();
+        Host.CreateRoot<FieldAssistant>();
+        Host.CreateRoot<ControlAssistant>();
+        Host.CreateRoot<BoostManager>();
+        Host.CreateRoot<HUDController>();
     }
 
     /// <summary>
-    /// Loads the splash scene, presses Start when the start screen is open, and runs frames until
-    /// the town map is up. Returns null when it is, else what it was still waiting for.
+    /// Loads the splash scene, presses Start on the start screen once the logo has played, and
+    /// runs frames until the town map is up. Returns null when it is, else what it was still
+    /// waiting for.
     /// </summary>
     public static string RunToMap(int maxFrames)
     {
+        s_LogoPlayed = false;
         SceneManager.LoadScene(SplashScene);
         int start = Time.frameCount;
 
-        if (!RunUntil(StartScreenOpen, maxFrames))
-            return "the StartScreen window to open (it is " + WindowState("StartScreen") + ")";
-        dynamic startScreen = Instance("UIMainController").GetWindow("StartScreen", false);
-        GameObject startButton = startScreen.StartButton;
+        if (!RunUntil(() => s_LogoPlayed && WindowOpen(UIConstants.WINDOW_START_SCREEN), maxFrames))
+            return "the logo to play and the StartScreen window to open (it is " + WindowState(UIConstants.WINDOW_START_SCREEN) + ")";
+        UIStartScreenWindow startScreen = UIMainController.Instance.GetWindow<UIStartScreenWindow>(UIConstants.WINDOW_START_SCREEN);
         Debug.Log("[host] pressing Start on the StartScreen window");
-        if (!Pointer.Click(startButton))
-            return "the StartScreen's Start button to take a click";
+        if (!Pointer.Click(startScreen.StartButton))
+            return "the StartScreen's Start button to take the click";
 
-        if (!RunUntil(MapUp, maxFrames - (Time.frameCount - start)))
-            return "the town map (GameController.GameStarted is " + GameStarted() + ", the GameUI window is " + WindowState("GameUI") + ")";
-        Debug.Log("[host] the town map is up after " + (Time.frameCount - start) + " frames");
+        if (!RunUntil(MapUpAcceptingNativeDialogs, maxFrames - (Time.frameCount - start)))
+            return "the town map (GameController.GameStarted is " + GameController.GameStarted
+                + ", the GameUI window is " + WindowState(UIConstants.WINDOW_GAME_UI)
+                + ", the SceneLoadingScreen is " + WindowState(UIConstants.WINDOW_SCENE_LOADING_SCREEN) + ")";
+        Debug.Log("[host] the town map is up after " + (Time.frameCount - start) + " frames; " + PlayerSummary());
         return null;
     }
 
-    /// <summary>The player leaves the app: it pauses, and a few frames let replies come in.</summary>
+    /// <summary>
+    /// MapUp, while the player accepts each native Android dialog (the privacy policy) with its
+    /// first button, as on a device.
+    /// </summary>
+    static bool MapUpAcceptingNativeDialogs()
+    {
+        foreach (AndroidJavaProxy dialog in AndroidJavaProxy.Pending.ToArray())
+        {
+            Debug.Log("[host] accepting the native dialog");
+            dialog.Invoke("onFirstButtonClick", new object[0]);
+        }
+        return MapUp();
+    }
+
+    /// <summary>
+    /// The town map is up: the game has started, its main window is open, and the loading screen
+    /// has closed over the loaded map (GameController.InitLoad, set by FullCompleteLoading).
+    /// </summary>
+    public static bool MapUp()
+    {
+        return GameController.GameStarted && WindowOpen(UIConstants.WINDOW_GAME_UI)
+            && GameController.HasInstance && GameController.Instance.InitLoad;
+    }
+
+    /// <summary>The player's save as the game holds it: level, coins, and when the save was begun.</summary>
+    public static string PlayerSummary()
+    {
+        return "the player is at level " + GameController.Instance.GetMatch3Level()
+            + " with " + GameController.Instance.GetCurrency(SoftCurrencyType.Coins)
+            + " coins, in a save begun at " + StorageController.Instance.data.adjustData.adjustStats.firstEntryTime;
+    }
+
+    /// <summary>The player leaves the app: it pauses (the game saves), and a few frames let replies come in.</summary>
     public static void Pause()
     {
         Host.Pause(true);
@@ -117,66 +153,27 @@ public static class GameStart
     /// </summary>
     public static bool RunUntil(Func<bool> condition, int maxFrames)
     {
-        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        Stopwatch clock = Stopwatch.StartNew();
         for (int i = 0; i < maxFrames; i++)
         {
             if (condition()) return true;
             Host.RunFrame();
-            int ahead = (int)((i + 1) * 1000L / 60 - clock.ElapsedMilliseconds);
-            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+            long ahead = (i + 1) * 1000L / 60 - clock.ElapsedMilliseconds;
+            if (ahead > 0) Thread.Sleep((int)ahead);
         }
         return condition();
     }
 
-    public static bool StartScreenOpen()
-    {
-        return WindowOpen("StartScreen");
-    }
-
-    public static bool MapUp()
-    {
-        return GameStarted() && WindowOpen("GameUI");
-    }
-
-    public static bool GameStarted()
-    {
-        return (bool)GameType("GameController").GetProperty("GameStarted", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetValue(null);
-    }
-
     public static bool WindowOpen(string windowName)
     {
-        dynamic ui = Instance("UIMainController");
-        if (ui == null || !ui.HasWindow(windowName)) return false;
-        return ui.GetWindow(windowName, false).IsWindowCompletelyOpen();
+        return UIMainController.HasInstance && UIMainController.Instance.HasWindow(windowName)
+            && UIMainController.Instance.GetWindow(windowName, false).IsWindowCompletelyOpen();
     }
 
     /// <summary>A window's state for the log: its WindowState, or "not there".</summary>
     public static string WindowState(string windowName)
     {
-        dynamic ui = Instance("UIMainController");
-        if (ui == null || !ui.HasWindow(windowName)) return "not there";
-        return ui.GetWindow(windowName, false).CurrentState.ToString();
-    }
-
-    /// <summary>The live object of a game class (null when there is none), as the game's own code reaches it.</summary>
-    public static dynamic Instance(string className)
-    {
-        Object found = Object.FindObjectOfType(GameType(className));
-        return found == null ? null : found;
-    }
-
-    public static Type GameType(string className)
-    {
-        Type type = typeof(Object).Assembly.GetType(className);
-        if (type == null) throw new InvalidOperationException("The class " + className + " is not in the build.");
-        return type;
-    }
-
-    // A root GameObject of the scene being built, holding these components; returns the last one.
-    static dynamic Root(string name, params string[] classNames)
-    {
-        Type[] types = Array.ConvertAll(classNames, GameType);
-        GameObject go = Host.CreateRoot(name, types);
-        return go.GetComponent(types[types.Length - 1]);
+        if (!UIMainController.HasInstance || !UIMainController.Instance.HasWindow(windowName)) return "not there";
+        return UIMainController.Instance.GetWindow(windowName, false).CurrentState.ToString();
     }
 }

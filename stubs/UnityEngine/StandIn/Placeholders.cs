@@ -55,6 +55,7 @@ namespace UnityEngine.StandIn
             if (t == typeof(GameObject)) return NewGameObject(name, owner, depth, prefab, false);
             if (typeof(Component).IsAssignableFrom(t))
             {
+                if (t == typeof(TMPro.TMP_Text)) t = typeof(TMPro.TextMeshProUGUI); // what a UI prefab holds there
                 if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
                 GameObject go = NewGameObject(name, owner, depth, prefab, t == typeof(RectTransform));
                 if (typeof(Transform).IsAssignableFrom(t)) return go.m_Transform;
