@@ -40,8 +40,10 @@ namespace GameServerStandIn
 
         public int Port { get; }
         public string BaseUrl => $"http://127.0.0.1:{Port}/";
+        readonly List<string> requests = new List<string>();
+
         /// <summary>The ops asked for, in order (what a test can read back).</summary>
-        public List<string> Requests { get; } = new List<string>();
+        public List<string> Requests { get { lock (gate) return new List<string>(requests); } }
 
         public LocalGameServer(int port, string dataFile = null)
         {
@@ -93,7 +95,7 @@ namespace GameServerStandIn
             var body = string.IsNullOrWhiteSpace(text) ? new JsonObject() : (JsonNode.Parse(text) as JsonObject ?? new JsonObject());
             lock (gate)
             {
-                Requests.Add(op);
+                requests.Add(op);
                 var player = FindPlayer(request.Headers["Authorization"]);
                 return Handle(op, body, player);
             }
