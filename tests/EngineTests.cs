@@ -9,6 +9,20 @@ namespace Game.Tests
     public class EngineTests : GameTest
     {
         [Fact]
+        public void PlayerPrefs_LevelAttemptIdSurvivesARestartUntilCleared()
+        {
+            var ids = new Match3Internal();
+            string id = ids.GetInternalId(Match3Engine.Match3Type.Default, "", 5);
+
+            Host.Reset();                       // a new session reads the saved prefs
+            Assert.Equal(id, new Match3Internal().GetInternalId(Match3Engine.Match3Type.Default, "", 5));
+            Assert.NotEqual(id, ids.GetInternalId(Match3Engine.Match3Type.Default, "", 6));
+
+            ids.ClearId(Match3Engine.Match3Type.Default, "", 5);
+            Assert.NotEqual(id, ids.GetInternalId(Match3Engine.Match3Type.Default, "", 5));
+        }
+
+        [Fact]
         public void FrameLoop_UIUpdaterCallsItsActionOnTheNextFrameThenEveryDelayUntilStopped()
         {
             var updater = Host.CreateRoot<UIUpdater>("Updater");
