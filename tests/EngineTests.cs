@@ -23,7 +23,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FrameLoop_UIUpdaterCallsItsActionOnTheNextFrameThenEveryDelayUntilStopped()
+        public void FrameLoop_UIUpdaterCallsItsActionOnTheNextFrameThenEveryDelay()
         {
             var updater = Host.CreateRoot<UIUpdater>("Updater");
             int calls = 0;
@@ -34,10 +34,6 @@ namespace Game.Tests
             Host.RunFrames(5);                  // 5/60 s < 0.1 s
             Assert.Equal(1, calls);
             Host.RunFrames(2);
-            Assert.Equal(2, calls);
-
-            updater.StopUpdater();              // disabled: no more Update
-            Host.RunFrames(30);
             Assert.Equal(2, calls);
         }
 

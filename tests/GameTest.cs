@@ -20,6 +20,14 @@ namespace Game.Tests
 
         static Type s_Class;
 
+        static GameTest()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                try { Directory.Delete(Saves, true); } catch (IOException) { }
+            };
+        }
+
         protected GameTest()
         {
             if (s_Class != GetType() && Directory.Exists(Saves)) Directory.Delete(Saves, true);
@@ -30,7 +38,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames until the condition holds, for at most the given wall-clock seconds (for HTTP answers).</summary>
-        protected static bool RunUntil(Func<bool> condition, double seconds = 10)
+        internal static bool RunUntil(Func<bool> condition, double seconds = 10)
         {
             var stop = DateTime.UtcNow.AddSeconds(seconds);
             while (!condition())

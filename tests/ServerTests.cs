@@ -18,14 +18,25 @@ namespace Game.Tests
 
         public LocalServerFixture()
         {
+            Server = new LocalGameServer(FreePort()).Start();
+            PointAt(Server.BaseUrl);
+        }
+
+        /// <summary>Points the game's server settings at url (all environments, both protocols).</summary>
+        public static void PointAt(string url)
+        {
+            url = "\"" + url + "\"";
+            JsonUtility.FromJsonOverwrite("{\"serverBaseUrls\":[" + url + "," + url + "," + url + "],\"mirrorServerBaseUrls\":["
+                + url + "," + url + "," + url + "]}", ResourceManager.GetGeneralSettings());
+        }
+
+        public static int FreePort()
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Server = new LocalGameServer(port).Start();
-            string url = "\"" + Server.BaseUrl + "\"";
-            JsonUtility.FromJsonOverwrite("{\"serverBaseUrls\":[" + url + "," + url + "," + url + "],\"mirrorServerBaseUrls\":["
-                + url + "," + url + "," + url + "]}", ResourceManager.GetGeneralSettings());
+            return port;
         }
 
         public void Dispose()
@@ -80,6 +91,58 @@ namespace Game.Tests
 
             Assert.True(RunUntil(() => result.HasValue), "purchase check did not answer");
             Assert.Equal(ValidationResult.Failed, result);
+        }
+
+        [Fact]
+        public void PurchaseCheck_UnreachableServerComesBackAsErrorSoThePurchaseWaits()
+        {
+            LogIn();
+            ValidationResult? result = null;
+
+            LocalServerFixture.PointAt("http://127.0.0.1:" + LocalServerFixture.FreePort() + "/");
+            try
+            {
+                GameServer.Instance.ValidatePurchase(new DepositDTO { platform = "android", receipt = "r2" }, r => result = r);
+                RunUntil(() => result.HasValue);
+            }
+            finally
+            {
+                LocalServerFixture.PointAt(_server.BaseUrl);
+            }
+
+            Assert.Equal(ValidationResult.Error, result);
+        }
+
+        [Fact]
+        public void Purchase_PaidInTheStoreButRefusedByTheServerIsNotGranted()
+        {
+            LogIn();
+            var shop = new Shop();
+
+            UnityEngine.Purchasing.StandIn.Billing.NextPurchasePaid = true;
+            Assert.Equal(TXN_RESULT.Refused, shop.Buy());
+
+            Assert.Contains("purchase.verification", _server.Requests);
+            Assert.False(shop.Storage.IAPHistory.IsDepositor());
+        }
+
+        [Fact]
+        public void CloudSave_UploadedProgressComesBackFromTheServer()
+        {
+            LogIn();
+            var save = new SaveUserData(false);
+            save.progressData.Match3Level = 17;
+            save.progressData.SaveTime = 1234;
+
+            GameServer.Instance.UploadSave(save);
+            Assert.True(RunUntil(() => GameServer.Instance.CurrentServerAcountData.InProgressSaveRequestBody == null), "upload did not answer");
+            SaveResponse loaded = null;
+            GameServer.Instance.LoadSave(GameServer.Instance.CurrentServerAcountData, r => loaded = r);
+            Assert.True(RunUntil(() => loaded != null), "load did not answer");
+
+            Assert.Contains("state.save", _server.Requests);
+            Assert.Equal(17, loaded.data.state.progressData.Match3Level);
+            Assert.Equal(1234, loaded.data.state.progressData.SaveTime);
         }
     }
 }

@@ -1,10 +1,11 @@
+using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
 using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The UI stand-in: a click on a game button reaches the handler the game wired in code.</summary>
+    /// <summary>The UI stand-ins: a click reaches the handler the game wired in code; the back key closes the top window.</summary>
     public class UiTests : GameTest
     {
         [Fact]
@@ -22,6 +23,25 @@ namespace Game.Tests
             item.currencyButton.interactable = false;
             Pointer.Click(item.currencyButton.gameObject);
             Assert.Equal(1, last);
+        }
+
+        [Fact]
+        public void BackButton_ClosesOnlyTheWindowOpenedLast()
+        {
+            var ui = Host.CreateRoot<UIMainController>("UI");
+            var first = ui.GetWindow("UpdatePopup");
+            var last = ui.GetWindow("LostConnection");
+            first.OpenWindow();
+            last.OpenWindow();
+            Host.RunFrames(60);
+
+            Input.StandIn.SetKey(KeyCode.Escape, true);
+            Host.RunFrame();
+            Input.StandIn.SetKey(KeyCode.Escape, false);
+            Host.RunFrames(60);
+
+            Assert.True(last.IsWindowCompletelyClosed());
+            Assert.True(first.IsWindowVisible());
         }
     }
 }
