@@ -49,6 +49,13 @@ namespace UnityEngine.StandIn
             }
         }
 
+        static bool IsSingleton(Type t)
+        {
+            const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.FlattenHierarchy | System.Reflection.BindingFlags.IgnoreCase;
+            return t.GetProperty("Instance", statics) != null || t.GetField("instance", statics) != null;
+        }
+
         static Object Make(Type t, string name, GameObject owner, int depth)
         {
             bool prefab = owner == null || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
@@ -57,6 +64,10 @@ namespace UnityEngine.StandIn
             {
                 if (t == typeof(TMPro.TMP_Text)) t = typeof(TMPro.TextMeshProUGUI); // what a UI prefab holds there
                 if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+                // A scene singleton the game already has (a camera controller, a manager: a type with a static
+                // Instance) is not held by a prefab: the field stays empty, as in Unity, and the game finds the
+                // live one itself.
+                if (IsSingleton(t) && Object.FindObjectOfType(t) != null) return null;
                 GameObject go = NewGameObject(name, owner, depth, prefab, t == typeof(RectTransform));
                 if (typeof(Transform).IsAssignableFrom(t)) return go.m_Transform;
                 Component c = Engine.AddComponent(go, t);
