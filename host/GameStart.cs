@@ -39,9 +39,8 @@ public static class GameStart
     {
         Host.CreateRoot<SceneLoader>().scenesSettings = Resources.Load<ScenesArraySO>("Scenes/ScenesSettings");
         // The managers that outlive scene changes share the GameController's object, which it
-        // keeps through scene loads.
-        Host.CreateRoot("GameController", typeof(GameController), typeof(ActionManager), typeof(QuestSystem),
-            typeof(BuildManager), typeof(AudioManager));
+        // keeps through scene loads. No building is being placed when the game starts.
+        Object.Instantiate(Resources.Load<GameObject>("Scenes/GameController")).name = "GameController";
         Host.CreateRoot<AssetBundlesLoader>();
         // The updater starts disabled; GameServer enables it once it has something to check.
         Host.CreateRoot("Server", typeof(Assets.Scripts.Server.Server), typeof(GameServerAPI), typeof(GameServerUpdater))
@@ -65,21 +64,33 @@ public static class GameStart
     // game is ready.
     static void BuildMainScene()
     {
-        GameObject camera = Host.CreateRoot("Main Camera", typeof(Camera), typeof(KeyboardInputController), typeof(CameraController));
+        GameObject camera = Object.Instantiate(Resources.Load<GameObject>("Scenes/Main Camera"));
+        camera.name = "Main Camera";
         camera.GetComponent<CameraController>().inputController = camera.GetComponent<KeyboardInputController>();
         Host.CreateRoot<LocationAssetManager>();
+        // The fountain: a building of the map with its skins, which the player presses to customize.
+        GameObject fountain = Object.Instantiate(Resources.Load<GameObject>("Scenes/Fountain"));
+        fountain.GetComponent<BuildingInteract>().targetBuilding = fountain.GetComponent<BuildingGameObject>();
+        fountain.GetComponent<LocationAssetPart>().buildings.Add(fountain.GetComponent<BuildingGameObject>());
         Host.CreateRoot<UIScenePreloader>().preloadPrefabs = new[] { UIConstants.WINDOW_GAME_UI };
     }
 
-    // The match-3 level.
+    // The match-3 level: the loader reads the player's level as the scene starts; the board's
+    // prefabs (ContentAssistant) and the effect pool (on SessionAssistant's object) come from data.
     static void BuildMatch3Scene()
     {
-        Host.CreateRoot<LevelLoadController>();
-        Host.CreateRoot<SessionAssistant>();
+        Host.CreateRoot<LevelLoadController>().AutoLoad = true;
+        GameObject session = Object.Instantiate(Resources.Load<GameObject>("Match3/SessionAssistant"));
+        session.GetComponent<SessionAssistant>().pool = session.GetComponent<Match3Engine.ObjectPool.PoolManager>();
+        Object.Instantiate(Resources.Load<GameObject>("Match3/ContentAssistant"));
+        // The scene's main camera looks at the board; the input reads touches through it.
+        Host.CreateRoot("FieldCamera", typeof(Camera), typeof(FieldCamera)).tag = "MainCamera";
+        Host.CreateRoot<AudioAssistant>();
+        Host.CreateRoot<AnimationAssistant>();
         Host.CreateRoot<FieldAssistant>();
-        Host.CreateRoot<ControlAssistant>();
+        Object.Instantiate(Resources.Load<GameObject>("Match3/ControlAssistant"));
         Host.CreateRoot<BoostManager>();
-        Host.CreateRoot<HUDController>();
+        Object.Instantiate(Resources.Load<GameObject>("Match3/HUDController"));
     }
 
     /// <summary>

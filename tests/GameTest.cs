@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
+using GameServerStandIn;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -12,7 +14,8 @@ namespace Game.Tests
     /// <summary>
     /// Each test starts and ends with a blank engine. The saves folder is one for the whole run, as
     /// the game's own static stores (GlobalStorageController, GameServer) keep the path and account
-    /// they first read; it is emptied when a new test class begins.
+    /// they first read; it is emptied when a new test class begins, and by StartToMap, which also
+    /// puts those stores back as at launch (and again when its test ends).
     /// </summary>
     public abstract class GameTest : IDisposable
     {
@@ -50,9 +53,82 @@ namespace Game.Tests
             return true;
         }
 
+        /// <summary>The game server stand-in of the last online StartToMap (null offline); stopped when the test ends.</summary>
+        protected static LocalGameServer Server { get; private set; }
+
+        static bool s_Started;
+
+        /// <summary>
+        /// The whole start, as a player on a new device: a blank engine, an empty saves folder, the
+        /// game's process-wide state as at launch, the scenes registered, then GameStart.RunToMap until
+        /// the town map is up. Online: a new game server stand-in on a free port (Server) with the
+        /// settings pointed at it; offline: the settings point at a free port where nothing answers.
+        /// </summary>
+        protected static void StartToMap(bool online = false)
+        {
+            Host.Reset();
+            StopServer();
+            if (Directory.Exists(Saves)) Directory.Delete(Saves, true);
+            Directory.CreateDirectory(Saves);
+            Host.PersistentDataPath = Saves;
+            ResetGameStatics();
+            s_Started = true;
+
+            int port = LocalServerFixture.FreePort();
+            if (online) Server = new LocalGameServer(port).Start();
+            LocalServerFixture.PointAt("http://127.0.0.1:" + port + "/");
+
+            GameStart.Register();
+            string waitingFor = GameStart.RunToMap(3000);
+            Assert.True(waitingFor == null, "the start stopped before the map, waiting for " + waitingFor);
+        }
+
+        /// <summary>
+        /// The player leaves (the app pauses and saves) and starts the game again on the same device:
+        /// the saves folder and the game server stand-in are kept, the rest as in StartToMap.
+        /// </summary>
+        protected static void Relaunch()
+        {
+            GameStart.Pause();
+            Host.Reset();
+            ResetGameStatics();
+            if (Server != null) LocalServerFixture.PointAt(Server.BaseUrl);
+            GameStart.Register();
+            string waitingFor = GameStart.RunToMap(3000);
+            Assert.True(waitingFor == null, "the start stopped before the map, waiting for " + waitingFor);
+        }
+
+        // What the game keeps in static fields across scenes, which a new launch starts without.
+        static void ResetGameStatics()
+        {
+            const BindingFlags any = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+            typeof(GameServer).GetField("_instance", any).SetValue(null, null);
+            typeof(GlobalStorageController).GetField("_instance", any).SetValue(null, null);
+            ((System.Collections.IDictionary)typeof(ResourceManager).GetField("_cache", any).GetValue(null)).Clear();
+            typeof(GameController).GetProperty("GameStarted", any).SetValue(null, false);
+            foreach (string f in new[] { "_mStoreController", "_mStoreExtensionProvider" })
+                typeof(MobileStorePaymentSystem).GetField(f, any).SetValue(null, null);
+            foreach (string e in new[] { "m_OnGameReady", "OnChapterSwitchEvent", "OnSceneLoaded" })
+                typeof(GameController).GetField(e, any).SetValue(null, null);
+            typeof(Language).GetField("_currentLanguage", any).SetValue(null, null);
+            foreach (string f in new[] { "_sheets", "_missingSheets" })
+                ((System.Collections.IDictionary)typeof(Language).GetField(f, any).GetValue(null)).Clear();
+        }
+
+        static void StopServer()
+        {
+            if (Server == null) return;
+            Server.Dispose();
+            Server = null;
+        }
+
         public virtual void Dispose()
         {
             Host.Reset();
+            StopServer();
+            // The next test finds the process as at launch, not the account and settings of this start.
+            if (s_Started) ResetGameStatics();
+            s_Started = false;
         }
     }
 }

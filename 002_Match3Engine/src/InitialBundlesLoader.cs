@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Loads the asset bundles the game needs before it can start, and again when the main scene or
@@ -39,6 +40,7 @@ public class InitialBundlesLoader
 
     private Action _onLoaded;
     private bool _loadedNotDelivered;
+    private bool _waitForMainScene;
 
     public event Action OnLoaded
     {
@@ -71,6 +73,7 @@ public class InitialBundlesLoader
     /// </summary>
     public void LoadInitialBundles(Action onStartLoad, Action onLoaded)
     {
+        _waitForMainScene = true;
         CreateTasks();
         StartRound(onStartLoad, onLoaded, true);
     }
@@ -301,6 +304,14 @@ public class InitialBundlesLoader
             }
         }
 
+        // The start round's listener (GameController.OnStart) sets up the map, so the round ends
+        // only once the main scene that its start began loading (ContinueStartGame) is in.
+        while (_waitForMainScene && !SceneManager.GetSceneByName(MonoSingleton<SceneLoader>.Instance.MainSceneSettings.sceneName).isLoaded)
+        {
+            yield return null;
+        }
+
+        _waitForMainScene = false;
         FinishRound();
     }
 

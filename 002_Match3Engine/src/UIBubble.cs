@@ -53,8 +53,8 @@ public class UIBubble : UIMapAttachedElement
 
     void OnDisable()
     {
-        // windowAnimation is used without the null check that Hide applies.
-        windowAnimation.HideImmediately();
+        if (windowAnimation != null)
+            windowAnimation.HideImmediately();
     }
 
     public void HideImmediate()

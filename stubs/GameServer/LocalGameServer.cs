@@ -3,7 +3,9 @@
 // game calls under <base>/v2/<op> with the envelope the game reads ({"status":"ok","code":0,"data":...}
 // or an error status and code), computed from the request and its own state: players, their last
 // save, gift inboxes, teams and tournament scores. The lists (versions, bundles, events, offers,
-// tournaments, teams) come from its data file, ServerData.json beside the build output.
+// tournaments, teams) come from its data file, ServerData.json beside the build output. With a state file
+// it keeps its players (ids, tokens, saves, inboxes, scores) and teams there across runs, as a real server
+// keeps its accounts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +35,7 @@ namespace GameServerStandIn
         readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
         readonly List<JsonObject> teams = new List<JsonObject>();
         readonly object gate = new object();
+        readonly string stateFile;
         int nextId = 1000;
 
         /// <summary>Only a test's own call may set this: the next purchase check is accepted once.</summary>
@@ -45,14 +48,66 @@ namespace GameServerStandIn
         /// <summary>The ops asked for, in order (what a test can read back).</summary>
         public List<string> Requests { get { lock (gate) return new List<string>(requests); } }
 
-        public LocalGameServer(int port, string dataFile = null)
+        /// <summary>The save last stored by state.save, as JSON ("" when nobody has saved yet).</summary>
+        public string SavedState()
+        {
+            lock (gate)
+                return players.Values.Where(p => p.State != null).OrderByDescending(p => p.SaveDate)
+                    .Select(p => p.State.ToJsonString()).FirstOrDefault() ?? "";
+        }
+
+        public LocalGameServer(int port, string dataFile = null, string stateFile = null)
         {
             Port = port;
             dataFile = dataFile ?? Path.Combine(AppContext.BaseDirectory, "ServerData.json");
             data = JsonNode.Parse(File.ReadAllText(dataFile)).AsObject();
-            foreach (var team in (data["teams"] as JsonArray) ?? new JsonArray())
-                teams.Add(team.DeepClone().AsObject());
+            this.stateFile = stateFile;
+            if (stateFile != null && File.Exists(stateFile)) LoadState(JsonNode.Parse(File.ReadAllText(stateFile)).AsObject());
+            else
+                foreach (var team in (data["teams"] as JsonArray) ?? new JsonArray())
+                    teams.Add(team.DeepClone().AsObject());
             listener.Prefixes.Add(BaseUrl);
+        }
+
+        void LoadState(JsonObject state)
+        {
+            nextId = state["nextId"].GetValue<int>();
+            foreach (var t in state["teams"].AsArray()) teams.Add(t.DeepClone().AsObject());
+            foreach (var p in state["players"].AsArray())
+            {
+                var player = new Player
+                {
+                    Id = p["id"].ToString(), Token = p["token"].ToString(), Session = p["session"]?.ToString(), Name = p["name"]?.ToString(),
+                    State = p["state"]?.DeepClone(), SaveDate = p["saveDate"].GetValue<long>(), TeamId = p["teamId"]?.ToString()
+                };
+                foreach (var g in p["inbox"].AsArray()) player.Inbox.Add(g.DeepClone().AsObject());
+                foreach (var score in p["scores"].AsObject()) player.Scores[score.Key] = score.Value.GetValue<int>();
+                players[player.Id] = player;
+            }
+        }
+
+        // Writes players and teams to the state file, if there is one (called under the gate).
+        void SaveState()
+        {
+            if (stateFile == null) return;
+            var list = new JsonArray();
+            foreach (var p in players.Values)
+            {
+                var scores = new JsonObject();
+                foreach (var score in p.Scores) scores[score.Key] = score.Value;
+                list.Add(new JsonObject
+                {
+                    ["id"] = p.Id, ["token"] = p.Token, ["session"] = p.Session, ["name"] = p.Name, ["state"] = p.State?.DeepClone(),
+                    ["saveDate"] = p.SaveDate, ["teamId"] = p.TeamId,
+                    ["inbox"] = new JsonArray(p.Inbox.Select(g => (JsonNode)g.DeepClone()).ToArray()), ["scores"] = scores
+                });
+            }
+            var state = new JsonObject
+            {
+                ["nextId"] = nextId, ["players"] = list, ["teams"] = new JsonArray(teams.Select(t => (JsonNode)t.DeepClone()).ToArray())
+            };
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(stateFile)));
+            File.WriteAllText(stateFile, state.ToJsonString());
         }
 
         public LocalGameServer Start()
@@ -97,7 +152,9 @@ namespace GameServerStandIn
             {
                 requests.Add(op);
                 var player = FindPlayer(request.Headers["Authorization"]);
-                return Handle(op, body, player);
+                var reply = Handle(op, body, player);
+                SaveState();
+                return reply;
             }
         }
 

@@ -67,6 +67,12 @@ public class IronSourceEvents : UnityEngine.MonoBehaviour
     public static event Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
     public static event Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
 
+    // The first listener may come before any test touches IronSourceStandIn.
+    static IronSourceEvents()
+    {
+        UnityEngine.StandIn.Host.Resetting += Clear;
+    }
+
     internal static void RaiseRewarded(IronSourcePlacement placement)
     {
         if (onRewardedVideoAdRewardedEvent != null) onRewardedVideoAdRewardedEvent(placement);
@@ -75,6 +81,13 @@ public class IronSourceEvents : UnityEngine.MonoBehaviour
     internal static void RaiseShowFailed(IronSourceError error)
     {
         if (onRewardedVideoAdShowFailedEvent != null) onRewardedVideoAdShowFailedEvent(error);
+    }
+
+    // A new run is a new process: no listeners yet.
+    internal static void Clear()
+    {
+        onRewardedVideoAdRewardedEvent = null;
+        onRewardedVideoAdShowFailedEvent = null;
     }
 }
 
@@ -142,10 +155,12 @@ public static class IronSourceStandIn
         return outcome;
     }
 
-    // Back to no fill.
+    // Back to no fill; a new run starts with the SDK not initialised and nobody listening.
     public static void Reset()
     {
         readyVideos = 0;
         outcome = AdOutcome.Completed;
+        IronSource.Agent.appKey = null;
+        IronSourceEvents.Clear();
     }
 }

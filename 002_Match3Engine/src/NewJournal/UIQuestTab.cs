@@ -38,6 +38,13 @@ namespace NewJournal
             {
                 questJournals.AddRange(GetComponentsInChildren<UIQuestJournal>(true));
             }
+
+            // Each journal acts for the window the tab is in (input blocking, closing).
+            UIBaseJournalWindow window = GetComponentInParent<UIBaseJournalWindow>(true);
+            foreach (UIQuestJournal journal in questJournals)
+            {
+                journal.Init(window);
+            }
         }
 
         public virtual void UpdateTab()

@@ -17,7 +17,9 @@ namespace UnityEngine.UI
 
         public Graphic graphic;
 
-        [SerializeField] private ToggleGroup m_Group;
+        // Not a placeholder field: a toggle is in no group unless the game puts it in one (a blank group would keep
+        // a lone toggle from switching off).
+        [NonSerialized] private ToggleGroup m_Group;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 

@@ -15,6 +15,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;          // a prefab/asset: exists but is in no scene, gets no messages
         internal int m_PlaceholderDepth = -1; // >= 0: a stand-in placeholder, fills missing components
+        internal List<System.Type> m_DestroyedTypes;  // components destroyed here: not filled in again
         internal StandIn.LoadedScene m_Scene;       // meaningful on root objects
         string m_Name;
         string m_Tag = "Untagged";

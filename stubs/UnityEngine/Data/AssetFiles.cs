@@ -4,8 +4,10 @@
 //   ScriptableObject  the JSON file P.json or P.asset.json: CreateInstance + JsonUtility.FromJsonOverwrite;
 //                     a "$type" member names the class when the caller asks for a base class
 //   GameObject or a component   P.prefab.json if present: {"ComponentClass": {its fields}, ...} built as a
-//                     prefab; else a blank placeholder prefab named after P's last part (holding the component
-//                     class of that name if there is one; a placeholder adds any other component asked of it)
+//                     prefab (a field given as null stays empty, as Unity's None; "$complete": true: it holds
+//                     only these components, none is added when asked for); else a blank placeholder
+//                     prefab named after P's last part (holding the component class of that name if there is
+//                     one; a placeholder adds any other component asked of it)
 //   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name
 //   no type (Object)  a ScriptableObject JSON with "$type", else a text file, else a prefab as above
 using System;
@@ -42,6 +44,12 @@ namespace UnityEngine.StandIn
             if (slash >= 0) n = n.Substring(slash + 1);
             int dot = n.IndexOf('.');
             return dot > 0 ? n.Substring(0, dot) : n;
+        }
+
+        // Whether Resources holds a prefab data file at this path.
+        internal static bool HasPrefab(string resourcesPath)
+        {
+            return FirstExisting(Path.Combine(Host.DataRoot, "Resources", resourcesPath), ".prefab.json") != null;
         }
 
         // Loads the asset at basePath (folder + relative path); null when the data is not there.
@@ -104,6 +112,12 @@ namespace UnityEngine.StandIn
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
                     foreach (JsonProperty p in doc.RootElement.EnumerateObject())
                     {
+                        if (p.Name == "$complete")
+                        {
+                            // The data lists all it holds: asked for another component, it has none.
+                            if (p.Value.ValueKind == JsonValueKind.True) go.m_PlaceholderDepth = -1;
+                            continue;
+                        }
                         Type ct = TypeFinder.Find(p.Name, typeof(Component));
                         if (ct == null || ct.IsAbstract)
                         {
@@ -112,8 +126,14 @@ namespace UnityEngine.StandIn
                         }
                         Component c = Engine.AddComponent(go, ct);
                         if (c == null) continue;
-                        if (p.Value.ValueKind == JsonValueKind.Object) JsonUtility.FromJsonOverwrite(p.Value.GetRawText(), c);
-                        Placeholders.Fill(c, go, 0);
+                        List<string> givenNull = new List<string>();
+                        if (p.Value.ValueKind == JsonValueKind.Object)
+                        {
+                            JsonUtility.FromJsonOverwrite(p.Value.GetRawText(), c);
+                            foreach (JsonProperty field in p.Value.EnumerateObject())
+                                if (field.Value.ValueKind == JsonValueKind.Null) givenNull.Add(field.Name);
+                        }
+                        Placeholders.Fill(c, go, 0, givenNull);
                     }
                 return go;
             }

@@ -171,6 +171,9 @@ namespace UnityEngine
             }
             if (e.ValueKind != JsonValueKind.Object) return existing;
             object target = existing ?? StandIn.SerializedFields.NewInstance(type);
+            // A [Serializable] class without a parameterless constructor is still read, as Unity does.
+            if (target == null && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type))
+                target = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             if (target == null) return existing;
             ReadInto(e, target, depth);
             return target;

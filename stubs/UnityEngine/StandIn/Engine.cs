@@ -280,6 +280,7 @@ namespace UnityEngine.StandIn
             }
             if (c.m_Awoken) Messages.Call(c, Messages.OnDestroy);
             c.m_Destroyed = true;
+            if (c.m_GameObject != null) (c.m_GameObject.m_DestroyedTypes ??= new List<Type>()).Add(c.GetType());
             if (detach && c.m_GameObject != null) c.m_GameObject.m_Components.Remove(c);
         }
 

@@ -1,9 +1,12 @@
 // Stand-in engine: placeholders for what Unity would take from scene and prefab data, which does not exist
 // here. When the host builds a scene root or a prefab, each null serialized field of a Unity object type
-// gets a blank object of the declared type, a few levels deep (Host.PlaceholderDepth): a GameObject or a
-// component on a new child GameObject (or on a prefab when the field's name says "prefab"), a
-// ScriptableObject, a blank asset. Lists stay empty. A placeholder GameObject asked for a component it lacks
-// adds a blank one. Named(...) gives the blank asset a data file names (cached per type and name).
+// gets a blank object of the declared type, a few levels deep (Host.PlaceholderDepth; the last level gets
+// only transforms and blank assets): a component that the object or a parent of it holds, if of that type
+// (not for a "prefab" field); else a GameObject or a component on a new child GameObject (or on a prefab
+// when the field's name says "prefab"), a ScriptableObject, a blank asset. A prefab or an asset holds no
+// scene singleton. Lists stay empty. A placeholder GameObject asked for a component it lacks adds a blank
+// one (not one it held and had destroyed). Named(...) gives the blank asset a data file names (cached per
+// type and name).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,22 +22,34 @@ namespace UnityEngine.StandIn
         // Fills target (a component, a ScriptableObject or a [Serializable] value inside one) at the given depth.
         internal static void Fill(object target, GameObject owner, int depth)
         {
-            Fill(target, owner, depth, 0);
+            Fill(target, owner, depth, 0, null);
         }
 
-        static void Fill(object target, GameObject owner, int depth, int nesting)
+        // As above, but the fields a data file sets to null (None, in Unity's terms) stay empty.
+        internal static void Fill(object target, GameObject owner, int depth, ICollection<string> givenNull)
         {
-            if (target == null || depth >= Host.PlaceholderDepth) return;
+            Fill(target, owner, depth, 0, givenNull);
+        }
+
+        static void Fill(object target, GameObject owner, int depth, int nesting, ICollection<string> givenNull = null)
+        {
+            if (target == null || depth > Host.PlaceholderDepth) return;
+            // The last level gets only what fills nothing further: its transforms and blank assets.
+            bool leavesOnly = depth == Host.PlaceholderDepth;
             Engine.Suspend();
             try
             {
                 foreach (FieldInfo f in SerializedFields.Get(target.GetType()))
                 {
                     Type t = f.FieldType;
+                    if (givenNull != null && givenNull.Contains(f.Name)) continue;
                     if (typeof(Object).IsAssignableFrom(t))
                     {
                         if ((Object)f.GetValue(target) != null) continue;
-                        Object made = Make(t, f.Name, owner, depth + 1);
+                        if (leavesOnly && !typeof(Transform).IsAssignableFrom(t)
+                            && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t))) continue;
+                        Object made = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0 ? Enclosing(owner, t, target) : null;
+                        if (made == null) made = Make(t, f.Name, owner, depth + 1);
                         if (made != null) f.SetValue(target, made);
                     }
                     else if (nesting < 3 && t.IsClass && t != typeof(string) && !t.IsArray && !SerializedFields.IsList(t))
@@ -47,6 +62,17 @@ namespace UnityEngine.StandIn
             {
                 Engine.Resume();
             }
+        }
+
+        // A field of a component type that the object itself or one of its parents holds refers to that
+        // component, as a child's reference to its window does in a prefab (not the field's own holder).
+        static Component Enclosing(GameObject owner, Type t, object holder)
+        {
+            if (!typeof(Component).IsAssignableFrom(t)) return null;
+            for (Transform tr = owner == null ? null : owner.m_Transform; tr != null; tr = tr.parent)
+                foreach (Component c in tr.gameObject.m_Components)
+                    if (c != holder && t.IsInstanceOfType(c) && !(c is Transform)) return c;
+            return null;
         }
 
         static bool IsSingleton(Type t)
@@ -64,10 +90,11 @@ namespace UnityEngine.StandIn
             {
                 if (t == typeof(TMPro.TMP_Text)) t = typeof(TMPro.TextMeshProUGUI); // what a UI prefab holds there
                 if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
-                // A scene singleton the game already has (a camera controller, a manager: a type with a static
-                // Instance) is not held by a prefab: the field stays empty, as in Unity, and the game finds the
-                // live one itself.
-                if (IsSingleton(t) && Object.FindObjectOfType(t) != null) return null;
+                // A scene singleton (a camera controller, a manager: a type with a static Instance) is not held
+                // by a prefab or an asset, nor made twice in a scene: the field stays empty, as in Unity, and the
+                // game finds the live one itself.
+                bool inAsset = owner == null || owner.m_Transform.root.m_GameObject.m_IsAsset;
+                if (IsSingleton(t) && (inAsset || Object.FindObjectOfType(t) != null)) return null;
                 GameObject go = NewGameObject(name, owner, depth, prefab, t == typeof(RectTransform));
                 if (typeof(Transform).IsAssignableFrom(t)) return go.m_Transform;
                 Component c = Engine.AddComponent(go, t);
@@ -98,6 +125,7 @@ namespace UnityEngine.StandIn
         // A placeholder GameObject asked for a component it lacks: the missing prefab would have held it.
         internal static Component AddMissing(GameObject go, Type type)
         {
+            if (go.m_DestroyedTypes != null && go.m_DestroyedTypes.Exists(type.IsAssignableFrom)) return null; // destroyed, not missing
             if (go.m_PlaceholderDepth < 0 || go.m_Destroyed || type.IsAbstract || type.IsInterface
                 || !typeof(Component).IsAssignableFrom(type) || typeof(Transform).IsAssignableFrom(type)) return null;
             Engine.Suspend();
@@ -138,7 +166,8 @@ namespace UnityEngine.StandIn
         }
 
         // The blank asset a data file names. For a GameObject or a component type, a prefab: the name is the
-        // class name of the component it holds (a GameObject of another name holds nothing, and fills as asked).
+        // class name of the component it holds (a GameObject of another name holds nothing, and fills as asked), or the
+        // Resources path of a prefab data file.
         internal static Object Named(Type t, string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
@@ -146,7 +175,9 @@ namespace UnityEngine.StandIn
             Object found;
             if (s_Named.TryGetValue(key, out found) && found != null) return found;
             Object made;
-            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && AssetFiles.HasPrefab(name))
+                made = Resources.Load(name, t); // a prefab with a data file, Resources/<name>.prefab.json
+            else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 Type ct = TypeFinder.Find(name, typeof(Component));
                 if (ct != null && (ct.IsAbstract || !t.IsAssignableFrom(ct) && t != typeof(GameObject))) ct = null;

@@ -34,9 +34,9 @@ namespace Tournaments.Network
 		public TournamentGameServer( IServer api )
 		{
 			Server = api;
-			// Starting one cooldown in the past makes the first UpdateTournaments look stale, so
-			// it always hits the server.
-			m_LastUpdateTime = DateTimeUtils.GetCurrentTime() - UPDATE_COOLDOWN;	
+			// Starting more than one cooldown in the past makes the first UpdateTournaments look
+			// stale, so it always hits the server, even within the same second.
+			m_LastUpdateTime = DateTimeUtils.GetCurrentTime() - UPDATE_COOLDOWN - 1;	
 		}
 
 		public void UpdateTournaments(Action<UserTournamentData[]> callback, bool isJoinByScore = true)

@@ -1,0 +1,22 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The start, from the splash scene to the town map, as a player on a new device.</summary>
+    public class StartTests : GameTest
+    {
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Start_NewPlayerReachesTheMapWithAFreshSave(bool online)
+        {
+            StartToMap(online);
+
+            int startCoins = ResourceManager.GetCurrencySettings().AvailableCurrency
+                .Find(c => c.type == SoftCurrencyType.Coins).startValue;
+            Assert.Equal(1, GameController.Instance.GetMatch3Level());
+            Assert.Equal(startCoins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(online, GameServer.Instance.IsOnline());
+        }
+    }
+}
