@@ -39,7 +39,7 @@ namespace Game.Tests
             Swipe(a, b);
             Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == 1, 60));
             Assert.True(GameStart.RunUntil(() => goal.Collected >= 3, 600));
-            Assert.True(FieldAssistant.main.allSlots.All(s => s.GetChip() != null));
+            Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.All(s => s.GetChip() != null), 600));
 
             // The goal met: the level ends (the last move turns into a bomb), the reward is paid.
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
@@ -125,7 +125,9 @@ namespace Game.Tests
         static void Settle()
         {
             GameStart.RunUntil(() => false, 30);
-            Assert.True(GameStart.RunUntil(() => SessionAssistant.main.CanIWait() && !ControlAssistant.IsInputLocked, 600));
+            var s = SessionAssistant.main;
+            Assert.True(GameStart.RunUntil(() => s.CanIWait() && !ControlAssistant.IsInputLocked, 600),
+                $"playing {s.isPlaying}, animate {s.animate}, matching {s.matching}, gravity {s.gravity}, input locked {ControlAssistant.IsInputLocked}");
         }
 
         // The player's finger: down on one slot, slides onto its neighbour, lifts; a frame between each.

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Random: a seeded xorshift128 generator, so runs repeat exactly.
-// The seed is fixed at start (0) until InitState is called.
+// The seed is fixed at start (0), and again after Host.Reset, until InitState is called.
 using System;
 
 namespace UnityEngine
@@ -25,6 +25,9 @@ namespace UnityEngine
             if ((st.s0 | st.s1 | st.s2 | st.s3) == 0) st.s3 = 1u;
             return st;
         }
+
+        // A reset engine is a new run of the app: the generator starts again from its start seed.
+        static Random() { StandIn.Host.Resetting += () => s_State = Seeded(0); }
 
         public static void InitState(int seed) { s_State = Seeded(seed); }
 
