@@ -133,10 +133,16 @@ namespace GameServerStandIn
                 try { reply = Answer(context.Request); }
                 catch (Exception e) { reply = Error(500, e.Message); }
                 var bytes = Encoding.UTF8.GetBytes(reply);
-                context.Response.ContentType = "application/json";
-                context.Response.ContentLength64 = bytes.Length;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.ContentType = "application/json";
+                    context.Response.ContentLength64 = bytes.Length;
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                // Stopped while answering, or the client has gone: there is no one left to answer.
+                catch (Exception) when (!listener.IsListening) { return; }
+                catch (Exception e) when (e is HttpListenerException || e is IOException) { }
             }
         }
 
