@@ -30,6 +30,8 @@ public static class GameStart
     {
         Host.RegisterScene(SplashScene, BuildSplashScreen);
         Host.RegisterScene(GameConstants.MAIN_SCENE, BuildMainScene);
+        // A second location (Scenes/SafariScene), laid out as the town map.
+        Host.RegisterScene("SafariScene", BuildMainScene);
         Host.RegisterScene(Match3Scene, BuildMatch3Scene);
     }
 
@@ -49,6 +51,12 @@ public static class GameStart
 
         UIMainController ui = Host.CreateRoot("UI", typeof(RectTransform), typeof(Canvas), typeof(UIMainController))
             .GetComponent<UIMainController>();
+        // The UI's own camera, under the UI root (tutorials size it to the board camera's view). It
+        // draws nothing here, and is off so that it is never taken for the map's untagged camera.
+        Camera uiCamera = Host.CreateRoot<Camera>("UICamera");
+        uiCamera.transform.SetParent(ui.transform, false);
+        uiCamera.enabled = false;
+        ui.GetComponent<Canvas>().worldCamera = uiCamera;
         UIStartScreenWindow startScreen = Object.Instantiate(Host.Prefab<UIStartScreenWindow>(), ui.windowsRoot, false);
         startScreen.name = startScreen.nameId = UIConstants.WINDOW_START_SCREEN;
         startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.OnStartButtonClick);
@@ -72,6 +80,11 @@ public static class GameStart
         GameObject fountain = Object.Instantiate(Resources.Load<GameObject>("Scenes/Fountain"));
         fountain.GetComponent<BuildingInteract>().targetBuilding = fountain.GetComponent<BuildingGameObject>();
         fountain.GetComponent<LocationAssetPart>().buildings.Add(fountain.GetComponent<BuildingGameObject>());
+        // Two plots for business buildings (they join the BuildManager once the game is ready).
+        Host.CreateRoot<BuildZone>("Plot").id = 1;
+        BuildZone plot2 = Host.CreateRoot<BuildZone>("Plot2");
+        plot2.id = 2;
+        plot2.transform.position = new Vector3(6, 0, 0);
         Host.CreateRoot<UIScenePreloader>().preloadPrefabs = new[] { UIConstants.WINDOW_GAME_UI };
     }
 

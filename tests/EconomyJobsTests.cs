@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The economy's jobs (lives, bank, daily bonus, rewarded ads), each from the host start to the map on a fresh save, as a player would.</summary>
+    /// <summary>The economy's jobs (lives, bank, daily and return bonus, rewarded ads, special offers, piggy bank), each from the host start to the map on a fresh save, as a player would.</summary>
     public class EconomyJobsTests : GameTest
     {
         static GameController Game => GameController.Instance;
@@ -58,6 +58,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Lives_UnlimitedLivesShowTheirTimeOnTheMapAndRunOutOnTime()
+        {
+            StartToMap();
+            // An hour of unlimited lives (as a reward pack grants them), with a life lost before.
+            Game.TrySubstractHeart();
+            Game.UseInfinityLives(3600);
+            GameStart.RunUntil(() => false, 70);
+            Assert.True(Game.IsInfiniteLives);
+            Assert.Equal(Game.MaxHearts, Game.GetHearts());
+            Assert.True(GameUI.infinityLivesIcon.gameObject.activeSelf);
+            Assert.False(GameUI.heartsCountTextElement.gameObject.activeSelf);
+            Assert.Matches("^(60:00|59:5[0-9]|01:00:00|00:59:5[0-9])$", GameUI.heartsTimerTextElement.text);
+
+            // Once the game's clock (the device's) is past their end, kept in the save, they are gone.
+            StorageController.Instance.Progress.InfinityLivesFinishTime -= 3600;
+            GameStart.RunUntil(() => false, 5);
+            Assert.False(Game.IsInfiniteLives);
+            Assert.False(GameUI.infinityLivesIcon.gameObject.activeSelf);
+            Assert.True(GameUI.heartsCountTextElement.gameObject.activeSelf);
+            Assert.Equal(Game.MaxHearts.ToString(), GameUI.heartsCountTextElement.text);
+        }
+
+        [Fact]
         public void Bank_AnUnpaidPurchaseGrantsNothingAPaidAndVerifiedOneGrantsItsCoinsOnce()
         {
             StartToMap(online: true);
@@ -65,7 +88,7 @@ namespace Game.Tests
             GameUI.OnCoinsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             UIPackBankPopup bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
-            UIProductBase tile = bank.pages[1].coinsContainer.GetAllItems().Values.Single();
+            UIProductBase tile = bank.pages[1].coinsContainer.GetAllItems()["coins_1"];
             Assert.Equal("1000", tile.coinsTextElement.text);
             int coins = Coins;
 
@@ -117,6 +140,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ReturnBonus_BackOnTheMapAfterDaysAwayThePlayerGetsTheGiftForThoseDaysOnce()
+        {
+            StartToMap(online: true);
+            Assert.False(GameStart.WindowOpen("MissingForNDaysPopup"));
+            // Last seen four days ago (the game's clock is the device's, so the time is written into the save).
+            StorageController.Instance.Progress.MST = DateTimeUtils.GetCurrentTime() - 4 * 86400;
+            int coins = Coins;
+
+            SceneLoader.Instance.LoadMainScene();
+            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("MissingForNDaysPopup"), 1200));
+            var popup = UIMainController.Instance.GetWindow<UIMissingForNDaysPopup>("MissingForNDaysPopup");
+            Assert.Equal("MissingFor3DaysGifts", popup.PackName);
+            popup.CloseWindow();
+            GameStart.RunUntil(() => false, 60);
+            Assert.Equal(coins + 200, Coins);
+
+            // Back on the map again the same day: no second gift.
+            SceneLoader.Instance.LoadMainScene();
+            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp(), 1200));
+            GameStart.RunUntil(() => false, 60);
+            Assert.False(GameStart.WindowOpen("MissingForNDaysPopup"));
+            Assert.Equal(coins + 200, Coins);
+        }
+
+        [Fact]
         public void RewardedAd_HiddenUntilOneIsReadySkippingGrantsNothingWatchingGrantsThePlacementsRewardOnce()
         {
             StartToMap(online: true);
@@ -149,6 +199,87 @@ namespace Game.Tests
             var reward = (Products.Product)Ads.AdvertisementManager.Instance.Settings.GetUnit("rewardedVideo").RewardPack.GetBaseProducts()[0];
             Assert.Equal(coins + reward.Count, Coins);
             Assert.False(adButton.activeSelf);
+        }
+
+        [Fact]
+        public void SpecialOffer_TheServersTimedOfferPopsUpOnTheMapUnpaidGrantsNothingAndItEndsOnTime()
+        {
+            StartToMap(online: true);
+            SpecialOffersController offers = Game.SpecialOffers;
+            Assert.True(GameStart.RunUntil(() => offers.HasByKey("coins_offer"), 300));
+            SpecialOffer offer = offers.GetByKey("coins_offer");
+
+            // At the offer's level, back on the map (as from a level), its popup opens with its
+            // timer (the offer lasts 10 s from its load, by the device's clock, which the game reads).
+            StorageController.Instance.data.progressData.Match3Level = 40;
+            SceneLoader.Instance.LoadMainScene();
+            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 600));
+            var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
+            GameStart.RunUntil(() => false, 60);
+            Assert.Matches("^00:00:(10|0[0-9])$", popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).First(t => t.StartsWith("00:")));
+
+            // Buying goes to the store, which answers unpaid: nothing is granted, the popup stays.
+            int coins = Coins;
+            popup.OnBuyButtonClick();
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
+            Assert.Equal(coins, Coins);
+            Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
+            Assert.True(GameStart.WindowOpen("SpecialOfferPopupcoins_offer"));
+            Assert.Single(Server.Requests, "offers_v3.event");   // the first view, no purchase
+
+            // The popup closes when the offer's time is up, not before.
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 900));
+            Assert.True(DateTimeUtils.GetCurrentTime() > offer.EndTime);
+        }
+
+        [Fact]
+        public void PiggyBank_AWonLevelsCoinsGoIntoTheBankAndOpeningItGoesThroughTheStore()
+        {
+            StartToMap(online: true);
+            var events = Game.EventController;
+            Assert.True(GameStart.RunUntil(() => events.HasEvent("piggy_bank"), 300), "the server's piggy bank was not taken");
+            var piggy = (PiggyBank.PiggyBankEventItem)events.GetByKey("piggy_bank");
+            Assert.False(piggy.IsStarted());   // it opens from level 4
+
+            // At level 4, back on the map (as from a level), it starts empty.
+            StorageController.Instance.Progress.Match3Level = 4;
+            SceneLoader.Instance.LoadMainScene();
+            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && piggy.IsStarted(), 1200));
+            Assert.Equal(0, piggy.Balance);
+
+            // The level played from the map and won (the test build's finish button does this), then Continue.
+            GameUI.OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
+            UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Assert.True(GameStart.RunUntil(() => Match3Engine.SessionAssistant.logic != null && Match3Engine.SessionAssistant.main.isPlaying, 1200));
+            int coins = Coins;
+            Match3Engine.SessionAssistant.logic.ForceFinish();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
+            int won = Coins - coins;
+            UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+
+            // The level's coins, times the segment's 2, went in, up to the bank's 20: full, it shows itself on the map.
+            Assert.True(2 * won >= 20);
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1800));
+            Assert.Equal(20, piggy.Balance);
+            var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopuppiggy_bank");
+            Assert.Equal("20", popup.coinsText.text);
+
+            // Breaking it open is a store purchase: unpaid, nothing changes; paid and accepted, its coins come and it empties.
+            coins = Coins;
+            popup.BuyButtonClick();
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
+            Assert.Equal(coins, Coins);
+            Assert.Equal(20, piggy.Balance);
+            Billing.NextPurchasePaid = true;
+            Server.AcceptNextPurchase = true;
+            popup.BuyButtonClick();
+            Assert.True(GameStart.RunUntil(() => Coins != coins, 600));
+            Assert.Equal(coins + 20, Coins);
+            Assert.Equal(0, piggy.Balance);
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 300));
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Scripts.Core;
 using DailyTasks;
 using InGameEvents;
+using Match3Engine;
 using Teams;
 using TMPro;
 using UnityEngine;
@@ -24,13 +25,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Teams_TheWindowFindsTheServersTeamAndThePlayerJoinsIt()
+        public void Teams_TheWindowFindsTheServersTeamThePlayerJoinsAndLeavesIt()
         {
             StartToMap(online: true);
             TeamsController teams = GameController.Instance.TeamsController;
             var window = UI.GetWindow<UITeamWindow>("TeamWindow");
             var search = Tab<UISearchTab>(window.mainTeamTab.NoTeamGroup, "Search");
             search.baseWindow = window;
+            var myTeam = Tab<UIMyTeamTab>(window.mainTeamTab.InTeamGroup, "MyTeam");
             window.OpenWindow();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
             search.GetComponentInChildren<TMP_InputField>(true).text = "lion";
@@ -43,6 +45,15 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
             Assert.Equal(501, teams.CurrentTeam.Id);
             Assert.Equal(2, teams.CurrentTeam.MemberItems.Count);
+            Assert.Contains(teams.CurrentTeam.MemberItems, m => m.Name == "Ann" && m.Level == 40);
+
+            // Leaving, confirmed in its popup: the team chat is told (as it was of the joining), then the team is left.
+            myTeam.OnLeaveTeamButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamLeaveServicePopup"), 300));
+            UI.GetWindow<UITeamLeaveServicePopup>("TeamLeaveServicePopup").OnAcceptButtonClick();
+            Assert.True(GameStart.RunUntil(() => teams.CurrentTeam == null, 300), "still in the team after leaving");
+            Assert.Equal(new[] { "team.chat.send", "team.chat.send", "team.exit" }, Server.Requests.Where(x => x == "team.chat.send" || x == "team.exit"));
+            Assert.Equal(0, StorageController.Instance.data.progressData.teamData.teamId);
         }
 
         [Fact]
@@ -82,8 +93,32 @@ namespace Game.Tests
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(collect, out UIEventNotification notice));
             notice.OnSelect();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CollectEventPopupcollect_1"), 300), "the event's popup did not open");
+            Assert.True(BackUntilOpen("CollectEventPopupcollect_1"), "the event's popup did not open");
             Assert.Equal("0", UI.GetWindow<UICollectEventWindowBase>("CollectEventPopupcollect_1").countText.text);
+        }
+
+        [Fact]
+        public void Events_AnEventEndsOnTimeAndItsNotificationGoes()
+        {
+            StartToMap(online: true);
+            var events = GameController.Instance.EventController;
+            Assert.True(GameStart.RunUntil(() => events.HasEvent("collect_flash"), 300), "the server's event was not taken");
+            EventItem flash = events.GetByKey("collect_flash");
+            var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
+            Assert.True(flash.IsStarted() && notices.TryGetNotification(flash, out _));
+            Assert.InRange(flash.GetSecondsLeft(), 1, 8);
+
+            // Its end time passes (the server gave it eight seconds from its start); the player comes back later:
+            // the event is over and gone from the map, the others stay.
+            Assert.True(GameStart.RunUntil(() => !flash.IsAvailable(), 60 * 10), "the event did not end on time");
+            Relaunch();
+            events = GameController.Instance.EventController;
+            notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
+            Assert.True(GameStart.RunUntil(() => Server.Requests.FindAll(x => x == "events.list.authorize").Count == 2, 300));
+            GameStart.RunUntil(() => false, 30);
+            Assert.False(events.HasEvent("collect_flash"));
+            Assert.False(notices.notifications.ContainsKey("collect_flash"));
+            Assert.True(notices.TryGetNotification(events.GetByKey("collect_1"), out _));
         }
 
         [Fact]
@@ -95,7 +130,7 @@ namespace Game.Tests
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(daily, out UIEventNotification notice));
             notice.OnSelect();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyTaskPopupdaily_tasks"), 300), "the daily tasks popup did not open");
+            Assert.True(BackUntilOpen("DailyTaskPopupdaily_tasks"), "the daily tasks popup did not open");
             DailyTaskSubEventItem spendCoins = daily.RuntimeActiveTasks.Single(x => x.id == "spend_coins");
             DailyTaskSubEventItem spendStars = daily.RuntimeActiveTasks.Single(x => x.id == "spend_stars");
             Assert.True(spendCoins.IsActive() && spendStars.IsActive());
@@ -129,6 +164,190 @@ namespace Game.Tests
             Assert.True(tournament.Joined);
             Assert.Equal(1, day.Position);
             Assert.Contains("tournament.list_v2", Server.Requests);
+        }
+
+        [Fact]
+        public void Events_AWonLevelCountsForTheCollectEventsStageRewardAndTheTournamentsStandings()
+        {
+            StartToMap(online: true);
+            var events = GameController.Instance.EventController;
+            var tournament = (TournamentEventItem)events.GetByKey("tournament");
+            TournamentPart day = tournament.GetTournamentPartByType(TournamentEventItem.TournamentType.day);
+            Assert.True(GameStart.RunUntil(() => day.Id == "day_1", 300));
+            var collect = (CollectEventItem)events.GetByKey("collect_1");
+
+            // The won level's star counts for the collect event, which reaches its first stage: its reward comes.
+            WinTheFirstLevel(() =>
+            {
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the collect event's stage reward did not come");
+                Assert.Equal(1, collect.Progress);
+                int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+                UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+                Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            });
+            Assert.True(collect.GetPart<RewardPart>().IsReceived(0));
+            Assert.False(collect.GetPart<RewardPart>().IsReceived(1));
+
+            // Its tournament points reach the server.
+            Assert.Contains("tournament.score_v2", Server.Requests);
+            Assert.Equal(10, day.Scores);
+
+            // The tournament's standings, from the server, with the player in them.
+            var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
+            Assert.True(notices.TryGetNotification(tournament, out UIEventNotification notice));
+            notice.OnSelect();
+            Assert.True(BackUntilOpen("TournamentPopuptournament"), "the tournament popup did not open");
+            var standings = UI.GetWindow<UITournamentPopup>("TournamentPopuptournament").usersContainer;
+            Assert.True(GameStart.RunUntil(() => standings.SelfPosition == 1, 300), "the player is not in the standings");
+        }
+
+        [Fact]
+        public void Events_AWonLevelRaisesTheStreakWhosePopupShowsIt()
+        {
+            StartToMap(online: true);
+            var streak = (Streak.StreakEventItem)GameController.Instance.EventController.GetByKey("streak");
+            Assert.True(streak.IsStarted());
+            Assert.Equal(0, streak.CurrentLevel);
+            WinTheFirstLevel();
+            Assert.Equal(1, streak.CurrentLevel);
+            // Back on the map the streak's popup shows the step reached, and the reward it holds for the next level.
+            Assert.True(BackUntilOpen("StreakEventPopupstreak"), "the streak popup did not open");
+            Assert.Same(streak.reward.ChildPacks[0], streak.GetReward());
+        }
+
+        [Fact]
+        public void Events_TheFreeSpinsWheelGrantsItsRewardAndTheNextSpinWaitsADay()
+        {
+            StartToMap(online: true);
+            var spin = (Spin.SpinEventItem)GameController.Instance.EventController.GetByKey("spin");
+            var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
+            Assert.True(notices.TryGetNotification(spin, out UIEventNotification notice));
+            notice.OnSelect();
+            Assert.True(BackUntilOpen("SpinEventPopupspin"), "the wheel did not open");
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+
+            UI.GetWindow<Spin.UISpinEventPopup>("SpinEventPopupspin").CheckTimeAndStartSpin();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), "the wheel's reward did not come");
+            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            Assert.Equal(coins + 30, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            // The spin is used: the event waits a day for the next one, and its notification is gone.
+            Assert.False(spin.IsAvailable());
+            Assert.InRange(spin.StartDate - DateTimeUtils.GetCurrentTime(), 86000, 86400);
+            Assert.False(notices.notifications.ContainsKey("spin"));
+        }
+
+        [Fact]
+        public void Tournaments_AnEndedTournamentsRewardFillsTheCupAndTheCupGrantsItsRank()
+        {
+            StartToMap(online: true);
+            var tournament = (TournamentEventItem)GameController.Instance.EventController.GetByKey("tournament");
+            Assert.True(GameStart.RunUntil(() => tournament.GetTournamentPartByType(TournamentEventItem.TournamentType.day).Id == "day_1", 300));
+            WinTheFirstLevel();
+
+            // The day's tournament ends with the player first; back in the game, its reward comes.
+            Server.EndTournament("day_1");
+            Relaunch();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), GameStart.WindowState("RewardPopup"));
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            Assert.True(GameStart.RunUntil(() => Server.Requests.Contains("tournament.finish"), 300), "the tournament was not finished");
+            Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+
+            // Its 10 cup points reach the cup's first rank: the cup popup comes in its turn and grants that rank's reward.
+            BackUntilOpen("TournamentCupPopup");
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the cup's reward did not come");
+            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TournamentCupPopup"), 300), "the cup popup did not open again");
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(1, StorageController.Instance.Progress.cups.Single().rewardsReceived);
+        }
+
+        [Fact]
+        public void Teams_AWonLevelRaisesTheTeamChestAndTheTeamTournamentByTheTeamsScores()
+        {
+            StartToMap(online: true);
+            Host.LogHandler = (t, m, st) => System.IO.File.AppendAllText("/tmp/events2-log.txt", t + " " + m + "\n" + (t == LogType.Log ? "" : st + "\n"));
+            foreach (var w in UI.windowsRoot.GetComponentsInChildren<UITournamentPopup>(true)) System.IO.File.AppendAllText("/tmp/events2-log.txt", $"PROBE {w.name} {w.GetType().Name} act={w.gameObject.activeInHierarchy} cont={w.usersContainer.gameObject.activeInHierarchy} parent={(w.usersContainer.transform.parent==null?"none":w.usersContainer.transform.parent.name)}\n");
+            var chest = (TeamChestTournamentEventItem)GameController.Instance.EventController.GetByKey("team_chest");
+            TeamsController teams = GameController.Instance.TeamsController;
+            // The player joins the Lions (as their join button does), whose Ann has put 30 points in the chest.
+            teams.JoinTeam(501);
+            Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
+
+            // The won level's 10 points go to the team: the server adds them to Ann's.
+            WinTheFirstLevel();
+            var part = chest.GetPart<TeamsChestPart>();
+            Assert.True(GameStart.RunUntil(() => part.Id == "chest_1", 300), "the team chest's tournament was not taken");
+            Assert.Equal(40, part.Scores);
+            Assert.Equal(10, part.IndividualScore);
+
+            // The chest's popup shows the team's progress towards its goal of 100.
+            var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
+            Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
+            notice.OnSelect();
+            Assert.True(BackUntilOpen("TeamsChestPopupteam_chest"), "the team chest popup did not open");
+            var bar = UI.GetWindow<UITeamsChestTournamentPopup>("TeamsChestPopupteam_chest").progressBar.GetComponentInChildren<UnityEngine.UI.Slider>(true);
+            Assert.True(GameStart.RunUntil(() => bar.value == 40, 300), "the chest's bar does not show the team's 40 points");
+            Assert.Equal(100, bar.maxValue);
+
+            // The team tournament's standings rank the teams by their members' points: the Lions with 40.
+            UI.GetWindow<UITeamsChestTournamentPopup>("TeamsChestPopupteam_chest").CloseWindow();
+            var tournament = GameController.Instance.EventController.GetByKey("team_tournament");
+            Assert.True(notices.TryGetNotification(tournament, out notice));
+            notice.OnSelect();
+            Assert.True(BackUntilOpen("TeamTournamentPopupteam_tournament"), "the team tournament popup did not open");
+            var standings = UI.GetWindow<UITeamTournamentPopup>("TeamTournamentPopupteam_tournament").usersContainer;
+            Assert.True(GameStart.RunUntil(() => standings.GetLeaderBoard() != null, 300), "no team standings");
+            var lions = standings.GetLeaderBoard().list.Single();
+            Assert.True(lions.isTeam && lions.mine && lions.name == "Lions" && lions.score == 40);
+        }
+
+        // The window comes in its turn in the game's queue of popups: the player closes with Back the popups
+        // that other events opened ahead of it.
+        static bool BackUntilOpen(string window)
+        {
+            for (int back = 0; back < 3 && !GameStart.RunUntil(() => GameStart.WindowOpen(window), 120); back++)
+            {
+                Input.StandIn.SetKey(KeyCode.Escape, true);
+                Host.RunFrame();
+                Input.StandIn.SetKey(KeyCode.Escape, false);
+            }
+            return GameStart.RunUntil(() => GameStart.WindowOpen(window), 120);
+        }
+
+        // Level 1 from the map's play button (goal: 3 chips of colour 0, 2 moves), won with one swipe
+        // that lines up three of that colour; Continue goes back to the map.
+        static void WinTheFirstLevel(System.Action onTheLevelCompleteWindow = null)
+        {
+            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(BackUntilOpen("TasksForLevel"));
+            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown
+                && SessionAssistant.main.CanIWait() && !ControlAssistant.IsInputLocked, 1200));
+            FieldAssistant f = FieldAssistant.main;
+            int w = f.field.width, h = f.field.height;
+            int Id(int x, int y) => x < 0 || y < 0 || x >= w || y >= h ? -1 : f.GetSlot(x, y).GetChip().id;
+            // A chip of colour 0 moved onto (x, y) from the side (dx, dy) lines up three with its new neighbours.
+            bool Lines(int x, int y, int dx, int dy)
+            {
+                int At(int ax, int ay) => ax == x + dx && ay == y + dy ? -1 : Id(ax, ay);
+                return At(x - 1, y) == 0 && (At(x - 2, y) == 0 || At(x + 1, y) == 0) || At(x + 1, y) == 0 && At(x + 2, y) == 0
+                    || At(x, y - 1) == 0 && (At(x, y - 2) == 0 || At(x, y + 1) == 0) || At(x, y + 1) == 0 && At(x, y + 2) == 0;
+            }
+            var swap = (from x in Enumerable.Range(0, w) from y in Enumerable.Range(0, h)
+                        from d in new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }
+                        where Id(x, y) != 0 && Id(x + d.Item1, y + d.Item2) == 0 && Lines(x, y, d.Item1, d.Item2)
+                        select (target: f.GetSlot(x, y), source: f.GetSlot(x + d.Item1, y + d.Item2))).First();
+            Vector2 a = Camera.main.WorldToScreenPoint(swap.source.transform.position), b = Camera.main.WorldToScreenPoint(swap.target.transform.position);
+            Input.StandIn.TouchDown(0, a);
+            Host.RunFrame();
+            Input.StandIn.TouchMove(0, b);
+            Host.RunFrame();
+            Input.StandIn.TouchUp(0, b);
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 2400), GameStart.WindowState("LevelComplete"));
+            onTheLevelCompleteWindow?.Invoke();
+            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !UnityEngine.SceneManagement.SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
     }
 }

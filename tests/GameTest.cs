@@ -110,9 +110,16 @@ namespace Game.Tests
                 typeof(MobileStorePaymentSystem).GetField(f, any).SetValue(null, null);
             foreach (string e in new[] { "m_OnGameReady", "OnChapterSwitchEvent", "OnSceneLoaded" })
                 typeof(GameController).GetField(e, any).SetValue(null, null);
+            foreach (string e in new[] { "OnWindowAdded", "OnWindowRemoved", "OnWindowOpened", "OnWindowClosed" })
+                typeof(UIMainController).GetField(e, any).SetValue(null, null);
             typeof(Language).GetField("_currentLanguage", any).SetValue(null, null);
             foreach (string f in new[] { "_sheets", "_missingSheets" })
                 ((System.Collections.IDictionary)typeof(Language).GetField(f, any).GetValue(null)).Clear();
+            typeof(Assets.Scripts.Core.EventSystem.EventManager).GetField("m_Instance", any).SetValue(null, null);
+            // The booster input modes keep their cooldowns on the clock of the launch that made them.
+            foreach (Type v in new[] { typeof(Core.InputModule.Handlers.HammerBoosterHandlerVisitor),
+                typeof(Core.InputModule.Handlers.GloveBoosterHandlerVisitor), typeof(Core.InputModule.Handlers.CrossRocketBoosterHandlerVisitor) })
+                v.GetField("_instance", any).SetValue(null, null);
         }
 
         static void StopServer()

@@ -11,8 +11,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// A match-3 level played from the town map, as a player would: the play button, the level's goals,
-    /// swipes on the board, and the windows that end the level. Level 1 (data: settings_levels) is a
-    /// 6x6 board of 4 colours, 2 moves, goal: 3 chips of colour 0.
+    /// swipes on the board, boosters, and the windows that end the level. Level 1 (data: settings_levels)
+    /// is a 6x6 board of 4 colours, 2 moves, goal: 3 chips of colour 0; levels 4 and 5 and the training
+    /// track are described where they are played.
     /// </summary>
     public class Match3JobsTests : GameTest
     {
@@ -53,7 +54,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Level_MovesRunOut_OutOfMoves()
+        public void Level_MovesRunOut_OutOfMoves_ContinueForCoins()
         {
             StartLevelFromTheMap();
             for (int moves = 2; moves > 0; moves--)
@@ -66,15 +67,32 @@ namespace Game.Tests
 
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 1200), GameStart.WindowState("OutOfMoves"));
             Assert.False(SessionAssistant.logic.IsComplete);
+
+            // Continue for coins: five more moves, and the board takes swipes again.
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            UI.GetWindow<UIOutOfMovesWindow>("OutOfMoves").ButtonPlayAction();
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("OutOfMoves"), 600));
+            Assert.Equal(coins - 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(5, SessionAssistant.MovesCount);
+            Settle();
+            var (c, d) = FindSwap(matching: true, colour => colour != 0);
+            Swipe(c, d);
+            Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == 4, 60));
         }
 
         [Fact]
-        public void Level_QuitMidLevel_CostsALife()
+        public void Level_IdleShowsAHint_QuitMidLevelCostsALife()
         {
             StartLevelFromTheMap();
             var (a, b) = FindSwap(matching: true, colour => colour != 0);
             Swipe(a, b);
             Settle();
+
+            // Left idle, the chips of a possible match play their hint after a few seconds.
+            Func<int> hinting = () => FieldAssistant.main.allSlots.Count(s => s.GetChip() is Chip c && c.animations.IsPlayHintAnimation(c.animController));
+            Assert.Equal(0, hinting());
+            Assert.True(GameStart.RunUntil(() => hinting() >= 3, 400));
+
             int hearts = GameController.Instance.GetHearts();
 
             UnityEngine.Object.FindObjectOfType<UIMatch3SettingsPanel>().OnButtonCloseMatch3Click();
@@ -89,36 +107,150 @@ namespace Game.Tests
         {
             StartLevelFromTheMap();
             HammerBoosterButton hammer = HUDController.Instance.hammerButton;
-            hammer.OnButtonClickAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuyBooster"), 300), GameStart.WindowState("BuyBooster"));
-            UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
-            Assert.True(GameStart.RunUntil(() => GameController.Instance.GetBoosterCount(BoosterType.Hammer) == 3, 300));
+            BuyBooster(hammer.OnButtonClickAction, BoosterType.Hammer);
             Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
-            Settle();
 
             hammer.OnButtonClickAction();
             Slot slot = FieldAssistant.main.GetSlot(2, 2);
             Chip chip = slot.GetChip();
-            Vector2 at = Camera.main.WorldToScreenPoint(slot.transform.position);
-            Input.StandIn.TouchDown(0, at);
-            Host.RunFrame();
-            Input.StandIn.TouchUp(0, at);
-            Host.RunFrame();
+            Tap(slot);
             Assert.True(GameStart.RunUntil(() => !chip, 300));
             Assert.Equal(2, GameController.Instance.GetBoosterCount(BoosterType.Hammer));
             Assert.Equal(2, SessionAssistant.MovesCount);
         }
 
+        [Fact]
+        public void Level_FourInALineMakesABomb_TheBombExplodesAndBreaksARope()
+        {
+            // Level 4 (data: settings_levels): colours laid out; its row y=2 reads 2 2 1 2 with a 2
+            // above the 1, and a rope on the chip below it.
+            StartLevelFromTheMap(level: 4, moves: 10);
+            FieldAssistant f = FieldAssistant.main;
+            Slot above = f.GetSlot(2, 3), gap = f.GetSlot(2, 2);
+            Chip roped = f.GetSlot(2, 1).GetChip();
+            Assert.NotNull(roped.GetAbility<Match3Engine.Abilities.LockAbility>());
+
+            Swipe(above, gap);
+            Assert.True(GameStart.RunUntil(() => gap.GetChip() is Bomb, 600));
+            Settle();
+            Assert.Equal(9, SessionAssistant.MovesCount);
+
+            // The bomb tapped twice: a move spent, the bomb and its neighbours gone, the rope broken.
+            Bomb bomb = (Bomb)gap.GetChip();
+            Chip neighbour = f.GetSlot(1, 2).GetChip();
+            Tap(gap);
+            Tap(gap);
+            Assert.True(GameStart.RunUntil(() => !bomb && !neighbour, 600));
+            Assert.Equal(8, SessionAssistant.MovesCount);
+            Assert.True(roped);
+            Assert.Null(roped.GetAbility<Match3Engine.Abilities.LockAbility>());
+            Settle();
+        }
+
+        [Fact]
+        public void Level_GloveSwapsWithoutAMatch_CrossRocketClearsALineAndAColumn()
+        {
+            StartLevelFromTheMap();
+            FieldAssistant f = FieldAssistant.main;
+
+            // The glove, bought for coins: a swipe that lines nothing up still swaps, and no move is spent.
+            GloveBoosterButton glove = HUDController.Instance.gloveButton;
+            BuyBooster(glove.OnButtonClickAction, BoosterType.Glove);
+            glove.OnButtonClickAction();
+            var (a, b) = FindSwap(matching: false);
+            Chip chipA = a.GetChip(), chipB = b.GetChip();
+            Swipe(a, b);
+            Assert.True(GameStart.RunUntil(() => GameController.Instance.GetBoosterCount(BoosterType.Glove) == 2, 300));
+            Settle();
+            Assert.Same(chipA, b.GetChip());
+            Assert.Same(chipB, a.GetChip());
+            Assert.Equal(2, SessionAssistant.MovesCount);
+
+            // The cross rocket: the tapped chip's row and column go.
+            CrossRocketBoosterButton rocket = HUDController.Instance.crossRocketButton;
+            BuyBooster(rocket.OnButtonClickAction, BoosterType.CrossRocket);
+            rocket.OnButtonClickAction();
+            var hit = new[] { f.GetSlot(2, 2), f.GetSlot(0, 2), f.GetSlot(5, 2), f.GetSlot(2, 0), f.GetSlot(2, 5) }.Select(s => s.GetChip()).ToArray();
+            Tap(f.GetSlot(2, 2));
+            Assert.True(GameStart.RunUntil(() => hit.All(c => !c), 600));
+            Assert.Equal(2, GameController.Instance.GetBoosterCount(BoosterType.CrossRocket));
+            Settle();
+            Assert.Equal(2, SessionAssistant.MovesCount);
+        }
+
+        [Fact]
+        public void Training_ItsOwnLevelTrack_AWinCountsTowardTheTrainingAndIsKept()
+        {
+            // The training item's Play (data: TrainingSettings, Training/HorseJump; its level
+            // Levels/Training/horse_jump/st001, goal: colour 1): its own track, not the player's level.
+            Training.TrainingItem item = null;
+            StartLevelFromTheMap(play: () =>
+            {
+                item = Training.TrainingController.Instance.trainingItems.Single();
+                var view = TrainingView(item);
+                Assert.Equal("0 / 3", view.currentProgress.text);
+                view.OnPlayButtonAction();
+            });
+            Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
+            Assert.Equal(1, ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single().TargetId);
+
+            var (a, b) = FindSwap(matching: true, colour => colour == 1);
+            Swipe(a, b);
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
+            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
+
+            Assert.Equal("1 / 3", TrainingView(item).currentProgress.text);
+            Assert.Equal(2, GameController.Instance.GetMatch3Level("horse_jump", Match3Type.Training));
+            Assert.Equal(1, GameController.Instance.GetMatch3Level());
+
+            // Kept: the game started again shows the same progress.
+            Relaunch();
+            Assert.Equal("1 / 3", TrainingView(Training.TrainingController.Instance.trainingItems.Single()).currentProgress.text);
+        }
+
+        [Fact]
+        public void Level_NoMovesLeft_TheBoardShuffles()
+        {
+            // Level 5: one row of nine chips of two colours, which the board lays out alternately:
+            // no swap lines up three, so the board shuffles as the level opens, into a row with a move.
+            int shuffles = 0;
+            Action shuffled = () => shuffles++;
+            SessionAssistant.OnShuffle += shuffled;
+            try
+            {
+                StartLevelFromTheMap(level: 5, moves: 10);
+                Assert.True(GameStart.RunUntil(() => shuffles > 0, 600));
+            }
+            finally
+            {
+                SessionAssistant.OnShuffle -= shuffled;
+            }
+            Settle();
+            var (a, b) = FindSwap(matching: true, colour => true);
+            Swipe(a, b);
+            Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == 9, 60));
+        }
+
+        // The training item's row, as the journal's training tab shows it.
+        static Training.UITrainingItem TrainingView(Training.TrainingItem item)
+        {
+            var view = Host.CreateRoot<Training.UITrainingItem>();
+            view.Origin = item;
+            return view;
+        }
+
         // The map's play button, the level's goals window, Play; the board is up and takes input.
-        static void StartLevelFromTheMap()
+        static void StartLevelFromTheMap(int level = 1, int moves = 2, Action play = null)
         {
             StartToMap(online: true);
-            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            StorageController.Instance.Progress.Match3Level = level;
+            (play ?? UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick)();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300), GameStart.WindowState("TasksForLevel"));
             UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
-            Assert.Equal(36, FieldAssistant.main.allSlots.Count(s => s.GetChip() != null));
-            Assert.Equal(2, SessionAssistant.MovesCount);
+            Assert.All(FieldAssistant.main.allSlots, s => Assert.NotNull(s.GetChip()));
+            Assert.Equal(moves, SessionAssistant.MovesCount);
             Settle();
         }
 
@@ -145,6 +277,27 @@ namespace Game.Tests
             Host.RunFrame();
         }
 
+        // A booster's button with none in stock: the buy window, Buy; three in stock for coins.
+        static void BuyBooster(Action click, BoosterType booster)
+        {
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            click();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuyBooster"), 300), GameStart.WindowState("BuyBooster"));
+            UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
+            Assert.True(GameStart.RunUntil(() => GameController.Instance.GetBoosterCount(booster) == 3, 300));
+            Assert.True(GameController.Instance.GetCurrency(SoftCurrencyType.Coins) < coins);
+            Settle();
+        }
+
+        static void Tap(Slot slot)
+        {
+            Vector2 at = Camera.main.WorldToScreenPoint(slot.transform.position);
+            Input.StandIn.TouchDown(0, at);
+            Host.RunFrame();
+            Input.StandIn.TouchUp(0, at);
+            Host.RunFrame();
+        }
+
         // Two neighbouring slots whose chips, swapped, line up three (of a colour that passes) or nothing.
         static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null)
         {
@@ -153,13 +306,13 @@ namespace Game.Tests
             var ids = new int[w, h];
             for (int x = 0; x < w; x++)
                 for (int y = 0; y < h; y++)
-                    ids[x, y] = f.GetSlot(x, y).GetChip().id;
+                    ids[x, y] = f.GetSlot(x, y).GetChip() is Chip c ? c.id : -1;
             for (int x = 0; x < w; x++)
                 for (int y = 0; y < h; y++)
                     foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
                     {
                         int x2 = x + dx, y2 = y + dy;
-                        if (x2 >= w || y2 >= h || ids[x, y] == ids[x2, y2]) continue;
+                        if (x2 >= w || y2 >= h || ids[x, y] == ids[x2, y2] || ids[x, y] < 0 || ids[x2, y2] < 0) continue;
                         (ids[x, y], ids[x2, y2]) = (ids[x2, y2], ids[x, y]);
                         bool lineA = Lines(ids, x, y), lineB = Lines(ids, x2, y2);
                         bool ok = matching

@@ -1,7 +1,13 @@
+using System.IO;
 using System.Linq;
+using Area730.Notifications;
+using Assets.Scripts.Core;
+using Match3Engine;
+using Match3Engine.NewCreator;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -18,6 +24,16 @@ namespace Game.Tests
             UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             return UI.GetWindow<UISettingsWindow>("Settings");
+        }
+
+        // From the map into the player's level, in a build with the test functions on.
+        static void StartLevelInATestBuild()
+        {
+            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
+            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
+            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
         }
 
         [Fact]
@@ -138,6 +154,169 @@ namespace Game.Tests
             Assert.NotEqual(fromSettings, Host.LastOpenedUrl);
             Assert.StartsWith("https://play.google.com/store/apps/details?id=", Host.LastOpenedUrl);
             Assert.True(GameController.Instance.GetProgress().EverRatedUs);
+        }
+
+        [Fact]
+        public void Notifications_OnPauseTheLivesDailyBonusAndEventRemindersAreScheduledAndNoneWithPushOff()
+        {
+            StartToMap(online: true);
+            // A life lost and the first day's bonus taken; both come due at the next 06:00 or
+            // 18:00 (a UTC device; written into the save, as the game's clock is the device's,
+            // and away from the data's quiet hour, 23:00). The server's collect event ends in 2033.
+            int now = DateTimeUtils.GetCurrentTime();
+            int due = (now - 21600) / 43200 * 43200 + 64800;
+            GameController.Instance.TrySubstractHeart();
+            GameStart.RunUntil(() => false, 5);
+            StorageController.Instance.Progress.NextHeartRecoveryTime = due;
+            DailyBonusController.Instance.day = 1;
+            DailyBonusController.Instance.lastTime = due - 43200;
+
+            GameStart.Pause();
+            var scheduled = AndroidNotifications.Scheduled.ToDictionary(n => n.Body, n => now + n.DelayMs / 1000);
+            Assert.InRange(scheduled["Your lives are back. Time to play!"], due - 5, due);
+            Assert.InRange(scheduled["Your next daily bonus is ready."], due - 5, due);
+            Assert.InRange(scheduled["One day left to collect your prizes."], 2000000000 - 86400 - 5, 2000000000 - 86400);
+
+            // Back in the game they are called off; with push switched off none is scheduled.
+            Host.Pause(false);
+            Assert.Empty(AndroidNotifications.Scheduled);
+            Toggle push = OpenSettings().GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle");
+            Assert.True(Pointer.Click(push.gameObject));
+            GameStart.Pause();
+            Assert.Empty(AndroidNotifications.Scheduled);
+        }
+
+        [Fact]
+        public void Achievements_NobodySignedInToGooglePlay_AFinishedLevelKeepsTheStreaksAchievementUnreported()
+        {
+            StartToMap(online: true);
+            // The settings' Google Play button: the sign-in comes back refused, the toggle stays
+            // off and later starts try no silent sign-in.
+            UISettingsWindow settings = OpenSettings();
+            Toggle gp = settings.GetComponentsInChildren<Toggle>().Single(t => t.name == "_gpToggle");
+            gp.isOn = true;
+            settings.ClickGpButtonAction();
+            GameStart.RunUntil(() => false, 5);
+            Assert.False(gp.isOn);
+            Assert.False(GplayServices.ConnectedPrefs);
+            settings.CloseWindow();
+
+            // Two levels won in a row before; the third is finished with a test build's finish button.
+            StorageController.Instance.Progress.LevelsInRowWithOutFail = 2;
+            StartLevelInATestBuild();
+            Host.CreateRoot<FinishLevelButton>().OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
+
+            // Signed out, the streak's achievement is kept in the save as not reported.
+            Assert.Equal(3, StorageController.Instance.Progress.LevelsInRowWithOutFail);
+            var kept = Assert.Single(StorageController.Instance.Progress.CompletedAchievements);
+            Assert.Equal(SocialServices.AchievementIds.Complete3LevelWithOutFail, kept.id);
+            Assert.False(kept.value);
+        }
+
+        [Fact]
+        public void LevelEditor_InATestBuildPlacedChipsAreSavedInTheLevelFormatAndLoadedBackAsTheSameBoard()
+        {
+            StartToMap(online: true);
+            StartLevelInATestBuild();
+            // The level scene's editor objects of a test build: the runner beside the board's
+            // assistants, with its own idle field assistant, and the UI's camera.
+            var go = new GameObject("Creator");
+            var runner = go.AddComponent<CreatorMatch3Runner>();
+            runner.fieldAssistant = FieldAssistant.main;
+            runner.controlAssistant = ControlAssistant.main;
+            runner.camera = FieldCamera.Instance.GetComponent<Camera>();
+            runner.creatorFieldAssistant = go.AddComponent<CreatorFieldAssistant>();
+            runner.creatorFieldAssistant.enabled = false;
+            FieldAssistant.main = runner.fieldAssistant;
+            UI.Canvas.worldCamera = new GameObject("UICamera").AddComponent<Camera>();
+            go.AddComponent<CreatorMatch3RunnerButton>().OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CreatorPopup"), 300));
+            var creator = UI.GetWindow<CreatorPopup>("CreatorPopup");
+            Assert.Same(LevelLoadController.currLevelDataOrigin, creator.targetData);
+
+            // The chip tool's button, then two cells of the top row: chips of colour 3 there.
+            Resources.Load<CellTool>("Creator/ChipTool").Init(creator.selectedToolDisplay);
+            Assert.True(Pointer.Click(creator.selectedToolDisplay.GetComponentInChildren<UIClickTool>().button.gameObject));
+            creator.OnSlotClick(creator.GetSlot(0, 0));
+            creator.OnSlotClick(creator.GetSlot(1, 0));
+            int top = FieldAssistant.main.field.height - 1;
+            Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
+
+            // Saved as the level's XML; both undone; loaded back: the same chips, the same level.
+            Resources.Load<SaveTool>("Creator/Save").OnSelect();
+            string file = Path.Combine(Application.persistentDataPath, "Levels", "st001.xml");
+            string saved = File.ReadAllText(file);
+            Assert.Contains("<Clmn cell=\"true\" id=\"3\" birth=\"true\">", saved);
+            creator.Undo();
+            creator.Undo();
+            Assert.Equal(-1, creator.targetData.levelData[0, 0].id);
+            Resources.Load<LoadTool>("Creator/Load").OnSelect();
+            creator.inspectPopup.EndEdit(); // the inspector's OK, on the level's own name
+            Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
+            File.Delete(file);
+            Resources.Load<SaveTool>("Creator/Save").OnSelect();
+            Assert.Equal(saved, File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void Tooltips_AfterTheLevelItsRuleOpensFollowUsWhoseButtonOpensThePage_MoreGamesOpensAGamesPage()
+        {
+            StartToMap(online: true);
+            StorageController.Instance.Progress.Match3Level = 3;
+            StartLevelInATestBuild();
+            Host.CreateRoot<FinishLevelButton>().OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
+            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+
+            // The tooltips' data: rate us after level 2, follow us after level 3. Back on the map,
+            // the player closes the windows queued before it (an event's, say).
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
+            Assert.True(GameStart.RunUntil(() =>
+            {
+                if (GameStart.WindowOpen("FollowUsPopup")) return true;
+                UIBaseWindow front = UI.GetLastWindow();
+                if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
+                return false;
+            }, 1200));
+            Assert.Equal("not there", GameStart.WindowState("RateUsPopup"));
+            UI.GetWindow<UIFollowUsPopup>("FollowUsPopup").FollowButtonAction();
+            Assert.Equal("https://www.facebook.com/examplegamepage/", Host.LastOpenedUrl);
+            Assert.True(StorageController.Instance.Progress.EverFollowUs);
+
+            // The more-games panel: beside its template, a tile for the one game with a link for
+            // this store; a tap opens it.
+            var tiles = Host.CreateRoot<MoreGamesContent>().GetComponentsInChildren<MoreGamesComponent>(true);
+            Assert.Equal(2, tiles.Length);
+            tiles[1].GoToURL();
+            Assert.Equal("https://play.google.com/store/apps/details?id=com.example.zootwo", Host.LastOpenedUrl);
+        }
+
+        [Fact]
+        public void Cheats_ThePerformanceMonitorCountsTheFramesAndTheLevelMenuSetsTheLevelToPlay()
+        {
+            StartToMap(online: true);
+            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
+            TestPopup cheats = UI.GetWindow<TestPopup>("TestPopup");
+            cheats.OpenWindow();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
+            Assert.True(Pointer.Click(cheats.PerfToggle.gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PerformanceMonitor"), 300));
+            GameStart.RunUntil(() => false, 60);
+            Assert.Equal("60", UI.GetWindow<UIPerformanceMonitorWindow>("PerformanceMonitor").fpsText.text);
+            cheats.CloseWindow();
+
+            // The settings' level menu (a panel of the window's prefab): level 4 is set and offered.
+            UISettingsWindow settings = OpenSettings();
+            var menu = Host.CreateRoot<UIChangeLevelMenu>();
+            menu.transform.SetParent(settings.transform, false);
+            menu.settingsWindow = settings;
+            GameStart.RunUntil(() => false, 2);
+            menu.match3LevelInput.text = "4";
+            menu.SetLevel();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
+            Assert.Equal(4, GameController.Instance.GetMatch3Level());
+            Assert.Equal(4, LevelLoadController.CurrentLevel);
         }
     }
 }

@@ -67,16 +67,162 @@ namespace Game.Tests
         static void AnotherDeviceSaves(int level)
         {
             using var http = new HttpClient();
-            JsonNode Post(string op, string body) => JsonNode.Parse(http.PostAsync(Server.BaseUrl + "v2/" + op, new StringContent(body))
-                .Result.Content.ReadAsStringAsync().Result)["data"];
-
             string token = GlobalStorageController.Instance.LocalStorage.GetGameToken();
-            http.DefaultRequestHeaders.Add("Authorization", "Session " + Post("link.login", "{\"token\":\"" + token + "\"}")["session"]);
-            JsonNode loaded = Post("state.load", "{}");
+            http.DefaultRequestHeaders.Add("Authorization", "Session " + Post(http, "link.login", "{\"token\":\"" + token + "\"}")["session"]);
+            JsonNode loaded = Post(http, "state.load", "{}");
             JsonNode state = loaded["state"];
             state["progressData"]["Match3Level"] = level;
             state["progressData"]["did"] = "another-device";
-            Assert.NotNull(Post("state.save", "{\"state\":" + state.ToJsonString() + ",\"previous\":" + loaded["date"] + "}")["date"]);
+            Assert.NotNull(Post(http, "state.save", "{\"state\":" + state.ToJsonString() + ",\"previous\":" + loaded["date"] + "}")["date"]);
+        }
+
+        [Fact]
+        public void LivesFromFriends_AskingAndSendingNeedFacebookAndALifeAFriendSentIsAddedWhenAccepted()
+        {
+            StartToMap(online: true);
+            GameController game = GameController.Instance;
+            game.TrySubstractHeart();
+
+            // Friends to ask or send to come from Facebook: the game offers its sign-in instead.
+            UI.GetWindow<UIGameWindow>("GameUI").OnHeartsButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
+            UIMoreLivesPopUp moreLives = UI.GetWindow<UIMoreLivesPopUp>("GetMoreLives");
+            moreLives.AskForLives();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
+            UI.GetWindow("FacebookSignIn").CloseWindow();
+            moreLives.SendLives();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
+            Assert.False(GameStart.WindowOpen("AskLivesPopup") || GameStart.WindowOpen("SendLivesPopup"));
+
+            // A friend sends a life while the player is away; on the next start it waits in the inbox.
+            AnotherPlayerSendsALifeTo(GameServer.Instance.GetActualId);
+            Relaunch();
+            UIHeartsNotificationElement inboxButton = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.heartsNotificationElement;
+            Assert.True(GameStart.RunUntil(() => inboxButton.heartsMessagesTextElement.text == "1", 300));
+            Assert.Equal(game.MaxHearts - 1, game.GetHearts());
+            inboxButton.OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesInboxPopup"), 300));
+            UIServerRequestItem gift = UI.GetWindow("LivesInboxPopup").GetComponentsInChildren<UIServerRequestItem>().Single(x => x.Origin != null);
+            Assert.Equal("Friend", gift.NameTextElement.text);
+            gift.OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => !gift.gameObject.activeSelf, 300));
+            Assert.Equal(game.MaxHearts, game.GetHearts());
+            Assert.Empty(RequestsManager.Instance.requests);
+            Assert.Contains("gifts_v2.accept", Server.Requests);
+        }
+
+        // Another player, on their own device, starts the game (link.login) and sends a life (gifts_v2.send).
+        static void AnotherPlayerSendsALifeTo(string playerId)
+        {
+            using var http = new HttpClient();
+            http.DefaultRequestHeaders.Add("Authorization", "Session " + Post(http, "link.login", "{\"name\":\"Friend\"}")["session"]);
+            Post(http, "gifts_v2.send", "{\"to\":[\"" + playerId + "\"],\"typeId\":2,\"amount\":1,\"requests\":false}");
+        }
+
+        static JsonNode Post(HttpClient http, string op, string body) => JsonNode.Parse(http.PostAsync(Server.BaseUrl + "v2/" + op, new StringContent(body))
+            .Result.Content.ReadAsStringAsync().Result)["data"];
+
+        [Fact]
+        public void Mail_ALetterACutSceneSendsIsOpenedFromItsBadgeAndItsRewardIsGrantedOnce()
+        {
+            StartToMap();
+            UIMailNotificationElement badge = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.mailNotificationElement;
+            Assert.False(badge.gameObject.activeSelf);
+
+            // A cut-scene (started here as a quest or event starts its own) sends the letter through its
+            // node; the letter's badge shows on the map.
+            var actions = Assets.Scripts.Cutscene.ActionManager.Instance;
+            Assert.True(actions.ReadFromScriptableObject("welcome_mail", new Assets.Scripts.Quests.Quest()) && actions.DoStart());
+            Assert.True(GameStart.RunUntil(() => badge.gameObject.activeSelf, 300));
+
+            // Opened from the badge, it leaves the queue; taking its reward grants the coins and closes it.
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            badge.OnGetMailButton();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MailPopup"), 300));
+            Assert.False(badge.gameObject.activeSelf);
+            UIMailWithRewards letter = UI.GetWindow("MailPopup").GetComponentInChildren<UIMailWithRewards>();
+            Assert.Equal("Welcome to the zoo! Here is a little something to start with.", letter.letterText.text);
+            letter.OnActionButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("MailPopup") == "Closed", 300));
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Empty(MailManager.Instance.mails);
+        }
+
+        [Fact]
+        public void Share_TheMapIsCapturedToTheSharePathAndHandedWithTheLinkToTheShareSheet()
+        {
+            // The settings window's share button (the game settings show it there) opens the map's share window.
+            StartToMap();
+            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
+            UI.GetWindow<UISettingsWindow>("Settings").OnShareButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ZooShareWindow"), 300));
+            UIZooShareWindow share = UI.GetWindow<UIZooShareWindow>("ZooShareWindow");
+            Assert.True(share.sharingButton.activeSelf);
+
+            // The submit button takes the screenshot to the item's path and shows it.
+            Sprite blank = share.mainImage.sprite;
+            share.OnSubmitButtonAction();
+            Assert.True(GameStart.RunUntil(() => share.mainImage.sprite != blank, 300));
+            string shot = Path.Combine(Application.persistentDataPath, "zoo.png");
+            Assert.True(File.Exists(shot));
+            Assert.Equal(Screen.width, share.texture.width);
+
+            // The share button hands the picture, the text and the link to the system's share sheet;
+            // the window closes when the player comes back to the game.
+            share.OnShareButtonAction();
+            GameStart.RunUntil(() => false, 2);
+            Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("android.content.Intent.putExtra(") && c.EndsWith(", Come and see my zoo!\nhttps://fb.me/YOUR_APP_LINK_ID)"));
+            Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith(".startActivity(UnityEngine.AndroidJavaObject)"));
+            Host.Pause(true);
+            Host.Pause(false);
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("ZooShareWindow") == "Closed", 300));
+        }
+
+        [Fact]
+        public void InvitesAndReferrals_InvitingNeedsFacebook_AFriendWhoInstalledThroughTheReferralLinkIsListedAndItsRewardTaken()
+        {
+            StartToMap(online: true);
+
+            // Inviting Facebook friends: the game offers its sign-in first.
+            UI.GetWindow<UIInviteFriendsPopUp>("InviteFriendsPopup").OpenPopup(x => { });
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
+            Assert.False(GameStart.WindowOpen("InviteFriendsPopup"));
+            UI.GetWindow("FacebookSignIn").CloseWindow();
+
+            // The referrals window asks the referral SDK for the list: a new player has none, so the
+            // empty slots show. Its share button hands the link's texts to the SDK, whose share sheet
+            // is not here, and the player is told.
+            UIReferralWindow referrals = UI.GetWindow<UIReferralWindow>("ReferralsPopup");
+            referrals.OpenWindow();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ReferralsPopup"), 300));
+            Assert.False(Host.Asset<ReferralView>("UI/ReferralSlot").levelContainer.activeSelf);
+            referrals.ShareLink();
+            var link = RALSARIO.SmartShare.SmartShareManager.GetInstance().Shares.Last();
+            Assert.Equal(("Come and play with me!", "https://127.0.0.1/share/zoo.png", "Join my zoo", "Play with me and we both get rewards."),
+                (link.body, link.imageLink, link.title, link.description));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("HintPopup"), 300));
+            Assert.Equal("No connection. Please check your internet connection.", UI.GetWindow<UIHintPopup>("HintPopup").mainTextElement.text);
+
+            // A friend installs the game through the player's referral link and reaches level 7: the
+            // reopened window lists them, and the first present (level 5) gives its coins once taken.
+            RALSARIO.Referrals.StandIn.ReferralServer.InstallThrough(RALSARIO.Referrals.RefferalsManager.GetInstance().Link, "Buddy", "1", 7);
+            referrals.CloseWindow();
+            referrals.OpenWindow();
+            ReferralView slot = Host.Asset<ReferralView>("UI/ReferralSlot");
+            Assert.True(GameStart.RunUntil(() => slot.Player != null, 300));
+            Assert.Equal(("Buddy", 7, 0), (slot.Player.name, slot.Player.ref_score, slot.Player.taken_score));
+            Assert.True(slot.levelContainer.activeSelf);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            RALSARIO.Referrals.User listed = slot.Player;
+            slot.GetReward(0);
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ReferralRewardPopup"), 300));
+            UI.GetWindow<UIRewardPopupNew>("ReferralRewardPopup").ClosePopupAccepted();
+            // The list comes again from the referral server, which keeps the reward taken up to level 5.
+            Assert.True(GameStart.RunUntil(() => slot.Player != null && slot.Player != listed, 300));
+            Assert.Equal(5, slot.Player.taken_score);
+            Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(GameController.Instance.ReferralsController.IsAvalableGetReward(slot.Player, 0));
         }
 
         [Fact]
@@ -117,6 +263,26 @@ namespace Game.Tests
             settings.OnGetFbIdButtonClick();
             Assert.Equal(GameServer.Instance.GetActualId, UniClipboard.GetText());
             Assert.False(string.IsNullOrEmpty(UniClipboard.GetText()));
+        }
+
+        [Fact]
+        public void StudioAccount_TheSettingsButtonOpensTheOverlayAndTheGuestGetsNoGift()
+        {
+            StartToMap(online: true);
+            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
+            UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
+
+            // The overlay opens; the player closes it without signing in: still a guest, no
+            // sign-up gift, and the button still offers to connect.
+            settings.ClickDorberoIdButtonAction();
+            Assert.True(GameStart.RunUntil(() => BackOfficeSDK.DorberoId.StandIn.OverlayOpen, 300));
+            BackOfficeSDK.DorberoId.StandIn.CloseOverlay();
+            GameStart.RunUntil(() => false, 30);
+            Assert.False(BackOfficeSDK.DorberoId.CurrentAccount.isRegistered);
+            Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Connect");
+            Assert.False(Assets.Scripts.Core.StorageController.Instance.Progress.GiveWIDGift);
+            Assert.False(GameStart.WindowOpen("RewardPopup"));
         }
 
         [Fact]

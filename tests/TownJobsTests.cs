@@ -77,6 +77,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Journal_ATimedTaskIsSpedUpForThePriceTheRulesSetForTheTimeLeft()
+        {
+            StartToMap(online: true);
+            AddQuestTabToJournalPrefab();
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            UIQuestElement task = JournalTask("q_fountain_fix");
+
+            // Mending the fountain takes an hour once started.
+            task.OnButtonCompleteClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
+            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
+            Assert.Equal(Quest.State.Building, task.Quest.Status);
+            Assert.InRange(task.Quest.GetRemainingTime(), 3590, 3600);
+
+            // Ten minutes or more left costs 400 coins: with 300 the bank opens, nothing is spent.
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            task.OnSpeedUpButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(task.Quest.TimerActive);
+
+            // With 500 coins the speed-up is bought: 400 spent and the building done.
+            UI.GetWindow("BankPopup").CloseWindow();
+            GameController.Instance.AddCurrency(200, SoftCurrencyType.Coins);
+            task.OnSpeedUpButtonClick();
+            Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(task.Quest.TimerActive);
+        }
+
+        [Fact]
         public void Cutscene_AQuestsActionNodesRunInOrderAndTheQuestGoesOnWhenTheyEnd()
         {
             StartToMap(online: true);
@@ -147,7 +179,198 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MapCamera_DraggingAFingerPansTheMapWithinItsBounds()
+        public void Characters_TheKeeperWalksHisWaypointsFromTheGateToThePond()
+        {
+            StartToMap(online: true);
+            AddQuestTabToJournalPrefab();
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+
+            // The keeper's quest brings him in at the gate (0, 0, 0) and sends him to the pond
+            // (4, 0, 4): he keeps to the path, by its bend at (4, 0, 0), and the scene ends there.
+            JournalTask("q_keeper").OnButtonCompleteClick();
+            CharacterSystem.BaseCharacter keeper = null;
+            Assert.True(GameStart.RunUntil(() => (keeper = GameController.Instance.GetCharacterByName("Keeper")) != null, 600));
+            var route = new System.Collections.Generic.List<Vector3>();
+            Assert.True(GameStart.RunUntil(() =>
+            {
+                route.Add(keeper.transform.position);
+                return !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning;
+            }, 600));
+            Assert.True(Vector3.Distance(Vector3.zero, route[0]) < 0.5f && route.Count > 180); // 8 units at 2 a second
+            Assert.True(Vector3.Distance(new Vector3(4, 0, 4), keeper.transform.position) < 0.5f);
+            Assert.Contains(route, p => Vector3.Distance(p, new Vector3(4, 0, 0)) < 0.5f);
+            Assert.All(route, p => Assert.True(p.x >= -0.01f && p.z <= p.x + 0.01f));
+            Assert.Equal(Assets.Scripts.Quests.Quest.State.Building, QuestSystem.Instance.GetQuestByName("q_keeper").Status);
+        }
+
+        [Fact]
+        public void Shop_ListsWhatTheControllerAllowsAndBuyingWithCoinsGivesTheItem()
+        {
+            StartToMap(online: true);
+            var shop = global::Shop.ShopController.Instance;
+            Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
+
+            // The shop as the journal's tab shows it: one tab a pack type; the gold fountain for
+            // sale, the marble one locked until the fountain's quest is done.
+            UIShopTypeContainer types = ShopTab();
+            types.UpdateContainer();
+            var rows = types.itemContainer.GetComponentsInChildren<global::Shop.UIShopItem>().Where(x => x.Origin != null).ToArray();
+            Assert.Equal(new[] { "fountain_gold", "fountain_marble" }, rows.Select(x => x.Origin.key));
+            Assert.True(rows[0].unlockedStatus.gameObject.activeSelf && rows[1].lockedStatus.gameObject.activeSelf);
+            Assert.Equal("500", rows[0].prices[0].priceText.text);
+
+            // 300 coins of 500: the bank opens instead, nothing is spent.
+            Assert.True(Pointer.Click(rows[0].prices[0].button.gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            UI.GetWindow("BankPopup").CloseWindow();
+
+            // With enough coins the fountain shows the gold skin; accepting buys it.
+            GameController.Instance.AddCurrency(300, SoftCurrencyType.Coins);
+            Assert.True(Pointer.Click(rows[0].prices[0].button.gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuildingShop"), 300));
+            Assert.Equal("fountain_gold", fountain.CurrentSkin);
+            UI.GetWindow<UICustomizeBuildingShopWindow>("CustomizeBuildingShop").OnAcceptButtonClick();
+            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
+            Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(global::Shop.Status.bought, shop.shopItems[0].status);
+            Assert.True(fountain.SkinOptions["fountain_gold"].Purchased);
+
+            // The purchase is kept: a new launch finds the item bought.
+            Relaunch();
+            Assert.Equal(global::Shop.Status.bought, global::Shop.ShopController.Instance.shopItems[0].status);
+        }
+
+        // The shop tab's list (a prefab's children are not data here): type tabs, the item list,
+        // and an item row with its one price button.
+        static UIShopTypeContainer ShopTab()
+        {
+            int depth = Host.PlaceholderDepth;
+            Host.PlaceholderDepth = 5;
+            var types = Host.CreateRoot("Shop", typeof(RectTransform), typeof(UIShopTypeContainer)).GetComponent<UIShopTypeContainer>();
+            Host.PlaceholderDepth = depth;
+            global::Shop.UIShopItem row = types.itemContainer.elementTemplate;
+            UIPrice price = new GameObject("Price", typeof(RectTransform)).AddComponent<UIPrice>();
+            price.transform.SetParent(row.transform, false);
+            price.button = new GameObject("Button", typeof(RectTransform)).AddComponent<UnityEngine.UI.Button>();
+            price.button.transform.SetParent(price.transform, false);
+            price.priceText = new GameObject("Text", typeof(RectTransform)).AddComponent<TMPro.TextMeshProUGUI>();
+            price.icon = price.button.gameObject.AddComponent<UnityEngine.UI.Image>();
+            row.prices = new[] { price };
+            return types;
+        }
+
+        [Fact]
+        public void Tutorials_AfterTheFirstLevelTheMapsAndTheNextLevelsTutorialsRunOnceOnly()
+        {
+            StartToMap(online: true);
+
+            // The first level, finished with a test build's finish button, and back to the map.
+            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
+            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Assert.True(GameStart.RunUntil(() => Match3Engine.FieldCamera.HasInstance && Match3Engine.FieldCamera.Instance.IsFieldShown, 1200));
+            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
+            Host.CreateRoot<FinishLevelButton>().OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
+            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+
+            // Level 2 reached: on the map the tutorial points at Play, the map held still; then at
+            // the level's goals, and after a while at their Play button, which starts the level.
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("GameFUE"), 1800));
+            var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectStartMatch3>();
+            Assert.True(fue.stages[0].stageElements.activeSelf && CameraController.Instance.IsFreezed);
+            fue.OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && fue.stages[1].stageElements.activeSelf, 300));
+            Assert.True(GameStart.RunUntil(() => fue.stages[2].stageElements.activeSelf, 120));
+            fue.OnStartLevelButtonClick();
+            Assert.True(GameStart.RunUntil(() => Match3Engine.FieldCamera.HasInstance && Match3Engine.FieldCamera.Instance.IsFieldShown, 1200));
+            Assert.Equal(2, Match3Engine.LevelLoadController.CurrentLevel);
+            Assert.False(CameraController.Instance != null && CameraController.Instance.IsFreezed);
+
+            // Level 2's own tutorial shows its goals; a tap on the lit spot ends it, and it is kept as done.
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
+            Assert.NotNull(Match3Engine.FUEController.fueInProgress);
+            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask();
+            Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
+
+            // The next launch goes to the map without the map's tutorial, the level's kept as done.
+            Relaunch();
+            GameStart.RunUntil(() => false, 120);
+            Assert.False(GameStart.WindowOpen("GameFUE"));
+            Assert.Empty(StorageController.Instance.Progress.ScheduledFUEs);
+            Assert.True(StorageController.Instance.data.fueData.IsFueCompleted("Goals"));
+        }
+
+        [Fact]
+        public void MapScenes_TheNavigationTakesThePlayerToAnotherLocationAndBack()
+        {
+            StartToMap(online: true);
+
+            // The map's signpost takes the player to the safari, which then loads as the map.
+            Host.CreateRoot<SceneButton>().LoadScene("SafariScene");
+            Assert.True(GameStart.RunUntil(() => SceneLoader.Instance.MainSceneSettings.sceneName == "SafariScene"
+                && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "SafariScene" && GameStart.MapUp(), 1800));
+            Assert.Equal("SafariScene", StorageController.Instance.data.progressData.s);
+            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("ZooScene").isLoaded);
+
+            // The navigation lists the town and the safari, the safari marked as here; the town's
+            // button takes the player back.
+            UI.GetWindow<UIGameWindow>("GameUI").OpenSceneNavigation();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("SceneNavigationPopup"), 300));
+            var items = UI.GetWindow("SceneNavigationPopup").GetComponentsInChildren<SceneNavigationItem>();
+            Assert.Equal(new[] { "ZooScene", "SafariScene" }, items.Select(x => x.realSceneName).ToArray());
+            Assert.True(items[0].goButton.interactable && !items[1].goButton.interactable);
+            items[0].OnGoButtonClick();
+            Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "ZooScene" && GameStart.MapUp(), 1800));
+            Assert.Null(StorageController.Instance.data.progressData.s);
+            Assert.Equal("Closed", GameStart.WindowState("SceneNavigationPopup"));
+        }
+
+        [Fact]
+        public void Business_BuiltOnAPlotForCoinsItEarnsOnItsTimerCollectingPaysAndItMoves()
+        {
+            StartToMap(online: true);
+            var builder = GameController.Instance.BuildManager;
+            Business.BusinessItem cafe = builder.GetItemById("cafe");
+            Assert.Equal(Business.BusinessItem.State.Available, cafe.CurrentState);
+
+            // The store's row: Buy puts the cafe on the first free plot and asks to confirm.
+            var row = Host.CreateRoot<Business.UIBusinessItem>("CafeRow");
+            row.Origin = cafe;
+            row.OnBuyButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuildWindow"), 300));
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            UI.GetWindow<Business.UIBuildPanel>("BuildWindow").Confirm();
+            Assert.Equal(Business.BusinessItem.State.Built, cafe.CurrentState);
+            Assert.Equal(200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(1, cafe.BuildZoneID);
+            Assert.False(builder.FindBuildZoneByID(1).empty);
+
+            // Collecting before its second is up gives nothing; after it, the 25 coins it earns.
+            row.OnActionButtonClick();
+            Assert.Equal(200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(GameStart.RunUntil(() => cafe.Ready(), 300));
+            row.OnActionButtonClick();
+            Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(cafe.Ready());
+
+            // A long press on the cafe picks it up; the next plot and Confirm move it there, for free.
+            GameObject building = cafe.BusinessBuilding.gameObject;
+            Pointer.Down(building, Pointer.ScreenPositionOf(building));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuildWindow"), 120));
+            Pointer.Up();
+            UI.GetWindow<Business.UIBuildPanel>("BuildWindow").NextZone();
+            UI.GetWindow<Business.UIBuildPanel>("BuildWindow").Confirm();
+            Assert.Equal(2, cafe.BuildZoneID);
+            Assert.Equal(new Vector3(6, 0, 0), building.transform.position);
+            Assert.True(builder.FindBuildZoneByID(1).empty);
+            Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+        }
+
+        [Fact]
+        public void MapCamera_DraggingAFingerPansAndTwoFingersZoomTheMapWithinItsBounds()
         {
             StartToMap(online: true);
             Transform camera = CameraController.Instance.transform;
@@ -162,6 +385,38 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) SwipeLeft();
             float halfWidth = Camera.main.orthographicSize * Screen.width / Screen.height;
             Assert.Equal(20f - halfWidth, camera.position.x, 1);
+
+            // Two fingers spread from 300 to 330 px apart: the view shrinks by the square of that.
+            Assert.Equal(5f, Camera.main.orthographicSize, 2);
+            Pinch(300, 330);
+            Assert.Equal(5f * (300f / 330) * (300f / 330), Camera.main.orthographicSize, 1);
+
+            // Far apart, then pinched close: the view stops at its smallest, then at its largest size.
+            Pinch(200, 1000);
+            Assert.Equal(3f, Camera.main.orthographicSize, 1);
+            Pinch(1000, 100);
+            Assert.Equal(8f, Camera.main.orthographicSize, 1);
+        }
+
+        // Two fingers about the middle of the map, moved from one gap to another, held, lifted one by one.
+        static void Pinch(float fromGap, float toGap)
+        {
+            var middle = new Vector2(Screen.width / 2f, 960);
+            Input.StandIn.TouchDown(0, middle - Vector2.right * fromGap / 2);
+            Input.StandIn.TouchDown(1, middle + Vector2.right * fromGap / 2);
+            GameStart.RunUntil(() => false, 2);
+            for (int i = 1; i <= 10; i++)
+            {
+                float gap = fromGap + (toGap - fromGap) * i / 10;
+                Input.StandIn.TouchMove(0, middle - Vector2.right * gap / 2);
+                Input.StandIn.TouchMove(1, middle + Vector2.right * gap / 2);
+                GameStart.RunUntil(() => false, 1);
+            }
+            GameStart.RunUntil(() => false, 150);
+            Input.StandIn.TouchUp(1, middle + Vector2.right * toGap / 2);
+            GameStart.RunUntil(() => false, 1);
+            Input.StandIn.TouchUp(0, middle - Vector2.right * toGap / 2);
+            GameStart.RunUntil(() => false, 10);
         }
 
         // One finger from x 1000 to x 40 of the screen, held still, lifted, and the view left to settle.

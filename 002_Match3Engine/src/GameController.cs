@@ -238,6 +238,8 @@ public class GameController : MonoSingleton<GameController>
             MonoSingleton<Training.TrainingController>.CreateInstance(true);
         }
 
+        MonoSingleton<Shop.ShopController>.CreateInstance(true);
+
         if (!MonoSingleton<DailyBonusController>.HasInstance)
         {
             MonoSingleton<DailyBonusController>.CreateInstance(true);

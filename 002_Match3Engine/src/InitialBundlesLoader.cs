@@ -24,7 +24,7 @@ public class InitialBundlesLoader
     /// </summary>
     private static readonly string[] COMMON_BUNDLES =
     {
-        "settings_levels", "settings_fue", "settings_ab", "commonresources", "uibundle", "characters", "audio"
+        "settings_levels", "settings_fue", "settings_ab", "commonresources", "uibundle", "characters", "audio", "promo"
     };
 
     protected Dictionary<string, BaseBundleAssetTask> _tasksDict = new Dictionary<string, BaseBundleAssetTask>();

@@ -11,9 +11,6 @@ public class ShopData : BaseData
         public Shop.Status status;
     }
 
-    /// <summary>
-    /// Update and Apply are empty, so these fields change only through code outside this class.
-    /// </summary>
     public bool isAvailable;
     public bool isShopFUEWatched;
     
@@ -21,9 +18,22 @@ public class ShopData : BaseData
 
     public override void Apply()
     {
+        MonoSingleton<Shop.ShopController>.Instance.isAvailable = isAvailable;
+        MonoSingleton<Shop.ShopController>.Instance.isShopFUEWatched = isShopFUEWatched;
+        for (int i = 0; i < shopItems.Count; i++)
+        {
+            MonoSingleton<Shop.ShopController>.Instance.SetShopItemStatus(shopItems[i].key, shopItems[i].status);
+        }
     }
 
     public override void Update()
     {
+        isAvailable = MonoSingleton<Shop.ShopController>.Instance.isAvailable;
+        isShopFUEWatched = MonoSingleton<Shop.ShopController>.Instance.isShopFUEWatched;
+        shopItems.Clear();
+        foreach (var item in MonoSingleton<Shop.ShopController>.Instance.shopItems)
+        {
+            shopItems.Add(new ShopItemData { key = item.key, status = item.status });
+        }
     }
 }

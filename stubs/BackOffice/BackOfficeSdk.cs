@@ -2,8 +2,9 @@
 // FAQ, store setting), DorberoId (player accounts and their overlay), DorberoSettings, Account,
 // AndroidStore, ILogger and the listener interfaces. The game's own BackOfficeSDK files
 // (CustomParams, IFacebookTokenCallback) are used as they are. BackOffice starts and accepts events;
-// DorberoId signs nobody in: its Init reports failure on the next frame (no back office to reach),
-// so there is no current account and the overlay cannot open.
+// DorberoId signs nobody in: its Init completes on the next frame with a guest account of this device
+// (not registered), and its overlay stays open until the player closes it (StandIn.CloseOverlay),
+// still as that guest.
 using System;
 using SdkStandIn;
 
@@ -108,6 +109,16 @@ namespace BackOfficeSDK
 
         public static string Language { get; private set; } = "en";
 
+        static DorberoId()
+        {
+            UnityEngine.StandIn.Host.Resetting += () =>
+            {
+                IsInitialized = false;
+                CurrentAccount = null;
+                StandIn.Overlay = null;
+            };
+        }
+
         public static void SetLogger(ILogger value)
         {
             logger = value;
@@ -121,18 +132,46 @@ namespace BackOfficeSDK
             return true;
         }
 
+        // Nobody signs in here: the SDK starts with a guest account for this device.
         public static void Init(IDorberoIdInitializationListener listener)
         {
-            const string reason = "Back office not reachable";
-            logger?.LogError("Init failed: " + reason);
-            if (listener != null) SdkCallbacks.NextFrame(() => listener.OnInitializationFailed(null, reason));
+            SdkCallbacks.NextFrame(() =>
+            {
+                if (CurrentAccount == null)
+                {
+                    var guest = Guid.NewGuid();
+                    CurrentAccount = new Account { id = BitConverter.ToInt32(guest.ToByteArray(), 0) & int.MaxValue, token = guest.ToString("N"), isRegistered = false };
+                }
+                IsInitialized = true;
+                logger?.LogDebug("Init: guest account " + CurrentAccount.id);
+                listener?.OnInitialized(CurrentAccount);
+            });
         }
 
         public static void Show(IDorberoIdOverlayListener listener)
         {
-            const string reason = "Not initialized";
-            logger?.LogError("Overlay: " + reason);
-            if (listener != null) SdkCallbacks.NextFrame(() => listener.OnOverlayError(reason));
+            if (!IsInitialized)
+            {
+                if (listener != null) SdkCallbacks.NextFrame(() => listener.OnOverlayError("Not initialized"));
+                return;
+            }
+            StandIn.Overlay = listener;
+        }
+
+        // What the player does in the account overlay.
+        public static class StandIn
+        {
+            internal static IDorberoIdOverlayListener Overlay;
+
+            public static bool OverlayOpen => Overlay != null;
+
+            // The player closes the overlay without signing in.
+            public static void CloseOverlay()
+            {
+                IDorberoIdOverlayListener listener = Overlay;
+                Overlay = null;
+                listener?.OnOverlayClosed(CurrentAccount);
+            }
         }
     }
 }

@@ -28,6 +28,7 @@ namespace GameServerStandIn
             public string TeamId;
             public readonly List<JsonObject> Inbox = new List<JsonObject>();
             public readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
+            public readonly HashSet<string> Finished = new HashSet<string>();
         }
 
         readonly HttpListener listener = new HttpListener();
@@ -37,9 +38,15 @@ namespace GameServerStandIn
         readonly object gate = new object();
         readonly string stateFile;
         int nextId = 1000;
+        readonly long started = NowMs();
 
         /// <summary>Only a test's own call may set this: the next purchase check is accepted once.</summary>
         public bool AcceptNextPurchase { get; set; }
+
+        readonly HashSet<string> endedTournaments = new HashSet<string>();
+
+        /// <summary>Only a test's own call may do this: the tournament's end time comes now (its standings are final).</summary>
+        public void EndTournament(string id) { lock (gate) endedTournaments.Add(id); }
 
         public int Port { get; }
         public string BaseUrl => $"http://127.0.0.1:{Port}/";
@@ -186,6 +193,7 @@ namespace GameServerStandIn
             switch (op)
             {
                 case "link.service": return Ok(null);
+                case "tools.remove.user": players.Remove(player.Id); return Ok(null);
                 case "state.load":
                     return Ok(new JsonObject
                     {
@@ -199,7 +207,7 @@ namespace GameServerStandIn
                     if (!AcceptNextPurchase) return Error(4, "purchase not verified");
                     AcceptNextPurchase = false;
                     return Ok(new JsonObject { ["id"] = "t" + (nextId++), ["test"] = false, ["deposits"] = new JsonArray() });
-                case "events.list.authorize": return Ok(data["events"].DeepClone());
+                case "events.list.authorize": return Ok(Events());
                 case "offers_v3.event":
                 case "track":
                 case "notifications.enqueue": return Ok(null);
@@ -212,11 +220,26 @@ namespace GameServerStandIn
                     return Ok(null);
                 case "tournament.list_v2":
                 case "tournament.score_v2": return Tournaments(body, player);
-                case "tournament.finish": return Ok(TournamentOf(player, body["id"]?.ToString()));
-                case "tournament.lb": return LeaderBoard(body);
+                case "tournament.finish":
+                    var finished = body["id"]?.ToString();
+                    if (finished == null || !endedTournaments.Contains(finished)) return Error(101, "the tournament has not ended");
+                    if (!player.Finished.Add(finished)) return Error(102, "the tournament's reward was taken");
+                    return Ok(TournamentOf(player, finished));
+                case "tournament.lb": return LeaderBoard(body, player);
             }
             if (op.StartsWith("team.")) return Team(op.Substring(5), body, player);
             return Error(1, "unknown op " + op);
+        }
+
+        // The events with their times: as the data gives them (start, end in ms), or counted from the
+        // moment this server started ("startIn", "endIn" in seconds), fixed from then on as a running event's are.
+        JsonArray Events()
+        {
+            var list = data["events"].DeepClone().AsArray();
+            foreach (var e in list.Select(x => x.AsObject()))
+                foreach (var (time, from) in new[] { ("start", "startIn"), ("end", "endIn") })
+                    if (e.Remove(from, out var seconds)) e[time] = started + seconds.GetValue<long>() * 1000;
+            return list;
         }
 
         string Login(JsonObject body)
@@ -254,7 +277,7 @@ namespace GameServerStandIn
                 if (players.TryGetValue(to.ToString(), out var friend))
                     friend.Inbox.Add(new JsonObject
                     {
-                        ["user"] = player.Id, ["name"] = player.Name, ["fbid"] = "", ["aid"] = 0, ["message"] = body["message"]?.ToString(),
+                        ["user"] = int.Parse(player.Id), ["name"] = player.Name, ["fbid"] = "", ["aid"] = 0, ["message"] = body["message"]?.ToString(),
                         ["typeId"] = body["typeId"]?.DeepClone(), ["amount"] = body["amount"]?.DeepClone(), ["isReq"] = body["requests"]?.DeepClone(),
                         ["date"] = NowMs() / 1000
                     });
@@ -270,7 +293,8 @@ namespace GameServerStandIn
             }
             var list = new JsonArray();
             foreach (var t in (data["tournaments"] as JsonArray) ?? new JsonArray())
-                list.Add(TournamentOf(player, t["id"].ToString()));
+                // A team's tournament is the player's only while they are in a team.
+                if (!IsTeamType(t["type"].ToString()) || TeamOf(player) != null) list.Add(TournamentOf(player, t["id"].ToString()));
             return Ok(list);
         }
 
@@ -278,19 +302,67 @@ namespace GameServerStandIn
         {
             var t = ((data["tournaments"] as JsonArray) ?? new JsonArray()).FirstOrDefault(x => x["id"].ToString() == id)?.DeepClone();
             if (t != null) t["s"] = player.Scores.GetValueOrDefault(t["type"].ToString());
+            // A team's tournament: "s" is the team's score (its members' scores added), "su" the player's own.
+            if (t != null && IsTeamType(t["type"].ToString()) && TeamOf(player) != null)
+            {
+                t["su"] = t["s"].DeepClone();
+                t["s"] = TeamScore(TeamOf(player), t["type"].ToString());
+            }
+            if (t != null && endedTournaments.Contains(id)) t["st"] = player.Finished.Contains(id) ? "taken" : "end";
             return t;
         }
 
-        string LeaderBoard(JsonObject body)
+        string LeaderBoard(JsonObject body, Player player)
         {
             var type = body["type"]?.ToString();
+            if (type != null && IsTeamType(type)) return TeamLeaderBoard(type, body["teamTableType"]?.ToString(), player);
             var ranked = players.Values.Where(p => type != null && p.Scores.ContainsKey(type)).OrderByDescending(p => p.Scores[type]).ToList();
             var list = new JsonArray(ranked.Select((p, i) => (JsonNode)new JsonObject
             {
-                ["id"] = p.Id, ["rank"] = i + 1, ["aid"] = 0, ["name"] = p.Name, ["score"] = p.Scores[type], ["avatar"] = 0, ["isTeam"] = false, ["fb"] = "", ["mine"] = false
+                ["id"] = p.Id, ["rank"] = i + 1, ["aid"] = 0, ["name"] = p.Name, ["score"] = p.Scores[type], ["avatar"] = 0, ["isTeam"] = false, ["fb"] = "", ["mine"] = p == player
             }).ToArray());
             return Ok(new JsonArray(new JsonObject { ["type"] = type, ["id"] = type, ["totalCount"] = ranked.Count, ["pointTarget"] = 0, ["list"] = list }));
         }
+
+        // The team tournaments' boards: "players" ranks the members of the player's team by their scores,
+        // any other table the teams by their team scores. The chest's goal is the tournament's "pointTarget".
+        string TeamLeaderBoard(string type, string table, Player player)
+        {
+            var team = TeamOf(player);
+            int target = ((data["tournaments"] as JsonArray) ?? new JsonArray()).FirstOrDefault(t => t["type"].ToString() == type)?["pointTarget"]?.GetValue<int>() ?? 0;
+            var rows = table == "players"
+                ? (team == null ? new List<JsonObject>() : ((JsonArray)team["members"]).Select(m => new JsonObject
+                {
+                    ["id"] = m["id"].GetValue<int>(), ["name"] = m["name"]?.ToString(), ["score"] = MemberScore(m, type), ["isTeam"] = false,
+                    ["mine"] = m["id"].ToString() == player.Id
+                }).ToList())
+                : teams.Select(t => new JsonObject
+                {
+                    ["id"] = t["tid"].GetValue<int>(), ["name"] = t["name"].ToString(), ["score"] = TeamScore(t, type), ["isTeam"] = true, ["mine"] = t == team
+                }).ToList();
+            rows = rows.OrderByDescending(r => r["score"].GetValue<int>()).ToList();
+            for (int i = 0; i < rows.Count; i++)
+            {
+                rows[i]["rank"] = i + 1;
+                rows[i]["aid"] = 0;
+                rows[i]["avatar"] = "0";
+                rows[i]["fb"] = "";
+            }
+            return Ok(new JsonArray(new JsonObject
+            {
+                ["type"] = type, ["id"] = type, ["totalCount"] = rows.Count, ["pointTarget"] = target, ["list"] = new JsonArray(rows.ToArray())
+            }));
+        }
+
+        static bool IsTeamType(string type) => type.StartsWith("_team");
+
+        JsonObject TeamOf(Player player) => teams.FirstOrDefault(t => t["tid"].ToString() == player.TeamId);
+
+        int TeamScore(JsonObject team, string type) => ((JsonArray)team["members"]).Sum(m => MemberScore(m, type));
+
+        // A member's score: a player of this server posts theirs; the data file's members bring theirs with them.
+        int MemberScore(JsonNode member, string type) =>
+            players.TryGetValue(member["id"].ToString(), out var p) ? p.Scores.GetValueOrDefault(type) : member["scores"]?[type]?.GetValue<int>() ?? 0;
 
         string Team(string op, JsonObject body, Player player)
         {
@@ -300,9 +372,9 @@ namespace GameServerStandIn
                 case "create":
                     team = new JsonObject
                     {
-                        ["tid"] = (nextId++).ToString(), ["name"] = body["name"]?.ToString(), ["aid"] = body["aid"]?.DeepClone() ?? 0,
+                        ["tid"] = nextId++, ["name"] = body["name"]?.ToString(), ["aid"] = body["aid"]?.DeepClone() ?? 0,
                         ["d"] = body["d"]?.ToString() ?? "", ["tt"] = body["tt"]?.DeepClone() ?? 0, ["ml"] = body["ml"]?.DeepClone() ?? 0,
-                        ["ce"] = player.Id, ["mc"] = 0, ["members"] = new JsonArray()
+                        ["ce"] = int.Parse(player.Id), ["mc"] = 0, ["members"] = new JsonArray(), ["chat"] = new JsonArray()
                     };
                     teams.Add(team);
                     Join(team, player);
@@ -322,7 +394,7 @@ namespace GameServerStandIn
                 case "exit":
                     if (team == null) return Error(104, "not in a team");
                     var members = (JsonArray)team["members"];
-                    members.Remove(members.First(m => m["uid"].ToString() == player.Id));
+                    members.Remove(members.First(m => m["id"].ToString() == player.Id));
                     team["mc"] = members.Count;
                     player.TeamId = null;
                     return Ok(null);
@@ -330,11 +402,41 @@ namespace GameServerStandIn
                     team = teams.FirstOrDefault(t => t["tid"].ToString() == body["teamId"]?.ToString()) ?? team;
                     return team == null ? Error(106, "no such team") : Ok(team["members"].DeepClone());
                 case "find":
+                    // "id:<tid>" asks for one team, "*recommend*" for the open teams the player's level may join,
+                    // "*globalRank*" for the teams by rating; anything else is a part of a name.
                     var name = body["teamName"]?.ToString() ?? "";
-                    return Ok(new JsonArray(teams.Where(t => t["name"].ToString().Contains(name, StringComparison.OrdinalIgnoreCase))
-                        .Select(t => t.DeepClone()).ToArray()));
-                case "chat.messages": return Ok(new JsonObject { ["lastMessageTime"] = 0, ["messages"] = new JsonArray() });
-                case "chat.have-a-new-message": return Ok(false);
+                    IEnumerable<JsonObject> found = teams.Where(t => t["name"].ToString().Contains(name, StringComparison.OrdinalIgnoreCase));
+                    if (name.StartsWith("id:")) found = teams.Where(t => t["tid"].ToString() == name.Substring(3));
+                    else if (name == "*recommend*") found = teams.Where(t => t["tt"]?.GetValue<int>() == 0 && (t["ml"]?.GetValue<int>() ?? 0) <= Level(player));
+                    else if (name == "*globalRank*") found = teams.OrderByDescending(t => t["pw"]?.GetValue<int>() ?? 0);
+                    return Ok(new JsonArray(found.Select(t => t.DeepClone()).ToArray()));
+                case "chat.send":
+                    if (team == null) return Error(104, "not in a team");
+                    Chat(team).Add(new JsonObject
+                    {
+                        ["id"] = nextId++, ["t"] = NowMs(), ["s"] = body["subject"]?.ToString(), ["m"] = body["text"]?.ToString(), ["uid"] = int.Parse(player.Id)
+                    });
+                    return Ok(null);
+                case "chat.edit":
+                case "chat.del":
+                    var message = team == null ? null : Chat(team).FirstOrDefault(m => m["id"].ToString() == body["id"]?.ToString());
+                    if (message == null) return Error(1, "no such message");
+                    if (op == "chat.del") Chat(team).Remove(message);
+                    else
+                    {
+                        message["m"] = body["text"]?.ToString();
+                        if (!string.IsNullOrEmpty(body["type"]?.ToString())) message["s"] = body["type"].ToString();
+                    }
+                    return Ok(null);
+                case "chat.messages":
+                    var chat = team == null ? new JsonArray() : Chat(team);
+                    return Ok(new JsonObject
+                    {
+                        ["lastMessageTime"] = chat.Select(m => m["t"].GetValue<long>()).DefaultIfEmpty(0).Max(), ["messages"] = chat.DeepClone()
+                    });
+                case "chat.have-a-new-message":
+                    long since = body["lastMessageTime"]?.GetValue<long>() ?? 0;
+                    return Ok(team != null && Chat(team).Any(m => m["t"].GetValue<long>() > since));
             }
             return Error(1, "unknown op team." + op);
         }
@@ -342,10 +444,20 @@ namespace GameServerStandIn
         void Join(JsonObject team, Player player)
         {
             var members = (JsonArray)team["members"];
-            members.Add(new JsonObject { ["uid"] = player.Id, ["name"] = player.Name, ["aid"] = 0, ["s"] = 0 });
+            members.Add(new JsonObject
+            {
+                ["id"] = int.Parse(player.Id), ["name"] = player.Name, ["aid"] = 0, ["fb"] = "", ["level"] = Level(player), ["teamHelps"] = 0,
+                ["on"] = true, ["online"] = NowMs() / 1000
+            });
             team["mc"] = members.Count;
             player.TeamId = team["tid"].ToString();
         }
+
+        // A team's chat, kept with the team (the teams of the data file start without one).
+        static JsonArray Chat(JsonObject team) => (team["chat"] ??= new JsonArray()).AsArray();
+
+        // The player's level as their last save has it (a new player is on level 1).
+        static int Level(Player player) => player?.State?["progressData"]?["Match3Level"]?.GetValue<int>() ?? 1;
 
         static long NowMs() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 

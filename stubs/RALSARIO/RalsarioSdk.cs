@@ -1,11 +1,13 @@
 // Stand-in for the RALSARIO referrals, smart-share and push SDK (RefferalsManager, SmartShareManager,
 // PushNotificationsManager). The game's own RALSARIO.Core.Server and RALSARIO.Referrals.User files are
-// used as they are. The managers keep what they are given (the player's id and profile fields, share
-// requests, the push player id); calls that need the referral server answer, on the next frame, with
-// a response whose status is "error", and no referrer ever arrives.
+// used as they are. RefferalsManager asks the referral server stand-in (ReferralServer.cs) and answers on
+// the next frame, "ok" with the data or "error" where the server refuses; it builds the player's referral
+// link, and no referrer ever arrives, as the app is never opened from a link here. The share and push
+// managers keep what they are given (share requests, the push player id).
 using System;
 using System.Collections.Generic;
 using RALSARIO.Core.Server;
+using RALSARIO.Referrals.StandIn;
 using SdkStandIn;
 
 namespace RALSARIO.Referrals
@@ -21,75 +23,55 @@ namespace RALSARIO.Referrals
 
         public string UserId { get; private set; }
 
-        // Profile fields given to SaveUser, by name; a later call overwrites the fields it gives.
-        public Dictionary<string, object> SavedUser { get; } = new Dictionary<string, object>();
+        // The link this player shares; a player who installs through it becomes this player's referral.
+        public string Link { get; private set; }
 
         // Remembers the player; the referrer callback runs only when the app was opened from a
         // referral link, which does not happen here.
         public void Init(string userId, Action<string> referrerReceiver)
         {
             UserId = userId;
+            Link = string.IsNullOrEmpty(userId) ? null : ReferralServer.LinkOf(userId);
         }
 
-        // int.MinValue and null mean "leave this field as it is".
+        // int.MinValue and null mean "leave this field as it is". The server keeps what a referrer is
+        // shown: name, avatar, Facebook id, and the score (the level reached, or the score given).
         public void SaveUser(string name, string avatar = null, int level = int.MinValue, int stars = int.MinValue,
             int refScore = int.MinValue, int takenScore = int.MinValue, string source = null, int versionId = int.MinValue,
             string fbId = null, string socialId = null, string socialSegment = null, string extra1 = null, string extra2 = null)
         {
-            Keep("name", name);
-            Keep("avatar", avatar);
-            Keep("level", level);
-            Keep("stars", stars);
-            Keep("ref_score", refScore);
-            Keep("taken_score", takenScore);
-            Keep("source", source);
-            Keep("version", versionId);
-            Keep("fb", fbId);
-            Keep("social", socialId);
-            Keep("social_segment", socialSegment);
-            Keep("extra1", extra1);
-            Keep("extra2", extra2);
+            ReferralServer.Save(UserId, name, avatar, fbId, refScore != int.MinValue ? refScore : level);
         }
 
-        void Keep(string key, string value)
-        {
-            if (value != null) SavedUser[key] = value;
-        }
-
-        void Keep(string key, int value)
-        {
-            if (value != int.MinValue) SavedUser[key] = value;
-        }
-
-        // Whether the referral server knows this player; it is never reached here.
+        // Whether the referral server knows this player.
         public bool IsUserCreated()
         {
-            return false;
+            return UserId != null && ReferralServer.Knows(UserId);
         }
 
         public void MakeMyselfReferralTo(string referrerId, Action<ServerResponse<string>> callback)
         {
-            Fail(callback);
+            Answer(callback, ReferralServer.Refer(UserId, referrerId), null);
         }
 
         public void ReferralList(Action<ServerResponse<User[]>> callback)
         {
-            Fail(callback);
+            Answer(callback, UserId != null, UserId != null ? ReferralServer.ReferralsOf(UserId) : null);
         }
 
         public void RemoveReferral(string referralId, Action<ServerResponse<string>> callback)
         {
-            Fail(callback);
+            Answer(callback, ReferralServer.Remove(UserId, referralId), null);
         }
 
         public void TakeReferral(string referralId, int level, Action<ServerResponse<string>> callback)
         {
-            Fail(callback);
+            Answer(callback, ReferralServer.Take(UserId, referralId, level), null);
         }
 
-        static void Fail<T>(Action<ServerResponse<T>> callback)
+        static void Answer<T>(Action<ServerResponse<T>> callback, bool ok, T data)
         {
-            if (callback != null) SdkCallbacks.NextFrame(() => callback(new ServerResponse<T> { status = "error" }));
+            if (callback != null) SdkCallbacks.NextFrame(() => callback(new ServerResponse<T> { status = ok ? "ok" : "error", data = data }));
         }
     }
 }

@@ -61,15 +61,14 @@ namespace Notifications
             if(_notificationSystem == null || string.IsNullOrEmpty(title) || string.IsNullOrEmpty(body))
                 return;
 
-            var currentTime = DateTime.Now;
-            // Both bounds are built from today's date in local time, at the configured whole
+            var currentTime = DateTimeUtils.UnixTimeToDateTime((int)scheduleTime);
+            // Both bounds are built from the date of scheduleTime, at the configured whole
             // hours.
             var disableToTime = DateTimeUtils.DateTimeToUnixTime(new DateTime(currentTime.Year, currentTime.Month, currentTime.Day, settings.disableFrom, 0, 0));
             var disableFromTime = DateTimeUtils.DateTimeToUnixTime(new DateTime(currentTime.Year, currentTime.Month, currentTime.Day, settings.disableTo, 0, 0));
 
             // Sends only when scheduleTime falls strictly between the hour in disableTo and the
-            // hour in disableFrom today, e.g. 9 and 22 allow 09:00 to 22:00; later days fall
-            // outside this window.
+            // hour in disableFrom of its day, e.g. 9 and 22 allow 09:00 to 22:00.
             if(scheduleTime > disableFromTime && scheduleTime < disableToTime)
                 _notificationSystem.ScheduleLocalNotification(scheduleTime, title, body, source);
         }

@@ -22,6 +22,8 @@ namespace Shop
         protected override void Init()
         {
             base.Init();
+            InitStorage();
+            InitShopItems();
         }
 
         /// <summary>

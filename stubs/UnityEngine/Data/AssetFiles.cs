@@ -5,11 +5,14 @@
 //                     a "$type" member names the class when the caller asks for a base class
 //   GameObject or a component   P.prefab.json if present: {"ComponentClass": {its fields}, ...} built as a
 //                     prefab (a field given as null stays empty, as Unity's None; "$complete": true: it holds
-//                     only these components, none is added when asked for); else a blank placeholder
+//                     only these components, none is added when asked for; "$children": [Resources paths of
+//                     prefab data files] built as its children, which its fields naming those paths refer to,
+//                     as a prefab's objects do in Unity); else a blank placeholder
 //                     prefab named after P's last part (holding the component class of that name if there is
 //                     one; a placeholder adds any other component asked of it)
-//   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name
-//   no type (Object)  a ScriptableObject JSON with "$type", else a text file, else a prefab as above
+//   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name, with the
+//                     serialized fields its JSON file P.json gives (a sprite's border)
+//   no type (Object)  a ScriptableObject JSON with "$type", else a prefab data file, else a text file, else a prefab as above
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,6 +73,8 @@ namespace UnityEngine.StandIn
                     if (so != null || type != typeof(Object)) return so;
                 }
                 if (type != typeof(Object)) return null;
+                string prefabFile = FirstExisting(basePath, ".prefab.json");
+                if (prefabFile != null) return LoadPrefab(prefabFile, name);
                 return Load(basePath, typeof(TextAsset)) ?? Load(basePath, typeof(GameObject));
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
@@ -79,7 +84,16 @@ namespace UnityEngine.StandIn
                 if (prefab == null || type == typeof(GameObject)) return prefab;
                 return prefab.GetComponent(type);
             }
-            return Placeholders.Blank(type, name);
+            Object art = Placeholders.Blank(type, name);
+            string settings = FirstExisting(basePath, ".json");
+            if (art != null && settings != null) JsonUtility.FromJsonOverwrite(File.ReadAllText(settings), art);
+            return art;
+        }
+
+        // Whether Resources holds a data file for an art asset at this path.
+        internal static bool HasArtData(string resourcesPath)
+        {
+            return FirstExisting(Path.Combine(Host.DataRoot, "Resources", resourcesPath), ".json") != null;
         }
 
         static ScriptableObject LoadScriptable(string file, Type type, string name)
@@ -109,9 +123,25 @@ namespace UnityEngine.StandIn
             try
             {
                 GameObject go = Placeholders.CreateRoot(name, Type.EmptyTypes, true);
+                Dictionary<string, GameObject> outer = Placeholders.s_Children;
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+                try
+                {
+                    Dictionary<string, GameObject> children = new Dictionary<string, GameObject>();
+                    JsonElement kids;
+                    if (doc.RootElement.TryGetProperty("$children", out kids))
+                        foreach (JsonElement kid in kids.EnumerateArray())
+                        {
+                            string kidFile = FirstExisting(Path.Combine(Host.DataRoot, "Resources", kid.GetString()), ".prefab.json");
+                            if (kidFile == null) { Debug.LogWarning("Prefab " + file + ": no prefab data " + kid.GetString()); continue; }
+                            GameObject child = LoadPrefab(kidFile, ShortName(kid.GetString()));
+                            Engine.SetParent(child.m_Transform, go.m_Transform, false);
+                            children[kid.GetString()] = child;
+                        }
+                    Placeholders.s_Children = children;
                     foreach (JsonProperty p in doc.RootElement.EnumerateObject())
                     {
+                        if (p.Name == "$children") continue;
                         if (p.Name == "$complete")
                         {
                             // The data lists all it holds: asked for another component, it has none.
@@ -135,6 +165,11 @@ namespace UnityEngine.StandIn
                         }
                         Placeholders.Fill(c, go, 0, givenNull);
                     }
+                }
+                finally
+                {
+                    Placeholders.s_Children = outer;
+                }
                 return go;
             }
             finally

@@ -9,7 +9,7 @@ namespace UnityEngine
         Rect m_Rect;
         Vector2 m_Pivot;        // in pixels, from the rect's bottom-left corner
         float m_PixelsPerUnit;
-        Vector4 m_Border;
+        [SerializeField] Vector4 m_Border;  // in pixels (left, bottom, right, top); a sprite's data file may give it
 
         internal Sprite() : this(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f), 100f, Vector4.zero) { }
 

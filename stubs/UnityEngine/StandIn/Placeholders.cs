@@ -6,7 +6,7 @@
 // when the field's name says "prefab"), a ScriptableObject, a blank asset. A prefab or an asset holds no
 // scene singleton. Lists stay empty. A placeholder GameObject asked for a component it lacks adds a blank
 // one (not one it held and had destroyed). Named(...) gives the blank asset a data file names (cached per
-// type and name).
+// type and name), or, while a prefab data file is read, the child its "$children" built from that path.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,6 +16,9 @@ namespace UnityEngine.StandIn
     internal static class Placeholders
     {
         static readonly Dictionary<string, Object> s_Named = new Dictionary<string, Object>();
+
+        // While a prefab data file is read: its "$children" by the paths that name them.
+        internal static Dictionary<string, GameObject> s_Children;
 
         internal static void Reset() { s_Named.Clear(); }
 
@@ -171,6 +174,9 @@ namespace UnityEngine.StandIn
         internal static Object Named(Type t, string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
+            GameObject child;
+            if (s_Children != null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && s_Children.TryGetValue(name, out child))
+                return t == typeof(GameObject) ? child : child.GetComponent(t);
             string key = t.FullName + "|" + name;
             Object found;
             if (s_Named.TryGetValue(key, out found) && found != null) return found;
@@ -190,7 +196,7 @@ namespace UnityEngine.StandIn
                 made = Resources.Load(name, t);
                 if (made == null && !t.IsAbstract) made = Make(t, name, null, 0);
             }
-            else made = Blank(t, name);
+            else made = AssetFiles.HasArtData(name) ? Resources.Load(name, t) : Blank(t, name);
             if (made != null) s_Named[key] = made;
             return made;
         }
