@@ -230,7 +230,8 @@ namespace Game.Tests
 
             // The popup closes when the offer's time is up, not before.
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 900));
-            Assert.True(DateTimeUtils.GetCurrentTime() > offer.EndTime);
+            Assert.True(DateTimeUtils.GetCurrentTime() >= offer.EndTime);
+            Assert.True(offer.Expired);
         }
 
         [Fact]

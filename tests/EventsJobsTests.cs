@@ -266,8 +266,6 @@ namespace Game.Tests
         public void Teams_AWonLevelRaisesTheTeamChestAndTheTeamTournamentByTheTeamsScores()
         {
             StartToMap(online: true);
-            Host.LogHandler = (t, m, st) => System.IO.File.AppendAllText("/tmp/events2-log.txt", t + " " + m + "\n" + (t == LogType.Log ? "" : st + "\n"));
-            foreach (var w in UI.windowsRoot.GetComponentsInChildren<UITournamentPopup>(true)) System.IO.File.AppendAllText("/tmp/events2-log.txt", $"PROBE {w.name} {w.GetType().Name} act={w.gameObject.activeInHierarchy} cont={w.usersContainer.gameObject.activeInHierarchy} parent={(w.usersContainer.transform.parent==null?"none":w.usersContainer.transform.parent.name)}\n");
             var chest = (TeamChestTournamentEventItem)GameController.Instance.EventController.GetByKey("team_chest");
             TeamsController teams = GameController.Instance.TeamsController;
             // The player joins the Lions (as their join button does), whose Ann has put 30 points in the chest.
@@ -302,9 +300,36 @@ namespace Game.Tests
             Assert.True(lions.isTeam && lions.mine && lions.name == "Lions" && lions.score == 40);
         }
 
+        [Fact]
+        public void Events_AWonLevelsTokensFillTheBattlePassWhoseStageRewardIsGrantedOnce()
+        {
+            StartToMap(online: true);
+            var pass = ((CompositeEventItem)GameController.Instance.EventController.GetByKey("battle_pass")).GetPart<BattlePassPart>();
+            Assert.Equal(0, pass.Progress);
+
+            // The won level brings 10 of the event's tokens: the pass reaches its first stage and opens to show it.
+            WinTheFirstLevel();
+            Assert.True(BackUntilOpen("BattlePassPopupbattle_pass"), "the battle pass did not open at its stage");
+            Assert.Equal(10, pass.Progress);
+            Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Event));
+
+            // Its reward for the stage is claimed once: a second claim brings nothing.
+            var stage = UI.GetWindow<UIBattlePassPopup>("BattlePassPopupbattle_pass").GetComponentsInChildren<UIBattlePassRewardElement>(true);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            stage[0].OnReceivRewardClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the stage reward did not come");
+            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            Assert.True(GameStart.RunUntil(() => pass.IsRewardReceived(0), 120));
+            stage[0].OnReceivRewardClick();
+            GameStart.RunUntil(() => false, 60);
+            Assert.False(GameStart.WindowOpen("RewardPopup"));
+            Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(pass.IsRewardReceived(1));
+        }
+
         // The window comes in its turn in the game's queue of popups: the player closes with Back the popups
         // that other events opened ahead of it.
-        static bool BackUntilOpen(string window)
+        internal static bool BackUntilOpen(string window)
         {
             for (int back = 0; back < 3 && !GameStart.RunUntil(() => GameStart.WindowOpen(window), 120); back++)
             {
@@ -317,7 +342,7 @@ namespace Game.Tests
 
         // Level 1 from the map's play button (goal: 3 chips of colour 0, 2 moves), won with one swipe
         // that lines up three of that colour; Continue goes back to the map.
-        static void WinTheFirstLevel(System.Action onTheLevelCompleteWindow = null)
+        internal static void WinTheFirstLevel(System.Action onTheLevelCompleteWindow = null)
         {
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(BackUntilOpen("TasksForLevel"));

@@ -1958,6 +1958,7 @@ public class GameController : MonoSingleton<GameController>
         {
             UpdateInfinityLives();
             UpdateHearts();
+            UpdateTimedOffers();
             UpdatePrevTime();
         }
     }
