@@ -18,7 +18,7 @@ namespace Game.Tests
 
         static T Tab<T>(TabGroup group, string name) where T : Component
         {
-            // The window prefab's tabs (a prefab's children are not data here).
+            // The window prefab's tabs (its data lists no "$children" for them).
             var tab = Host.CreateRoot(name, typeof(RectTransform), typeof(T)).GetComponent<T>();
             tab.transform.SetParent(group.transform, false);
             return tab;

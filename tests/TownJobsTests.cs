@@ -56,8 +56,8 @@ namespace Game.Tests
             Assert.Equal("chapter1", StorageController.Instance.data.questData.currentChapter);
         }
 
-        // The journal prefab holds its quest tab, and a task row's key icon path (a prefab's
-        // children are not data here).
+        // The journal prefab holds its quest tab, and a task row's key icon path (the journal
+        // data lists no "$children" for them).
         static void AddQuestTabToJournalPrefab()
         {
             var journalPrefab = (UIQuestJournalWindow)Host.Asset<UIBaseWindow>("UIQuestJournalWindow");
@@ -242,7 +242,7 @@ namespace Game.Tests
             Assert.Equal(global::Shop.Status.bought, global::Shop.ShopController.Instance.shopItems[0].status);
         }
 
-        // The shop tab's list (a prefab's children are not data here): type tabs, the item list,
+        // The shop tab's list (no data gives it as "$children"): type tabs, the item list,
         // and an item row with its one price button.
         static UIShopTypeContainer ShopTab()
         {

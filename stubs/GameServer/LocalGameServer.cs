@@ -366,7 +366,7 @@ namespace GameServerStandIn
 
         string Team(string op, JsonObject body, Player player)
         {
-            JsonObject team = teams.FirstOrDefault(t => t["tid"].ToString() == player.TeamId);
+            JsonObject team = TeamOf(player);
             switch (op)
             {
                 case "create":
