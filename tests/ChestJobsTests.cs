@@ -1,3 +1,4 @@
+using Assets.Scripts.Core;
 using Chests;
 using ConditionalChestEvent;
 using Xunit;
@@ -10,7 +11,7 @@ namespace Game.Tests
         static UIMainController UI => UIMainController.Instance;
 
         [Fact]
-        public void Chests_AWonLevelFillsTheChestWhichOpensWithItsRewardWhileTheConditionalChestWaitsForItsSecondLevel()
+        public void Chests_AWonLevelFillsTheChestWhichOpensWithItsRewardAndTheConditionalChestOpensOnlyAtItsSecondLevel()
         {
             StartToMap(online: true);
             var events = GameController.Instance.EventController;
@@ -50,6 +51,29 @@ namespace Game.Tests
             Assert.False(condition.CanGetReward);
             Assert.Equal(coins + 40, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(conditional.IsAvailable());
+
+            // A second level won (the first played again): the condition holds, its popup opens by itself and the chest pays.
+            // The player first closes what is still open: the shut chest's popup and the first chest's reward.
+            Assert.True(GameStart.RunUntil(() =>
+            {
+                UIBaseWindow front = UI.GetLastWindow();
+                if (front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
+                return front.nameId == "GameUI";
+            }, 600));
+            StorageController.Instance.Progress.Match3Level = 1;
+            UnityEngine.Random.InitState(0); // the first run's deal again, which has a swipe of the goal's colour
+            EventsJobsTests.WinTheFirstLevel();
+            Assert.True(condition.CanGetReward);
+            Assert.True(EventsJobsTests.BackUntilOpen("ConditionalChestPopupconditional_chest"), "the conditional chest popup did not open");
+            var open = UI.GetWindow<UIConditionalChestPopup>("ConditionalChestPopupconditional_chest").GetComponentInChildren<UIAnimatedSendingChest>();
+            Assert.True(open.IsOpenButtonOn);
+            coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            open.Click();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ConditionalChestRewardPopup"), 600), "the conditional chest's reward did not come");
+            UI.GetWindow<UIRewardPopupNew>("ConditionalChestRewardPopup").ClosePopupAccepted();
+            Assert.Equal(coins + 40, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            // Its reward taken, the conditional chest's event is over.
+            Assert.True(GameStart.RunUntil(() => !conditional.IsAvailable(), 120));
         }
     }
 }

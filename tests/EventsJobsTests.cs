@@ -202,7 +202,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Events_AWonLevelRaisesTheStreakWhosePopupShowsIt()
+        public void Events_AWonLevelRaisesTheStreakWhoseRewardComesAtTheNextLevelsStart()
         {
             StartToMap(online: true);
             var streak = (Streak.StreakEventItem)GameController.Instance.EventController.GetByKey("streak");
@@ -213,6 +213,17 @@ namespace Game.Tests
             // Back on the map the streak's popup shows the step reached, and the reward it holds for the next level.
             Assert.True(BackUntilOpen("StreakEventPopupstreak"), "the streak popup did not open");
             Assert.Same(streak.reward.ChildPacks[0], streak.GetReward());
+            // The next level, from the map's play button: at its start the streak's popup gives that reward (20 coins), once.
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(BackUntilOpen("TasksForLevel"));
+            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
+            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask(); // level 2's tutorial: a tap on its lit spot
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreavelraNixPopup"), 1200), "the streak's popup did not open at the level's start");
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("StreavelraNixPopup"), 300), "the streak's popup did not close");
+            GameStart.RunUntil(() => false, 120);
+            Assert.Equal(coins + 20, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         }
 
         [Fact]
@@ -341,14 +352,16 @@ namespace Game.Tests
         }
 
         // Level 1 from the map's play button (goal: 3 chips of colour 0, 2 moves), won with one swipe
-        // that lines up three of that colour; Continue goes back to the map.
+        // that lines up three of that colour, once the streak's popup is off the board; Continue goes back to the map.
         internal static void WinTheFirstLevel(System.Action onTheLevelCompleteWindow = null)
         {
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(BackUntilOpen("TasksForLevel"));
             UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
-            Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown
-                && SessionAssistant.main.CanIWait() && !ControlAssistant.IsInputLocked, 1200));
+            Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
+            GameStart.RunUntil(() => false, 30);
+            Assert.True(GameStart.RunUntil(() => SessionAssistant.main.CanIWait() && !ControlAssistant.IsInputLocked
+                && GameStart.WindowState("StreavelraNixPopup") is "Closed" or "not there", 1200));
             FieldAssistant f = FieldAssistant.main;
             int w = f.field.width, h = f.field.height;
             int Id(int x, int y) => x < 0 || y < 0 || x >= w || y >= h ? -1 : f.GetSlot(x, y).GetChip().id;

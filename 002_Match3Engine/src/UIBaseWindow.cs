@@ -60,6 +60,8 @@ public class UIBaseWindow : MonoBehaviour
 
 	private Coroutine _stateRoutine;
 
+	private MonoBehaviour _stateRunner;
+
 	private UIBaseWindow _parentWindow;
 
 	private readonly List<UIBaseWindow> _childWindows = new List<UIBaseWindow>();
@@ -140,7 +142,7 @@ public class UIBaseWindow : MonoBehaviour
 		// The window counts as opened on a later frame, once its animation (if any) has played.
 		if (isActiveAndEnabled)
 		{
-			_stateRoutine = StartCoroutine(FinishStateRoutine(WindowState.Opened));
+			StartStateRoutine(WindowState.Opened);
 		}
 		else
 		{
@@ -163,7 +165,7 @@ public class UIBaseWindow : MonoBehaviour
 		}
 		if (isActiveAndEnabled)
 		{
-			_stateRoutine = StartCoroutine(FinishStateRoutine(WindowState.Closed));
+			StartStateRoutine(WindowState.Closed);
 		}
 		else
 		{
@@ -379,6 +381,16 @@ public class UIBaseWindow : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The state routine runs on UIMainController, so a window that stops its own coroutines right
+	/// after closing (the level-complete window does) still comes to its final state.
+	/// </summary>
+	private void StartStateRoutine(WindowState finalState)
+	{
+		_stateRunner = MonoSingleton<UIMainController>.HasInstance ? MonoSingleton<UIMainController>.Instance : (MonoBehaviour)this;
+		_stateRoutine = _stateRunner.StartCoroutine(FinishStateRoutine(finalState));
+	}
+
 	private IEnumerator FinishStateRoutine(WindowState finalState)
 	{
 		// The animation gets at least one frame to start.
@@ -408,13 +420,14 @@ public class UIBaseWindow : MonoBehaviour
 	{
 		if (_stateRoutine != null)
 		{
-			StopCoroutine(_stateRoutine);
+			_stateRunner.StopCoroutine(_stateRoutine);
 			_stateRoutine = null;
 		}
 	}
 
 	private void OnDestroy()
 	{
+		StopStateRoutine();
 		_currentState = WindowState.Destroyed;
 		EventHelper.SafeCall(OnCurrentWindowState, WindowState.Destroyed);
 		if (MonoSingleton<UIMainController>.HasInstance)
