@@ -54,12 +54,7 @@ namespace Game.Tests
 
             // A second level won (the first played again): the condition holds, its popup opens by itself and the chest pays.
             // The player first closes what is still open: the shut chest's popup and the first chest's reward.
-            Assert.True(GameStart.RunUntil(() =>
-            {
-                UIBaseWindow front = UI.GetLastWindow();
-                if (front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
-                return front.nameId == "GameUI";
-            }, 600));
+            Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow().nameId == "GameUI", 600));
             StorageController.Instance.Progress.Match3Level = 1;
             UnityEngine.Random.InitState(0); // the first run's deal again, which has a swipe of the goal's colour
             EventsJobsTests.WinTheFirstLevel();

@@ -53,6 +53,21 @@ namespace Game.Tests
             return true;
         }
 
+        /// <summary>
+        /// The player closes the windows in front of the map, one by one as each has opened, until done holds
+        /// (at 60 frames a second, for at most the given frames).
+        /// </summary>
+        internal static bool CloseFrontWindowsUntil(Func<bool> done, int frames)
+        {
+            return GameStart.RunUntil(() =>
+            {
+                if (done()) return true;
+                UIBaseWindow front = UIMainController.Instance.GetLastWindow();
+                if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
+                return false;
+            }, frames);
+        }
+
         /// <summary>The game server stand-in of the last online StartToMap (null offline); stopped when the test ends.</summary>
         protected static LocalGameServer Server { get; private set; }
 

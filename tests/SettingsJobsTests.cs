@@ -272,13 +272,7 @@ namespace Game.Tests
             // The tooltips' data: rate us after level 2, follow us after level 3. Back on the map,
             // the player closes the windows queued before it (an event's, say).
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
-            Assert.True(GameStart.RunUntil(() =>
-            {
-                if (GameStart.WindowOpen("FollowUsPopup")) return true;
-                UIBaseWindow front = UI.GetLastWindow();
-                if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
-                return false;
-            }, 1200));
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("FollowUsPopup"), 1200));
             Assert.Equal("not there", GameStart.WindowState("RateUsPopup"));
             UI.GetWindow<UIFollowUsPopup>("FollowUsPopup").FollowButtonAction();
             Assert.Equal("https://www.facebook.com/examplegamepage/", Host.LastOpenedUrl);
