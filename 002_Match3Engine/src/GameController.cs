@@ -173,6 +173,7 @@ public class GameController : MonoSingleton<GameController>
     {
         base.Init();
         DontDestroyOnLoad(gameObject);
+        _ = LogSystem.LogManager.Instance;
     }
 
     private void Reset()

@@ -2,8 +2,9 @@
 // A plain HttpListener on 127.0.0.1 that the host and the tests start. It answers the endpoints the
 // game calls under <base>/v2/<op> with the envelope the game reads ({"status":"ok","code":0,"data":...}
 // or an error status and code), computed from the request and its own state: players, their last
-// save, gift inboxes, teams and tournament scores. The lists (versions, bundles, events, offers,
-// tournaments, teams) come from its data file, ServerData.json beside the build output. With a state file
+// save, the session logs sent for them (what support reads), gift inboxes, teams and tournament
+// scores. The lists (versions, bundles, events, offers, tournaments, teams) come from its data file,
+// ServerData.json beside the build output. With a state file
 // it keeps its players (ids, tokens, saves, inboxes, scores) and teams there across runs, as a real server
 // keeps its accounts.
 using System;
@@ -54,6 +55,14 @@ namespace GameServerStandIn
 
         /// <summary>The ops asked for, in order (what a test can read back).</summary>
         public List<string> Requests { get { lock (gate) return new List<string>(requests); } }
+
+        readonly Dictionary<string, string> logs = new Dictionary<string, string>();
+
+        /// <summary>The session log lines the game has sent for the player (what support reads), or null.</summary>
+        public string LogOf(string playerId)
+        {
+            lock (gate) return logs.TryGetValue(playerId, out string log) ? log : null;
+        }
 
         /// <summary>The save last stored by state.save, as JSON ("" when nobody has saved yet).</summary>
         public string SavedState()
@@ -187,7 +196,10 @@ namespace GameServerStandIn
                 case "link.login": return Login(body);
                 case "offers.list": return Ok(data["offers"].DeepClone());
                 case "advertise.init": return new JsonObject { ["inuse"] = false }.ToJsonString();
-                case "log": return Ok(null);
+                case "log":
+                    string id = body["data"]?["id"]?.ToString() ?? "";
+                    logs[id] = (logs.TryGetValue(id, out string kept) ? kept : "") + body["data"]?["log"]?.ToString();
+                    return Ok(null);
             }
             if (player == null) return Error(401, "no session");
             switch (op)

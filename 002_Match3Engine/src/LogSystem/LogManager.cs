@@ -6,9 +6,9 @@ using UnityEngine;
 namespace LogSystem
 {
     /// <summary>
-    /// Keeps the game's recent log lines from the moment it is first used and sends them to the
-    /// game server ("log", action "logs") when the player reports an issue, so support sees the
-    /// session the report came from.
+    /// Keeps the game's recent log lines from the game's start (GameController makes it as it
+    /// wakes) and sends them to the game server ("log", action "logs") when the player reports an
+    /// issue, so support sees the session the report came from.
     /// </summary>
     public class LogManager
     {
