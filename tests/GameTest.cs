@@ -113,6 +113,26 @@ namespace Game.Tests
             Assert.True(waitingFor == null, "the start stopped before the map, waiting for " + waitingFor);
         }
 
+        /// <summary>
+        /// The host program with these arguments, as `dotnet run --project host -- args` starts it; returns
+        /// what it printed. The game's process-wide state is put back as at launch when the test ends.
+        /// </summary>
+        protected static string RunHost(params string[] args)
+        {
+            TextWriter console = Console.Out;
+            var log = Host.LogHandler;
+            var output = new StringWriter();
+            s_Started = true;
+            Console.SetOut(output);
+            try { typeof(GameStart).Assembly.EntryPoint.Invoke(null, new object[] { args }); }
+            finally
+            {
+                Console.SetOut(console);
+                Host.LogHandler = log;
+            }
+            return output.ToString();
+        }
+
         // What the game keeps in static fields across scenes, which a new launch starts without.
         static void ResetGameStatics()
         {
@@ -131,6 +151,7 @@ namespace Game.Tests
             foreach (string f in new[] { "_sheets", "_missingSheets" })
                 ((System.Collections.IDictionary)typeof(Language).GetField(f, any).GetValue(null)).Clear();
             typeof(Assets.Scripts.Core.EventSystem.EventManager).GetField("m_Instance", any).SetValue(null, null);
+            typeof(LogSystem.LogManager).GetField("_instance", any).SetValue(null, null);
             // The booster input modes keep their cooldowns on the clock of the launch that made them.
             foreach (Type v in new[] { typeof(Core.InputModule.Handlers.HammerBoosterHandlerVisitor),
                 typeof(Core.InputModule.Handlers.GloveBoosterHandlerVisitor), typeof(Core.InputModule.Handlers.CrossRocketBoosterHandlerVisitor) })

@@ -108,18 +108,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SoomlaTraceback_EachAddOnIsFoundWithItsVersionAndItsNativeLibraryForBothPlatforms()
+        public void SoomlaTraceback_TheHostStartListsEachAddOnWithItsVersionAndItsNativeLibraryForBothPlatforms()
         {
-            var found = Soomla.Traceback.NativeTracebackIntegration.All.ToDictionary(i => i.GetIntegrationDisplayName());
+            // The host's start, cut short after its first lines: the add-ons come before any frame.
+            string output = RunHost("--offline", "--frames", "0", "--data", Host.PersistentDataPath);
 
-            Assert.Equal(new[] { "AdMob", "HyprMX", "UnityAds" }, found.Keys.OrderBy(k => k));
-            Assert.Equal("AdMob (admob) 2.0.2: Plugins/iOS/SoomlaTraceback/libAdMobTracebackIntegration.a, "
-                + "Plugins/Android/SoomlaTraceback/libs/AdMobTracebackIntegration.jar", found["AdMob"].Description);
-            Assert.Equal("1.1.0", found["HyprMX"].GetIntegrationVersion());
-            Assert.Equal("3.0.0", found["UnityAds"].GetIntegrationVersion());
-            foreach (var pair in found)
-                Assert.Equal(new[] { "lib" + pair.Key + "TracebackIntegration.a", pair.Key + "TracebackIntegration.jar" },
-                    pair.Value.GetDependencies().Select(System.IO.Path.GetFileName));
+            var expected = new[] { ("AdMob", "admob", "2.0.2"), ("HyprMX", "hyprmx", "1.1.0"), ("UnityAds", "unityads", "3.0.0") }
+                .Select(a => "[host] Soomla Traceback add-on " + a.Item1 + " (" + a.Item2 + ") " + a.Item3
+                    + ": Plugins/iOS/SoomlaTraceback/lib" + a.Item1 + "TracebackIntegration.a, Plugins/Android/SoomlaTraceback/libs/"
+                    + a.Item1 + "TracebackIntegration.jar");
+            Assert.Equal(expected, output.Split(System.Environment.NewLine).Where(l => l.Contains("Soomla Traceback add-on")));
         }
 
         [Fact]
@@ -128,14 +126,21 @@ namespace Game.Tests
             StartToMap(online: true);
             UISettingsWindow settings = OpenSettings();
 
+            // Support gets the session's log from the game's start on, under the player's id.
+            string id = GameServer.Instance.GetActualId;
             settings.OpenSupportWindowOnButtonClick();
-            Assert.True(GameStart.RunUntil(() => Server.Requests.Contains("log"), 300));
+            Assert.True(GameStart.RunUntil(() => Server.LogOf(id) != null, 300));
+            Assert.Contains("[Log] GameController start", Server.LogOf(id));
 
             settings.OpenSupportWindowOnButtonClickDefault();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("SupportWindow"), 300));
             UI.GetWindow<UISelectorWindow>("SupportWindow").OnButtonClick("payment");
-            Assert.StartsWith("mailto:support@studio.example?subject=", Host.LastOpenedUrl);
-            Assert.Contains("%C2%BB%20payment", Host.LastOpenedUrl);
+            string[] mail = Host.LastOpenedUrl.Split('?', '&').Select(System.Uri.UnescapeDataString).ToArray();
+            Assert.Equal(new[] { "mailto:support@studio.example", "subject=Issue report » FamilyZoo » payment" }, mail.Take(2));
+            Assert.Contains("Player ID: " + id + "\n", mail[2]);
+            Assert.Contains("Coins: " + GameController.Instance.GetCoins() + "\n", mail[2]);
+            Assert.Contains("Level: " + GameController.Instance.GetProgress().LastLevelCompleted + ",Type=Default,Key=\n", mail[2]);
+            Assert.EndsWith("Topic: payment", mail[2]);
         }
 
         [Fact]
@@ -212,6 +217,10 @@ namespace Game.Tests
             var kept = Assert.Single(StorageController.Instance.Progress.CompletedAchievements);
             Assert.Equal(SocialServices.AchievementIds.Complete3LevelWithOutFail, kept.id);
             Assert.False(kept.value);
+            // The game knows its Play Games id, which a signed-in report sends.
+            var known = (System.Collections.Generic.List<SocialServices.AchievementData>)typeof(SocialServices)
+                .GetField("_achievementsData", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            Assert.Equal("CgkIq7nd2vQaEAIQAg", known.Single(a => a.Uid == kept.id.ToString()).GplayId);
         }
 
         [Fact]
