@@ -202,6 +202,16 @@ namespace Game.Tests
             Assert.Contains(route, p => Vector3.Distance(p, new Vector3(4, 0, 0)) < 0.5f);
             Assert.All(route, p => Assert.True(p.x >= -0.01f && p.z <= p.x + 0.01f));
             Assert.Equal(Assets.Scripts.Quests.Quest.State.Building, QuestSystem.Instance.GetQuestByName("q_keeper").Status);
+
+            // The player leaves: the game is saved with the keeper and his skin, and the next
+            // launch brings him back where he stood.
+            GameStart.Pause();
+            string saved = JsonUtility.ToJson(GlobalStorageController.Instance.LocalStorage.GetLocalSaves());
+            Assert.Contains("\"CharacterName\":\"Keeper\"", saved);
+            Assert.Contains("\"skin\":\"default\"", saved);
+            Relaunch();
+            Assert.True(GameStart.RunUntil(() => (keeper = GameController.Instance.GetCharacterByName("Keeper")) != null, 300));
+            Assert.True(Vector3.Distance(new Vector3(4, 0, 4), keeper.transform.position) < 0.5f);
         }
 
         [Fact]
