@@ -22,11 +22,13 @@ namespace Game.Tests
             QuestSystem quests = QuestSystem.Instance;
             Assert.Equal("training", quests.CurrentChaperId);
 
-            AddQuestTabToJournalPrefab();
-
+            // The journal lists the day's tasks, each row with its icon.
             GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            var rows = UI.GetWindow("Journal").GetComponentsInChildren<UIQuestElement>().Where(x => x.Quest != null).ToArray();
+            Assert.Equal(new[] { "q_fence", "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
+            Assert.All(rows, x => Assert.True(x.questImage.enabled));
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
@@ -56,20 +58,6 @@ namespace Game.Tests
             Assert.Equal("chapter1", StorageController.Instance.data.questData.currentChapter);
         }
 
-        // The journal prefab holds its quest tab, and a task row's key icon path (the journal
-        // data lists no "$children" for them).
-        static void AddQuestTabToJournalPrefab()
-        {
-            var journalPrefab = (UIQuestJournalWindow)Host.Asset<UIBaseWindow>("UIQuestJournalWindow");
-            int depth = Host.PlaceholderDepth;
-            Host.PlaceholderDepth = 5;
-            var questJournal = Host.CreateRoot("Quests", typeof(RectTransform), typeof(UIQuestTab), typeof(UIQuestJournal)).GetComponent<UIQuestJournal>();
-            Host.PlaceholderDepth = depth;
-            questJournal.transform.SetParent(journalPrefab.TabGroup.transform, false);
-            UIQuestElement row = questJournal.questsContainer.elementTemplate;
-            row.KeyWaypoints = new[] { row.KeyIcon };
-        }
-
         // The task row of the open journal that shows the quest.
         static UIQuestElement JournalTask(string questId)
         {
@@ -80,7 +68,6 @@ namespace Game.Tests
         public void Journal_ATimedTaskIsSpedUpForThePriceTheRulesSetForTheTimeLeft()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             UIQuestElement task = JournalTask("q_fountain_fix");
@@ -112,7 +99,6 @@ namespace Game.Tests
         public void Cutscene_AQuestsActionNodesRunInOrderAndTheQuestGoesOnWhenTheyEnd()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             UIQuestElement task = JournalTask("q_gate");
@@ -144,7 +130,6 @@ namespace Game.Tests
         public void Building_PressingItOpensCustomizationAndTheChosenSkinIsBoughtAndSaved()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             var customize = UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding");
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
@@ -182,7 +167,6 @@ namespace Game.Tests
         public void Characters_TheKeeperWalksHisWaypointsFromTheGateToThePond()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
 
