@@ -156,11 +156,24 @@ namespace Game.Tests
             Assert.Equal(250, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(building.GetComponent<BuildingGameObject>().buildingSkins.Single(x => x.activeSelf).name == "fountain_gold");
 
+            // The two skins' rating points (5 and 10) reach the zoo's next rating level: its reward
+            // window shows the level, and closing it pays the reward, once.
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RatingRewardPopup"), 300));
+            var reward = UI.GetWindow<UIRewardPopupNew>("RatingRewardPopup");
+            Assert.Equal("2", reward.text.text);
+            reward.ClosePopupAccepted();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("RatingRewardPopup") == "Closed", 300));
+            Assert.Equal(2, GameController.Instance.RatingController.CurrentLevel);
+            Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Rating));
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+
             // The player leaves the game once the save the coins started has been written.
             GameStart.RunUntil(() => false, 30);
             GameStart.Pause();
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             string saved = JsonUtility.ToJson(GlobalStorageController.Instance.LocalStorage.GetLocalSaves());
             Assert.Contains("\"Name\":\"fountain\",\"CurrentSkin\":\"fountain_gold\"", saved);
+            Assert.Contains("\"rt\":2", saved);
         }
 
         [Fact]
