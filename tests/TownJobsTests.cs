@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
-using NewJournal;
 using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
 using UnityEngine.StandIn;
