@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
-using NewJournal;
 using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
 using UnityEngine.StandIn;
@@ -22,11 +21,13 @@ namespace Game.Tests
             QuestSystem quests = QuestSystem.Instance;
             Assert.Equal("training", quests.CurrentChaperId);
 
-            AddQuestTabToJournalPrefab();
-
+            // The journal lists the day's tasks, each row with its icon.
             GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            var rows = UI.GetWindow("Journal").GetComponentsInChildren<UIQuestElement>().Where(x => x.Quest != null).ToArray();
+            Assert.Equal(new[] { "q_fence", "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
+            Assert.All(rows, x => Assert.True(x.questImage.enabled));
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
@@ -56,20 +57,6 @@ namespace Game.Tests
             Assert.Equal("chapter1", StorageController.Instance.data.questData.currentChapter);
         }
 
-        // The journal prefab holds its quest tab, and a task row's key icon path (the journal
-        // data lists no "$children" for them).
-        static void AddQuestTabToJournalPrefab()
-        {
-            var journalPrefab = (UIQuestJournalWindow)Host.Asset<UIBaseWindow>("UIQuestJournalWindow");
-            int depth = Host.PlaceholderDepth;
-            Host.PlaceholderDepth = 5;
-            var questJournal = Host.CreateRoot("Quests", typeof(RectTransform), typeof(UIQuestTab), typeof(UIQuestJournal)).GetComponent<UIQuestJournal>();
-            Host.PlaceholderDepth = depth;
-            questJournal.transform.SetParent(journalPrefab.TabGroup.transform, false);
-            UIQuestElement row = questJournal.questsContainer.elementTemplate;
-            row.KeyWaypoints = new[] { row.KeyIcon };
-        }
-
         // The task row of the open journal that shows the quest.
         static UIQuestElement JournalTask(string questId)
         {
@@ -80,7 +67,6 @@ namespace Game.Tests
         public void Journal_ATimedTaskIsSpedUpForThePriceTheRulesSetForTheTimeLeft()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             UIQuestElement task = JournalTask("q_fountain_fix");
@@ -112,7 +98,6 @@ namespace Game.Tests
         public void Cutscene_AQuestsActionNodesRunInOrderAndTheQuestGoesOnWhenTheyEnd()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             UIQuestElement task = JournalTask("q_gate");
@@ -144,7 +129,6 @@ namespace Game.Tests
         public void Building_PressingItOpensCustomizationAndTheChosenSkinIsBoughtAndSaved()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             var customize = UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding");
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
@@ -171,18 +155,30 @@ namespace Game.Tests
             Assert.Equal(250, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(building.GetComponent<BuildingGameObject>().buildingSkins.Single(x => x.activeSelf).name == "fountain_gold");
 
+            // The two skins' rating points (5 and 10) reach the zoo's next rating level: its reward
+            // window shows the level, and closing it pays the reward, once.
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RatingRewardPopup"), 300));
+            var reward = UI.GetWindow<UIRewardPopupNew>("RatingRewardPopup");
+            Assert.Equal("2", reward.text.text);
+            reward.ClosePopupAccepted();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("RatingRewardPopup") == "Closed", 300));
+            Assert.Equal(2, GameController.Instance.RatingController.CurrentLevel);
+            Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Rating));
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+
             // The player leaves the game once the save the coins started has been written.
             GameStart.RunUntil(() => false, 30);
             GameStart.Pause();
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             string saved = JsonUtility.ToJson(GlobalStorageController.Instance.LocalStorage.GetLocalSaves());
             Assert.Contains("\"Name\":\"fountain\",\"CurrentSkin\":\"fountain_gold\"", saved);
+            Assert.Contains("\"rt\":2", saved);
         }
 
         [Fact]
         public void Characters_TheKeeperWalksHisWaypointsFromTheGateToThePond()
         {
             StartToMap(online: true);
-            AddQuestTabToJournalPrefab();
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
 
@@ -202,6 +198,16 @@ namespace Game.Tests
             Assert.Contains(route, p => Vector3.Distance(p, new Vector3(4, 0, 0)) < 0.5f);
             Assert.All(route, p => Assert.True(p.x >= -0.01f && p.z <= p.x + 0.01f));
             Assert.Equal(Assets.Scripts.Quests.Quest.State.Building, QuestSystem.Instance.GetQuestByName("q_keeper").Status);
+
+            // The player leaves: the game is saved with the keeper and his skin, and the next
+            // launch brings him back where he stood.
+            GameStart.Pause();
+            string saved = JsonUtility.ToJson(GlobalStorageController.Instance.LocalStorage.GetLocalSaves());
+            Assert.Contains("\"CharacterName\":\"Keeper\"", saved);
+            Assert.Contains("\"skin\":\"default\"", saved);
+            Relaunch();
+            Assert.True(GameStart.RunUntil(() => (keeper = GameController.Instance.GetCharacterByName("Keeper")) != null, 300));
+            Assert.True(Vector3.Distance(new Vector3(4, 0, 4), keeper.transform.position) < 0.5f);
         }
 
         [Fact]
