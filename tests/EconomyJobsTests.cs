@@ -111,22 +111,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DailyBonus_TheFirstMapOfANewDayOffersTheDaysRewardAndGrantsItOnce()
+        public void DailyBonus_ANewPlayersFirstMapOfTheNextDayPlaysTheIntroThatOffersDayOnesRewardAndGrantsItOnce()
         {
             StartToMap(online: true);
-            // A player of the bonus's level who took the first day's reward yesterday (the game's
-            // clock is the device's, so the day before is written into the bonus's state).
+            // A new player (no bonus taken yet) of the bonus's level, first seen by it yesterday (the
+            // game's clock is the device's, so the day before is written into the bonus's state).
             DailyBonusController bonus = DailyBonusController.Instance;
+            Assert.Equal(0, bonus.day);
             StorageController.Instance.data.progressData.Match3Level = bonus.Settings.minimalLevel;
-            bonus.day = 2;
-            bonus.index = new System.Collections.Generic.List<int> { 0 };
             bonus.lastTime = DateTimeUtils.GetCurrentTime() - 86400;
 
-            // Back to the map (as from a level): the day's popup opens; taking it grants its coins once.
-            SceneLoader.Instance.LoadMainScene();
-            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("DailyBonusPopup"), 1200));
+            // The next launch: the map plays the bonus's intro cut-scene, which opens day 1's popup;
+            // taking it grants its coins once.
+            Relaunch();
+            bonus = DailyBonusController.Instance;
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyBonusPopup"), 1200));
             UIDailyBonusPopup popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
+            Assert.Equal("DailyBonus1", popup.PackName);
             int coins = Coins;
             popup.ApplyReward();
             GameStart.RunUntil(() => false, 120);
@@ -135,8 +136,9 @@ namespace Game.Tests
             GameStart.RunUntil(() => false, 60);
 
             Assert.Equal(coins + popup.GiftsPack.Products[0].Count, Coins);
-            Assert.Equal(3, bonus.day);
+            Assert.Equal(2, bonus.day);
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
+            Assert.False(Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning);
         }
 
         [Fact]
