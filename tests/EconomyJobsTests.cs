@@ -70,6 +70,12 @@ namespace Game.Tests
             Assert.True(GameUI.infinityLivesIcon.gameObject.activeSelf);
             Assert.False(GameUI.heartsCountTextElement.gameObject.activeSelf);
             Assert.Matches("^(60:00|59:5[0-9]|01:00:00|00:59:5[0-9])$", GameUI.heartsTimerTextElement.text);
+            // The hearts button shows the lives window with the time they have left.
+            GameUI.OnHeartsButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesPopup"), 300));
+            var livesPopup = UIMainController.Instance.GetWindow<UILivesPopup>("LivesPopup");
+            Assert.Matches("^Unlimited lives: (01:00:00|59:5[0-9]) left$", livesPopup.mainText.text);
+            livesPopup.CloseWindow();
 
             // Once the game's clock (the device's) is past their end, kept in the save, they are gone.
             StorageController.Instance.Progress.InfinityLivesFinishTime -= 3600;
@@ -81,22 +87,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Bank_AnUnpaidPurchaseGrantsNothingAPaidAndVerifiedOneGrantsItsCoinsOnce()
+        public void Bank_ShowsThePlayersCoinsAPackAndTheCoinBundlesAnUnpaidPurchaseGrantsNothingAPaidAndVerifiedOneGrantsItsContentsOnce()
         {
             StartToMap(online: true);
 
             GameUI.OnCoinsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             UIPackBankPopup bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
+            Assert.Equal(Coins.ToString(), bank.coins.text);
+            // The server's pack on the first page; the coin bundles, without the piggy bank's product, on the second.
+            UISpecialPack pack = UIMainController.Instance.GetWindow<UISpecialPack>("SpecialPackbank_pack");
+            Assert.Same(bank.pages[0].packsLayout.transform, pack.transform.parent);
+            Assert.True(pack.gameObject.activeSelf);
+            Assert.Equal(new[] { "coins_1" }, bank.pages[1].coinsContainer.GetAllItems().Keys);
             UIProductBase tile = bank.pages[1].coinsContainer.GetAllItems()["coins_1"];
             Assert.Equal("1000", tile.coinsTextElement.text);
             int coins = Coins;
 
             // The store answers unpaid: the wait screen closes over the bank, and nothing is granted.
-            tile.OnButtonClick();
+            pack.OnBuyButtonClick();
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.True(GameStart.WindowOpen("BankPopup"));
             Assert.Equal(coins, Coins);
+            Assert.False(Game.IsInfiniteLives);
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
 
             // Paid, and accepted by the server's purchase check: the coins come once, the purchase is booked.
@@ -108,6 +121,16 @@ namespace Game.Tests
             Assert.Equal(coins + 1000, Coins);
             Assert.Equal(1, StorageController.Instance.IAPHistory.GetProductPurchasesCount(tile.Origin));
             Assert.Contains("purchase.verification", Server.Requests);
+
+            // The pack, paid and accepted: its coins and its hour of unlimited lives, once; the label follows.
+            Billing.NextPurchasePaid = true;
+            Server.AcceptNextPurchase = true;
+            pack.OnBuyButtonClick();
+            Assert.True(GameStart.RunUntil(() => Coins != coins + 1000, 600));
+            GameStart.RunUntil(() => false, 150);
+            Assert.Equal(coins + 1000 + 5000, Coins);
+            Assert.True(Game.IsInfiniteLives);
+            Assert.Equal(Coins.ToString(), bank.coins.text);
         }
 
         [Fact]
@@ -219,7 +242,9 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 600));
             var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
             GameStart.RunUntil(() => false, 60);
-            Assert.Matches("^00:00:(10|0[0-9])$", popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).First(t => t.StartsWith("00:")));
+            var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
+            Assert.Matches("^00:00:(10|0[0-9])$", texts.First(t => t.StartsWith("00:")));
+            Assert.Contains("Coins sale", texts);
 
             // Buying goes to the store, which answers unpaid: nothing is granted, the popup stays.
             int coins = Coins;

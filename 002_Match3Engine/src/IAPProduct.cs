@@ -3,10 +3,11 @@ using Products;
 
 /// <summary>
 /// A product sold for real money: its store key, USD price and the pack of game products it
-/// grants. It is built from store data (a bank product) or from a special offer; an offer
-/// product keeps the key of the product it replaces (PreviousKey), the key it is counted under in
-/// the purchase history (HistoryKey) and the offer version. The pack is built from the reward
-/// list when first asked for, through the IAP settings.
+/// grants. It is built from store data (a bank product, or an offer product when the data gives
+/// it no rewards: the place that sells it sets its pack, as the piggy bank does) or from a special
+/// offer; an offer product keeps the key of the product it replaces (PreviousKey), the key it is
+/// counted under in the purchase history (HistoryKey) and the offer version. The pack is built
+/// from the reward list when first asked for, through the IAP settings.
 /// </summary>
 public class IAPProduct
 {
@@ -19,6 +20,7 @@ public class IAPProduct
         HistoryKey = data.productKey;
         PriceUSD = data.price;
         _rewards = data.rewards ?? new List<RewardData>();
+        IsOfferProduct = _rewards.Count == 0;
     }
 
     public IAPProduct(ISpecialOfferProduct specialOfferProduct)
