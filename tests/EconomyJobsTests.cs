@@ -70,6 +70,12 @@ namespace Game.Tests
             Assert.True(GameUI.infinityLivesIcon.gameObject.activeSelf);
             Assert.False(GameUI.heartsCountTextElement.gameObject.activeSelf);
             Assert.Matches("^(60:00|59:5[0-9]|01:00:00|00:59:5[0-9])$", GameUI.heartsTimerTextElement.text);
+            // The hearts button shows the lives window with the time they have left.
+            GameUI.OnHeartsButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesPopup"), 300));
+            var livesPopup = UIMainController.Instance.GetWindow<UILivesPopup>("LivesPopup");
+            Assert.Matches("^Unlimited lives: (01:00:00|59:5[0-9]) left$", livesPopup.mainText.text);
+            livesPopup.CloseWindow();
 
             // Once the game's clock (the device's) is past their end, kept in the save, they are gone.
             StorageController.Instance.Progress.InfinityLivesFinishTime -= 3600;
@@ -81,22 +87,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Bank_AnUnpaidPurchaseGrantsNothingAPaidAndVerifiedOneGrantsItsCoinsOnce()
+        public void Bank_ShowsThePlayersCoinsAPackAndTheCoinBundlesAnUnpaidPurchaseGrantsNothingAPaidAndVerifiedOneGrantsItsContentsOnce()
         {
             StartToMap(online: true);
 
             GameUI.OnCoinsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             UIPackBankPopup bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
+            Assert.Equal(Coins.ToString(), bank.coins.text);
+            // The server's pack on the first page; the coin bundles, without the piggy bank's product, on the second.
+            UISpecialPack pack = UIMainController.Instance.GetWindow<UISpecialPack>("SpecialPackbank_pack");
+            Assert.Same(bank.pages[0].packsLayout.transform, pack.transform.parent);
+            Assert.True(pack.gameObject.activeSelf);
+            Assert.Equal(new[] { "coins_1" }, bank.pages[1].coinsContainer.GetAllItems().Keys);
             UIProductBase tile = bank.pages[1].coinsContainer.GetAllItems()["coins_1"];
             Assert.Equal("1000", tile.coinsTextElement.text);
             int coins = Coins;
 
             // The store answers unpaid: the wait screen closes over the bank, and nothing is granted.
-            tile.OnButtonClick();
+            pack.OnBuyButtonClick();
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.True(GameStart.WindowOpen("BankPopup"));
             Assert.Equal(coins, Coins);
+            Assert.False(Game.IsInfiniteLives);
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
 
             // Paid, and accepted by the server's purchase check: the coins come once, the purchase is booked.
@@ -108,25 +121,36 @@ namespace Game.Tests
             Assert.Equal(coins + 1000, Coins);
             Assert.Equal(1, StorageController.Instance.IAPHistory.GetProductPurchasesCount(tile.Origin));
             Assert.Contains("purchase.verification", Server.Requests);
+
+            // The pack, paid and accepted: its coins and its hour of unlimited lives, once; the label follows.
+            Billing.NextPurchasePaid = true;
+            Server.AcceptNextPurchase = true;
+            pack.OnBuyButtonClick();
+            Assert.True(GameStart.RunUntil(() => Coins != coins + 1000, 600));
+            GameStart.RunUntil(() => false, 150);
+            Assert.Equal(coins + 1000 + 5000, Coins);
+            Assert.True(Game.IsInfiniteLives);
+            Assert.Equal(Coins.ToString(), bank.coins.text);
         }
 
         [Fact]
-        public void DailyBonus_TheFirstMapOfANewDayOffersTheDaysRewardAndGrantsItOnce()
+        public void DailyBonus_ANewPlayersFirstMapOfTheNextDayPlaysTheIntroThatOffersDayOnesRewardAndGrantsItOnce()
         {
             StartToMap(online: true);
-            // A player of the bonus's level who took the first day's reward yesterday (the game's
-            // clock is the device's, so the day before is written into the bonus's state).
+            // A new player (no bonus taken yet) of the bonus's level, first seen by it yesterday (the
+            // game's clock is the device's, so the day before is written into the bonus's state).
             DailyBonusController bonus = DailyBonusController.Instance;
+            Assert.Equal(0, bonus.day);
             StorageController.Instance.data.progressData.Match3Level = bonus.Settings.minimalLevel;
-            bonus.day = 2;
-            bonus.index = new System.Collections.Generic.List<int> { 0 };
             bonus.lastTime = DateTimeUtils.GetCurrentTime() - 86400;
 
-            // Back to the map (as from a level): the day's popup opens; taking it grants its coins once.
-            SceneLoader.Instance.LoadMainScene();
-            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("DailyBonusPopup"), 1200));
+            // The next launch: the map plays the bonus's intro cut-scene, which opens day 1's popup;
+            // taking it grants its coins once.
+            Relaunch();
+            bonus = DailyBonusController.Instance;
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyBonusPopup"), 1200));
             UIDailyBonusPopup popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
+            Assert.Equal("DailyBonus1", popup.PackName);
             int coins = Coins;
             popup.ApplyReward();
             GameStart.RunUntil(() => false, 120);
@@ -135,8 +159,9 @@ namespace Game.Tests
             GameStart.RunUntil(() => false, 60);
 
             Assert.Equal(coins + popup.GiftsPack.Products[0].Count, Coins);
-            Assert.Equal(3, bonus.day);
+            Assert.Equal(2, bonus.day);
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
+            Assert.False(Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning);
         }
 
         [Fact]
@@ -217,7 +242,9 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 600));
             var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
             GameStart.RunUntil(() => false, 60);
-            Assert.Matches("^00:00:(10|0[0-9])$", popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).First(t => t.StartsWith("00:")));
+            var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
+            Assert.Matches("^00:00:(10|0[0-9])$", texts.First(t => t.StartsWith("00:")));
+            Assert.Contains("Coins sale", texts);
 
             // Buying goes to the store, which answers unpaid: nothing is granted, the popup stays.
             int coins = Coins;
