@@ -139,6 +139,7 @@ namespace Game.Tests
             // Skipping the stars task costs 50 coins, which is what the coins task asks for.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             ((UIDailySubTaskPopup)spendStars.GetSpecialEventPopup()).OnPlayButtonClick();
+            Assert.Equal(0, spendStars.Progress); // coins spent are no stars spent
             Assert.True(GameStart.RunUntil(() => !daily.RuntimeActiveTasks.Any(x => ReferenceEquals(x, spendStars)), 60), "the skipped task stayed");
             Assert.Equal(coins - 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(spendCoins.IsDone());

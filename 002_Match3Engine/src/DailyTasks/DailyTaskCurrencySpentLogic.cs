@@ -11,7 +11,7 @@ namespace DailyTasks
 
 
 		/// <summary>
-		/// Not checked in the handler, so a change in any currency type counts.
+		/// Only a change in this currency type counts.
 		/// </summary>
 		[SerializeField] private SoftCurrencyType _currenyType;
 
@@ -28,7 +28,7 @@ namespace DailyTasks
 
 		private void OnCurrencyChanged(SoftCurrencyType currencyType, ValueChangedArgs<int> value)
 		{
-			if (eventItem.Progress >= eventItem.MaxProgress)
+			if (eventItem.Progress >= eventItem.MaxProgress || currencyType != _currenyType)
 			{
 				return;
 			}
