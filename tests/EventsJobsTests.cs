@@ -284,10 +284,25 @@ namespace Game.Tests
             teams.JoinTeam(501);
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
 
-            // The won level's 10 points go to the team: the server adds them to Ann's.
-            WinTheFirstLevel();
+            // The won level's 10 points go to the team: the server adds them to Ann's. The chest's notification
+            // takes the rise without an exception, so the level's end runs on to the offers and the level-completed handlers.
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
+            bool completed = false;
+            GameController.Instance.OnMatch3Completed += won => completed = won;
+            Application.logMessageReceived += log;
             var part = chest.GetPart<TeamsChestPart>();
-            Assert.True(GameStart.RunUntil(() => part.Id == "chest_1", 300), "the team chest's tournament was not taken");
+            try
+            {
+                WinTheFirstLevel();
+                Assert.True(GameStart.RunUntil(() => part.Id == "chest_1", 300), "the team chest's tournament was not taken");
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+            Assert.Empty(exceptions);
+            Assert.True(completed, "the level-completed handlers did not run");
             Assert.Equal(40, part.Scores);
             Assert.Equal(10, part.IndividualScore);
 

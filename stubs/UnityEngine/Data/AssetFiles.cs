@@ -4,7 +4,7 @@
 //   ScriptableObject  the JSON file P.json or P.asset.json: CreateInstance + JsonUtility.FromJsonOverwrite;
 //                     a "$type" member names the class when the caller asks for a base class
 //   GameObject or a component   P.prefab.json if present: {"ComponentClass": {its fields}, ...} built as a
-//                     prefab (a field given as null stays empty, as Unity's None; "$complete": true: it holds
+//                     prefab (a field given as null stays empty, as Unity's None, in a nested value too; "$complete": true: it holds
 //                     only these components, none is added when asked for; "$children": [Resources paths of
 //                     prefab data files] built as its children, which its fields naming those paths refer to,
 //                     as a prefab's objects do in Unity); else a blank placeholder
@@ -160,8 +160,7 @@ namespace UnityEngine.StandIn
                         if (p.Value.ValueKind == JsonValueKind.Object)
                         {
                             JsonUtility.FromJsonOverwrite(p.Value.GetRawText(), c);
-                            foreach (JsonProperty field in p.Value.EnumerateObject())
-                                if (field.Value.ValueKind == JsonValueKind.Null) givenNull.Add(field.Name);
+                            NullFields(p.Value, "", givenNull);
                         }
                         Placeholders.Fill(c, go, 0, givenNull);
                     }
@@ -176,6 +175,14 @@ namespace UnityEngine.StandIn
             {
                 Engine.Resume();
             }
+        }
+
+        // The fields a data object sets to null, those inside a [Serializable] field as "field.name".
+        static void NullFields(JsonElement data, string prefix, List<string> givenNull)
+        {
+            foreach (JsonProperty field in data.EnumerateObject())
+                if (field.Value.ValueKind == JsonValueKind.Null) givenNull.Add(prefix + field.Name);
+                else if (field.Value.ValueKind == JsonValueKind.Object) NullFields(field.Value, prefix + field.Name + ".", givenNull);
         }
 
         // The assets under a folder, as relative paths (a data file's ".json" left out: "X.asset.json" is "X.asset").

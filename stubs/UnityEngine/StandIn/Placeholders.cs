@@ -28,7 +28,7 @@ namespace UnityEngine.StandIn
             Fill(target, owner, depth, 0, null);
         }
 
-        // As above, but the fields a data file sets to null (None, in Unity's terms) stay empty.
+        // As above, but the fields a data file sets to null (None, in Unity's terms) stay empty, nested ones too.
         internal static void Fill(object target, GameObject owner, int depth, ICollection<string> givenNull)
         {
             Fill(target, owner, depth, 0, givenNull);
@@ -57,7 +57,7 @@ namespace UnityEngine.StandIn
                     }
                     else if (nesting < 3 && t.IsClass && t != typeof(string) && !t.IsArray && !SerializedFields.IsList(t))
                     {
-                        Fill(f.GetValue(target), owner, depth, nesting + 1);
+                        Fill(f.GetValue(target), owner, depth, nesting + 1, Under(givenNull, f.Name));
                     }
                 }
             }
@@ -65,6 +65,16 @@ namespace UnityEngine.StandIn
             {
                 Engine.Resume();
             }
+        }
+
+        // The fields inside a [Serializable] field that a data file sets to null (given as "field.name").
+        static List<string> Under(ICollection<string> givenNull, string field)
+        {
+            if (givenNull == null) return null;
+            List<string> under = new List<string>();
+            foreach (string name in givenNull)
+                if (name.StartsWith(field + ".", StringComparison.Ordinal)) under.Add(name.Substring(field.Length + 1));
+            return under;
         }
 
         // A field of a component type that the object itself or one of its parents holds refers to that
