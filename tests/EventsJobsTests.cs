@@ -16,12 +16,17 @@ namespace Game.Tests
     {
         static UIMainController UI => UIMainController.Instance;
 
-        static T Tab<T>(TabGroup group, string name) where T : Component
+        // The map's team icon (on the game UI's bottom-left anchor): with no team it opens the teams' info popup,
+        // whose button opens the team window at its first tab, the teams by rank.
+        static UILeadersTab OpenTheTeamWindowFromTheMap()
         {
-            // The window prefab's tabs (its data lists no "$children" for them).
-            var tab = Host.CreateRoot(name, typeof(RectTransform), typeof(T)).GetComponent<T>();
-            tab.transform.SetParent(group.transform, false);
-            return tab;
+            UI.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIMainTeamIcon>(true).OnClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamInfoPopup"), 300), "the team icon opened no popup");
+            UI.GetWindow<UITeamInfoPopup>("TeamInfoPopup").OnJoinButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
+            var leaders = UI.GetWindow<UITeamWindow>("TeamWindow").GetComponentInChildren<UILeadersTab>();
+            Assert.True(GameStart.RunUntil(() => leaders.UITeams.Count > 0, 300), "no teams by rank");
+            return leaders;
         }
 
         [Fact]
@@ -30,29 +35,40 @@ namespace Game.Tests
             StartToMap(online: true);
             TeamsController teams = GameController.Instance.TeamsController;
             var window = UI.GetWindow<UITeamWindow>("TeamWindow");
-            var search = Tab<UISearchTab>(window.mainTeamTab.NoTeamGroup, "Search");
-            search.baseWindow = window;
-            var myTeam = Tab<UIMyTeamTab>(window.mainTeamTab.InTeamGroup, "MyTeam");
-            window.OpenWindow();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
+            OpenTheTeamWindowFromTheMap().OnOpenSearchButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamSearchPopup"), 300));
+            UISearchTab search = UI.GetWindow<UITeamSearchPopup>("TeamSearchPopup").searchBoard;
             search.GetComponentInChildren<TMP_InputField>(true).text = "lion";
             search.OnSearchButtonClick();
             Assert.True(GameStart.RunUntil(() => search.UITeams.Count > 0, 300));
             UITeamItem lions = search.UITeams.Single();
             Assert.Equal("Lions", lions.Origin.Name);
 
+            // Joining closes the search; the team window comes back on the team's members.
             lions.OnJoinButtonClick();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
             Assert.Equal(501, teams.CurrentTeam.Id);
-            Assert.Equal(2, teams.CurrentTeam.MemberItems.Count);
-            Assert.Contains(teams.CurrentTeam.MemberItems, m => m.Name == "Ann" && m.Level == 40);
+            var members = window.GetComponentInChildren<UIMyTeamViewTab>(true);
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow") && members.isActiveAndEnabled && members.UITeamMembers.Count == 2, 300));
+            Assert.False(GameStart.WindowOpen("TeamSearchPopup"));
+            Assert.Contains(members.UITeamMembers, m => m.Origin.Name == "Ann" && m.Origin.Level == 40);
+
+            // The chat tab: an empty message is refused with a hint, a written one reaches the team's chat.
+            window.mainTeamTab.InTeamGroup.OpenTab("chat");
+            var chat = window.GetComponentInChildren<UIChatTab>();
+            chat.OnSendChatMessageButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("HintPopup"), 60), "an empty message got no hint");
+            chat.GetComponentInChildren<TMP_InputField>().text = "Hello, Lions";
+            chat.OnSendChatMessageButtonClick();
+            Assert.True(GameStart.RunUntil(() => chat.UIMessages.Any(m => m.Origin.Text == "Hello, Lions"), 300), "the message is not in the chat");
 
             // Leaving, confirmed in its popup: the team chat is told (as it was of the joining), then the team is left.
-            myTeam.OnLeaveTeamButtonClick();
+            window.mainTeamTab.InTeamGroup.OpenTab("myteam");
+            window.GetComponentInChildren<UIMyTeamTab>().OnLeaveTeamButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamLeaveServicePopup"), 300));
             UI.GetWindow<UITeamLeaveServicePopup>("TeamLeaveServicePopup").OnAcceptButtonClick();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam == null, 300), "still in the team after leaving");
-            Assert.Equal(new[] { "team.chat.send", "team.chat.send", "team.exit" }, Server.Requests.Where(x => x == "team.chat.send" || x == "team.exit"));
+            Assert.Equal(new[] { "team.chat.send", "team.chat.send", "team.chat.send", "team.exit" }, Server.Requests.Where(x => x == "team.chat.send" || x == "team.exit"));
             Assert.Equal(0, StorageController.Instance.data.progressData.teamData.teamId);
         }
 
@@ -61,24 +77,38 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             TeamsController teams = GameController.Instance.TeamsController;
-            var window = UI.GetWindow<UITeamWindow>("TeamWindow");
-            var create = Tab<UICreateTeamTab>(window.mainTeamTab.NoTeamGroup, "Create");
-            create.parent = window;
-            window.OpenWindow();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
-            create.GetComponentsInChildren<TMP_InputField>(true)[0].text = "Owls";
+            OpenTheTeamWindowFromTheMap().OnCreateTeamButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamCreatePopup"), 300));
+            UICreateTeamTab create = UI.GetWindow<UITeamCreatePopup>("TeamCreatePopup").createTab;
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
 
-            // Below the lowest level a team may ask of its members, the game refuses.
+            // A team without a name is refused with a hint; so is one below the lowest level a team may ask of its members.
+            create.OnCreateTeamButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("HintPopup"), 60), "a nameless team got no hint");
+            create.GetComponentsInChildren<TMP_InputField>(true)[0].text = "Owls";
             create.OnCreateTeamButtonClick();
             GameStart.RunUntil(() => false, 30);
             Assert.DoesNotContain("team.create", Server.Requests);
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
-            // The player reaches level 35 (set in the save: no level play here).
+            // The player reaches level 35 (set in the save: no level play here); the team costs its price.
             StorageController.Instance.data.progressData.Match3Level = 35;
             create.OnCreateTeamButtonClick();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after creating one");
             Assert.Equal("Owls", teams.CurrentTeam.Name);
             Assert.True(teams.IsCreater());
+            Assert.Equal(coins - 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+
+            // Its leader renames it in the edit popup, from the team's tab.
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
+            UI.GetWindow<UITeamWindow>("TeamWindow").GetComponentInChildren<UIMyTeamTab>().OnEditTeamButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamEditPopup"), 300));
+            var edit = (UIMyTeamEditTab)UI.GetWindow<UITeamEditPopup>("TeamEditPopup").createTab;
+            TMP_InputField name = edit.GetComponentsInChildren<TMP_InputField>(true)[0];
+            Assert.Equal("Owls", name.text);
+            name.text = "Night Owls";
+            edit.OnSaveTeamButtonClick();
+            Assert.True(GameStart.RunUntil(() => teams.CurrentTeam.Name == "Night Owls" && GameStart.WindowOpen("TeamWindow"), 300), "the team was not renamed");
         }
 
         [Fact]
