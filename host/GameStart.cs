@@ -29,9 +29,9 @@ public static class GameStart
     public static void Register()
     {
         Host.RegisterScene(SplashScene, BuildSplashScreen);
-        Host.RegisterScene(GameConstants.MAIN_SCENE, BuildMainScene);
-        // A second location (Scenes/SafariScene), laid out as the town map.
-        Host.RegisterScene("SafariScene", BuildMainScene);
+        Host.RegisterScene(GameConstants.MAIN_SCENE, () => BuildMainScene("SafariScene"));
+        // A second location (Scenes/SafariScene), laid out as the town map, its signpost back to the town.
+        Host.RegisterScene("SafariScene", () => BuildMainScene(GameConstants.MAIN_SCENE));
         Host.RegisterScene(Match3Scene, BuildMatch3Scene);
     }
 
@@ -41,7 +41,7 @@ public static class GameStart
     {
         Host.CreateRoot<SceneLoader>().scenesSettings = Resources.Load<ScenesArraySO>("Scenes/ScenesSettings");
         // The managers that outlive scene changes share the GameController's object, which it
-        // keeps through scene loads. No building is being placed when the game starts.
+        // keeps through scene loads.
         Object.Instantiate(Resources.Load<GameObject>("Scenes/GameController")).name = "GameController";
         Host.CreateRoot<AssetBundlesLoader>();
         // The updater starts disabled; GameServer enables it once it has something to check.
@@ -68,9 +68,9 @@ public static class GameStart
         logo.OnFinish.AddListener(() => s_LogoPlayed = true);
     }
 
-    // The town map: its camera, its art, and the UI preloader that opens the main window once the
-    // game is ready.
-    static void BuildMainScene()
+    // The town map: its camera, its art, the signpost to the other location, and the UI preloader
+    // that opens the main window once the game is ready.
+    static void BuildMainScene(string signpostTo)
     {
         GameObject camera = Object.Instantiate(Resources.Load<GameObject>("Scenes/Main Camera"));
         camera.name = "Main Camera";
@@ -80,11 +80,21 @@ public static class GameStart
         GameObject fountain = Object.Instantiate(Resources.Load<GameObject>("Scenes/Fountain"));
         fountain.GetComponent<BuildingInteract>().targetBuilding = fountain.GetComponent<BuildingGameObject>();
         fountain.GetComponent<LocationAssetPart>().buildings.Add(fountain.GetComponent<BuildingGameObject>());
-        // Two plots for business buildings (they join the BuildManager once the game is ready).
-        Host.CreateRoot<BuildZone>("Plot").id = 1;
+        // The map's business manager (no building being placed) with its two plots, which it
+        // collects as it wakes; it goes with the map, and the next map brings its own.
+        GameObject builder = Object.Instantiate(Resources.Load<GameObject>("Scenes/BuildManager"));
+        builder.name = "BuildManager";
+        BuildZone plot = Host.CreateRoot<BuildZone>("Plot");
+        plot.id = 1;
+        plot.transform.SetParent(builder.transform, false);
         BuildZone plot2 = Host.CreateRoot<BuildZone>("Plot2");
         plot2.id = 2;
+        plot2.transform.SetParent(builder.transform, false);
         plot2.transform.position = new Vector3(6, 0, 0);
+        // The signpost to the other location: a button on the map.
+        SceneButton signpost = Host.CreateRoot("Signpost", typeof(RectTransform), typeof(Image), typeof(Button), typeof(SceneButton))
+            .GetComponent<SceneButton>();
+        signpost.GetComponent<Button>().onClick.AddListener(() => signpost.LoadScene(signpostTo));
         Host.CreateRoot<UIScenePreloader>().preloadPrefabs = new[] { UIConstants.WINDOW_GAME_UI };
     }
 
