@@ -27,12 +27,15 @@ public class ToggleTabGroup : TabGroup
 		}
 	}
 
+	/// <summary>
+	/// Afterwards only the open tab's toggle is on, also when the tab asked for stayed closed.
+	/// </summary>
 	public override void OpenTab(int index)
 	{
 		base.OpenTab(index);
-		if (index == currentTabIndex && index >= 0 && index < toggles.Count && !toggles[index].isOn)
+		for (int i = 0; i < toggles.Count; i++)
 		{
-			toggles[index].isOn = true;
+			toggles[i].SetIsOnWithoutNotify(i == currentTabIndex);
 		}
 	}
 
