@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
+using NewJournal;
 using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
 using UnityEngine.StandIn;
@@ -123,6 +124,10 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => !actions.IsRunning, 600));
             Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(Quest.State.Building, task.Quest.Status);
+
+            // The unlock is kept: a new launch finds the lions' area open.
+            Relaunch();
+            Assert.True(GameController.Instance.Journal.GetAnimalArea("lions").Unlocked);
         }
 
         [Fact]
@@ -217,11 +222,11 @@ namespace Game.Tests
             var shop = global::Shop.ShopController.Instance;
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
-            // The shop as the journal's tab shows it: one tab a pack type; the gold fountain for
-            // sale, the marble one locked until the fountain's quest is done.
-            UIShopTypeContainer types = ShopTab();
-            types.UpdateContainer();
-            var rows = types.itemContainer.GetComponentsInChildren<global::Shop.UIShopItem>().Where(x => x.Origin != null).ToArray();
+            // Once the shop tutorial has opened the shop, the journal's Shop tab shows one tab a
+            // pack type: the gold fountain for sale, the marble one locked until the fountain's
+            // quest is done.
+            shop.isAvailable = true;
+            global::Shop.UIShopItem[] rows = ShopRows();
             Assert.Equal(new[] { "fountain_gold", "fountain_marble" }, rows.Select(x => x.Origin.key));
             Assert.True(rows[0].unlockedStatus.gameObject.activeSelf && rows[1].lockedStatus.gameObject.activeSelf);
             Assert.Equal("500", rows[0].prices[0].priceText.text);
@@ -234,37 +239,50 @@ namespace Game.Tests
 
             // With enough coins the fountain shows the gold skin; accepting buys it.
             GameController.Instance.AddCurrency(300, SoftCurrencyType.Coins);
-            Assert.True(Pointer.Click(rows[0].prices[0].button.gameObject));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuildingShop"), 300));
-            Assert.Equal("fountain_gold", fountain.CurrentSkin);
-            UI.GetWindow<UICustomizeBuildingShopWindow>("CustomizeBuildingShop").OnAcceptButtonClick();
-            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
+            BuyFromTheShop(rows[0], "fountain_gold");
             Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(global::Shop.Status.bought, shop.shopItems[0].status);
             Assert.True(fountain.SkinOptions["fountain_gold"].Purchased);
+
+            // The fountain's quest done (its free stone skin taken, and finished), the marble one
+            // is for sale for 800 coins, and bought.
+            OpenJournalTab<UIQuestTab>("Quests");
+            UIQuestElement task = JournalTask("q_fountain");
+            task.OnButtonCompleteClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 600));
+            UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick();
+            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            task.OnButtonFinishClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
+            GameController.Instance.AddCurrency(700, SoftCurrencyType.Coins);
+            rows = ShopRows();
+            Assert.True(rows[1].unlockedStatus.gameObject.activeSelf);
+            BuyFromTheShop(rows[1], "fountain_marble");
+            Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(fountain.SkinOptions["fountain_marble"].Purchased);
 
             // The purchase is kept: a new launch finds the item bought.
             Relaunch();
             Assert.Equal(global::Shop.Status.bought, global::Shop.ShopController.Instance.shopItems[0].status);
         }
 
-        // The shop tab's list (no data gives it as "$children"): type tabs, the item list,
-        // and an item row with its one price button.
-        static UIShopTypeContainer ShopTab()
+        // The item rows of the journal's Shop tab, which the player opens.
+        static global::Shop.UIShopItem[] ShopRows()
         {
-            int depth = Host.PlaceholderDepth;
-            Host.PlaceholderDepth = 5;
-            var types = Host.CreateRoot("Shop", typeof(RectTransform), typeof(UIShopTypeContainer)).GetComponent<UIShopTypeContainer>();
-            Host.PlaceholderDepth = depth;
-            global::Shop.UIShopItem row = types.itemContainer.elementTemplate;
-            UIPrice price = new GameObject("Price", typeof(RectTransform)).AddComponent<UIPrice>();
-            price.transform.SetParent(row.transform, false);
-            price.button = new GameObject("Button", typeof(RectTransform)).AddComponent<UnityEngine.UI.Button>();
-            price.button.transform.SetParent(price.transform, false);
-            price.priceText = new GameObject("Text", typeof(RectTransform)).AddComponent<TMPro.TextMeshProUGUI>();
-            price.icon = price.button.gameObject.AddComponent<UnityEngine.UI.Image>();
-            row.prices = new[] { price };
-            return types;
+            UIShopTypeContainer types = OpenJournalTab<UIShopTab>("Shop").Shop;
+            return types.itemContainer.GetComponentsInChildren<global::Shop.UIShopItem>().Where(x => x.Origin != null).ToArray();
+        }
+
+        // The player presses the row's price: the fountain shows the skin, and accepting buys it.
+        static void BuyFromTheShop(global::Shop.UIShopItem row, string skin)
+        {
+            Assert.True(Pointer.Click(row.prices[0].button.gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuildingShop"), 300));
+            Assert.Equal(skin, GameController.Instance.Locations.GetBuildingByName("fountain").CurrentSkin);
+            UI.GetWindow<UICustomizeBuildingShopWindow>("CustomizeBuildingShop").OnAcceptButtonClick();
+            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
         }
 
         [Fact]
@@ -315,9 +333,8 @@ namespace Game.Tests
             StartToMap(online: true);
 
             // The map's signpost takes the player to the safari, which then loads as the map.
-            Host.CreateRoot<SceneButton>().LoadScene("SafariScene");
-            Assert.True(GameStart.RunUntil(() => SceneLoader.Instance.MainSceneSettings.sceneName == "SafariScene"
-                && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "SafariScene" && GameStart.MapUp(), 1800));
+            GoByTheSignpost("SafariScene");
+            Assert.Equal("SafariScene", SceneLoader.Instance.MainSceneSettings.sceneName);
             Assert.Equal("SafariScene", StorageController.Instance.data.progressData.s);
             Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("ZooScene").isLoaded);
 
@@ -342,9 +359,11 @@ namespace Game.Tests
             Business.BusinessItem cafe = builder.GetItemById("cafe");
             Assert.Equal(Business.BusinessItem.State.Available, cafe.CurrentState);
 
-            // The store's row: Buy puts the cafe on the first free plot and asks to confirm.
-            var row = Host.CreateRoot<Business.UIBusinessItem>("CafeRow");
-            row.Origin = cafe;
+            // Once the business tutorial has opened building, the journal's Business tab lists
+            // the cafe; its Buy puts the cafe on the first free plot and asks to confirm.
+            builder.available = true;
+            UIBusinessTab tab = OpenJournalTab<UIBusinessTab>("Business");
+            Business.UIBusinessItem row = tab.Store.GetItemById("cafe");
             row.OnBuyButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuildWindow"), 300));
             Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -355,12 +374,21 @@ namespace Game.Tests
             Assert.False(builder.FindBuildZoneByID(1).empty);
 
             // Collecting before its second is up gives nothing; after it, the 25 coins it earns.
+            OpenJournalTab<UIBusinessTab>("Business");
             row.OnActionButtonClick();
             Assert.Equal(200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(GameStart.RunUntil(() => cafe.Ready(), 300));
             row.OnActionButtonClick();
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(cafe.Ready());
+            UI.GetWindow("Journal").CloseWindow();
+
+            // To the safari and back: the town's map comes with its own plots, the cafe on the first.
+            GoByTheSignpost("SafariScene");
+            GoByTheSignpost("ZooScene");
+            builder = GameController.Instance.BuildManager;
+            cafe = builder.GetItemById("cafe");
+            Assert.Equal(1, cafe.BuildZoneID);
 
             // A long press on the cafe picks it up; the next plot and Confirm move it there, for free.
             GameObject building = cafe.BusinessBuilding.gameObject;
@@ -373,6 +401,25 @@ namespace Game.Tests
             Assert.Equal(new Vector3(6, 0, 0), building.transform.position);
             Assert.True(builder.FindBuildZoneByID(1).empty);
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+        }
+
+        // The player opens the journal and presses the tab's toggle.
+        static T OpenJournalTab<T>(string id) where T : MonoBehaviour, ITab
+        {
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            var tabs = (ToggleTabGroup)UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
+            var tab = (T)tabs.GetTab(id);
+            Pointer.Click(tabs.GetToggleByTab(tab).gameObject);
+            Assert.True(tab.IsOpened);
+            return tab;
+        }
+
+        // The player presses the map's signpost and waits for the other location's map.
+        static void GoByTheSignpost(string scene)
+        {
+            Assert.True(Pointer.Click(UnityEngine.Object.FindObjectOfType<SceneButton>().gameObject));
+            Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene && GameStart.MapUp(), 1800));
         }
 
         [Fact]
