@@ -101,10 +101,12 @@ namespace Game.Tests
         /// <summary>
         /// The player leaves (the app pauses and saves) and starts the game again on the same device:
         /// the saves folder and the game server stand-in are kept, the rest as in StartToMap.
+        /// whileAway is what happens elsewhere (another device, say) while the game is closed.
         /// </summary>
-        protected static void Relaunch()
+        protected static void Relaunch(Action whileAway = null)
         {
             GameStart.Pause();
+            whileAway?.Invoke();
             Host.Reset();
             ResetGameStatics();
             if (Server != null) LocalServerFixture.PointAt(Server.BaseUrl);

@@ -27,11 +27,11 @@ namespace Game.Tests
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.DoesNotContain("progressData", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data.json")));
 
-            // Another device on the same account saves level 9; on the next start the game asks,
-            // and the player takes the server's save.
-            AnotherDeviceSaves(level: 9);
+            // While the game is closed, another device on the same account saves level 9; on the
+            // next start the game asks, and the player takes the server's save.
             int asked = 0;
             string serverLevelShown = null;
+            bool takeServer = true;
             Action player = () =>
             {
                 if (!GameStart.WindowOpen("SavesResolverWindow")) return;
@@ -39,21 +39,34 @@ namespace Game.Tests
                 if (resolver.askForSavesResolvePopup.IsWindowVisible()) return;
                 asked++;
                 serverLevelShown = resolver.serverLevelText.text;
-                resolver.SelectServerSaves();
+                if (takeServer) resolver.SelectServerSaves();
+                else resolver.SelectCurrentGame();
                 Pointer.Click(resolver.askForSavesResolvePopup.selectButton.gameObject);
             };
             Host.Updating += player;
             try
             {
-                Relaunch();
+                Relaunch(whileAway: () => AnotherDeviceSaves(level: 9));
                 Assert.Equal(1, asked);
                 Assert.Equal("9", serverLevelShown);
                 Assert.Equal(9, GameController.Instance.GetMatch3Level());
                 Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
+                // In the same session the other device saves level 12. This device's next save (the
+                // player leaves the app for a moment) is refused, the game asks again, and this time
+                // the player keeps the device's save.
+                AnotherDeviceSaves(level: 12);
+                takeServer = false;
+                Host.Pause(true);
+                Host.Pause(false);
+                Assert.True(GameStart.RunUntil(() => asked == 2 && !GameStart.WindowOpen("SavesResolverWindow"), 600));
+                Assert.Equal("12", serverLevelShown);
+                GameStart.RunUntil(() => false, 60);
+                Assert.Equal(9, GameController.Instance.GetMatch3Level());
+
                 // The choice is kept: the next start asks nothing.
                 Relaunch();
-                Assert.Equal(1, asked);
+                Assert.Equal(2, asked);
                 Assert.Equal(9, GameController.Instance.GetMatch3Level());
             }
             finally
@@ -68,7 +81,7 @@ namespace Game.Tests
         {
             using var http = new HttpClient();
             string token = GlobalStorageController.Instance.LocalStorage.GetGameToken();
-            http.DefaultRequestHeaders.Add("Authorization", "Session " + Post(http, "link.login", "{\"token\":\"" + token + "\"}")["session"]);
+            http.DefaultRequestHeaders.Add("Authorization", "Session " + Post(http, "link.login", "{\"token\":\"" + token + "\",\"device\":\"another-device\"}")["session"]);
             JsonNode loaded = Post(http, "state.load", "{}");
             JsonNode state = loaded["state"];
             state["progressData"]["Match3Level"] = level;

@@ -25,8 +25,8 @@ public class UISavesResolver : UIPopupWindow
 
 	public UIAskForSavesResolvePopup askForSavesResolvePopup;
 	/// <summary>
-	/// Each call adds another listener to the shared select button and another close handler, so
-	/// opening the confirmation twice invokes the callback twice.
+	/// The shared select button holds only the current choice; each call also adds another close
+	/// handler, which shows the comparison data again.
 	/// </summary>
 	public void SelectCurrentGame()
 	{
@@ -37,6 +37,7 @@ public class UISavesResolver : UIPopupWindow
 			askForSavesResolvePopup.CloseWindow();
 			CloseWindow();
 		};
+		askForSavesResolvePopup.selectButton.onClick.RemoveAllListeners();
 		askForSavesResolvePopup.selectButton.onClick.AddListener(selectAction);
 		askForSavesResolvePopup.ActivateSavePanelLocal(true, currentCoinsText.text, currentLevelText.text);
 		askForSavesResolvePopup.OpenWindow();
@@ -57,6 +58,7 @@ public class UISavesResolver : UIPopupWindow
 			askForSavesResolvePopup.CloseWindow();
 			CloseWindow();
 		};
+		askForSavesResolvePopup.selectButton.onClick.RemoveAllListeners();
 		askForSavesResolvePopup.selectButton.onClick.AddListener(selectAction);
 		askForSavesResolvePopup.ActivateSavePanelServer(true, serverCoinsText.text, serverLevelText.text);
 		askForSavesResolvePopup.OpenWindow();

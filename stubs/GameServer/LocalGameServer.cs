@@ -22,7 +22,9 @@ namespace GameServerStandIn
     {
         class Player
         {
-            public string Id, Token, Session, Name;
+            public string Id, Token, Name;
+            // One session a device (the device id the login sends): a login ends only that device's earlier session.
+            public readonly Dictionary<string, string> Sessions = new Dictionary<string, string>();
             public JsonNode State;
             public long SaveDate;
             public string TeamId;
@@ -84,9 +86,10 @@ namespace GameServerStandIn
             {
                 var player = new Player
                 {
-                    Id = p["id"].ToString(), Token = p["token"].ToString(), Session = p["session"]?.ToString(), Name = p["name"]?.ToString(),
+                    Id = p["id"].ToString(), Token = p["token"].ToString(), Name = p["name"]?.ToString(),
                     State = p["state"]?.DeepClone(), SaveDate = p["saveDate"].GetValue<long>(), TeamId = p["teamId"]?.ToString()
                 };
+                foreach (var session in p["sessions"]?.AsObject() ?? new JsonObject()) player.Sessions[session.Key] = session.Value.ToString();
                 foreach (var g in p["inbox"].AsArray()) player.Inbox.Add(g.DeepClone().AsObject());
                 foreach (var score in p["scores"].AsObject()) player.Scores[score.Key] = score.Value.GetValue<int>();
                 players[player.Id] = player;
@@ -104,7 +107,8 @@ namespace GameServerStandIn
                 foreach (var score in p.Scores) scores[score.Key] = score.Value;
                 list.Add(new JsonObject
                 {
-                    ["id"] = p.Id, ["token"] = p.Token, ["session"] = p.Session, ["name"] = p.Name, ["state"] = p.State?.DeepClone(),
+                    ["id"] = p.Id, ["token"] = p.Token, ["sessions"] = new JsonObject(p.Sessions.Select(x => KeyValuePair.Create(x.Key, (JsonNode)x.Value))),
+                    ["name"] = p.Name, ["state"] = p.State?.DeepClone(),
                     ["saveDate"] = p.SaveDate, ["teamId"] = p.TeamId,
                     ["inbox"] = new JsonArray(p.Inbox.Select(g => (JsonNode)g.DeepClone()).ToArray()), ["scores"] = scores
                 });
@@ -175,7 +179,7 @@ namespace GameServerStandIn
         {
             if (string.IsNullOrEmpty(authorization)) return null;
             var key = authorization.Substring(authorization.IndexOf(' ') + 1);
-            return players.Values.FirstOrDefault(p => p.Session == key || p.Token == key);
+            return players.Values.FirstOrDefault(p => p.Sessions.ContainsValue(key) || p.Token == key);
         }
 
         string Handle(string op, JsonObject body, Player player)
@@ -253,10 +257,10 @@ namespace GameServerStandIn
                 players[player.Id] = player;
             }
             else player = players.Values.First(p => p.Token == token);
-            player.Session = Guid.NewGuid().ToString("N");
+            string session = player.Sessions[body["device"]?.ToString() ?? ""] = Guid.NewGuid().ToString("N");
             return Ok(new JsonObject
             {
-                ["id"] = player.Id, ["token"] = player.Token, ["session"] = player.Session, ["reason"] = "",
+                ["id"] = player.Id, ["token"] = player.Token, ["session"] = session, ["reason"] = "",
                 ["ab"] = new JsonArray(), ["abEvents"] = new JsonArray(), ["isNewUser"] = isNew, ["ip"] = "127.0.0.1",
                 ["gdpr"] = false, ["maxLevels"] = data["maxLevels"]?.DeepClone() ?? new JsonArray()
             });
