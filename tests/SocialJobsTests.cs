@@ -148,6 +148,13 @@ namespace Game.Tests
             Assert.True(actions.ReadFromScriptableObject("welcome_mail", new Assets.Scripts.Quests.Quest()) && actions.DoStart());
             Assert.True(GameStart.RunUntil(() => badge.gameObject.activeSelf, 300));
 
+            // The player leaves once the cut-scene is over, the letter unopened: after the next
+            // start its badge shows again.
+            Assert.True(GameStart.RunUntil(() => !actions.IsRunning, 1200));
+            Relaunch();
+            badge = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.mailNotificationElement;
+            Assert.True(GameStart.RunUntil(() => badge.gameObject.activeSelf, 300));
+
             // Opened from the badge, it leaves the queue; taking its reward grants the coins and closes it.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             badge.OnGetMailButton();

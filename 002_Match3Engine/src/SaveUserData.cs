@@ -34,6 +34,7 @@ public class SaveUserData
     public DailyBonusData   dailyBonusData = new DailyBonusData();
     public CustomData       customData = new CustomData();
     public ReferralsData    referralsData = new ReferralsData();
+    public MailData         mailData = new MailData();
     
     /// <summary>
     /// The default scene wraps these same building and character objects, so both paths see one set
@@ -95,6 +96,7 @@ public class SaveUserData
         dailyBonusData.Update();
         customData.Update();
         referralsData.Update();
+        mailData.Update();
     }
     
     // методы нужно вызвать даже если сервисы не инициализированы, чтобы обновить их
@@ -122,6 +124,7 @@ public class SaveUserData
         dailyBonusData.Apply();
         customData.Apply();
         referralsData.Apply();
+        mailData.Apply();
     }
     
     public override string ToString()
