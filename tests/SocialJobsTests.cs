@@ -306,29 +306,38 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FacebookConnect_WithoutAConnectionToFacebookThePlayerStaysSignedOutAndIsTold()
+        public void FacebookConnect_TheButtonReachesTheSignInAndItsCancelLeavesThePlayerSignedOutWithNoReward()
         {
             StartToMap(online: true);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
+            int answers = 0;
+            bool signedIn = true;
 
-            // The game checks its connection to Facebook first; only loopback answers here.
+            // The game checks its connection to Facebook, whose site answers; the sign-in opens
+            // over its background window and the player cancels it.
+            FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
             settings.ClickFbButtonAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LostConnection"), 600));
-            Assert.Contains(UI.GetWindow("LostConnection").GetComponentsInChildren<TMP_Text>(), t => t.text.StartsWith("No connection to Facebook"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BackForFb"), 300));
+            Assert.True(GameStart.RunUntil(() => answers == 1 && !GameStart.WindowOpen("BackForFb"), 600));
+            Assert.False(signedIn);
             Assert.False(FacebookActions.IsFacebookLoggedIn());
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Log in");
-            Assert.False(GameStart.WindowOpen("BackForFb"));
+            Assert.False(GameStart.WindowOpen("LostConnection"));
 
-            // The sign-in popup's login button takes the same way.
-            UI.GetWindow("LostConnection").CloseWindow();
+            // The sign-in popup's login button (a login there would give coins) takes the same way.
             UIFacebookloginPopUp signIn = UI.GetWindow<UIFacebookloginPopUp>("FacebookSignIn");
             signIn.OpenWindow();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
+            FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
             signIn.FbLoginButtonAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LostConnection") && !GameStart.WindowOpen("FacebookSignIn"), 600));
+            Assert.True(GameStart.RunUntil(() => answers == 2 && !GameStart.WindowOpen("FacebookSignIn") && !GameStart.WindowOpen("BackForFb"), 600));
+            Assert.False(signedIn);
             Assert.False(FacebookActions.IsFacebookLoggedIn());
+            Assert.False(GameStart.WindowOpen("LostConnection"));
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         }
     }
 }

@@ -2,7 +2,8 @@
 // interfaces and delegates. It signs nobody in: Init completes, a login attempt comes back cancelled,
 // calls that need a signed-in user (Graph API, app requests, payments) come back with an error, and
 // the share dialog comes back cancelled. Callbacks arrive on the next frame, as the SDK's do. App
-// events are accepted and dropped.
+// events are accepted and dropped. Facebook's mobile site (m.facebook.com) answers with a blank page,
+// so a check of the connection to Facebook passes; the rest of the web stays out of reach.
 using System;
 using System.Collections.Generic;
 using SdkStandIn;
@@ -108,10 +109,12 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized { get; private set; }
 
-        // A host reset starts a new run of the app: the SDK is not initialised.
+        // A host reset starts a new run of the app: the SDK is not initialised. Facebook's mobile site
+        // answers from the SDK's first use.
         static FB()
         {
             UnityEngine.StandIn.Host.Resetting += () => IsInitialized = false;
+            UnityEngine.Networking.HttpBackend.StandInHosts["m.facebook.com"] = "<!DOCTYPE html><html><head><title>Facebook</title></head><body></body></html>";
         }
 
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;

@@ -1,8 +1,10 @@
 // Stand-in plumbing for UnityWebRequest and WWW (not a Unity type): runs one request on a background task with
 // HttpClient, or reads a local file (file:// URLs and plain paths). Only loopback hosts (127.0.0.1, localhost,
-// ::1) are contacted; any other host fails at once as a network error, as if unreachable. A refused connection is
-// a network error (response code 0); a timeout (seconds, 0 = none) or an abort ends the request with an error.
+// ::1) are contacted; a host that an SDK's stand-in serves itself (StandInHosts) answers with that stand-in's page;
+// any other host fails at once as a network error, as if unreachable. A refused connection is a network error
+// (response code 0); a timeout (seconds, 0 = none) or an abort ends the request with an error.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -46,6 +48,11 @@ namespace UnityEngine.Networking
             return true;
         }
 
+        // Outside hosts that an SDK's stand-in serves itself (host name -> its page, answered 200), as the Facebook
+        // stand-in does for its web host.
+        internal static readonly ConcurrentDictionary<string, string> StandInHosts =
+            new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         internal static Task<HttpResult> Start(string url, string method, byte[] body, IDictionary<string, string> headers,
             int timeoutSeconds, bool folderAllowed, CancellationToken abort)
         {
@@ -87,7 +94,14 @@ namespace UnityEngine.Networking
             }
             if (!uri.IsLoopback)
             {
-                Fail(r, "Cannot resolve destination host");
+                string page;
+                if (StandInHosts.TryGetValue(uri.Host, out page))
+                {
+                    r.responseCode = 200;
+                    r.data = System.Text.Encoding.UTF8.GetBytes(page);
+                }
+                else
+                    Fail(r, "Cannot resolve destination host");
                 return r;
             }
 
