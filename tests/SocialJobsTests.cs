@@ -280,9 +280,17 @@ namespace Game.Tests
             Assert.Equal("Zookeeper", GameController.Instance.GetUserInput("name"));
             Assert.Equal("2", GameController.Instance.GetUserInput("aid"));
 
+            // The settings show the player's id; its button copies it and says so for a while.
+            string id = GameServer.Instance.GetActualId;
+            Assert.False(string.IsNullOrEmpty(id));
+            Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "ID: " + id);
             settings.OnGetFbIdButtonClick();
-            Assert.Equal(GameServer.Instance.GetActualId, UniClipboard.GetText());
-            Assert.False(string.IsNullOrEmpty(UniClipboard.GetText()));
+            Assert.Equal(id, UniClipboard.GetText());
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CopyIDPopup"), 300));
+            Assert.Equal("Your ID " + id + " is copied.", UI.GetWindow<UICopyIDPopup>("CopyIDPopup").text.text);
+            GameStart.RunUntil(() => false, 60);
+            Assert.True(GameStart.WindowOpen("CopyIDPopup"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("CopyIDPopup") == "Closed", 300));
         }
 
         [Fact]
