@@ -311,6 +311,10 @@ namespace Game.Tests
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Connect");
             Assert.False(Assets.Scripts.Core.StorageController.Instance.Progress.GiveWIDGift);
             Assert.False(GameStart.WindowOpen("RewardPopup"));
+
+            // The gift a signed-up account gets is a pack of the game settings.
+            Products.ProductsPack gift = ResourceManager.GetGameSettings().dorberoIdReward;
+            Assert.Contains(gift.Products, p => p.Count > 0 && p.Source != null);
         }
 
         [Fact]
