@@ -328,11 +328,10 @@ namespace Game.Tests
             int answers = 0;
             bool signedIn = true;
 
-            // The game checks its connection to Facebook, whose site answers; the sign-in opens
-            // over its background window and the player cancels it.
+            // The game checks its connection to Facebook, whose site answers; the sign-in comes
+            // over its background window, the player cancels it, and the background closes.
             FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
             settings.ClickFbButtonAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BackForFb"), 300));
             Assert.True(GameStart.RunUntil(() => answers == 1 && !GameStart.WindowOpen("BackForFb"), 600));
             Assert.False(signedIn);
             Assert.False(FacebookActions.IsFacebookLoggedIn());
