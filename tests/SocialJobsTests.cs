@@ -27,11 +27,11 @@ namespace Game.Tests
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.DoesNotContain("progressData", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data.json")));
 
-            // Another device on the same account saves level 9; on the next start the game asks,
-            // and the player takes the server's save.
-            AnotherDeviceSaves(level: 9);
+            // While the game is closed, another device on the same account saves level 9; on the
+            // next start the game asks, and the player takes the server's save.
             int asked = 0;
             string serverLevelShown = null;
+            bool takeServer = true;
             Action player = () =>
             {
                 if (!GameStart.WindowOpen("SavesResolverWindow")) return;
@@ -39,21 +39,34 @@ namespace Game.Tests
                 if (resolver.askForSavesResolvePopup.IsWindowVisible()) return;
                 asked++;
                 serverLevelShown = resolver.serverLevelText.text;
-                resolver.SelectServerSaves();
+                if (takeServer) resolver.SelectServerSaves();
+                else resolver.SelectCurrentGame();
                 Pointer.Click(resolver.askForSavesResolvePopup.selectButton.gameObject);
             };
             Host.Updating += player;
             try
             {
-                Relaunch();
+                Relaunch(whileAway: () => AnotherDeviceSaves(level: 9));
                 Assert.Equal(1, asked);
                 Assert.Equal("9", serverLevelShown);
                 Assert.Equal(9, GameController.Instance.GetMatch3Level());
                 Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
+                // In the same session the other device saves level 12. This device's next save (the
+                // player leaves the app for a moment) is refused, the game asks again, and this time
+                // the player keeps the device's save.
+                AnotherDeviceSaves(level: 12);
+                takeServer = false;
+                Host.Pause(true);
+                Host.Pause(false);
+                Assert.True(GameStart.RunUntil(() => asked == 2 && !GameStart.WindowOpen("SavesResolverWindow"), 600));
+                Assert.Equal("12", serverLevelShown);
+                GameStart.RunUntil(() => false, 60);
+                Assert.Equal(9, GameController.Instance.GetMatch3Level());
+
                 // The choice is kept: the next start asks nothing.
                 Relaunch();
-                Assert.Equal(1, asked);
+                Assert.Equal(2, asked);
                 Assert.Equal(9, GameController.Instance.GetMatch3Level());
             }
             finally
@@ -68,7 +81,7 @@ namespace Game.Tests
         {
             using var http = new HttpClient();
             string token = GlobalStorageController.Instance.LocalStorage.GetGameToken();
-            http.DefaultRequestHeaders.Add("Authorization", "Session " + Post(http, "link.login", "{\"token\":\"" + token + "\"}")["session"]);
+            http.DefaultRequestHeaders.Add("Authorization", "Session " + Post(http, "link.login", "{\"token\":\"" + token + "\",\"device\":\"another-device\"}")["session"]);
             JsonNode loaded = Post(http, "state.load", "{}");
             JsonNode state = loaded["state"];
             state["progressData"]["Match3Level"] = level;
@@ -133,6 +146,13 @@ namespace Game.Tests
             // node; the letter's badge shows on the map.
             var actions = Assets.Scripts.Cutscene.ActionManager.Instance;
             Assert.True(actions.ReadFromScriptableObject("welcome_mail", new Assets.Scripts.Quests.Quest()) && actions.DoStart());
+            Assert.True(GameStart.RunUntil(() => badge.gameObject.activeSelf, 300));
+
+            // The player leaves once the cut-scene is over, the letter unopened: after the next
+            // start its badge shows again.
+            Assert.True(GameStart.RunUntil(() => !actions.IsRunning, 1200));
+            Relaunch();
+            badge = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.mailNotificationElement;
             Assert.True(GameStart.RunUntil(() => badge.gameObject.activeSelf, 300));
 
             // Opened from the badge, it leaves the queue; taking its reward grants the coins and closes it.
@@ -260,9 +280,17 @@ namespace Game.Tests
             Assert.Equal("Zookeeper", GameController.Instance.GetUserInput("name"));
             Assert.Equal("2", GameController.Instance.GetUserInput("aid"));
 
+            // The settings show the player's id; its button copies it and says so for a while.
+            string id = GameServer.Instance.GetActualId;
+            Assert.False(string.IsNullOrEmpty(id));
+            Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "ID: " + id);
             settings.OnGetFbIdButtonClick();
-            Assert.Equal(GameServer.Instance.GetActualId, UniClipboard.GetText());
-            Assert.False(string.IsNullOrEmpty(UniClipboard.GetText()));
+            Assert.Equal(id, UniClipboard.GetText());
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CopyIDPopup"), 300));
+            Assert.Equal("Your ID " + id + " is copied.", UI.GetWindow<UICopyIDPopup>("CopyIDPopup").text.text);
+            GameStart.RunUntil(() => false, 60);
+            Assert.True(GameStart.WindowOpen("CopyIDPopup"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("CopyIDPopup") == "Closed", 300));
         }
 
         [Fact]
@@ -283,32 +311,44 @@ namespace Game.Tests
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Connect");
             Assert.False(Assets.Scripts.Core.StorageController.Instance.Progress.GiveWIDGift);
             Assert.False(GameStart.WindowOpen("RewardPopup"));
+
+            // The gift a signed-up account gets is a pack of the game settings.
+            Products.ProductsPack gift = ResourceManager.GetGameSettings().dorberoIdReward;
+            Assert.Contains(gift.Products, p => p.Count > 0 && p.Source != null);
         }
 
         [Fact]
-        public void FacebookConnect_WithoutAConnectionToFacebookThePlayerStaysSignedOutAndIsTold()
+        public void FacebookConnect_TheButtonReachesTheSignInAndItsCancelLeavesThePlayerSignedOutWithNoReward()
         {
             StartToMap(online: true);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
+            int answers = 0;
+            bool signedIn = true;
 
-            // The game checks its connection to Facebook first; only loopback answers here.
+            // The game checks its connection to Facebook, whose site answers; the sign-in comes
+            // over its background window, the player cancels it, and the background closes.
+            FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
             settings.ClickFbButtonAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LostConnection"), 600));
-            Assert.Contains(UI.GetWindow("LostConnection").GetComponentsInChildren<TMP_Text>(), t => t.text.StartsWith("No connection to Facebook"));
+            Assert.True(GameStart.RunUntil(() => answers == 1 && !GameStart.WindowOpen("BackForFb"), 600));
+            Assert.False(signedIn);
             Assert.False(FacebookActions.IsFacebookLoggedIn());
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Log in");
-            Assert.False(GameStart.WindowOpen("BackForFb"));
+            Assert.False(GameStart.WindowOpen("LostConnection"));
 
-            // The sign-in popup's login button takes the same way.
-            UI.GetWindow("LostConnection").CloseWindow();
+            // The sign-in popup's login button (a login there would give coins) takes the same way.
             UIFacebookloginPopUp signIn = UI.GetWindow<UIFacebookloginPopUp>("FacebookSignIn");
             signIn.OpenWindow();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
+            FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
             signIn.FbLoginButtonAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LostConnection") && !GameStart.WindowOpen("FacebookSignIn"), 600));
+            Assert.True(GameStart.RunUntil(() => answers == 2 && !GameStart.WindowOpen("FacebookSignIn") && !GameStart.WindowOpen("BackForFb"), 600));
+            Assert.False(signedIn);
             Assert.False(FacebookActions.IsFacebookLoggedIn());
+            Assert.False(GameStart.WindowOpen("LostConnection"));
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         }
     }
 }
