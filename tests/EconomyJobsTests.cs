@@ -170,9 +170,7 @@ namespace Game.Tests
         public void RewardedAd_HiddenUntilOneIsReadySkippingGrantsNothingWatchingGrantsThePlacementsRewardOnce()
         {
             StartToMap(online: true);
-            // The try-again window's ad button plays the rewarded video (its placement is prefab data).
-            var prefab = (UITryLevelAgainWindow)Host.Asset<UIBaseWindow>("UITryLevelAgainWindow");
-            prefab.adsButton.placement = "rewardedVideo";
+            // The try-again window's ad button plays the rewarded video (data: Match3/TryLevelAgain).
             UITryLevelAgainWindow window = UIMainController.Instance.GetWindow<UITryLevelAgainWindow>("TryLevelAgain");
             GameObject adButton = window.adsButton.button.gameObject;
             int coins = Coins;

@@ -11,16 +11,16 @@ namespace Game.Tests
 {
     /// <summary>
     /// A match-3 level played from the town map, as a player would: the play button, the level's goals,
-    /// swipes on the board, boosters, and the windows that end the level. Level 1 (data: settings_levels)
-    /// is a 6x6 board of 4 colours, 2 moves, goal: 3 chips of colour 0; levels 4 and 5 and the training
-    /// track are described where they are played.
+    /// swipes on the board, boosters, and the windows that end the level. Levels 1 and 2 (data:
+    /// settings_levels) are 6x6 boards of 4 colours, 2 moves, goal: 3 chips of colour 0 (level 2: colour 1);
+    /// levels 4 and 5 and the training track are described where they are played.
     /// </summary>
     public class Match3JobsTests : GameTest
     {
         static UIMainController UI => UIMainController.Instance;
 
         [Fact]
-        public void Level_SwipesMatchAndCascade_WinReturnsToTheMapALevelOn()
+        public void Levels1And2_SwipesMatchAndCascade_AWinReturnsToTheMapALevelOn()
         {
             StartLevelFromTheMap();
             var goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single();
@@ -47,16 +47,37 @@ namespace Game.Tests
             Assert.True(GameController.Instance.GetCurrency(SoftCurrencyType.Coins) > 300);
 
             // Continue: back on the map, level 2, saved.
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
+            ContinueToTheMap();
             Assert.Equal(2, GameController.Instance.GetMatch3Level());
             Assert.True(GameStart.RunUntil(() => new LocalStorage().GetLocalSaves()?.progressData.Match3Level == 2, 300));
+
+            // Level 2, as its tutorial leads the player there: Play on the map, the level's goals,
+            // their Play; in the level, a tap on the lit goals ends its tutorial. A swipe of the goal's
+            // colour wins it, and the map is a level on again.
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 600), GameStart.WindowState("GameFUE"));
+            var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectStartMatch3>();
+            fue.OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && fue.stages[2].stageElements.activeSelf, 600));
+            Assert.Equal("Level 2", UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").LevelNum.text);
+            fue.OnStartLevelButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 1800), GameStart.WindowState("Match3FUE"));
+            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask();
+            Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
+            Settle();
+            WinBySwipes();
+            ContinueToTheMap();
+            Assert.Equal(3, GameController.Instance.GetMatch3Level());
         }
 
         [Fact]
-        public void Level_MovesRunOut_OutOfMoves_ContinueForCoins()
+        public void Level_APreLevelBoosterStandsOnTheBoard_MovesRunOut_OutOfMoves_ContinueForCoins()
         {
-            StartLevelFromTheMap();
+            // A pre-level booster (two swap rockets), bought for coins in the level's goals window:
+            // its chips stand on the board as the level starts, and the first move takes it.
+            StartLevelFromTheMap(inWindow: window => BuyBooster(window.BuyBoostA, BoosterType.TwoBombs));
+            Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket) == 2, 600));
+            Settle();
             for (int moves = 2; moves > 0; moves--)
             {
                 var (a, b) = FindSwap(matching: true, colour => colour != 0);
@@ -64,6 +85,7 @@ namespace Game.Tests
                 Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == moves - 1, 60));
                 if (moves > 1) Settle();
             }
+            Assert.Equal(2, GameController.Instance.GetBoosterCount(BoosterType.TwoBombs));
 
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 1200), GameStart.WindowState("OutOfMoves"));
             Assert.False(SessionAssistant.logic.IsComplete);
@@ -179,34 +201,51 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Training_ItsOwnLevelTrack_AWinCountsTowardTheTrainingAndIsKept()
+        public void Training_ThreeStepsOnItsOwnTrackFromItsJournalView_AreKept_ThenItsRewardIsPaidOnce()
         {
-            // The training item's Play (data: TrainingSettings, Training/HorseJump; its level
-            // Levels/Training/horse_jump/st001, goal: colour 1): its own track, not the player's level.
-            Training.TrainingItem item = null;
-            StartLevelFromTheMap(play: () =>
+            // The training item (data: TrainingSettings, Training/HorseJump; its levels
+            // Levels/Training/horse_jump/st001-st003, 5 moves, goals: colours 1, 2, 3), listed in the journal's
+            // training tab: each Play starts a step on its own track, not the player's level.
+            StartToMap(online: true);
+            // A player for whom the trainings have opened, their tutorial seen (set in the save: the
+            // opening is not played here).
+            Training.TrainingController.Instance.isAvailable = true;
+            Training.TrainingController.Instance.isTrainingFUEWatched = true;
+            for (int step = 1; step <= 3; step++)
             {
-                item = Training.TrainingController.Instance.trainingItems.Single();
-                var view = TrainingView(item);
-                Assert.Equal("0 / 3", view.currentProgress.text);
-                view.OnPlayButtonAction();
-            });
-            Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
-            Assert.Equal(1, ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single().TargetId);
+                Training.UITrainingItem view = TrainingView();
+                Assert.Equal($"{step - 1} / 3", view.currentProgress.text);
+                PlayFromTheMap(view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
+                Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
+                WinBySwipes();
+                ContinueToTheMap();
+                Assert.Equal(step + 1, GameController.Instance.GetMatch3Level("horse_jump", Match3Type.Training));
+                Assert.Equal(1, GameController.Instance.GetMatch3Level());
 
-            var (a, b) = FindSwap(matching: true, colour => colour == 1);
-            Swipe(a, b);
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
+                // Kept: the game started again shows the same progress.
+                if (step == 1)
+                {
+                    Relaunch();
+                    Assert.Equal("1 / 3", TrainingView().currentProgress.text);
+                }
+            }
 
-            Assert.Equal("1 / 3", TrainingView(item).currentProgress.text);
-            Assert.Equal(2, GameController.Instance.GetMatch3Level("horse_jump", Match3Type.Training));
-            Assert.Equal(1, GameController.Instance.GetMatch3Level());
-
-            // Kept: the game started again shows the same progress.
-            Relaunch();
-            Assert.Equal("1 / 3", TrainingView(Training.TrainingController.Instance.trainingItems.Single()).currentProgress.text);
+            // All steps won: its cut-scene, then its reward through the reward popup, paid once.
+            Training.UITrainingItem done = TrainingView();
+            Assert.Equal("3 / 3", done.currentProgress.text);
+            Assert.True(done.readyButtonPanel.activeSelf);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            done.OnPlayCutsceneButtonAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), GameStart.WindowState("RewardPopup"));
+            UI.GetWindow("RewardPopup").CloseWindow();
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("RewardPopup") && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
+            Assert.Equal(coins + 150, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            done = TrainingView();
+            Assert.True(done.finishedPanel.activeSelf);
+            done.OnPlayCutsceneButtonAction();
+            GameStart.RunUntil(() => false, 120);
+            Assert.False(GameStart.WindowOpen("RewardPopup"));
+            Assert.Equal(coins + 150, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         }
 
         [Fact]
@@ -232,26 +271,63 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == 9, 60));
         }
 
-        // The training item's row, as the journal's training tab shows it.
-        static Training.UITrainingItem TrainingView(Training.TrainingItem item)
+        // The journal from the map, its training tab, and the one training item's row in it.
+        static Training.UITrainingItem TrainingView()
         {
-            var view = Host.CreateRoot<Training.UITrainingItem>();
-            view.Origin = item;
-            return view;
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("Journal"), 600), GameStart.WindowState("Journal"));
+            var journal = UI.GetWindow<UIQuestJournalWindow>("Journal");
+            journal.TabGroup.OpenTab("Training");
+            Assert.True(journal.TabGroup.GetTab("Training").IsOpened);
+            return journal.GetComponentsInChildren<Training.UITrainingItem>().Single();
         }
 
         // The map's play button, the level's goals window, Play; the board is up and takes input.
-        static void StartLevelFromTheMap(int level = 1, int moves = 2, Action play = null)
+        static void StartLevelFromTheMap(int level = 1, int moves = 2, Action<UIMatch3TaskWindow> inWindow = null)
         {
             StartToMap(online: true);
             StorageController.Instance.Progress.Match3Level = level;
-            (play ?? UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick)();
+            PlayFromTheMap(UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick, "Level " + level, inWindow, moves);
+        }
+
+        // A play button on the map, the level's goals window with its title, what the player does
+        // there, Play; the board is up and takes input.
+        static void PlayFromTheMap(Action play, string title, Action<UIMatch3TaskWindow> inWindow = null, int moves = 2)
+        {
+            play();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300), GameStart.WindowState("TasksForLevel"));
-            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            var window = UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.Equal(title, window.LevelNum.text);
+            inWindow?.Invoke(window);
+            window.StartLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
             Assert.All(FieldAssistant.main.allSlots, s => Assert.NotNull(s.GetChip()));
             Assert.Equal(moves, SessionAssistant.MovesCount);
             Settle();
+        }
+
+        // Swipes, of the goal's colour where the board has one (else of any), until the goal is met:
+        // each spends a move, and the level is won.
+        static void WinBySwipes()
+        {
+            CollectingTask goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single();
+            while (true)
+            {
+                int moves = SessionAssistant.MovesCount;
+                Assert.True(moves > 0, "the moves ran out before the goal");
+                if (!TryFindSwap(true, colour => colour == goal.TargetId, out var swap)) swap = FindSwap(matching: true, colour => true);
+                Swipe(swap.Item1, swap.Item2);
+                Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == moves - 1, 60));
+                if (GameStart.RunUntil(() => goal.Collected >= goal.Need, 120)) break;
+                Settle();
+            }
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
+        }
+
+        static void ContinueToTheMap()
+        {
+            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
 
         static void Settle()
@@ -277,7 +353,8 @@ namespace Game.Tests
             Host.RunFrame();
         }
 
-        // A booster's button with none in stock: the buy window, Buy; three in stock for coins.
+        // A booster's button with none in stock: the buy window, Buy; three in stock for coins (in a
+        // level, the board takes input again).
         static void BuyBooster(Action click, BoosterType booster)
         {
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
@@ -286,7 +363,7 @@ namespace Game.Tests
             UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
             Assert.True(GameStart.RunUntil(() => GameController.Instance.GetBoosterCount(booster) == 3, 300));
             Assert.True(GameController.Instance.GetCurrency(SoftCurrencyType.Coins) < coins);
-            Settle();
+            if (SessionAssistant.main) Settle();
         }
 
         static void Tap(Slot slot)
@@ -301,12 +378,18 @@ namespace Game.Tests
         // Two neighbouring slots whose chips, swapped, line up three (of a colour that passes) or nothing.
         static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null)
         {
+            if (TryFindSwap(matching, colourOk, out var swap)) return swap;
+            throw new InvalidOperationException("no such swap on the board");
+        }
+
+        static bool TryFindSwap(bool matching, Func<int, bool> colourOk, out (Slot, Slot) swap)
+        {
             FieldAssistant f = FieldAssistant.main;
             int w = f.field.width, h = f.field.height;
             var ids = new int[w, h];
             for (int x = 0; x < w; x++)
                 for (int y = 0; y < h; y++)
-                    ids[x, y] = f.GetSlot(x, y).GetChip() is Chip c ? c.id : -1;
+                    ids[x, y] = f.GetSlot(x, y).GetChip() is Chip c && c.chipType == Chip.BERRY_CHIP_TYPE ? c.id : -1;
             for (int x = 0; x < w; x++)
                 for (int y = 0; y < h; y++)
                     foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
@@ -319,9 +402,14 @@ namespace Game.Tests
                             ? (lineA || lineB) && (!lineA || colourOk(ids[x, y])) && (!lineB || colourOk(ids[x2, y2]))
                             : !lineA && !lineB;
                         (ids[x, y], ids[x2, y2]) = (ids[x2, y2], ids[x, y]);
-                        if (ok) return (f.GetSlot(x, y), f.GetSlot(x2, y2));
+                        if (ok)
+                        {
+                            swap = (f.GetSlot(x, y), f.GetSlot(x2, y2));
+                            return true;
+                        }
                     }
-            throw new InvalidOperationException("no such swap on the board");
+            swap = default;
+            return false;
         }
 
         static bool Lines(int[,] ids, int x, int y)

@@ -60,7 +60,7 @@ namespace Game.Tests
         // data lists no "$children" for them).
         static void AddQuestTabToJournalPrefab()
         {
-            var journalPrefab = (UIQuestJournalWindow)Host.Asset<UIBaseWindow>("UIQuestJournalWindow");
+            var journalPrefab = (UIQuestJournalWindow)Host.Asset<UIBaseWindow>("UI/Journal");
             int depth = Host.PlaceholderDepth;
             Host.PlaceholderDepth = 5;
             var questJournal = Host.CreateRoot("Quests", typeof(RectTransform), typeof(UIQuestTab), typeof(UIQuestJournal)).GetComponent<UIQuestJournal>();
