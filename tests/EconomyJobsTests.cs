@@ -250,37 +250,56 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && piggy.IsStarted(), 1200));
             Assert.Equal(0, piggy.Balance);
 
-            // The level played from the map and won (the test build's finish button does this), then Continue.
-            GameUI.OnStartMatch3ButtonClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
-            UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
-            Assert.True(GameStart.RunUntil(() => Match3Engine.SessionAssistant.logic != null && Match3Engine.SessionAssistant.main.isPlaying, 1200));
-            int coins = Coins;
-            Match3Engine.SessionAssistant.logic.ForceFinish();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
-            int won = Coins - coins;
-            UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
-
-            // The level's coins, times the segment's 2, went in, up to the bank's 20: full, it shows itself on the map.
-            Assert.True(2 * won >= 20);
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1800));
-            Assert.Equal(20, piggy.Balance);
+            // A level won from the map: its coins, times the segment's 2, go in. Past the bank's minimum of 10 but
+            // short of its 60, it waits on the map; opened from its notification, Buy asks first; declined, nothing is bought.
+            WinALevel();
+            int balance = piggy.Balance;
+            Assert.InRange(balance, 10, 59);
+            Assert.True(GameUI.eventNotificationController.TryGetNotification(piggy, out UIEventNotification notice));
+            notice.OnSelect();
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1200));
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopuppiggy_bank");
-            Assert.Equal("20", popup.coinsText.text);
+            popup.BuyButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankConfirmPopup"), 300));
+            UIMainController.Instance.GetWindow<UIPiggyBankConfirmPopup>("PiggyBankConfirmPopup").OnDenyButtonAction();
+            GameStart.RunUntil(() => false, 60);
+            Assert.Equal(balance, piggy.Balance);
+            popup.CloseWindow();
+
+            // The next level's coins fill it up to its 60: full, it shows itself on the map.
+            WinALevel();
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1200));
+            Assert.Equal(60, piggy.Balance);
+            Assert.Equal("60", popup.coinsText.text);
 
             // Breaking it open is a store purchase: unpaid, nothing changes; paid and accepted, its coins come and it empties.
-            coins = Coins;
+            int coins = Coins;
             popup.BuyButtonClick();
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.Equal(coins, Coins);
-            Assert.Equal(20, piggy.Balance);
+            Assert.Equal(60, piggy.Balance);
             Billing.NextPurchasePaid = true;
             Server.AcceptNextPurchase = true;
             popup.BuyButtonClick();
             Assert.True(GameStart.RunUntil(() => Coins != coins, 600));
-            Assert.Equal(coins + 20, Coins);
+            Assert.Equal(coins + 60, Coins);
             Assert.Equal(0, piggy.Balance);
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 300));
+        }
+
+        // The windows in front of the map closed, the next level from its play button, won (the test build's finish
+        // button does this), then Continue.
+        static void WinALevel()
+        {
+            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
+            GameUI.OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
+            UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Assert.True(GameStart.RunUntil(() => Match3Engine.SessionAssistant.logic != null && Match3Engine.SessionAssistant.main.isPlaying, 1200));
+            Match3Engine.SessionAssistant.logic.ForceFinish();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
+            UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !UnityEngine.SceneManagement.SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
     }
 }

@@ -224,6 +224,24 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("StreavelraNixPopup"), 300), "the streak's popup did not close");
             GameStart.RunUntil(() => false, 120);
             Assert.Equal(coins + 20, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+
+            // Level 2 lost (its moves spent on chips its goal doesn't count) and given up: the streak's popup warns of
+            // the streak lost, and its accept ends the streak, costs a life and offers the level again.
+            int hearts = GameController.Instance.GetHearts();
+            int goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single().TargetId;
+            while (!GameStart.WindowOpen("OutOfMoves"))
+            {
+                Match3JobsTests.Settle();
+                var (a, b) = Match3JobsTests.FindSwap(matching: true, colour => colour != goal);
+                Match3JobsTests.Swipe(a, b);
+                GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 300);
+            }
+            UI.GetWindow<UIOutOfMovesWindow>("OutOfMoves").ButtonCloseAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreakPoint3Popup"), 300), "the streak's popup did not open");
+            UI.GetWindow<Streak.UIStreakPointPopup>("StreakPoint3Popup").ClosePopupAccepted();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300), GameStart.WindowState("TryLevelAgain"));
+            Assert.Equal(hearts - 1, GameController.Instance.GetHearts());
+            Assert.Equal(0, streak.CurrentLevel);
         }
 
         [Fact]

@@ -254,7 +254,7 @@ namespace Game.Tests
             Settle();
         }
 
-        static void Settle()
+        internal static void Settle()
         {
             GameStart.RunUntil(() => false, 30);
             var s = SessionAssistant.main;
@@ -263,7 +263,7 @@ namespace Game.Tests
         }
 
         // The player's finger: down on one slot, slides onto its neighbour, lifts; a frame between each.
-        static void Swipe(Slot from, Slot to)
+        internal static void Swipe(Slot from, Slot to)
         {
             Vector2 a = Camera.main.WorldToScreenPoint(from.transform.position);
             Vector2 b = Camera.main.WorldToScreenPoint(to.transform.position);
@@ -299,7 +299,7 @@ namespace Game.Tests
         }
 
         // Two neighbouring slots whose chips, swapped, line up three (of a colour that passes) or nothing.
-        static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null)
+        internal static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null)
         {
             FieldAssistant f = FieldAssistant.main;
             int w = f.field.width, h = f.field.height;

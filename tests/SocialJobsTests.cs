@@ -94,21 +94,28 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
             Assert.False(GameStart.WindowOpen("AskLivesPopup") || GameStart.WindowOpen("SendLivesPopup"));
 
-            // A friend sends a life while the player is away; on the next start it waits in the inbox.
+            // A friend sends a life twice while the player is away; on the next start they wait in the inbox.
+            AnotherPlayerSendsALifeTo(GameServer.Instance.GetActualId);
             AnotherPlayerSendsALifeTo(GameServer.Instance.GetActualId);
             Relaunch();
             UIHeartsNotificationElement inboxButton = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.heartsNotificationElement;
-            Assert.True(GameStart.RunUntil(() => inboxButton.heartsMessagesTextElement.text == "1", 300));
+            Assert.True(GameStart.RunUntil(() => inboxButton.heartsMessagesTextElement.text == "2", 300));
             Assert.Equal(game.MaxHearts - 1, game.GetHearts());
             inboxButton.OnButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesInboxPopup"), 300));
-            UIServerRequestItem gift = UI.GetWindow("LivesInboxPopup").GetComponentsInChildren<UIServerRequestItem>().Single(x => x.Origin != null);
-            Assert.Equal("Friend", gift.NameTextElement.text);
-            gift.OnButtonClick();
-            Assert.True(GameStart.RunUntil(() => !gift.gameObject.activeSelf, 300));
+            UIServerRequestItem[] gifts = UI.GetWindow("LivesInboxPopup").GetComponentsInChildren<UIServerRequestItem>().Where(x => x.Origin != null).ToArray();
+            Assert.Equal(2, gifts.Length);
+            Assert.Equal("Friend", gifts[0].NameTextElement.text);
+            gifts[0].OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => !gifts[0].gameObject.activeSelf, 300));
             Assert.Equal(game.MaxHearts, game.GetHearts());
-            Assert.Empty(RequestsManager.Instance.requests);
             Assert.Contains("gifts_v2.accept", Server.Requests);
+
+            // The second, with lives full: the game says so and keeps the gift.
+            gifts[1].OnButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesFullPopup"), 300));
+            Assert.True(gifts[1].gameObject.activeSelf);
+            Assert.Single(RequestsManager.Instance.requests);
         }
 
         // Another player, on their own device, starts the game (link.login) and sends a life (gifts_v2.send).

@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -17,6 +19,15 @@ namespace Game.Tests
             Assert.Equal(1, GameController.Instance.GetMatch3Level());
             Assert.Equal(startCoins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(online, GameServer.Instance.IsOnline());
+
+            // Back with nothing in front of the map offers to quit the game; its button quits.
+            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.GetLastWindow().nameId == "GameUI", 600));
+            Input.StandIn.SetKey(KeyCode.Escape, true);
+            Host.RunFrame();
+            Input.StandIn.SetKey(KeyCode.Escape, false);
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitGamePopup"), 300));
+            UIMainController.Instance.GetWindow<UIQuitGamePopup>("QuitGamePopup").EndGameAction();
+            Assert.True(Host.QuitRequested);
         }
     }
 }
