@@ -330,7 +330,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
 
-        static void Settle()
+        internal static void Settle()
         {
             GameStart.RunUntil(() => false, 30);
             var s = SessionAssistant.main;
@@ -339,7 +339,7 @@ namespace Game.Tests
         }
 
         // The player's finger: down on one slot, slides onto its neighbour, lifts; a frame between each.
-        static void Swipe(Slot from, Slot to)
+        internal static void Swipe(Slot from, Slot to)
         {
             Vector2 a = Camera.main.WorldToScreenPoint(from.transform.position);
             Vector2 b = Camera.main.WorldToScreenPoint(to.transform.position);
@@ -376,7 +376,7 @@ namespace Game.Tests
         }
 
         // Two neighbouring slots whose chips, swapped, line up three (of a colour that passes) or nothing.
-        static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null)
+        internal static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null)
         {
             if (TryFindSwap(matching, colourOk, out var swap)) return swap;
             throw new InvalidOperationException("no such swap on the board");
