@@ -66,7 +66,9 @@ namespace Game.Tests
             window.mainTeamTab.InTeamGroup.OpenTab("myteam");
             window.GetComponentInChildren<UIMyTeamTab>().OnLeaveTeamButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamLeaveServicePopup"), 300));
-            UI.GetWindow<UITeamLeaveServicePopup>("TeamLeaveServicePopup").OnAcceptButtonClick();
+            var leave = UI.GetWindow<UITeamLeaveServicePopup>("TeamLeaveServicePopup");
+            Assert.Equal(("Yes", "No"), (leave.buttonAcceptedTextElement.text, leave.buttonDeniedTextElement.text));
+            leave.OnAcceptButtonClick();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam == null, 300), "still in the team after leaving");
             Assert.Equal(new[] { "team.chat.send", "team.chat.send", "team.chat.send", "team.exit" }, Server.Requests.Where(x => x == "team.chat.send" || x == "team.exit"));
             Assert.Equal(0, StorageController.Instance.data.progressData.teamData.teamId);
