@@ -265,7 +265,7 @@ namespace Game.Tests
             while (!GameStart.WindowOpen("OutOfMoves"))
             {
                 Match3JobsTests.Settle();
-                var (a, b) = Match3JobsTests.FindSwap(matching: true, colour => colour != goal);
+                var (a, b) = Match3JobsTests.FindSwap(matching: true, colour => colour != goal, fromTop: true);
                 Match3JobsTests.Swipe(a, b);
                 GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 300);
             }

@@ -375,14 +375,15 @@ namespace Game.Tests
             Host.RunFrame();
         }
 
-        // Two neighbouring slots whose chips, swapped, line up three (of a colour that passes) or nothing.
-        internal static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null)
+        // Two neighbouring slots whose chips, swapped, line up three (of a colour that passes) or nothing;
+        // from the top, the fewest chips fall after the match.
+        internal static (Slot, Slot) FindSwap(bool matching, Func<int, bool> colourOk = null, bool fromTop = false)
         {
-            if (TryFindSwap(matching, colourOk, out var swap)) return swap;
+            if (TryFindSwap(matching, colourOk, out var swap, fromTop)) return swap;
             throw new InvalidOperationException("no such swap on the board");
         }
 
-        static bool TryFindSwap(bool matching, Func<int, bool> colourOk, out (Slot, Slot) swap)
+        static bool TryFindSwap(bool matching, Func<int, bool> colourOk, out (Slot, Slot) swap, bool fromTop = false)
         {
             FieldAssistant f = FieldAssistant.main;
             int w = f.field.width, h = f.field.height;
@@ -390,24 +391,25 @@ namespace Game.Tests
             for (int x = 0; x < w; x++)
                 for (int y = 0; y < h; y++)
                     ids[x, y] = f.GetSlot(x, y).GetChip() is Chip c && c.chipType == Chip.BERRY_CHIP_TYPE ? c.id : -1;
-            for (int x = 0; x < w; x++)
-                for (int y = 0; y < h; y++)
-                    foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
+            // Column by column from the bottom, or row by row from the top.
+            for (int i = 0; i < w * h; i++)
+                foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
+                {
+                    int x = fromTop ? i % w : i / h, y = fromTop ? h - 1 - i / w : i % h;
+                    int x2 = x + dx, y2 = y + dy;
+                    if (x2 >= w || y2 >= h || ids[x, y] == ids[x2, y2] || ids[x, y] < 0 || ids[x2, y2] < 0) continue;
+                    (ids[x, y], ids[x2, y2]) = (ids[x2, y2], ids[x, y]);
+                    bool lineA = Lines(ids, x, y), lineB = Lines(ids, x2, y2);
+                    bool ok = matching
+                        ? (lineA || lineB) && (!lineA || colourOk(ids[x, y])) && (!lineB || colourOk(ids[x2, y2]))
+                        : !lineA && !lineB;
+                    (ids[x, y], ids[x2, y2]) = (ids[x2, y2], ids[x, y]);
+                    if (ok)
                     {
-                        int x2 = x + dx, y2 = y + dy;
-                        if (x2 >= w || y2 >= h || ids[x, y] == ids[x2, y2] || ids[x, y] < 0 || ids[x2, y2] < 0) continue;
-                        (ids[x, y], ids[x2, y2]) = (ids[x2, y2], ids[x, y]);
-                        bool lineA = Lines(ids, x, y), lineB = Lines(ids, x2, y2);
-                        bool ok = matching
-                            ? (lineA || lineB) && (!lineA || colourOk(ids[x, y])) && (!lineB || colourOk(ids[x2, y2]))
-                            : !lineA && !lineB;
-                        (ids[x, y], ids[x2, y2]) = (ids[x2, y2], ids[x, y]);
-                        if (ok)
-                        {
-                            swap = (f.GetSlot(x, y), f.GetSlot(x2, y2));
-                            return true;
-                        }
+                        swap = (f.GetSlot(x, y), f.GetSlot(x2, y2));
+                        return true;
                     }
+                }
             swap = default;
             return false;
         }
