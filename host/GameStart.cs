@@ -10,6 +10,7 @@ using Assets.Scripts.Quests;
 using Business;
 using Dorbero.Loader;
 using Match3Engine;
+using Match3Engine.NewCreator;
 using UnityEngine;
 using UnityEngine.EventSystems.StandIn;
 using UnityEngine.SceneManagement;
@@ -107,13 +108,29 @@ public static class GameStart
         session.GetComponent<SessionAssistant>().pool = session.GetComponent<Match3Engine.ObjectPool.PoolManager>();
         Object.Instantiate(Resources.Load<GameObject>("Match3/ContentAssistant"));
         // The scene's main camera looks at the board; the input reads touches through it.
-        Host.CreateRoot("FieldCamera", typeof(Camera), typeof(FieldCamera)).tag = "MainCamera";
+        GameObject fieldCamera = Host.CreateRoot("FieldCamera", typeof(Camera), typeof(FieldCamera));
+        fieldCamera.tag = "MainCamera";
         Host.CreateRoot<AudioAssistant>();
         Host.CreateRoot<AnimationAssistant>();
-        Host.CreateRoot<FieldAssistant>();
-        Object.Instantiate(Resources.Load<GameObject>("Match3/ControlAssistant"));
+        // The level editor (test builds): the runner beside the board's assistants, with an idle field
+        // assistant of its own, which wakes before the board's so that the board's stays FieldAssistant.main.
+        GameObject creator = new GameObject("Creator");
+        CreatorMatch3Runner runner = creator.AddComponent<CreatorMatch3Runner>();
+        runner.creatorFieldAssistant = creator.AddComponent<CreatorFieldAssistant>();
+        runner.creatorFieldAssistant.enabled = false;
+        runner.camera = fieldCamera.GetComponent<Camera>();
+        runner.fieldAssistant = Host.CreateRoot<FieldAssistant>();
+        runner.controlAssistant = Object.Instantiate(Resources.Load<GameObject>("Match3/ControlAssistant")).GetComponent<ControlAssistant>();
         Host.CreateRoot<BoostManager>();
         Object.Instantiate(Resources.Load<GameObject>("Match3/HUDController"));
+        // The buttons of a test build (they show only when the game's settings say IsTest): finish the
+        // level, open the level editor.
+        FinishLevelButton finish = Host.CreateRoot("FinishLevelButton", typeof(RectTransform), typeof(Image), typeof(Button), typeof(FinishLevelButton))
+            .GetComponent<FinishLevelButton>();
+        finish.GetComponent<Button>().onClick.AddListener(finish.OnButtonClick);
+        CreatorMatch3RunnerButton editor = Host.CreateRoot("CreatorButton", typeof(RectTransform), typeof(Image), typeof(Button), typeof(CreatorMatch3RunnerButton))
+            .GetComponent<CreatorMatch3RunnerButton>();
+        editor.GetComponent<Button>().onClick.AddListener(editor.OnButtonClick);
     }
 
     /// <summary>

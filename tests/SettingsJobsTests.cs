@@ -29,11 +29,17 @@ namespace Game.Tests
         // From the map into the player's level, in a build with the test functions on.
         static void StartLevelInATestBuild()
         {
+            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
             UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
-            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
+        }
+
+        // A button of the level scene that a test build shows.
+        static void Press<T>() where T : BaseTestObject
+        {
+            Assert.True(Pointer.Click(UnityEngine.Object.FindObjectOfType<T>().gameObject));
         }
 
         [Fact]
@@ -72,6 +78,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             Assert.False(OpenSettings().testButton.activeSelf);
+            Assert.Empty(UI.GetWindow<UISettingsWindow>("Settings").GetComponentsInChildren<UIChangeLevelMenu>());
             UI.GetWindow<UISettingsWindow>("Settings").CloseWindow();
 
             // A test build: its game settings have the test functions on.
@@ -209,7 +216,7 @@ namespace Game.Tests
             // Two levels won in a row before; the third is finished with a test build's finish button.
             StorageController.Instance.Progress.LevelsInRowWithOutFail = 2;
             StartLevelInATestBuild();
-            Host.CreateRoot<FinishLevelButton>().OnButtonClick();
+            Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
 
             // Signed out, the streak's achievement is kept in the save as not reported.
@@ -228,18 +235,8 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             StartLevelInATestBuild();
-            // The level scene's editor objects of a test build: the runner beside the board's
-            // assistants, with its own idle field assistant, and the UI's camera.
-            var go = new GameObject("Creator");
-            var runner = go.AddComponent<CreatorMatch3Runner>();
-            runner.fieldAssistant = FieldAssistant.main;
-            runner.controlAssistant = ControlAssistant.main;
-            runner.camera = FieldCamera.Instance.GetComponent<Camera>();
-            runner.creatorFieldAssistant = go.AddComponent<CreatorFieldAssistant>();
-            runner.creatorFieldAssistant.enabled = false;
-            FieldAssistant.main = runner.fieldAssistant;
-            UI.Canvas.worldCamera = new GameObject("UICamera").AddComponent<Camera>();
-            go.AddComponent<CreatorMatch3RunnerButton>().OnButtonClick();
+            // The level scene's editor button of a test build.
+            Press<CreatorMatch3RunnerButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CreatorPopup"), 300));
             var creator = UI.GetWindow<CreatorPopup>("CreatorPopup");
             Assert.Same(LevelLoadController.currLevelDataOrigin, creator.targetData);
@@ -274,7 +271,7 @@ namespace Game.Tests
             StartToMap(online: true);
             StorageController.Instance.Progress.Match3Level = 3;
             StartLevelInATestBuild();
-            Host.CreateRoot<FinishLevelButton>().OnButtonClick();
+            Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
             UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
 
@@ -287,9 +284,9 @@ namespace Game.Tests
             Assert.Equal("https://www.facebook.com/examplegamepage/", Host.LastOpenedUrl);
             Assert.True(StorageController.Instance.Progress.EverFollowUs);
 
-            // The more-games panel: beside its template, a tile for the one game with a link for
-            // this store; a tap opens it.
-            var tiles = Host.CreateRoot<MoreGamesContent>().GetComponentsInChildren<MoreGamesComponent>(true);
+            // The settings' more-games panel: beside its template, a tile for the one game with a
+            // link for this store; a tap opens it.
+            var tiles = OpenSettings().GetComponentsInChildren<MoreGamesContent>().Single().GetComponentsInChildren<MoreGamesComponent>(true);
             Assert.Equal(2, tiles.Length);
             tiles[1].GoToURL();
             Assert.Equal("https://play.google.com/store/apps/details?id=com.example.zootwo", Host.LastOpenedUrl);
@@ -310,11 +307,7 @@ namespace Game.Tests
             cheats.CloseWindow();
 
             // The settings' level menu (a panel of the window's prefab): level 4 is set and offered.
-            UISettingsWindow settings = OpenSettings();
-            var menu = Host.CreateRoot<UIChangeLevelMenu>();
-            menu.transform.SetParent(settings.transform, false);
-            menu.settingsWindow = settings;
-            GameStart.RunUntil(() => false, 2);
+            var menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "4";
             menu.SetLevel();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
