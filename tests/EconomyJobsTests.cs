@@ -317,14 +317,10 @@ namespace Game.Tests
         static void WinALevel()
         {
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
-            GameUI.OnStartMatch3ButtonClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
-            UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
-            Assert.True(GameStart.RunUntil(() => Match3Engine.SessionAssistant.logic != null && Match3Engine.SessionAssistant.main.isPlaying, 1200));
-            Match3Engine.SessionAssistant.logic.ForceFinish();
+            SettingsJobsTests.StartLevelInATestBuild();
+            SettingsJobsTests.Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
-            UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !UnityEngine.SceneManagement.SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
+            Match3JobsTests.ContinueToTheMap();
         }
     }
 }

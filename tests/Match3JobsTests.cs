@@ -324,7 +324,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
         }
 
-        static void ContinueToTheMap()
+        internal static void ContinueToTheMap()
         {
             UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));

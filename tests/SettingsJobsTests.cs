@@ -27,7 +27,7 @@ namespace Game.Tests
         }
 
         // From the map into the player's level, in a build with the test functions on.
-        static void StartLevelInATestBuild()
+        internal static void StartLevelInATestBuild()
         {
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
@@ -37,7 +37,7 @@ namespace Game.Tests
         }
 
         // A button of the level scene that a test build shows.
-        static void Press<T>() where T : BaseTestObject
+        internal static void Press<T>() where T : BaseTestObject
         {
             Assert.True(Pointer.Click(UnityEngine.Object.FindObjectOfType<T>().gameObject));
         }

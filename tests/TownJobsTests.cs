@@ -291,12 +291,8 @@ namespace Game.Tests
             StartToMap(online: true);
 
             // The first level, finished with a test build's finish button, and back to the map.
-            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
-            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
-            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
-            Assert.True(GameStart.RunUntil(() => Match3Engine.FieldCamera.HasInstance && Match3Engine.FieldCamera.Instance.IsFieldShown, 1200));
-            Assert.True(Pointer.Click(UnityEngine.Object.FindObjectOfType<FinishLevelButton>().gameObject));
+            SettingsJobsTests.StartLevelInATestBuild();
+            SettingsJobsTests.Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
             UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
 
