@@ -206,26 +206,39 @@ namespace Game.Tests
             // The training item (data: TrainingSettings, Training/HorseJump; its levels
             // Levels/Training/horse_jump/st001-st003, 5 moves, goals: colours 1, 2, 3), listed in the journal's
             // training tab: each Play starts a step on its own track, not the player's level.
+            // The keeper's task done, the next start opens the trainings, and their tutorial leads
+            // the player there: the journal's button, the Training tab, then the training's Play.
             StartToMap(online: true);
-            // A player for whom the trainings have opened, their tutorial seen (set in the save: the
-            // opening is not played here).
-            Training.TrainingController.Instance.isAvailable = true;
-            Training.TrainingController.Instance.isTrainingFUEWatched = true;
+            TownJobsTests.DoTask("q_keeper");
+            Relaunch();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300), GameStart.WindowState("GameFUE"));
+            var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenTraining>();
+            Assert.True(fue.stages[0].stageElements.activeSelf && Training.TrainingController.Instance.isAvailable);
+            fue.OnJournalAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal") && fue.stages[1].stageElements.activeSelf, 300));
+            fue.OnTrainingAction();
+            Assert.True(GameStart.RunUntil(() => fue.stages[2].stageElements.activeSelf, 120));
+            Assert.True(UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup.GetTab("Training").IsOpened);
+            Training.UITrainingItem view = UI.GetWindow("Journal").GetComponentsInChildren<Training.UITrainingItem>().Single();
             for (int step = 1; step <= 3; step++)
             {
-                Training.UITrainingItem view = TrainingView();
+                if (step > 1) view = TrainingView();
                 Assert.Equal($"{step - 1} / 3", view.currentProgress.text);
-                PlayFromTheMap(view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
+                PlayFromTheMap(step == 1 ? fue.OnTrainingItemAction : view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
                 Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
                 WinBySwipes();
                 ContinueToTheMap();
                 Assert.Equal(step + 1, GameController.Instance.GetMatch3Level("horse_jump", Match3Type.Training));
                 Assert.Equal(1, GameController.Instance.GetMatch3Level());
 
-                // Kept: the game started again shows the same progress.
+                // Kept: the game started again shows the same progress, and the tutorial, seen,
+                // does not come back.
                 if (step == 1)
                 {
                     Relaunch();
+                    GameStart.RunUntil(() => false, 120);
+                    Assert.False(GameStart.WindowOpen("GameFUE"));
+                    Assert.True(Training.TrainingController.Instance.isTrainingFUEWatched);
                     Assert.Equal("1 / 3", TrainingView().currentProgress.text);
                 }
             }
@@ -274,12 +287,7 @@ namespace Game.Tests
         // The journal from the map, its training tab, and the one training item's row in it.
         static Training.UITrainingItem TrainingView()
         {
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("Journal"), 600), GameStart.WindowState("Journal"));
-            var journal = UI.GetWindow<UIQuestJournalWindow>("Journal");
-            journal.TabGroup.OpenTab("Training");
-            Assert.True(journal.TabGroup.GetTab("Training").IsOpened);
-            return journal.GetComponentsInChildren<Training.UITrainingItem>().Single();
+            return TownJobsTests.OpenJournalTab<Training.UITrainingTab>("Training").GetComponentsInChildren<Training.UITrainingItem>().Single();
         }
 
         // The map's play button, the level's goals window, Play; the board is up and takes input.

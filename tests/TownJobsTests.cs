@@ -222,23 +222,35 @@ namespace Game.Tests
             var shop = global::Shop.ShopController.Instance;
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
-            // Once the shop tutorial has opened the shop, the journal's Shop tab shows one tab a
-            // pack type: the gold fountain for sale, the marble one locked until the fountain's
-            // quest is done.
-            shop.isAvailable = true;
+            // The gate's task done (its scene's lions reward: 5 coins), its closing scene shows the
+            // shop tutorial: the journal's button, then the Shop tab, which it opens.
+            DoTask("q_gate", "AreaRewardPopup", () => UI.GetWindow<UIAreaRewardPopup>("AreaRewardPopup").ClosePopupAccepted());
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
+            var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenShop>();
+            Assert.True(fue.stages[0].stageElements.activeSelf && !shop.isAvailable);
+            fue.OnJournalAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal") && fue.stages[1].stageElements.activeSelf, 300));
+            fue.OnShopAction();
+            Assert.True(GameStart.RunUntil(() => fue.stages[2].stageElements.activeSelf, 120));
+            Assert.True(UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup.GetTab("Shop").IsOpened);
+
+            // Its last step buys the shop's first item, the gold fountain: 305 coins of 500, so the
+            // bank opens instead, nothing is spent; the tutorial is over and kept as seen.
+            fue.OnShopItemAction();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup") && GameStart.WindowState("GameFUE") == "Closed", 300));
+            Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(shop.isShopFUEWatched);
+            UI.GetWindow("BankPopup").CloseWindow();
+
+            // The Shop tab, from its toggle, shows one tab a pack type: the gold fountain for sale,
+            // the marble one locked until the fountain's quest is done.
             global::Shop.UIShopItem[] rows = ShopRows();
             Assert.Equal(new[] { "fountain_gold", "fountain_marble" }, rows.Select(x => x.Origin.key));
             Assert.True(rows[0].unlockedStatus.gameObject.activeSelf && rows[1].lockedStatus.gameObject.activeSelf);
             Assert.Equal("500", rows[0].prices[0].priceText.text);
 
-            // 300 coins of 500: the bank opens instead, nothing is spent.
-            Assert.True(Pointer.Click(rows[0].prices[0].button.gameObject));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
-            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
-            UI.GetWindow("BankPopup").CloseWindow();
-
             // With enough coins the fountain shows the gold skin; accepting buys it.
-            GameController.Instance.AddCurrency(300, SoftCurrencyType.Coins);
+            GameController.Instance.AddCurrency(295, SoftCurrencyType.Coins);
             BuyFromTheShop(rows[0], "fountain_gold");
             Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(global::Shop.Status.bought, shop.shopItems[0].status);
@@ -246,16 +258,7 @@ namespace Game.Tests
 
             // The fountain's quest done (its free stone skin taken, and finished), the marble one
             // is for sale for 800 coins, and bought.
-            OpenJournalTab<UIQuestTab>("Quests");
-            UIQuestElement task = JournalTask("q_fountain");
-            task.OnButtonCompleteClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 600));
-            UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick();
-            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
-            task.OnButtonFinishClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
+            DoTask("q_fountain", "CustomizeBuilding", () => UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick());
             GameController.Instance.AddCurrency(700, SoftCurrencyType.Coins);
             rows = ShopRows();
             Assert.True(rows[1].unlockedStatus.gameObject.activeSelf);
@@ -263,9 +266,29 @@ namespace Game.Tests
             Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(fountain.SkinOptions["fountain_marble"].Purchased);
 
-            // The purchase is kept: a new launch finds the item bought.
+            // The purchase is kept: a new launch finds the shop open and the item bought.
             Relaunch();
+            Assert.True(global::Shop.ShopController.Instance.isAvailable);
             Assert.Equal(global::Shop.Status.bought, global::Shop.ShopController.Instance.shopItems[0].status);
+        }
+
+        // The player starts the journal's task, answers the window its scene opens (if any), and
+        // once the scene is over finishes the task.
+        internal static void DoTask(string questId, string sceneWindow = null, Action answer = null)
+        {
+            OpenJournalTab<UIQuestTab>("Quests");
+            UIQuestElement task = JournalTask(questId);
+            task.OnButtonCompleteClick();
+            if (sceneWindow != null)
+            {
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen(sceneWindow), 600));
+                answer();
+            }
+            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning && GameStart.WindowState("Journal") == "Closed", 600));
+            OpenJournalTab<UIQuestTab>("Quests");
+            task.OnButtonFinishClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
+            Assert.Equal(Quest.State.Complete, task.Quest.Status);
         }
 
         // The item rows of the journal's Shop tab, which the player opens.
@@ -355,9 +378,13 @@ namespace Game.Tests
             Business.BusinessItem cafe = builder.GetItemById("cafe");
             Assert.Equal(Business.BusinessItem.State.Available, cafe.CurrentState);
 
-            // Once the business tutorial has opened building, the journal's Business tab lists
-            // the cafe; its Buy puts the cafe on the first free plot and asks to confirm.
-            builder.available = true;
+            // The fountain's task done, the next start opens building: the journal's Business tab
+            // lists the cafe; its Buy puts the cafe on the first free plot and asks to confirm.
+            DoTask("q_fountain", "CustomizeBuilding", () => UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick());
+            Assert.False(builder.available);
+            Relaunch();
+            builder = GameController.Instance.BuildManager;
+            cafe = builder.GetItemById("cafe");
             UIBusinessTab tab = OpenJournalTab<UIBusinessTab>("Business");
             Business.UIBusinessItem row = tab.Store.GetItemById("cafe");
             row.OnBuyButtonClick();
@@ -399,11 +426,11 @@ namespace Game.Tests
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         }
 
-        // The player opens the journal and presses the tab's toggle.
-        static T OpenJournalTab<T>(string id) where T : MonoBehaviour, ITab
+        // The player opens the journal (closing what stands in front of the map) and presses the tab's toggle.
+        internal static T OpenJournalTab<T>(string id) where T : MonoBehaviour, ITab
         {
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("Journal"), 600), GameStart.WindowState("Journal"));
             var tabs = (ToggleTabGroup)UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
             var tab = (T)tabs.GetTab(id);
             Pointer.Click(tabs.GetToggleByTab(tab).gameObject);
