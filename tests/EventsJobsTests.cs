@@ -35,6 +35,7 @@ namespace Game.Tests
             StartToMap(online: true);
             TeamsController teams = GameController.Instance.TeamsController;
             var window = UI.GetWindow<UITeamWindow>("TeamWindow");
+            var errors = Logged(LogType.Error);
             OpenTheTeamWindowFromTheMap().OnOpenSearchButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamSearchPopup"), 300));
             UISearchTab search = UI.GetWindow<UITeamSearchPopup>("TeamSearchPopup").searchBoard;
@@ -52,6 +53,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow") && members.isActiveAndEnabled && members.UITeamMembers.Count == 2, 300));
             Assert.False(GameStart.WindowOpen("TeamSearchPopup"));
             Assert.Contains(members.UITeamMembers, m => m.Origin.Name == "Ann" && m.Origin.Level == 40);
+            Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // each with its avatar
 
             // The chat tab: an empty message is refused with a hint, a written one reaches the team's chat.
             window.mainTeamTab.InTeamGroup.OpenTab("chat");

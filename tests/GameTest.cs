@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using GameServerStandIn;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -66,6 +68,14 @@ namespace Game.Tests
                 if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
                 return false;
             }, frames);
+        }
+
+        /// <summary>The messages of this type the game logs from now until the engine is reset (a new launch, the test's end).</summary>
+        internal static List<string> Logged(LogType type)
+        {
+            var messages = new List<string>();
+            Application.logMessageReceived += (text, stack, t) => { if (t == type) messages.Add(text); };
+            return messages;
         }
 
         /// <summary>The game server stand-in of the last online StartToMap (null offline); stopped when the test ends.</summary>

@@ -46,7 +46,9 @@ namespace Game.Tests
         public void Settings_MusicSoundLanguageAndNotificationsAreSwitchedAndKeptForTheNextStart()
         {
             StartToMap(online: true);
+            var errors = Logged(LogType.Error);
             UISettingsWindow settings = OpenSettings();
+            Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // the player's avatar among them
 
             // The music and sound toggles (the window's prefab wires them to these).
             settings.OnSwitchMusic(false);

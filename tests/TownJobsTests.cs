@@ -22,13 +22,15 @@ namespace Game.Tests
             QuestSystem quests = QuestSystem.Instance;
             Assert.Equal("training", quests.CurrentChaperId);
 
-            // The journal lists the day's tasks, each row with its icon.
+            // The journal lists the day's tasks, each row with its icon; its other tabs are hidden.
             GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             var rows = UI.GetWindow("Journal").GetComponentsInChildren<UIQuestElement>().Where(x => x.Quest != null).ToArray();
             Assert.Equal(new[] { "q_fence", "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
             Assert.All(rows, x => Assert.True(x.questImage.enabled));
+            TabGroup tabs = UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
+            Assert.All(new[] { "Business", "Shop", "Training" }, id => Assert.False(((MonoBehaviour)tabs.GetTab(id)).gameObject.activeInHierarchy));
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
@@ -171,6 +173,23 @@ namespace Game.Tests
             Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Rating));
             Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
+            // Mending the fountain puts up its scaffold for an hour, sped up for 400 coins; a tap on
+            // the fountain then finishes the task, and the gold skin is back.
+            GameController.Instance.AddCurrency(400, SoftCurrencyType.Coins);
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            UIQuestElement fix = JournalTask("q_fountain_fix");
+            fix.OnButtonCompleteClick();
+            Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning && GameStart.WindowState("Journal") == "Closed", 600));
+            Assert.Equal("fountain_scaffold", fountain.CurrentSkin);
+            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            fix.OnSpeedUpButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
+            Assert.True(Pointer.Click(building));
+            Assert.True(GameStart.RunUntil(() => fix.Quest.Status == Quest.State.Complete && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
+            Assert.Equal("fountain_gold", fountain.CurrentSkin);
+
             // The player leaves the game once the save the coins started has been written.
             GameStart.RunUntil(() => false, 30);
             GameStart.Pause();
@@ -178,6 +197,12 @@ namespace Game.Tests
             string saved = JsonUtility.ToJson(GlobalStorageController.Instance.LocalStorage.GetLocalSaves());
             Assert.Contains("\"Name\":\"fountain\",\"CurrentSkin\":\"fountain_gold\"", saved);
             Assert.Contains("\"rt\":2", saved);
+
+            // The next launch shows the gold fountain, the gold skin owned.
+            Relaunch();
+            fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
+            Assert.True(fountain.SkinOptions["fountain_gold"].Purchased);
+            Assert.Equal("fountain_gold", fountain.Object.buildingSkins.Single(x => x.activeSelf).name);
         }
 
         [Fact]
@@ -358,6 +383,7 @@ namespace Game.Tests
             // Once the business tutorial has opened building, the journal's Business tab lists
             // the cafe; its Buy puts the cafe on the first free plot and asks to confirm.
             builder.available = true;
+            var exceptions = Logged(LogType.Exception);
             UIBusinessTab tab = OpenJournalTab<UIBusinessTab>("Business");
             Business.UIBusinessItem row = tab.Store.GetItemById("cafe");
             row.OnBuyButtonClick();
@@ -369,7 +395,8 @@ namespace Game.Tests
             Assert.Equal(1, cafe.BuildZoneID);
             Assert.False(builder.FindBuildZoneByID(1).empty);
 
-            // Collecting before its second is up gives nothing; after it, the 25 coins it earns.
+            // Collecting before its second is up gives nothing; after it, the 25 coins it earns. Its
+            // row shows the timer with no exception.
             OpenJournalTab<UIBusinessTab>("Business");
             row.OnActionButtonClick();
             Assert.Equal(200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -377,6 +404,7 @@ namespace Game.Tests
             row.OnActionButtonClick();
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(cafe.Ready());
+            Assert.Empty(exceptions);
             UI.GetWindow("Journal").CloseWindow();
 
             // To the safari and back: the town's map comes with its own plots, the cafe on the first.

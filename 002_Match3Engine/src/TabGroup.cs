@@ -18,7 +18,7 @@ public class TabGroup : MonoBehaviour
 	protected int currentTabIndex = -1;
 
 	/// <summary>
-	/// Collects the tabs and initialises each of them once.
+	/// Collects the tabs and initialises each of them once; each is then hidden until OpenTab shows it.
 	/// </summary>
 	public virtual void Init()
 	{
@@ -48,6 +48,7 @@ public class TabGroup : MonoBehaviour
 			tabs[i].ParentGroup = this;
 			tabs[i].IsOpened = false;
 			tabs[i].InitTab();
+			((MonoBehaviour)tabs[i]).gameObject.SetActive(false);
 		}
 		currentTabIndex = -1;
 	}
