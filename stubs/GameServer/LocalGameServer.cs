@@ -51,6 +51,9 @@ namespace GameServerStandIn
         /// <summary>Only a test's own call may do this: the tournament's end time comes now (its standings are final).</summary>
         public void EndTournament(string id) { lock (gate) endedTournaments.Add(id); }
 
+        /// <summary>Only a test's own call may do this: a newer build of the game is out (the versions answer names it as the newest).</summary>
+        public void ReleaseBuild(int build) { lock (gate) data["versions"]["android"] = build.ToString(); }
+
         public int Port { get; }
         public string BaseUrl => $"http://127.0.0.1:{Port}/";
         readonly List<string> requests = new List<string>();
@@ -463,7 +466,7 @@ namespace GameServerStandIn
             members.Add(new JsonObject
             {
                 ["id"] = int.Parse(player.Id), ["name"] = player.Name, ["aid"] = 0, ["fb"] = "", ["level"] = Level(player), ["teamHelps"] = 0,
-                ["on"] = true, ["online"] = NowMs() / 1000
+                ["on"] = true, ["online"] = NowMs()
             });
             team["mc"] = members.Count;
             player.TeamId = team["tid"].ToString();
