@@ -284,8 +284,11 @@ namespace Game.Tests
             notice.OnSelect();
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1200));
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopuppiggy_bank");
+            Assert.Matches(@"^\d+d \d+h$", popup.timerTextElement.text);
             popup.BuyButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankConfirmPopup"), 300));
+            Assert.Contains(UIMainController.Instance.GetWindow("PiggyBankConfirmPopup").GetComponentsInChildren<TMPro.TMP_Text>(),
+                t => t.text == $"Your piggy bank holds {balance} coins. Break it now?");
             UIMainController.Instance.GetWindow<UIPiggyBankConfirmPopup>("PiggyBankConfirmPopup").OnDenyButtonAction();
             GameStart.RunUntil(() => false, 60);
             Assert.Equal(balance, piggy.Balance);

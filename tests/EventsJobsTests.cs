@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Assets.Scripts.Core;
 using DailyTasks;
 using InGameEvents;
@@ -22,6 +23,7 @@ namespace Game.Tests
         {
             UI.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIMainTeamIcon>(true).OnClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamInfoPopup"), 300), "the team icon opened no popup");
+            Assert.Contains(UI.GetWindow("TeamInfoPopup").GetComponentsInChildren<TMP_Text>(), t => t.text.StartsWith("Join a team"));
             UI.GetWindow<UITeamInfoPopup>("TeamInfoPopup").OnJoinButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
             var leaders = UI.GetWindow<UITeamWindow>("TeamWindow").GetComponentInChildren<UILeadersTab>();
@@ -52,6 +54,8 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow") && members.isActiveAndEnabled && members.UITeamMembers.Count == 2, 300));
             Assert.False(GameStart.WindowOpen("TeamSearchPopup"));
             Assert.Contains(members.UITeamMembers, m => m.Origin.Name == "Ann" && m.Origin.Level == 40);
+            // Ann was last online in November 2023: days and hours ago.
+            Assert.Contains(members.UITeamMembers.Single(m => m.Origin.Name == "Ann").GetComponentsInChildren<TMP_Text>(), t => Regex.IsMatch(t.text, @"^\d+d \d+h$"));
 
             // The chat tab: an empty message is refused with a hint, a written one reaches the team's chat.
             window.mainTeamTab.InTeamGroup.OpenTab("chat");
@@ -273,6 +277,8 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreakPoint3Popup"), 300), "the streak's popup did not open");
             UI.GetWindow<Streak.UIStreakPointPopup>("StreakPoint3Popup").ClosePopupAccepted();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300), GameStart.WindowState("TryLevelAgain"));
+            var again = UI.GetWindow<UITryLevelAgainWindow>("TryLevelAgain");
+            Assert.Equal(("Level 2", "You lost a life."), (again.LevelNum.text, again.livesDescription.text));
             Assert.Equal(hearts - 1, GameController.Instance.GetHearts());
             Assert.Equal(0, streak.CurrentLevel);
         }

@@ -215,6 +215,7 @@ namespace Game.Tests
             {
                 Training.UITrainingItem view = TrainingView();
                 Assert.Equal($"{step - 1} / 3", view.currentProgress.text);
+                Assert.Equal(("Horse jump", "Teach the horse to jump: win three levels."), (view.key.text, view.description.text));
                 PlayFromTheMap(view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
                 Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
                 WinBySwipes();

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Area730.Notifications;
 using Assets.Scripts.Core;
 using Match3Engine;
@@ -56,10 +57,11 @@ namespace Game.Tests
 
             settings.OnSwitchLanguage();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LanguageWindow"), 300));
-            UILanguageButton german = UI.GetWindow<UILanguageWindow>("LanguageWindow")
-                .GetComponentsInChildren<UILanguageButton>().Single(b => b.text.text == "Deutsch");
-            Assert.True(Pointer.Click(german.button.gameObject));
+            UILanguageButton[] languages = UI.GetWindow<UILanguageWindow>("LanguageWindow").GetComponentsInChildren<UILanguageButton>();
+            Assert.Equal(new[] { "English", "Deutsch" }, languages.Select(b => b.text.text));
+            Assert.True(Pointer.Click(languages[1].button.gameObject));
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Benachrichtigungen an");
+            Assert.DoesNotContain(settings.GetComponentsInChildren<TMP_Text>(), t => Regex.IsMatch(t.text, @"^\w+(\.\w+)+$"));
 
             Toggle push = settings.GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle");
             Assert.True(Pointer.Click(push.gameObject));
@@ -313,6 +315,16 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
             Assert.Equal(4, GameController.Instance.GetMatch3Level());
             Assert.Equal(4, LevelLoadController.CurrentLevel);
+
+            // Level 6, past the last shipped level (the game settings' 6): Play on the map says so.
+            UI.GetWindow("TasksForLevel").CloseWindow();
+            menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
+            menu.match3LevelInput.text = "6";
+            menu.SetLevel();
+            UI.GetWindow("TasksForLevel").CloseWindow();
+            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
+            Assert.Equal("You have played all the levels! New levels are coming soon.", UI.GetWindow<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").mainLabel.text);
         }
     }
 }

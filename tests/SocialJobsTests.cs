@@ -127,6 +127,7 @@ namespace Game.Tests
             // The second, with lives full: the game says so and keeps the gift.
             gifts[1].OnButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesFullPopup"), 300));
+            Assert.Contains(UI.GetWindow("LivesFullPopup").GetComponentsInChildren<TMP_Text>(), t => t.text == "Your lives are full.");
             Assert.True(gifts[1].gameObject.activeSelf);
             Assert.Single(RequestsManager.Instance.requests);
         }
@@ -349,6 +350,7 @@ namespace Game.Tests
             UIFacebookloginPopUp signIn = UI.GetWindow<UIFacebookloginPopUp>("FacebookSignIn");
             signIn.OpenWindow();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
+            Assert.Contains(signIn.GetComponentsInChildren<TMP_Text>(), t => t.text == "100");
             FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
             signIn.FbLoginButtonAction();
             Assert.True(GameStart.RunUntil(() => answers == 2 && !GameStart.WindowOpen("FacebookSignIn") && !GameStart.WindowOpen("BackForFb"), 600));

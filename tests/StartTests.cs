@@ -28,6 +28,13 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitGamePopup"), 300));
             UIMainController.Instance.GetWindow<UIQuitGamePopup>("QuitGamePopup").EndGameAction();
             Assert.True(Host.QuitRequested);
+
+            // A newer build out: the next start's version check (before the texts' bundle loads) offers the update, in words.
+            if (!online) return;
+            Relaunch(() => Server.ReleaseBuild(2));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UpdatePopup"), 300));
+            Assert.Equal("A new version of the game is out. Update now to get the latest features and fixes.",
+                UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup").updateText.text);
         }
     }
 }

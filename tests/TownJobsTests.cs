@@ -29,6 +29,7 @@ namespace Game.Tests
             var rows = UI.GetWindow("Journal").GetComponentsInChildren<UIQuestElement>().Where(x => x.Quest != null).ToArray();
             Assert.Equal(new[] { "q_fence", "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
             Assert.All(rows, x => Assert.True(x.questImage.enabled));
+            Assert.Equal(new[] { "Mend the fence", "Open the gate", "Build a fountain", "Hire a keeper", "Fix the fountain" }, rows.Select(x => x.questTitle.text));
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
@@ -109,6 +110,7 @@ namespace Game.Tests
             var actions = Assets.Scripts.Cutscene.ActionManager.Instance;
             var dialogue = UI.GetWindow<UICharacterDialogueWindow>("CharacterDialogue");
             Assert.True(GameStart.RunUntil(() => dialogue.dialogueTextElement.text != "", 600));
+            Assert.Equal(("Keeper", "Welcome to the zoo! Let's open the gate."), (dialogue.characterNameTextElement.text, dialogue.dialogueTextElement.text));
             Assert.Equal(4f, CameraController.Instance.transform.position.x, 2);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 60));
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
@@ -228,6 +230,7 @@ namespace Game.Tests
             shop.isAvailable = true;
             global::Shop.UIShopItem[] rows = ShopRows();
             Assert.Equal(new[] { "fountain_gold", "fountain_marble" }, rows.Select(x => x.Origin.key));
+            Assert.Equal(new[] { "Gold fountain", "Marble fountain" }, rows.Select(x => x.name.text));
             Assert.True(rows[0].unlockedStatus.gameObject.activeSelf && rows[1].lockedStatus.gameObject.activeSelf);
             Assert.Equal("500", rows[0].prices[0].priceText.text);
 
