@@ -31,6 +31,7 @@ namespace Game.Tests
             Assert.All(rows, x => Assert.True(x.questImage.enabled));
             TabGroup tabs = UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
             Assert.All(new[] { "Business", "Shop", "Training" }, id => Assert.False(((MonoBehaviour)tabs.GetTab(id)).gameObject.activeInHierarchy));
+            Assert.Equal(new[] { "Mend the fence", "Open the gate", "Build a fountain", "Hire a keeper", "Fix the fountain" }, rows.Select(x => x.questTitle.text));
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
@@ -111,6 +112,7 @@ namespace Game.Tests
             var actions = Assets.Scripts.Cutscene.ActionManager.Instance;
             var dialogue = UI.GetWindow<UICharacterDialogueWindow>("CharacterDialogue");
             Assert.True(GameStart.RunUntil(() => dialogue.dialogueTextElement.text != "", 600));
+            Assert.Equal(("Keeper", "Welcome to the zoo! Let's open the gate."), (dialogue.characterNameTextElement.text, dialogue.dialogueTextElement.text));
             Assert.Equal(4f, CameraController.Instance.transform.position.x, 2);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 60));
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
@@ -271,6 +273,7 @@ namespace Game.Tests
             // the marble one locked until the fountain's quest is done.
             global::Shop.UIShopItem[] rows = ShopRows();
             Assert.Equal(new[] { "fountain_gold", "fountain_marble" }, rows.Select(x => x.Origin.key));
+            Assert.Equal(new[] { "Gold fountain", "Marble fountain" }, rows.Select(x => x.name.text));
             Assert.True(rows[0].unlockedStatus.gameObject.activeSelf && rows[1].lockedStatus.gameObject.activeSelf);
             Assert.Equal("500", rows[0].prices[0].priceText.text);
 
