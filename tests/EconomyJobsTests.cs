@@ -137,17 +137,20 @@ namespace Game.Tests
         public void DailyBonus_ANewPlayersFirstMapOfTheNextDayPlaysTheIntroThatOffersDayOnesRewardAndGrantsItOnce()
         {
             StartToMap(online: true);
-            // A new player (no bonus taken yet) of the bonus's level, first seen by it yesterday (the
-            // game's clock is the device's, so the day before is written into the bonus's state).
+            // A new player (no bonus taken yet) reaches the bonus's level: back on the map (as from a level), the bonus
+            // notes the day.
             DailyBonusController bonus = DailyBonusController.Instance;
             Assert.Equal(0, bonus.day);
             StorageController.Instance.data.progressData.Match3Level = bonus.Settings.minimalLevel;
-            bonus.lastTime = DateTimeUtils.GetCurrentTime() - 86400;
+            BackOnTheMap();
+            Assert.True(GameStart.RunUntil(() => bonus.lastTime != 0, 300));
+            Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
 
-            // The next launch: the map plays the bonus's intro cut-scene, which opens day 1's popup;
+            // The next day, in the same session (the game's clock is the device's, so the day is taken off the bonus's
+            // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup;
             // taking it grants its coins once.
-            Relaunch();
-            bonus = DailyBonusController.Instance;
+            bonus.lastTime -= 86400;
+            BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyBonusPopup"), 1200));
             UIDailyBonusPopup popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
             Assert.Equal("DailyBonus1", popup.PackName);
@@ -310,6 +313,14 @@ namespace Game.Tests
             Assert.Equal(coins + 60, Coins);
             Assert.Equal(0, piggy.Balance);
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 300));
+        }
+
+        // Back on the map, as from a level: the main scene loads again.
+        static void BackOnTheMap()
+        {
+            SceneLoader.Instance.LoadMainScene();
+            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
+            Assert.True(GameStart.RunUntil(GameStart.MapUp, 1200));
         }
 
         // The windows in front of the map closed, the next level from its play button, won (the test build's finish

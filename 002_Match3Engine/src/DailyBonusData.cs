@@ -9,7 +9,7 @@ public class DailyBonusData : BaseData
 
     public int lastTime;
 
-    public List<int> index;
+    public List<int> index = new List<int>();
 
     public override void Apply()
     {
