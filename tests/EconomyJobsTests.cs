@@ -330,7 +330,10 @@ namespace Game.Tests
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
             SettingsJobsTests.StartLevelInATestBuild();
             SettingsJobsTests.Press<FinishLevelButton>();
+            // The level's end shows the piggy bank's part, and goes on once it has closed.
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankLevelComplete"), 1800), GameStart.WindowState("PiggyBankLevelComplete"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
+            Assert.True(UIMainController.Instance.GetWindow("PiggyBankLevelComplete").IsWindowCompletelyClosed());
             Match3JobsTests.ContinueToTheMap();
         }
     }
