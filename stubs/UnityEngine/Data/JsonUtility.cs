@@ -65,8 +65,10 @@ namespace UnityEngine
             if (element != null)
             {
                 w.WriteStartArray();
-                if (value != null)
-                    foreach (object e in (IEnumerable)value) WriteValue(w, e, element, depth + 1);
+                // Read by index, as the list stands: the game may change it meanwhile (its save thread).
+                IList list = value as IList;
+                if (list != null)
+                    for (int i = 0; i < list.Count; i++) WriteValue(w, list[i], element, depth + 1);
                 w.WriteEndArray();
                 return;
             }
