@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Scripts.Core;
 using SdkStandIn;
 using UnityEngine;
+using UnityEngine.EventSystems.StandIn;
 using UnityEngine.Purchasing.StandIn;
 using UnityEngine.StandIn;
 using Xunit;
@@ -95,17 +96,23 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             UIPackBankPopup bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
             Assert.Equal(Coins.ToString(), bank.coins.text);
-            // The server's pack on the first page; the coin bundles, without the piggy bank's product, on the second.
+            // The server's pack and the coin bundles (without the piggy bank's product), shown on the window's first page.
             UISpecialPack pack = UIMainController.Instance.GetWindow<UISpecialPack>("SpecialPackbank_pack");
             Assert.Same(bank.pages[0].packsLayout.transform, pack.transform.parent);
-            Assert.True(pack.gameObject.activeSelf);
             Assert.Equal(new[] { "coins_1" }, bank.pages[1].coinsContainer.GetAllItems().Keys);
             UIProductBase tile = bank.pages[1].coinsContainer.GetAllItems()["coins_1"];
             Assert.Equal("1000", tile.coinsTextElement.text);
+            foreach (Component shown in new Component[] { pack, tile })
+            {
+                Assert.True(shown.transform.IsChildOf(bank.pages[0].root.transform));
+                Assert.True(shown.gameObject.activeInHierarchy);
+            }
+            Assert.True(bank.pages[0].root.transform.IsChildOf(bank.transform));
+            Assert.False(bank.pages[1].root.activeSelf);
             int coins = Coins;
 
             // The store answers unpaid: the wait screen closes over the bank, and nothing is granted.
-            pack.OnBuyButtonClick();
+            Assert.True(Pointer.Click(pack.gameObject));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.True(GameStart.WindowOpen("BankPopup"));
             Assert.Equal(coins, Coins);
@@ -115,7 +122,7 @@ namespace Game.Tests
             // Paid, and accepted by the server's purchase check: the coins come once, the purchase is booked.
             Billing.NextPurchasePaid = true;
             Server.AcceptNextPurchase = true;
-            tile.OnButtonClick();
+            Assert.True(Pointer.Click(tile.gameObject));
             Assert.True(GameStart.RunUntil(() => Coins != coins, 600));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal(coins + 1000, Coins);
@@ -125,7 +132,7 @@ namespace Game.Tests
             // The pack, paid and accepted: its coins and its hour of unlimited lives, once; the label follows.
             Billing.NextPurchasePaid = true;
             Server.AcceptNextPurchase = true;
-            pack.OnBuyButtonClick();
+            Assert.True(Pointer.Click(pack.gameObject));
             Assert.True(GameStart.RunUntil(() => Coins != coins + 1000, 600));
             GameStart.RunUntil(() => false, 150);
             Assert.Equal(coins + 1000 + 5000, Coins);

@@ -1,7 +1,9 @@
 // Stand-in for Unity's UnityEngine.Events.UnityEventBase / UnityEvent / UnityEvent<T0> / UnityEvent<T0,T1>:
-// runtime listeners kept in order and really called by Invoke. There are no persistent (inspector) listeners.
+// runtime listeners kept in order and really called by Invoke, after the persistent (inspector) listeners that
+// a prefab's data gives (m_PersistentCalls; PersistentCall below).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -9,6 +11,8 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> m_Listeners = new List<Delegate>();
+
+        [SerializeField] private PersistentCallGroup m_PersistentCalls = new PersistentCallGroup();
 
         protected void AddDelegate(Delegate d)
         {
@@ -28,6 +32,12 @@ namespace UnityEngine.Events
             return new List<Delegate>(m_Listeners);
         }
 
+        // The persistent listeners are called before the runtime ones, as in Unity.
+        protected void InvokePersistent()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.m_Calls) call.Invoke();
+        }
+
         public void RemoveAllListeners()
         {
             m_Listeners.Clear();
@@ -35,12 +45,47 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount()
         {
-            return 0;
+            return m_PersistentCalls.m_Calls.Count;
         }
 
         public override string ToString()
         {
             return base.ToString() + " " + GetType().FullName;
+        }
+    }
+
+    [Serializable]
+    internal class PersistentCallGroup
+    {
+        [SerializeField] internal List<PersistentCall> m_Calls = new List<PersistentCall>();
+    }
+
+    // A listener set in the inspector: a public method without parameters of its target, a component (a
+    // GameObject target stands for its component of the class that m_TargetAssemblyTypeName names).
+    [Serializable]
+    internal class PersistentCall
+    {
+        [SerializeField] private Object m_Target;
+        [SerializeField] private string m_TargetAssemblyTypeName = "";
+        [SerializeField] private string m_MethodName = "";
+
+        internal void Invoke()
+        {
+            Object target = m_Target;
+            GameObject go = target as GameObject;
+            if (go != null)
+            {
+                Type type = StandIn.TypeFinder.Find(m_TargetAssemblyTypeName, typeof(Component));
+                target = type == null ? null : go.GetComponent(type);
+            }
+            if (target == null) return;
+            MethodInfo method = target.GetType().GetMethod(m_MethodName, Type.EmptyTypes);
+            if (method == null)
+            {
+                Debug.LogWarning("Invalid method " + m_MethodName + " of " + target.GetType().Name + " in a persistent listener");
+                return;
+            }
+            ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method))();
         }
     }
 
@@ -55,6 +100,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (var d in Snapshot()) ((UnityAction)d)();
         }
     }
@@ -70,6 +116,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0);
         }
     }
@@ -85,6 +132,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistent();
             foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }

@@ -5,9 +5,9 @@
 //                     a "$type" member names the class when the caller asks for a base class
 //   GameObject or a component   P.prefab.json if present: {"ComponentClass": {its fields}, ...} built as a
 //                     prefab (a field given as null stays empty, as Unity's None, in a nested value too; "$complete": true: it holds
-//                     only these components, none is added when asked for; "$children": [Resources paths of
-//                     prefab data files] built as its children, which its fields naming those paths refer to,
-//                     as a prefab's objects do in Unity); else a blank placeholder
+//                     only these components, none is added when asked for; "$active": false: it is saved inactive; "$children":
+//                     [Resources paths of prefab data files] built as its children, which its fields naming those paths refer to,
+//                     as a prefab's objects do in Unity, and a field naming P's last part refers to its own object); else a blank placeholder
 //                     prefab named after P's last part (holding the component class of that name if there is
 //                     one; a placeholder adds any other component asked of it)
 //   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name, with the
@@ -127,7 +127,7 @@ namespace UnityEngine.StandIn
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
                 try
                 {
-                    Dictionary<string, GameObject> children = new Dictionary<string, GameObject>();
+                    Dictionary<string, GameObject> children = new Dictionary<string, GameObject> { { name, go } };
                     JsonElement kids;
                     if (doc.RootElement.TryGetProperty("$children", out kids))
                         foreach (JsonElement kid in kids.EnumerateArray())
@@ -146,6 +146,11 @@ namespace UnityEngine.StandIn
                         {
                             // The data lists all it holds: asked for another component, it has none.
                             if (p.Value.ValueKind == JsonValueKind.True) go.m_PlaceholderDepth = -1;
+                            continue;
+                        }
+                        if (p.Name == "$active")
+                        {
+                            go.SetActive(p.Value.ValueKind != JsonValueKind.False);
                             continue;
                         }
                         Type ct = TypeFinder.Find(p.Name, typeof(Component));
