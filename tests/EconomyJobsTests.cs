@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Scripts.Core;
 using SdkStandIn;
 using UnityEngine;
+using UnityEngine.EventSystems.StandIn;
 using UnityEngine.Purchasing.StandIn;
 using UnityEngine.StandIn;
 using Xunit;
@@ -95,17 +96,23 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             UIPackBankPopup bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
             Assert.Equal(Coins.ToString(), bank.coins.text);
-            // The server's pack on the first page; the coin bundles, without the piggy bank's product, on the second.
+            // The server's pack and the coin bundles (without the piggy bank's product), shown on the window's first page.
             UISpecialPack pack = UIMainController.Instance.GetWindow<UISpecialPack>("SpecialPackbank_pack");
             Assert.Same(bank.pages[0].packsLayout.transform, pack.transform.parent);
-            Assert.True(pack.gameObject.activeSelf);
             Assert.Equal(new[] { "coins_1" }, bank.pages[1].coinsContainer.GetAllItems().Keys);
             UIProductBase tile = bank.pages[1].coinsContainer.GetAllItems()["coins_1"];
             Assert.Equal("1000", tile.coinsTextElement.text);
+            foreach (Component shown in new Component[] { pack, tile })
+            {
+                Assert.True(shown.transform.IsChildOf(bank.pages[0].root.transform));
+                Assert.True(shown.gameObject.activeInHierarchy);
+            }
+            Assert.True(bank.pages[0].root.transform.IsChildOf(bank.transform));
+            Assert.False(bank.pages[1].root.activeSelf);
             int coins = Coins;
 
             // The store answers unpaid: the wait screen closes over the bank, and nothing is granted.
-            pack.OnBuyButtonClick();
+            Assert.True(Pointer.Click(pack.gameObject));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.True(GameStart.WindowOpen("BankPopup"));
             Assert.Equal(coins, Coins);
@@ -115,7 +122,7 @@ namespace Game.Tests
             // Paid, and accepted by the server's purchase check: the coins come once, the purchase is booked.
             Billing.NextPurchasePaid = true;
             Server.AcceptNextPurchase = true;
-            tile.OnButtonClick();
+            Assert.True(Pointer.Click(tile.gameObject));
             Assert.True(GameStart.RunUntil(() => Coins != coins, 600));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal(coins + 1000, Coins);
@@ -125,7 +132,7 @@ namespace Game.Tests
             // The pack, paid and accepted: its coins and its hour of unlimited lives, once; the label follows.
             Billing.NextPurchasePaid = true;
             Server.AcceptNextPurchase = true;
-            pack.OnBuyButtonClick();
+            Assert.True(Pointer.Click(pack.gameObject));
             Assert.True(GameStart.RunUntil(() => Coins != coins + 1000, 600));
             GameStart.RunUntil(() => false, 150);
             Assert.Equal(coins + 1000 + 5000, Coins);
@@ -137,17 +144,20 @@ namespace Game.Tests
         public void DailyBonus_ANewPlayersFirstMapOfTheNextDayPlaysTheIntroThatOffersDayOnesRewardAndGrantsItOnce()
         {
             StartToMap(online: true);
-            // A new player (no bonus taken yet) of the bonus's level, first seen by it yesterday (the
-            // game's clock is the device's, so the day before is written into the bonus's state).
+            // A new player (no bonus taken yet) reaches the bonus's level: back on the map (as from a level), the bonus
+            // notes the day.
             DailyBonusController bonus = DailyBonusController.Instance;
             Assert.Equal(0, bonus.day);
             StorageController.Instance.data.progressData.Match3Level = bonus.Settings.minimalLevel;
-            bonus.lastTime = DateTimeUtils.GetCurrentTime() - 86400;
+            BackOnTheMap();
+            Assert.True(GameStart.RunUntil(() => bonus.lastTime != 0, 300));
+            Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
 
-            // The next launch: the map plays the bonus's intro cut-scene, which opens day 1's popup;
+            // The next day, in the same session (the game's clock is the device's, so the day is taken off the bonus's
+            // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup;
             // taking it grants its coins once.
-            Relaunch();
-            bonus = DailyBonusController.Instance;
+            bonus.lastTime -= 86400;
+            BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyBonusPopup"), 1200));
             UIDailyBonusPopup popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
             Assert.Equal("DailyBonus1", popup.PackName);
@@ -315,6 +325,14 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 300));
         }
 
+        // Back on the map, as from a level: the main scene loads again.
+        static void BackOnTheMap()
+        {
+            SceneLoader.Instance.LoadMainScene();
+            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
+            Assert.True(GameStart.RunUntil(GameStart.MapUp, 1200));
+        }
+
         // The windows in front of the map closed, the next level from its play button, won (the test build's finish
         // button does this), then Continue.
         static void WinALevel()
@@ -322,7 +340,10 @@ namespace Game.Tests
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
             SettingsJobsTests.StartLevelInATestBuild();
             SettingsJobsTests.Press<FinishLevelButton>();
+            // The level's end shows the piggy bank's part, and goes on once it has closed.
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankLevelComplete"), 1800), GameStart.WindowState("PiggyBankLevelComplete"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
+            Assert.True(UIMainController.Instance.GetWindow("PiggyBankLevelComplete").IsWindowCompletelyClosed());
             Match3JobsTests.ContinueToTheMap();
         }
     }
