@@ -70,7 +70,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Level_APreLevelBoosterStandsOnTheBoard_MovesRunOut_OutOfMoves_ContinueForCoins()
+        public void Level_APreLevelBoosterStandsOnTheBoard_MovesRunOut_OutOfMoves_ContinueForCoins_ARainbowFires()
         {
             // A pre-level booster (two swap rockets), bought for coins in the level's goals window:
             // its chips stand on the board as the level starts, and the first move takes it.
@@ -78,6 +78,8 @@ namespace Game.Tests
             Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket) == 2, 600));
             Settle();
+            // Left idle, a rocket plays its hint.
+            Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Any(s => s.GetChip() is SwapRocket r && r.animations.IsPlayHintAnimation(r.animController)), 400));
             for (int moves = 2; moves > 0; moves--)
             {
                 var (a, b) = FindSwap(matching: true, colour => colour != 0);
@@ -100,6 +102,30 @@ namespace Game.Tests
             var (c, d) = FindSwap(matching: true, colour => colour != 0);
             Swipe(c, d);
             Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == 4, 60));
+
+            // A rocket swiped: it flies off along its line, a move spent.
+            Settle();
+            Slot rocket = FieldAssistant.main.allSlots.First(s => s.GetChip() is SwapRocket);
+            Chip rocketChip = rocket.GetChip();
+            Swipe(rocket, FieldAssistant.main.GetSlot(rocket.x > 0 ? rocket.x - 1 : 1, rocket.y));
+            Assert.True(GameStart.RunUntil(() => !rocketChip, 600));
+            Assert.Equal(3, SessionAssistant.MovesCount);
+
+            // Level 3 (20 moves, goal: 12 chips of colour 2) from a new start, with a rainbow and a
+            // dynamite bought: the rainbow swiped onto a neighbour strikes every chip of its colour,
+            // a move spent; the goal met, the level ends with its reward.
+            StartLevelFromTheMap(level: 3, moves: 20, inWindow: window => BuyBooster(window.BuyBoostC, BoosterType.DynamiteAndLightning));
+            Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Count(s => s.GetChip() is RainbowChip) == 1, 600));
+            Settle();
+            Slot rainbow = FieldAssistant.main.allSlots.Single(s => s.GetChip() is RainbowChip);
+            Chip rainbowChip = rainbow.GetChip();
+            Swipe(rainbow, FieldAssistant.main.allSlots.First(s => Math.Abs(s.x - rainbow.x) + Math.Abs(s.y - rainbow.y) == 1 && s.GetChip() is BerryChip));
+            Assert.True(GameStart.RunUntil(() => !rainbowChip, 600));
+            Assert.Equal(19, SessionAssistant.MovesCount);
+            coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            Settle();
+            WinBySwipes();
+            Assert.True(GameController.Instance.GetCurrency(SoftCurrencyType.Coins) > coins);
         }
 
         [Fact]
@@ -249,10 +275,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Level_NoMovesLeft_TheBoardShuffles()
+        public void Level_NoMovesLeft_TheBoardShuffles_TheLevelIsWonBySwipes()
         {
-            // Level 5: one row of nine chips of two colours, which the board lays out alternately:
-            // no swap lines up three, so the board shuffles as the level opens, into a row with a move.
+            // Level 5 (10 moves, goal: 9 chips of colour 1): a 6x6 board of 4 colours laid out so that
+            // no swap lines up three; columns 1 and 3 are left to chance, but their laid-out neighbours
+            // leave them only colours that line up nothing. As the level opens the board shuffles
+            // (its chips left to chance move, the laid-out ones stay) into one with a move, and swipes
+            // win it, the game shuffling again whenever refills leave no move.
             int shuffles = 0;
             Action shuffled = () => shuffles++;
             SessionAssistant.OnShuffle += shuffled;
@@ -266,9 +295,7 @@ namespace Game.Tests
                 SessionAssistant.OnShuffle -= shuffled;
             }
             Settle();
-            var (a, b) = FindSwap(matching: true, colour => true);
-            Swipe(a, b);
-            Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == 9, 60));
+            WinBySwipes();
         }
 
         // The journal from the map, its training tab, and the one training item's row in it.
@@ -307,7 +334,7 @@ namespace Game.Tests
         }
 
         // Swipes, of the goal's colour where the board has one (else of any), until the goal is met:
-        // each spends a move, and the level is won.
+        // each spends a move, and the level is won. A board with none is shuffled by the game first.
         static void WinBySwipes()
         {
             CollectingTask goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single();
@@ -315,7 +342,13 @@ namespace Game.Tests
             {
                 int moves = SessionAssistant.MovesCount;
                 Assert.True(moves > 0, "the moves ran out before the goal");
-                if (!TryFindSwap(true, colour => colour == goal.TargetId, out var swap)) swap = FindSwap(matching: true, colour => true);
+                if (!TryFindSwap(true, colour => colour == goal.TargetId, out var swap) && !TryFindSwap(true, colour => true, out swap))
+                {
+                    // None lines up three: the game, idle for a second, shuffles the board.
+                    Assert.True(GameStart.RunUntil(() => !SessionAssistant.main.isPlaying, 120), "no swap on the board, and no shuffle");
+                    Settle();
+                    continue;
+                }
                 Swipe(swap.Item1, swap.Item2);
                 Assert.True(GameStart.RunUntil(() => SessionAssistant.MovesCount == moves - 1, 60));
                 if (GameStart.RunUntil(() => goal.Collected >= goal.Need, 120)) break;
@@ -334,7 +367,8 @@ namespace Game.Tests
         {
             GameStart.RunUntil(() => false, 30);
             var s = SessionAssistant.main;
-            Assert.True(GameStart.RunUntil(() => s.CanIWait() && !ControlAssistant.IsInputLocked, 600),
+            // Idle and full: the counters can all be down for a frame between a match and the refill.
+            Assert.True(GameStart.RunUntil(() => s.CanIWait() && !ControlAssistant.IsInputLocked && FieldAssistant.main.allSlots.All(sl => sl.GetChip() != null), 600),
                 $"playing {s.isPlaying}, animate {s.animate}, matching {s.matching}, gravity {s.gravity}, input locked {ControlAssistant.IsInputLocked}");
         }
 

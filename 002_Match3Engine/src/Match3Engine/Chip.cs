@@ -143,8 +143,8 @@ namespace Match3Engine
         /// Moves the chip toward the centre of its slot, accelerating like a fall. While it moves it
         /// holds one count of SessionAssistant.gravity; on arrival it releases it, takes a new
         /// movement id (the last chip to land is where a powerup is made) and plays its landing.
-        /// A chip that is being swapped is moved by the swap instead, and nothing moves while the
-        /// session is not playing.
+        /// A chip that is being swapped is moved by the swap instead, one on its way out (a flying
+        /// swap rocket) by its own routine, and nothing moves while the session is not playing.
         /// </summary>
         protected virtual void Update()
         {
@@ -152,7 +152,7 @@ namespace Match3Engine
             if (!SessionAssistant.main || !SessionAssistant.main.isPlaying)
                 return;
 
-            if (!parentSlot || swappingAnim)
+            if (!parentSlot || swappingAnim || destroing)
             {
                 if (move)
                     EndMove(false);
