@@ -59,8 +59,10 @@ namespace Game.Tests
             fue.OnStartMatch3ButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && fue.stages[2].stageElements.activeSelf, 600));
             Assert.Equal("Level 2", UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").LevelNum.text);
+            Assert.Equal("Collect apples", LevelLoadController.GetLevelTasks(2).Keys.Single());
             fue.OnStartLevelButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 1800), GameStart.WindowState("Match3FUE"));
+            Assert.Equal("These are the level's goals. Collect them before the moves run out!", UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").textElement.text);
             UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask();
             Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
             Settle();
@@ -369,6 +371,7 @@ namespace Game.Tests
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             click();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuyBooster"), 300), GameStart.WindowState("BuyBooster"));
+            Assert.NotEqual("Gift." + booster, UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").boosterName.text);
             UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
             Assert.True(GameStart.RunUntil(() => GameController.Instance.GetBoosterCount(booster) == 3, 300));
             Assert.True(GameController.Instance.GetCurrency(SoftCurrencyType.Coins) < coins);
