@@ -183,9 +183,7 @@ namespace Game.Tests
             StorageController.Instance.Progress.MST = DateTimeUtils.GetCurrentTime() - 4 * 86400;
             int coins = Coins;
 
-            SceneLoader.Instance.LoadMainScene();
-            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("MissingForNDaysPopup"), 1200));
+            BackOnTheMap(() => GameStart.WindowOpen("MissingForNDaysPopup"));
             var popup = UIMainController.Instance.GetWindow<UIMissingForNDaysPopup>("MissingForNDaysPopup");
             Assert.Equal("MissingFor3DaysGifts", popup.PackName);
             popup.CloseWindow();
@@ -193,9 +191,7 @@ namespace Game.Tests
             Assert.Equal(coins + 200, Coins);
 
             // Back on the map again the same day: no second gift.
-            SceneLoader.Instance.LoadMainScene();
-            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp(), 1200));
+            BackOnTheMap();
             GameStart.RunUntil(() => false, 60);
             Assert.False(GameStart.WindowOpen("MissingForNDaysPopup"));
             Assert.Equal(coins + 200, Coins);
@@ -245,9 +241,7 @@ namespace Game.Tests
             // At the offer's level, back on the map (as from a level), its popup opens with its
             // timer (the offer lasts 10 s from its load, by the device's clock, which the game reads).
             StorageController.Instance.data.progressData.Match3Level = 40;
-            SceneLoader.Instance.LoadMainScene();
-            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 600));
+            BackOnTheMap(() => GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 600);
             var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
             GameStart.RunUntil(() => false, 60);
             var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
@@ -280,9 +274,7 @@ namespace Game.Tests
 
             // At level 4, back on the map (as from a level), it starts empty.
             StorageController.Instance.Progress.Match3Level = 4;
-            SceneLoader.Instance.LoadMainScene();
-            Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && piggy.IsStarted(), 1200));
+            BackOnTheMap(piggy.IsStarted);
             Assert.Equal(0, piggy.Balance);
 
             // A level won from the map: its coins, times the segment's 2, go in. Past the bank's minimum of 10 but
@@ -325,12 +317,13 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 300));
         }
 
-        // Back on the map, as from a level: the main scene loads again.
-        static void BackOnTheMap()
+        // Back on the map, as from a level: the main scene loads again, and the map is up with what then holds (within
+        // the given frames).
+        static void BackOnTheMap(System.Func<bool> then = null, int frames = 1200)
         {
             SceneLoader.Instance.LoadMainScene();
             Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
-            Assert.True(GameStart.RunUntil(GameStart.MapUp, 1200));
+            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && (then == null || then()), frames));
         }
 
         // The windows in front of the map closed, the next level from its play button, won (the test build's finish
