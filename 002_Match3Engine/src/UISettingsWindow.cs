@@ -225,7 +225,7 @@ public class UISettingsWindow : UIPopupWindow, ILocalize
     public void OnSwitchLanguage()
     {
         UIBaseWindow requestWindow = UIMainController.Instance.GetWindow("LanguageWindow");
-        requestWindow.OpenWindow();
+        requestWindow.GetComponent<UILanguageWindow>().OpenPopup();
     }
 
     /// <summary>
