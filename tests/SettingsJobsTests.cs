@@ -37,6 +37,13 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
         }
 
+        // No text shown, nor reminder scheduled, is a key that its language's sheet lacks.
+        static void NoTextKey()
+        {
+            var texts = Object.FindObjectsOfType<TMP_Text>().Select(t => t.text).Concat(AndroidNotifications.Scheduled.SelectMany(n => new[] { n.Title, n.Body }));
+            Assert.DoesNotContain(texts, text => Regex.IsMatch(text, @"^\w+(\.\w+)+$"));
+        }
+
         // A button of the level scene that a test build shows.
         internal static void Press<T>() where T : BaseTestObject
         {
@@ -62,19 +69,25 @@ namespace Game.Tests
             UILanguageButton[] languages = UI.GetWindow<UILanguageWindow>("LanguageWindow").GetComponentsInChildren<UILanguageButton>();
             Assert.Equal(new[] { "English", "Deutsch" }, languages.Select(b => b.text.text));
             Assert.True(Pointer.Click(languages[1].button.gameObject));
+            Assert.False(GameStart.WindowOpen("LanguageWindow"));
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Benachrichtigungen an");
-            Assert.DoesNotContain(settings.GetComponentsInChildren<TMP_Text>(), t => Regex.IsMatch(t.text, @"^\w+(\.\w+)+$"));
+            GameStart.Pause();
+            NoTextKey(); // the settings, the map's timers, the reminders scheduled on pause
+            Host.Pause(false);
 
             Toggle push = settings.GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle");
             Assert.True(Pointer.Click(push.gameObject));
             Assert.False(GameController.PushEnabled);
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Benachrichtigungen aus");
 
-            Relaunch();
+            Relaunch(() => Server.ReleaseBuild(2));
             Assert.False(AudioManager.Instance.IsMusicOn());
             Assert.False(AudioManager.Instance.IsSoundOn());
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
             Assert.False(OpenSettings().GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle").isOn);
+            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && GameStart.WindowOpen("UpdatePopup"), 300));
+            NoTextKey(); // the update popup (before the texts' bundle), the map, the level window
         }
 
         [Fact]
