@@ -246,27 +246,30 @@ namespace Game.Tests
             Assert.Same(LevelLoadController.currLevelDataOrigin, creator.targetData);
 
             // The chip tool's button, then two cells of the top row: chips of colour 3 there.
-            Resources.Load<CellTool>("Creator/ChipTool").Init(creator.selectedToolDisplay);
-            Assert.True(Pointer.Click(creator.selectedToolDisplay.GetComponentInChildren<UIClickTool>().button.gameObject));
-            creator.OnSlotClick(creator.GetSlot(0, 0));
-            creator.OnSlotClick(creator.GetSlot(1, 0));
+            var tools = creator.toolsRoot.GetComponentsInChildren<UIClickTool>(); // chip, save, load
+            Assert.True(Pointer.Click(tools[0].button.gameObject));
+            Assert.True(Pointer.Click(creator.GetSlot(0, 0).gameObject));
+            Assert.True(Pointer.Click(creator.GetSlot(1, 0).gameObject));
             int top = FieldAssistant.main.field.height - 1;
             Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
 
-            // Saved as the level's XML; both undone; loaded back: the same chips, the same level.
-            Resources.Load<SaveTool>("Creator/Save").OnSelect();
+            // Saved as the level's XML; both undone; loaded back: the same chips, the same level; the
+            // editor closed: the level is played with them.
+            Assert.True(Pointer.Click(tools[1].button.gameObject));
             string file = Path.Combine(Application.persistentDataPath, "Levels", "st001.xml");
             string saved = File.ReadAllText(file);
             Assert.Contains("<Clmn cell=\"true\" id=\"3\" birth=\"true\">", saved);
-            creator.Undo();
-            creator.Undo();
+            Assert.True(Pointer.Click(creator.undoButton.gameObject));
+            Assert.True(Pointer.Click(creator.undoButton.gameObject));
             Assert.Equal(-1, creator.targetData.levelData[0, 0].id);
-            Resources.Load<LoadTool>("Creator/Load").OnSelect();
-            creator.inspectPopup.EndEdit(); // the inspector's OK, on the level's own name
+            Assert.True(Pointer.Click(tools[2].button.gameObject));
+            Assert.True(Pointer.Click(creator.inspectPopup.transform.Find("InspectOk").gameObject)); // on the level's own name
             Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
             File.Delete(file);
-            Resources.Load<SaveTool>("Creator/Save").OnSelect();
+            Assert.True(Pointer.Click(tools[1].button.gameObject));
             Assert.Equal(saved, File.ReadAllText(file));
+            Assert.True(Pointer.Click(creator.closeButton));
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("CreatorPopup") && FieldAssistant.main.GetChip(1, top).id == 3, 300));
         }
 
         [Fact]

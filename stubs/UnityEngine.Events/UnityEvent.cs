@@ -60,33 +60,45 @@ namespace UnityEngine.Events
         [SerializeField] internal List<PersistentCall> m_Calls = new List<PersistentCall>();
     }
 
-    // A listener set in the inspector: a public method without parameters of its target, a component (a
-    // GameObject target stands for its component of the class that m_TargetAssemblyTypeName names).
+    // A listener set in the inspector: a public method of its target, a component (a GameObject target stands for
+    // its component of the class that m_TargetAssemblyTypeName names), without parameters or with the one object
+    // argument m_Arguments gives (a GameObject argument stands likewise for its component that the type name names).
     [Serializable]
     internal class PersistentCall
     {
         [SerializeField] private Object m_Target;
         [SerializeField] private string m_TargetAssemblyTypeName = "";
         [SerializeField] private string m_MethodName = "";
+        [SerializeField] private ArgumentCache m_Arguments = new ArgumentCache();
 
         internal void Invoke()
         {
-            Object target = m_Target;
-            GameObject go = target as GameObject;
-            if (go != null)
-            {
-                Type type = StandIn.TypeFinder.Find(m_TargetAssemblyTypeName, typeof(Component));
-                target = type == null ? null : go.GetComponent(type);
-            }
+            Object target = Resolve(m_Target, m_TargetAssemblyTypeName);
             if (target == null) return;
-            MethodInfo method = target.GetType().GetMethod(m_MethodName, Type.EmptyTypes);
+            Object argument = Resolve(m_Arguments.m_ObjectArgument, m_Arguments.m_ObjectArgumentAssemblyTypeName);
+            MethodInfo method = target.GetType().GetMethod(m_MethodName, argument == null ? Type.EmptyTypes : new[] { argument.GetType() });
             if (method == null)
             {
                 Debug.LogWarning("Invalid method " + m_MethodName + " of " + target.GetType().Name + " in a persistent listener");
                 return;
             }
-            ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method))();
+            method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, argument == null ? null : new object[] { argument }, null);
         }
+
+        static Object Resolve(Object given, string typeName)
+        {
+            GameObject go = given as GameObject;
+            if (go == null) return given;
+            Type type = StandIn.TypeFinder.Find(typeName, typeof(Component));
+            return type == null ? null : go.GetComponent(type);
+        }
+    }
+
+    [Serializable]
+    internal class ArgumentCache
+    {
+        [SerializeField] internal Object m_ObjectArgument;
+        [SerializeField] internal string m_ObjectArgumentAssemblyTypeName = "";
     }
 
     [Serializable]

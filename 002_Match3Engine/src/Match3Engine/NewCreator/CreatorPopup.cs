@@ -39,6 +39,10 @@ namespace Match3Engine.NewCreator {
         [Space]
         public GameObject closeButton;
 
+        [Space]
+        public CreatorTool rootTool;
+        public RectTransform toolsRoot;
+
         private List<CreatorSlot> slots = new List<CreatorSlot>();
         private FieldUndoPool fieldUndo = new FieldUndoPool(127);
         public bool UiAlt { get; set; }
@@ -50,6 +54,11 @@ namespace Match3Engine.NewCreator {
             get {
                 return Input.GetKey(KeyCode.LeftAlt) || Input.GetMouseButton(1) || UiAlt;
             }
+        }
+
+        protected override void CreateWindow() {
+            base.CreateWindow();
+            rootTool.Init(toolsRoot);
         }
 
         public override void OpenWindow() {
