@@ -316,16 +316,22 @@ namespace Game.Tests
             // The settings' level menu (a panel of the window's prefab): level 4 is set and offered.
             var menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "4";
-            menu.SetLevel();
+            Transform setLevel = menu.transform.Find("SetLevelButton");
+            Assert.Equal("Set level", setLevel.GetComponent<TMP_Text>().text);
+            Assert.True(Pointer.Click(setLevel.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
             Assert.Equal(4, GameController.Instance.GetMatch3Level());
             Assert.Equal(4, LevelLoadController.CurrentLevel);
+            // Its window: the title and the goal, 10 chips of colour 0.
+            var level = UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.Equal("Level 4", level.LevelNum.text);
+            Assert.Equal(new[] { "0:10" }, level.LevelTasksContainer.GetComponentsInChildren<UICollectTaskInfo>().Select(g => g.Id + ":" + g.Counter.text));
 
             // Level 6, past the last shipped level (the game settings' 6): Play on the map says so.
             UI.GetWindow("TasksForLevel").CloseWindow();
             menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "6";
-            menu.SetLevel();
+            Assert.True(Pointer.Click(menu.transform.Find("SetLevelButton").gameObject));
             UI.GetWindow("TasksForLevel").CloseWindow();
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));

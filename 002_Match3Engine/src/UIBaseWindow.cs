@@ -272,13 +272,17 @@ public class UIBaseWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Closes this window and opens the named one.
+	/// Closes this window and opens the named one (a level's window through its own OpenWindow).
 	/// </summary>
 	public void SwitchWindow(string windowName)
 	{
 		CloseWindow();
 		UIBaseWindow window = MonoSingleton<UIMainController>.Instance.GetWindow(windowName);
-		if (window != null)
+		if (window is UIMatch3TaskWindow)
+		{
+			((UIMatch3TaskWindow)window).OpenWindow(false);
+		}
+		else if (window != null)
 		{
 			window.OpenWindow();
 		}
