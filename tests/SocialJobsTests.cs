@@ -31,17 +31,24 @@ namespace Game.Tests
             // next start the game asks, and the player takes the server's save.
             int asked = 0;
             string serverLevelShown = null;
+            string[] confirmationShown = null;
             bool takeServer = true;
             Action player = () =>
             {
                 if (!GameStart.WindowOpen("SavesResolverWindow")) return;
                 UISavesResolver resolver = UI.GetWindow<UISavesResolver>("SavesResolverWindow");
-                if (resolver.askForSavesResolvePopup.IsWindowVisible()) return;
-                asked++;
-                serverLevelShown = resolver.serverLevelText.text;
-                if (takeServer) resolver.SelectServerSaves();
-                else resolver.SelectCurrentGame();
-                Pointer.Click(resolver.askForSavesResolvePopup.selectButton.gameObject);
+                UIAskForSavesResolvePopup confirmation = resolver.askForSavesResolvePopup;
+                if (confirmation.IsWindowCompletelyOpen())
+                {
+                    confirmationShown = resolver.GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToArray();
+                    Pointer.Click(confirmation.selectButton.gameObject);
+                }
+                else if (!confirmation.IsWindowVisible())
+                {
+                    asked++;
+                    serverLevelShown = resolver.serverLevelText.text;
+                    Pointer.Click(resolver.data.transform.Find(takeServer ? "CloudSave" : "DeviceSave").gameObject);
+                }
             };
             Host.Updating += player;
             try
@@ -61,6 +68,7 @@ namespace Game.Tests
                 Host.Pause(false);
                 Assert.True(GameStart.RunUntil(() => asked == 2 && !GameStart.WindowOpen("SavesResolverWindow"), 600));
                 Assert.Equal("12", serverLevelShown);
+                Assert.Equal(new[] { "Keep this save? The other one will be lost.", "This device", "Level", "9", "Coins", coins.ToString(), "Keep", "Cancel" }, confirmationShown);
                 GameStart.RunUntil(() => false, 60);
                 Assert.Equal(9, GameController.Instance.GetMatch3Level());
 
