@@ -259,27 +259,30 @@ namespace Game.Tests
             Assert.Same(LevelLoadController.currLevelDataOrigin, creator.targetData);
 
             // The chip tool's button, then two cells of the top row: chips of colour 3 there.
-            Resources.Load<CellTool>("Creator/ChipTool").Init(creator.selectedToolDisplay);
-            Assert.True(Pointer.Click(creator.selectedToolDisplay.GetComponentInChildren<UIClickTool>().button.gameObject));
-            creator.OnSlotClick(creator.GetSlot(0, 0));
-            creator.OnSlotClick(creator.GetSlot(1, 0));
+            var tools = creator.toolsRoot.GetComponentsInChildren<UIClickTool>(); // chip, save, load
+            Assert.True(Pointer.Click(tools[0].button.gameObject));
+            Assert.True(Pointer.Click(creator.GetSlot(0, 0).gameObject));
+            Assert.True(Pointer.Click(creator.GetSlot(1, 0).gameObject));
             int top = FieldAssistant.main.field.height - 1;
             Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
 
-            // Saved as the level's XML; both undone; loaded back: the same chips, the same level.
-            Resources.Load<SaveTool>("Creator/Save").OnSelect();
+            // Saved as the level's XML; both undone; loaded back: the same chips, the same level; the
+            // editor closed: the level is played with them.
+            Assert.True(Pointer.Click(tools[1].button.gameObject));
             string file = Path.Combine(Application.persistentDataPath, "Levels", "st001.xml");
             string saved = File.ReadAllText(file);
             Assert.Contains("<Clmn cell=\"true\" id=\"3\" birth=\"true\">", saved);
-            creator.Undo();
-            creator.Undo();
+            Assert.True(Pointer.Click(creator.undoButton.gameObject));
+            Assert.True(Pointer.Click(creator.undoButton.gameObject));
             Assert.Equal(-1, creator.targetData.levelData[0, 0].id);
-            Resources.Load<LoadTool>("Creator/Load").OnSelect();
-            creator.inspectPopup.EndEdit(); // the inspector's OK, on the level's own name
+            Assert.True(Pointer.Click(tools[2].button.gameObject));
+            Assert.True(Pointer.Click(creator.inspectPopup.transform.Find("InspectOk").gameObject)); // on the level's own name
             Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
             File.Delete(file);
-            Resources.Load<SaveTool>("Creator/Save").OnSelect();
+            Assert.True(Pointer.Click(tools[1].button.gameObject));
             Assert.Equal(saved, File.ReadAllText(file));
+            Assert.True(Pointer.Click(creator.closeButton));
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("CreatorPopup") && FieldAssistant.main.GetChip(1, top).id == 3, 300));
         }
 
         [Fact]
@@ -326,16 +329,22 @@ namespace Game.Tests
             // The settings' level menu (a panel of the window's prefab): level 4 is set and offered.
             var menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "4";
-            menu.SetLevel();
+            Transform setLevel = menu.transform.Find("SetLevelButton");
+            Assert.Equal("Set level", setLevel.GetComponent<TMP_Text>().text);
+            Assert.True(Pointer.Click(setLevel.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
             Assert.Equal(4, GameController.Instance.GetMatch3Level());
             Assert.Equal(4, LevelLoadController.CurrentLevel);
+            // Its window: the title and the goal, 10 chips of colour 0.
+            var level = UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.Equal("Level 4", level.LevelNum.text);
+            Assert.Equal(new[] { "0:10" }, level.LevelTasksContainer.GetComponentsInChildren<UICollectTaskInfo>().Select(g => g.Id + ":" + g.Counter.text));
 
             // Level 6, past the last shipped level (the game settings' 6): Play on the map says so.
             UI.GetWindow("TasksForLevel").CloseWindow();
             menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "6";
-            menu.SetLevel();
+            Assert.True(Pointer.Click(menu.transform.Find("SetLevelButton").gameObject));
             UI.GetWindow("TasksForLevel").CloseWindow();
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
