@@ -218,13 +218,17 @@ namespace Game.Tests
             Assert.False(GameStart.WindowOpen("InviteFriendsPopup"));
             UI.GetWindow("FacebookSignIn").CloseWindow();
 
-            // The referrals window asks the referral SDK for the list: a new player has none, so the
-            // empty slots show. Its share button hands the link's texts to the SDK, whose share sheet
-            // is not here, and the player is told.
-            UIReferralWindow referrals = UI.GetWindow<UIReferralWindow>("ReferralsPopup");
-            referrals.OpenWindow();
+            // The map's Referral notification opens the referrals window, which asks the referral SDK for
+            // the list: a new player has none, so its friend slot shows empty. Its share button hands the
+            // link's texts to the SDK, whose share sheet is not here, and the player is told.
+            UIEventNotification notice = null;
+            Assert.True(GameStart.RunUntil(() => UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications.TryGetValue("Referral", out notice), 300));
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ReferralsPopup"), 300));
-            Assert.False(Host.Asset<ReferralView>("UI/ReferralSlot").levelContainer.activeSelf);
+            UIReferralWindow referrals = UI.GetWindow<UIReferralWindow>("ReferralsPopup");
+            ReferralView slot = referrals.GetComponentInChildren<ReferralView>();
+            Assert.Equal("Friends", referrals.GetComponentInChildren<TMP_Text>().text);
+            Assert.False(slot.levelContainer.activeSelf);
             referrals.ShareLink();
             var link = RALSARIO.SmartShare.SmartShareManager.GetInstance().Shares.Last();
             Assert.Equal(("Come and play with me!", "https://127.0.0.1/share/zoo.png", "Join my zoo", "Play with me and we both get rewards."),
@@ -233,12 +237,16 @@ namespace Game.Tests
             Assert.Equal("No connection. Please check your internet connection.", UI.GetWindow<UIHintPopup>("HintPopup").mainTextElement.text);
 
             // A friend installs the game through the player's referral link and reaches level 7: the
-            // reopened window lists them, and the first present (level 5) gives its coins once taken.
+            // reopened window lists them, the notification's badge shows a present to take, and the
+            // first present (level 5) gives its coins once taken.
             RALSARIO.Referrals.StandIn.ReferralServer.InstallThrough(RALSARIO.Referrals.RefferalsManager.GetInstance().Link, "Buddy", "1", 7);
             referrals.CloseWindow();
-            referrals.OpenWindow();
-            ReferralView slot = Host.Asset<ReferralView>("UI/ReferralSlot");
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("ReferralsPopup") == "Closed", 300));
+            GameObject badge = notice.transform.Find("ReferralsBadge").gameObject;
+            Assert.False(badge.activeSelf);
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(GameStart.RunUntil(() => slot.Player != null, 300));
+            Assert.True(badge.activeSelf);
             Assert.Equal(("Buddy", 7, 0), (slot.Player.name, slot.Player.ref_score, slot.Player.taken_score));
             Assert.True(slot.levelContainer.activeSelf);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
@@ -251,6 +259,7 @@ namespace Game.Tests
             Assert.Equal(5, slot.Player.taken_score);
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(GameController.Instance.ReferralsController.IsAvalableGetReward(slot.Player, 0));
+            Assert.False(badge.activeSelf);
         }
 
         [Fact]
