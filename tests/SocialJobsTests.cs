@@ -146,19 +146,16 @@ namespace Game.Tests
         [Fact]
         public void Mail_ALetterACutSceneSendsIsOpenedFromItsBadgeAndItsRewardIsGrantedOnce()
         {
-            StartToMap();
+            StartToMap(online: true);
             UIMailNotificationElement badge = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.mailNotificationElement;
             Assert.False(badge.gameObject.activeSelf);
 
-            // A cut-scene (started here as a quest or event starts its own) sends the letter through its
-            // node; the letter's badge shows on the map.
-            var actions = Assets.Scripts.Cutscene.ActionManager.Instance;
-            Assert.True(actions.ReadFromScriptableObject("welcome_mail", new Assets.Scripts.Quests.Quest()) && actions.DoStart());
+            // The keeper's task done, its closing cut-scene sends the welcome letter through its node;
+            // the letter's badge shows on the map.
+            TownJobsTests.DoTask("q_keeper");
             Assert.True(GameStart.RunUntil(() => badge.gameObject.activeSelf, 300));
 
-            // The player leaves once the cut-scene is over, the letter unopened: after the next
-            // start its badge shows again.
-            Assert.True(GameStart.RunUntil(() => !actions.IsRunning, 1200));
+            // The player leaves, the letter unopened: after the next start its badge shows again.
             Relaunch();
             badge = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.mailNotificationElement;
             Assert.True(GameStart.RunUntil(() => badge.gameObject.activeSelf, 300));
