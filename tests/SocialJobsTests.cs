@@ -162,12 +162,12 @@ namespace Game.Tests
 
             // Opened from the badge, it leaves the queue; taking its reward grants the coins and closes it.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            badge.OnGetMailButton();
+            Assert.True(Pointer.Click(badge.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MailPopup"), 300));
             Assert.False(badge.gameObject.activeSelf);
             UIMailWithRewards letter = UI.GetWindow("MailPopup").GetComponentInChildren<UIMailWithRewards>();
             Assert.Equal("Welcome to the zoo! Here is a little something to start with.", letter.letterText.text);
-            letter.OnActionButtonClick();
+            Assert.True(Pointer.Click(letter.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("MailPopup") == "Closed", 300));
             Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Empty(MailManager.Instance.mails);
