@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Scripts.Core;
 using Match3Engine;
 using UnityEngine;
+using UnityEngine.EventSystems.StandIn;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -56,11 +57,8 @@ namespace Game.Tests
             // colour wins it, and the map is a level on again.
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 600), GameStart.WindowState("GameFUE"));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectStartMatch3>();
-            fue.OnStartMatch3ButtonClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && fue.stages[2].stageElements.activeSelf, 600));
-            Assert.Equal("Level 2", UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").LevelNum.text);
             Assert.Equal("Collect apples", LevelLoadController.GetLevelTasks(2).Keys.Single());
-            fue.OnStartLevelButtonClick();
+            TownJobsTests.PressStartMatch3Stages(fue);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 1800), GameStart.WindowState("Match3FUE"));
             Assert.Equal("These are the level's goals. Collect them before the moves run out!", UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").textElement.text);
             UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask();
@@ -241,11 +239,11 @@ namespace Game.Tests
             Relaunch();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300), GameStart.WindowState("GameFUE"));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenTraining>();
-            Assert.True(fue.stages[0].stageElements.activeSelf && Training.TrainingController.Instance.isAvailable);
-            fue.OnJournalAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal") && fue.stages[1].stageElements.activeSelf, 300));
-            fue.OnTrainingAction();
-            Assert.True(GameStart.RunUntil(() => fue.stages[2].stageElements.activeSelf, 120));
+            Assert.True(Training.TrainingController.Instance.isAvailable);
+            Assert.True(Pointer.Click(TownJobsTests.TutorialStage(fue, 0, "Trainings are open! Open your journal.")));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            Assert.True(Pointer.Click(TownJobsTests.TutorialStage(fue, 1, "Tap the Training tab.")));
+            GameObject play = TownJobsTests.TutorialStage(fue, 2, "Win levels to finish a training. Tap Play!");
             Assert.True(UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup.GetTab("Training").IsOpened);
             Training.UITrainingItem view = UI.GetWindow("Journal").GetComponentsInChildren<Training.UITrainingItem>().Single();
             for (int step = 1; step <= 3; step++)
@@ -253,7 +251,7 @@ namespace Game.Tests
                 if (step > 1) view = TrainingView();
                 Assert.Equal($"{step - 1} / 3", view.currentProgress.text);
                 Assert.Equal(("Horse jump", "Teach the horse to jump: win three levels."), (view.key.text, view.description.text));
-                PlayFromTheMap(step == 1 ? fue.OnTrainingItemAction : view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
+                PlayFromTheMap(step == 1 ? () => Assert.True(Pointer.Click(play)) : view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
                 Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
                 WinBySwipes();
                 ContinueToTheMap();

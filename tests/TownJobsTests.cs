@@ -254,16 +254,16 @@ namespace Game.Tests
             DoTask("q_gate", "AreaRewardPopup", () => UI.GetWindow<UIAreaRewardPopup>("AreaRewardPopup").ClosePopupAccepted());
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenShop>();
-            Assert.True(fue.stages[0].stageElements.activeSelf && !shop.isAvailable);
-            fue.OnJournalAction();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal") && fue.stages[1].stageElements.activeSelf, 300));
-            fue.OnShopAction();
-            Assert.True(GameStart.RunUntil(() => fue.stages[2].stageElements.activeSelf, 120));
+            Assert.False(shop.isAvailable);
+            Assert.True(Pointer.Click(TutorialStage(fue, 0, "The shop is open! Open your journal.")));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            Assert.True(Pointer.Click(TutorialStage(fue, 1, "Tap the Shop tab.")));
+            GameObject item = TutorialStage(fue, 2, "New looks for your buildings are sold here. Tap one to buy it!");
             Assert.True(UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup.GetTab("Shop").IsOpened);
 
             // Its last step buys the shop's first item, the gold fountain: 305 coins of 500, so the
             // bank opens instead, nothing is spent; the tutorial is over and kept as seen.
-            fue.OnShopItemAction();
+            Assert.True(Pointer.Click(item));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup") && GameStart.WindowState("GameFUE") == "Closed", 300));
             Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(shop.isShopFUEWatched);
@@ -319,6 +319,31 @@ namespace Game.Tests
             Assert.Equal(Quest.State.Complete, task.Quest.Status);
         }
 
+        // A tutorial's stage as the player sees it: its button inside the tutorial window, and the
+        // stage's text in the window's text box.
+        internal static GameObject TutorialStage(UIFUEObject fue, int stage, string text)
+        {
+            var window = UI.GetWindow<UIGameFUEWindow>("GameFUE");
+            GameObject button = fue.stages[stage].stageElements;
+            Assert.True(GameStart.RunUntil(() => button.activeInHierarchy, 300));
+            Assert.True(button.transform.IsChildOf(window.transform) && button.GetComponent<UnityEngine.UI.Button>() != null);
+            Assert.All(fue.stages, x => Assert.Equal(x.stageElements == button, x.stageElements.activeSelf));
+            Assert.True(window.textPanel.gameObject.activeInHierarchy && window.textElement.transform.IsChildOf(window.transform));
+            Assert.Equal(text, window.textElement.text);
+            return button;
+        }
+
+        // The map's tutorial to level 2: Play on the map, the level's goals, their Play.
+        internal static void PressStartMatch3Stages(UIFUEObjectStartMatch3 fue)
+        {
+            Assert.True(Pointer.Click(TutorialStage(fue, 0, "Tap Play to start the next level!")));
+            Assert.True(Pointer.Click(TutorialStage(fue, 1, "Here are the level's goals.")));
+            GameObject start = TutorialStage(fue, 2, "Tap Play to start the level!");
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
+            Assert.Equal("Level 2", UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").LevelNum.text);
+            Assert.True(Pointer.Click(start));
+        }
+
         // The item rows of the journal's Shop tab, which the player opens.
         static global::Shop.UIShopItem[] ShopRows()
         {
@@ -348,14 +373,11 @@ namespace Game.Tests
             UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
 
             // Level 2 reached: on the map the tutorial points at Play, the map held still; then at
-            // the level's goals, and after a while at their Play button, which starts the level.
+            // the level's goals, and at their Play button, which starts the level.
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("GameFUE"), 1800));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectStartMatch3>();
-            Assert.True(fue.stages[0].stageElements.activeSelf && CameraController.Instance.IsFreezed);
-            fue.OnStartMatch3ButtonClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && fue.stages[1].stageElements.activeSelf, 300));
-            Assert.True(GameStart.RunUntil(() => fue.stages[2].stageElements.activeSelf, 120));
-            fue.OnStartLevelButtonClick();
+            Assert.True(CameraController.Instance.IsFreezed);
+            PressStartMatch3Stages(fue);
             Assert.True(GameStart.RunUntil(() => Match3Engine.FieldCamera.HasInstance && Match3Engine.FieldCamera.Instance.IsFieldShown, 1200));
             Assert.Equal(2, Match3Engine.LevelLoadController.CurrentLevel);
             Assert.False(CameraController.Instance != null && CameraController.Instance.IsFreezed);
