@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using GameServerStandIn;
+using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is static: the test classes run one at a time.
@@ -68,6 +71,12 @@ namespace Game.Tests
                 if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
                 return false;
             }, frames);
+        }
+
+        /// <summary>The player taps the window's one button that shows this text; true when its click handler ran.</summary>
+        internal static bool Tap(Component window, string label)
+        {
+            return UnityEngine.EventSystems.StandIn.Pointer.Click(window.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<TMP_Text>().text == label).gameObject);
         }
 
         /// <summary>The messages of this type the game logs from now until the engine is reset (a new launch, the test's end).</summary>

@@ -145,7 +145,9 @@ namespace Game.Tests
 
             settings.OpenSupportWindowOnButtonClickDefault();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("SupportWindow"), 300));
-            UI.GetWindow<UISelectorWindow>("SupportWindow").OnButtonClick("payment");
+            var support = UI.GetWindow<UISelectorWindow>("SupportWindow");
+            Assert.Contains(support.GetComponentsInChildren<TMP_Text>(), t => t.text == "What do you need help with?");
+            Assert.True(Tap(support, "Payments"));
             string[] mail = Host.LastOpenedUrl.Split('?', '&').Select(System.Uri.UnescapeDataString).ToArray();
             Assert.Equal(new[] { "mailto:support@studio.example", "subject=Issue report » FamilyZoo » payment" }, mail.Take(2));
             Assert.Contains("Player ID: " + id + "\n", mail[2]);
@@ -166,7 +168,8 @@ namespace Game.Tests
             UIRateUsPopup rateUs = UI.GetWindow<UIRateUsPopup>("RateUsPopup");
             rateUs.OpenWindow();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RateUsPopup"), 300));
-            rateUs.RateUsAction();
+            Assert.Contains(rateUs.GetComponentsInChildren<TMP_Text>(), t => t.text == "Enjoying the zoo? Please rate the game in the store.");
+            Assert.True(Tap(rateUs, "Rate us"));
             Assert.NotEqual(fromSettings, Host.LastOpenedUrl);
             Assert.StartsWith("https://play.google.com/store/apps/details?id=", Host.LastOpenedUrl);
             Assert.True(GameController.Instance.GetProgress().EverRatedUs);
@@ -284,7 +287,9 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("FollowUsPopup"), 1200));
             Assert.Equal("not there", GameStart.WindowState("RateUsPopup"));
-            UI.GetWindow<UIFollowUsPopup>("FollowUsPopup").FollowButtonAction();
+            var followUs = UI.GetWindow<UIFollowUsPopup>("FollowUsPopup");
+            Assert.Contains(followUs.GetComponentsInChildren<TMP_Text>(), t => t.text == "Follow us on Facebook for news about the game.");
+            Assert.True(Tap(followUs, "Follow"));
             Assert.Equal("https://www.facebook.com/examplegamepage/", Host.LastOpenedUrl);
             Assert.True(StorageController.Instance.Progress.EverFollowUs);
 

@@ -26,7 +26,9 @@ namespace Game.Tests
             Host.RunFrame();
             Input.StandIn.SetKey(KeyCode.Escape, false);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitGamePopup"), 300));
-            UIMainController.Instance.GetWindow<UIQuitGamePopup>("QuitGamePopup").EndGameAction();
+            var quit = UIMainController.Instance.GetWindow<UIQuitGamePopup>("QuitGamePopup");
+            Assert.Contains(quit.GetComponentsInChildren<TMPro.TMP_Text>(), t => t.text == "Do you want to quit the game?");
+            Assert.True(Tap(quit, "Yes"));
             Assert.True(Host.QuitRequested);
 
             // A newer build out: the next start's version check (before the texts' bundle loads) offers the update, in words.

@@ -60,14 +60,17 @@ namespace UnityEngine.Events
         [SerializeField] internal List<PersistentCall> m_Calls = new List<PersistentCall>();
     }
 
-    // A listener set in the inspector: a public method without parameters of its target, a component (a
-    // GameObject target stands for its component of the class that m_TargetAssemblyTypeName names).
+    // A listener set in the inspector: a public method of its target, a component (a GameObject target stands
+    // for its component of the class that m_TargetAssemblyTypeName names), without parameters or, in m_Mode 5
+    // (PersistentListenerMode.String), with the string its m_Arguments give.
     [Serializable]
     internal class PersistentCall
     {
         [SerializeField] private Object m_Target;
         [SerializeField] private string m_TargetAssemblyTypeName = "";
         [SerializeField] private string m_MethodName = "";
+        [SerializeField] private int m_Mode = 1;
+        [SerializeField] private ArgumentCache m_Arguments = new ArgumentCache();
 
         internal void Invoke()
         {
@@ -79,14 +82,22 @@ namespace UnityEngine.Events
                 target = type == null ? null : go.GetComponent(type);
             }
             if (target == null) return;
-            MethodInfo method = target.GetType().GetMethod(m_MethodName, Type.EmptyTypes);
+            bool withString = m_Mode == 5;
+            MethodInfo method = target.GetType().GetMethod(m_MethodName, withString ? new[] { typeof(string) } : Type.EmptyTypes);
             if (method == null)
             {
                 Debug.LogWarning("Invalid method " + m_MethodName + " of " + target.GetType().Name + " in a persistent listener");
                 return;
             }
-            ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method))();
+            if (withString) ((UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), target, method))(m_Arguments.m_StringArgument);
+            else ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method))();
         }
+    }
+
+    [Serializable]
+    internal class ArgumentCache
+    {
+        [SerializeField] internal string m_StringArgument = "";
     }
 
     [Serializable]
