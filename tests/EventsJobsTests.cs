@@ -7,6 +7,7 @@ using Match3Engine;
 using Teams;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems.StandIn;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -173,23 +174,33 @@ namespace Game.Tests
             DailyTaskSubEventItem spendStars = daily.RuntimeActiveTasks.Single(x => x.id == "spend_stars");
             Assert.True(spendCoins.IsActive() && spendStars.IsActive());
             Assert.True(spendCoins.GetSpecialEventPopup().IsWindowVisible());
+            // Each row, in the window, says what its task asks.
+            var rows = UI.GetWindow("DailyTaskPopupdaily_tasks").GetComponentsInChildren<TMP_Text>().Select(t => t.text);
+            Assert.Contains("Spend 50 coins", rows);
+            Assert.Contains("Spend 2 stars", rows);
 
             // Skipping the stars task costs 50 coins, which is what the coins task asks for.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            ((UIDailySubTaskPopup)spendStars.GetSpecialEventPopup()).OnPlayButtonClick();
+            Assert.True(PlayButton(spendStars));
             Assert.Equal(0, spendStars.Progress); // coins spent are no stars spent
             Assert.True(GameStart.RunUntil(() => !daily.RuntimeActiveTasks.Any(x => ReferenceEquals(x, spendStars)), 60), "the skipped task stayed");
             Assert.Equal(coins - 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(spendCoins.IsDone());
 
             var claim = (UIDailySubTaskPopup)spendCoins.GetSpecialEventPopup();
-            claim.OnPlayButtonClick();
+            Assert.True(PlayButton(spendCoins));
             GameStart.RunUntil(() => false, 30);
             Assert.Equal(coins - 50 + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             // The claimed task and its window are gone: nothing is left to claim again.
             Assert.DoesNotContain(daily.RuntimeActiveTasks, x => ReferenceEquals(x, spendCoins));
             Assert.True(claim == null);
             Assert.Equal(2, daily.RuntimeActiveTasks.Count(x => x.IsActive() && !x.IsDone()));
+        }
+
+        // The player taps a daily task row's button (skip while undone, claim once done).
+        static bool PlayButton(DailyTaskSubEventItem task)
+        {
+            return Pointer.Click(task.GetSpecialEventPopup().GetComponentsInChildren<UnityEngine.UI.Button>().Single(b => b.name == "DailyTaskPlayButton").gameObject);
         }
     
         [Fact]
