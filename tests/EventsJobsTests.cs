@@ -307,7 +307,11 @@ namespace Game.Tests
             Assert.True(BackUntilOpen("SpinEventPopupspin"), "the wheel did not open");
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
 
-            UI.GetWindow<Spin.UISpinEventPopup>("SpinEventPopupspin").CheckTimeAndStartSpin();
+            // The wheel shows its title and, on its reward root in the window, its prize.
+            var wheel = UI.GetWindow<Spin.UISpinEventPopup>("SpinEventPopupspin");
+            Assert.Contains(wheel.GetComponentsInChildren<TMP_Text>(), t => t.text == "Spin the wheel and win a prize!");
+            Assert.Equal("30", wheel.GetComponentInChildren<RewardDisplaySettings>().GetComponentInChildren<UIBaseProduct>().text.text);
+            Assert.True(Tap(wheel, "Spin"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), "the wheel's reward did not come");
             UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
             Assert.Equal(coins + 30, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
