@@ -263,6 +263,7 @@ namespace Game.Tests
             // Back on the map the streak's popup shows the step reached, and the reward it holds for the next level.
             Assert.True(BackUntilOpen("StreakEventPopupstreak"), "the streak popup did not open");
             Assert.Same(streak.reward.ChildPacks[0], streak.GetReward());
+            Assert.Equal("20", StreakReward("StreakEventPopupstreak"));
             // The next level, from the map's play button: at its start the streak's popup gives that reward (20 coins), once.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
@@ -271,6 +272,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
             UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask(); // level 2's tutorial: a tap on its lit spot
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreavelraNixPopup"), 1200), "the streak's popup did not open at the level's start");
+            Assert.Equal("20", StreakReward("StreavelraNixPopup"));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("StreavelraNixPopup"), 300), "the streak's popup did not close");
             GameStart.RunUntil(() => false, 120);
             Assert.Equal(coins + 20, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -294,6 +296,12 @@ namespace Game.Tests
             Assert.Equal(("Level 2", "You lost a life."), (again.LevelNum.text, again.livesDescription.text));
             Assert.Equal(hearts - 1, GameController.Instance.GetHearts());
             Assert.Equal(0, streak.CurrentLevel);
+        }
+
+        // The reward a streak popup shows on its step's item, in the window.
+        static string StreakReward(string window)
+        {
+            return UI.GetWindow(window).GetComponentInChildren<UIStreakItem>().GetComponentInChildren<UIBaseProduct>().text.text;
         }
 
         [Fact]
