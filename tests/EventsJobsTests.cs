@@ -258,6 +258,7 @@ namespace Game.Tests
             var streak = (Streak.StreakEventItem)GameController.Instance.EventController.GetByKey("streak");
             Assert.True(streak.IsStarted());
             Assert.Equal(0, streak.CurrentLevel);
+            var errors = Logged(LogType.Error);
             WinTheFirstLevel();
             Assert.Equal(1, streak.CurrentLevel);
             // Back on the map the streak's popup shows the step reached, and the reward it holds for the next level.
@@ -296,6 +297,7 @@ namespace Game.Tests
             Assert.Equal(("Level 2", "You lost a life."), (again.LevelNum.text, again.livesDescription.text));
             Assert.Equal(hearts - 1, GameController.Instance.GetHearts());
             Assert.Equal(0, streak.CurrentLevel);
+            Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // the levels' rewards among them
         }
 
         // The reward a streak popup shows on its step's item, in the window.

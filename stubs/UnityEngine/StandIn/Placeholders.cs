@@ -180,7 +180,7 @@ namespace UnityEngine.StandIn
 
         // The blank asset a data file names. For a GameObject or a component type, a prefab: the name is the
         // class name of the component it holds (a GameObject of another name holds nothing, and fills as asked), or the
-        // Resources path of a prefab data file.
+        // Resources path of a prefab data file (which a field of type Object may name too).
         internal static Object Named(Type t, string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
@@ -191,7 +191,7 @@ namespace UnityEngine.StandIn
             Object found;
             if (s_Named.TryGetValue(key, out found) && found != null) return found;
             Object made;
-            if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && AssetFiles.HasPrefab(name))
+            if ((t == typeof(GameObject) || t == typeof(Object) || typeof(Component).IsAssignableFrom(t)) && AssetFiles.HasPrefab(name))
                 made = Resources.Load(name, t); // a prefab with a data file, Resources/<name>.prefab.json
             else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
