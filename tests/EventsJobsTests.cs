@@ -7,6 +7,7 @@ using Match3Engine;
 using Teams;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems.StandIn;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -173,23 +174,33 @@ namespace Game.Tests
             DailyTaskSubEventItem spendStars = daily.RuntimeActiveTasks.Single(x => x.id == "spend_stars");
             Assert.True(spendCoins.IsActive() && spendStars.IsActive());
             Assert.True(spendCoins.GetSpecialEventPopup().IsWindowVisible());
+            // Each row, in the window, says what its task asks.
+            var rows = UI.GetWindow("DailyTaskPopupdaily_tasks").GetComponentsInChildren<TMP_Text>().Select(t => t.text);
+            Assert.Contains("Spend 50 coins", rows);
+            Assert.Contains("Spend 2 stars", rows);
 
             // Skipping the stars task costs 50 coins, which is what the coins task asks for.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            ((UIDailySubTaskPopup)spendStars.GetSpecialEventPopup()).OnPlayButtonClick();
+            Assert.True(PlayButton(spendStars));
             Assert.Equal(0, spendStars.Progress); // coins spent are no stars spent
             Assert.True(GameStart.RunUntil(() => !daily.RuntimeActiveTasks.Any(x => ReferenceEquals(x, spendStars)), 60), "the skipped task stayed");
             Assert.Equal(coins - 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(spendCoins.IsDone());
 
             var claim = (UIDailySubTaskPopup)spendCoins.GetSpecialEventPopup();
-            claim.OnPlayButtonClick();
+            Assert.True(PlayButton(spendCoins));
             GameStart.RunUntil(() => false, 30);
             Assert.Equal(coins - 50 + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             // The claimed task and its window are gone: nothing is left to claim again.
             Assert.DoesNotContain(daily.RuntimeActiveTasks, x => ReferenceEquals(x, spendCoins));
             Assert.True(claim == null);
             Assert.Equal(2, daily.RuntimeActiveTasks.Count(x => x.IsActive() && !x.IsDone()));
+        }
+
+        // The player taps a daily task row's button (skip while undone, claim once done).
+        static bool PlayButton(DailyTaskSubEventItem task)
+        {
+            return Pointer.Click(task.GetSpecialEventPopup().GetComponentsInChildren<UnityEngine.UI.Button>().Single(b => b.name == "DailyTaskPlayButton").gameObject);
         }
     
         [Fact]
@@ -247,11 +258,13 @@ namespace Game.Tests
             var streak = (Streak.StreakEventItem)GameController.Instance.EventController.GetByKey("streak");
             Assert.True(streak.IsStarted());
             Assert.Equal(0, streak.CurrentLevel);
+            var errors = Logged(LogType.Error);
             WinTheFirstLevel();
             Assert.Equal(1, streak.CurrentLevel);
             // Back on the map the streak's popup shows the step reached, and the reward it holds for the next level.
             Assert.True(BackUntilOpen("StreakEventPopupstreak"), "the streak popup did not open");
             Assert.Same(streak.reward.ChildPacks[0], streak.GetReward());
+            Assert.Equal("20", StreakReward("StreakEventPopupstreak"));
             // The next level, from the map's play button: at its start the streak's popup gives that reward (20 coins), once.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
@@ -260,6 +273,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
             UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask(); // level 2's tutorial: a tap on its lit spot
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreavelraNixPopup"), 1200), "the streak's popup did not open at the level's start");
+            Assert.Equal("20", StreakReward("StreavelraNixPopup"));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("StreavelraNixPopup"), 300), "the streak's popup did not close");
             GameStart.RunUntil(() => false, 120);
             Assert.Equal(coins + 20, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -283,6 +297,13 @@ namespace Game.Tests
             Assert.Equal(("Level 2", "You lost a life."), (again.LevelNum.text, again.livesDescription.text));
             Assert.Equal(hearts - 1, GameController.Instance.GetHearts());
             Assert.Equal(0, streak.CurrentLevel);
+            Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // the levels' rewards among them
+        }
+
+        // The reward a streak popup shows on its step's item, in the window.
+        static string StreakReward(string window)
+        {
+            return UI.GetWindow(window).GetComponentInChildren<UIStreakItem>().GetComponentInChildren<UIBaseProduct>().text.text;
         }
 
         [Fact]
@@ -296,7 +317,11 @@ namespace Game.Tests
             Assert.True(BackUntilOpen("SpinEventPopupspin"), "the wheel did not open");
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
 
-            UI.GetWindow<Spin.UISpinEventPopup>("SpinEventPopupspin").CheckTimeAndStartSpin();
+            // The wheel shows its title and, on its reward root in the window, its prize.
+            var wheel = UI.GetWindow<Spin.UISpinEventPopup>("SpinEventPopupspin");
+            Assert.Contains(wheel.GetComponentsInChildren<TMP_Text>(), t => t.text == "Spin the wheel and win a prize!");
+            Assert.Equal("30", wheel.GetComponentInChildren<RewardDisplaySettings>().GetComponentInChildren<UIBaseProduct>().text.text);
+            Assert.True(Tap(wheel, "Spin"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), "the wheel's reward did not come");
             UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
             Assert.Equal(coins + 30, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));

@@ -60,29 +60,32 @@ namespace UnityEngine.Events
         [SerializeField] internal List<PersistentCall> m_Calls = new List<PersistentCall>();
     }
 
-    // A listener set in the inspector: a public method of its target, a component (a GameObject target stands for
-    // its component of the class that m_TargetAssemblyTypeName names), without parameters or with the one object
-    // argument m_Arguments gives (a GameObject argument stands likewise for its component that the type name names).
+    // A listener set in the inspector: a public method of its target, a component (a GameObject target stands
+    // for its component of the class that m_TargetAssemblyTypeName names), without parameters or with the one
+    // argument its m_Arguments give, by m_Mode as PersistentListenerMode: 2 an object (a GameObject argument stands
+    // likewise for its component that the type name names), 3 an int, 5 a string.
     [Serializable]
     internal class PersistentCall
     {
         [SerializeField] private Object m_Target;
         [SerializeField] private string m_TargetAssemblyTypeName = "";
         [SerializeField] private string m_MethodName = "";
+        [SerializeField] private int m_Mode = 1;
         [SerializeField] private ArgumentCache m_Arguments = new ArgumentCache();
 
         internal void Invoke()
         {
             Object target = Resolve(m_Target, m_TargetAssemblyTypeName);
             if (target == null) return;
-            Object argument = Resolve(m_Arguments.m_ObjectArgument, m_Arguments.m_ObjectArgumentAssemblyTypeName);
+            object argument = m_Mode == 2 ? Resolve(m_Arguments.m_ObjectArgument, m_Arguments.m_ObjectArgumentAssemblyTypeName)
+                : m_Mode == 3 ? m_Arguments.m_IntArgument : m_Mode == 5 ? m_Arguments.m_StringArgument : null;
             MethodInfo method = target.GetType().GetMethod(m_MethodName, argument == null ? Type.EmptyTypes : new[] { argument.GetType() });
             if (method == null)
             {
                 Debug.LogWarning("Invalid method " + m_MethodName + " of " + target.GetType().Name + " in a persistent listener");
                 return;
             }
-            method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, argument == null ? null : new object[] { argument }, null);
+            method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, argument == null ? null : new[] { argument }, null);
         }
 
         static Object Resolve(Object given, string typeName)
@@ -99,6 +102,8 @@ namespace UnityEngine.Events
     {
         [SerializeField] internal Object m_ObjectArgument;
         [SerializeField] internal string m_ObjectArgumentAssemblyTypeName = "";
+        [SerializeField] internal int m_IntArgument;
+        [SerializeField] internal string m_StringArgument = "";
     }
 
     [Serializable]
