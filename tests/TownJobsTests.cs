@@ -23,15 +23,21 @@ namespace Game.Tests
             Assert.Equal("training", quests.CurrentChaperId);
 
             // The journal lists the day's tasks, each row with its icon; its other tabs are hidden.
-            GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
+            // Mending the fence ends the day: it is offered once the day's other tasks are done.
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             var rows = UI.GetWindow("Journal").GetComponentsInChildren<UIQuestElement>().Where(x => x.Quest != null).ToArray();
-            Assert.Equal(new[] { "q_fence", "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
+            Assert.Equal(new[] { "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
             Assert.All(rows, x => Assert.True(x.questImage.enabled));
             TabGroup tabs = UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
             Assert.All(new[] { "Business", "Shop", "Training" }, id => Assert.False(((MonoBehaviour)tabs.GetTab(id)).gameObject.activeInHierarchy));
-            Assert.Equal(new[] { "Mend the fence", "Open the gate", "Build a fountain", "Hire a keeper", "Fix the fountain" }, rows.Select(x => x.questTitle.text));
+            Assert.Equal(new[] { "Open the gate", "Build a fountain", "Hire a keeper", "Fix the fountain" }, rows.Select(x => x.questTitle.text));
+            DoTask("q_fountain", "CustomizeBuilding", () => UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick());
+            DoTask("q_keeper");
+            DoTask("q_fountain_fix");
+            DoTask("q_gate", "AreaRewardPopup", () => UI.GetWindow<UIAreaRewardPopup>("AreaRewardPopup").ClosePopupAccepted());
+            GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
+            OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
@@ -304,6 +310,17 @@ namespace Game.Tests
         // once the scene is over finishes the task.
         internal static void DoTask(string questId, string sceneWindow = null, Action answer = null)
         {
+            UIQuestElement task = StartTask(questId, sceneWindow, answer);
+            OpenJournalTab<UIQuestTab>("Quests");
+            task.OnButtonFinishClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
+            Assert.Equal(Quest.State.Complete, task.Quest.Status);
+        }
+
+        // The player starts the journal's task, answers the window its scene opens (if any), and
+        // waits for the scene's end.
+        internal static UIQuestElement StartTask(string questId, string sceneWindow = null, Action answer = null)
+        {
             OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask(questId);
             task.OnButtonCompleteClick();
@@ -313,10 +330,7 @@ namespace Game.Tests
                 answer();
             }
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning && GameStart.WindowState("Journal") == "Closed", 600));
-            OpenJournalTab<UIQuestTab>("Quests");
-            task.OnButtonFinishClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
-            Assert.Equal(Quest.State.Complete, task.Quest.Status);
+            return task;
         }
 
         // The item rows of the journal's Shop tab, which the player opens.
