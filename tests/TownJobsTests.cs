@@ -46,8 +46,9 @@ namespace Game.Tests
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
             Assert.Equal(Quest.State.Available, task.Quest.Status);
 
-            // With three stars: the task starts and its price is spent; finishing it ends the
-            // chapter's last day and the story goes on in the next chapter, and is saved.
+            // With three stars: the task starts and its price is spent, and the stars' rating
+            // points (50 a star) bring the zoo's next level; finishing the task ends the chapter's
+            // last day and the story goes on in the next chapter, and is saved.
             UI.GetWindow("NotEnoughKeys").CloseWindow();
             GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
@@ -56,6 +57,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             Assert.Equal(Quest.State.Building, task.Quest.Status);
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
+            CollectRatingReward(2);
 
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
@@ -65,6 +67,32 @@ namespace Game.Tests
             Assert.Equal("chapter1", quests.CurrentChaperId);
             Assert.Equal(Quest.State.Available, quests.GetQuestByName("q_pond").Status);
             Assert.Equal("chapter1", StorageController.Instance.data.questData.currentChapter);
+
+            // The pond's three stars bring level 3; it is kept: the next launch is on level 3,
+            // with no reward again.
+            GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
+            StartTask("q_pond");
+            int coins = CollectRatingReward(3);
+            Relaunch();
+            GameStart.RunUntil(() => false, 120);
+            Assert.Equal(3, GameController.Instance.RatingController.CurrentLevel);
+            Assert.False(GameStart.WindowOpen("RatingRewardPopup"));
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+        }
+
+        // The zoo's next rating level: its reward window shows the level, and a tap on it raises
+        // the level and pays the reward, 50 coins, once. Returns the coins then.
+        static int CollectRatingReward(int level)
+        {
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RatingRewardPopup"), 300));
+            var reward = UI.GetWindow<UIRewardPopupNew>("RatingRewardPopup");
+            Assert.Equal((level.ToString(), "Your zoo is on a new level!"), (reward.text.text, reward.title.text));
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            Assert.True(Pointer.Click(reward.gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("RatingRewardPopup") == "Closed", 300));
+            Assert.Equal(level, GameController.Instance.RatingController.CurrentLevel);
+            Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            return coins + 50;
         }
 
         // The task row of the open journal that shows the quest.
@@ -170,16 +198,9 @@ namespace Game.Tests
             Assert.Equal(250, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(building.GetComponent<BuildingGameObject>().buildingSkins.Single(x => x.activeSelf).name == "fountain_gold");
 
-            // The two skins' rating points (5 and 10) reach the zoo's next rating level: its reward
-            // window shows the level, and closing it pays the reward, once.
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RatingRewardPopup"), 300));
-            var reward = UI.GetWindow<UIRewardPopupNew>("RatingRewardPopup");
-            Assert.Equal("2", reward.text.text);
-            reward.ClosePopupAccepted();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("RatingRewardPopup") == "Closed", 300));
-            Assert.Equal(2, GameController.Instance.RatingController.CurrentLevel);
+            // The two skins' rating points (5 and 10) reach the zoo's next rating level.
+            Assert.Equal(300, CollectRatingReward(2));
             Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Rating));
-            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             // Mending the fountain puts up its scaffold for an hour, sped up for 400 coins; a tap on
             // the fountain then finishes the task, and the gold skin is back.

@@ -273,7 +273,8 @@ public class UIMainController : MonoSingleton<UIMainController>
 	}
 
 	/// <summary>
-	/// Closes every open window except those marked IUIDisableAutoClose.
+	/// Closes every open window except those marked IUIDisableAutoClose and those still opening: a
+	/// window that the action closing the others has just brought up (a reward it earned) stays.
 	/// </summary>
 	public void AutoCloseAllWindow()
 	{
@@ -281,7 +282,8 @@ public class UIMainController : MonoSingleton<UIMainController>
 	}
 
 	/// <summary>
-	/// Closes every open window except those marked IUIDisableAutoClose and those of type T.
+	/// Closes every open window except those marked IUIDisableAutoClose, those still opening and
+	/// those of type T.
 	/// </summary>
 	public void AutoCloseAllWindow<T>() where T : UIBaseWindow
 	{
@@ -380,7 +382,7 @@ public class UIMainController : MonoSingleton<UIMainController>
 		for (int i = windows.Count - 1; i >= 0; i--)
 		{
 			UIBaseWindow window = windows[i];
-			if (window is IUIDisableAutoClose)
+			if (window is IUIDisableAutoClose || window.CurrentState == UIBaseWindow.WindowState.OpenAnimation)
 			{
 				continue;
 			}
