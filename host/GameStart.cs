@@ -81,6 +81,9 @@ public static class GameStart
         GameObject fountain = Object.Instantiate(Resources.Load<GameObject>("Scenes/Fountain"));
         fountain.GetComponent<BuildingInteract>().targetBuilding = fountain.GetComponent<BuildingGameObject>();
         fountain.GetComponent<LocationAssetPart>().buildings.Add(fountain.GetComponent<BuildingGameObject>());
+        // The map stands in front of the camera's plane (z 0, where the camera stays), onto which
+        // the camera casts a building's or a plot's spot to aim at it.
+        fountain.transform.position = new Vector3(2, 0, 2);
         // The map's business manager (no building being placed) with its two plots, which it
         // collects as it wakes; it goes with the map, and the next map brings its own.
         GameObject builder = Object.Instantiate(Resources.Load<GameObject>("Scenes/BuildManager"));
@@ -88,10 +91,11 @@ public static class GameStart
         BuildZone plot = Host.CreateRoot<BuildZone>("Plot");
         plot.id = 1;
         plot.transform.SetParent(builder.transform, false);
+        plot.transform.position = new Vector3(0, 0, 2);
         BuildZone plot2 = Host.CreateRoot<BuildZone>("Plot2");
         plot2.id = 2;
         plot2.transform.SetParent(builder.transform, false);
-        plot2.transform.position = new Vector3(6, 0, 0);
+        plot2.transform.position = new Vector3(6, 0, 2);
         // The signpost to the other location: a button on the map.
         SceneButton signpost = Host.CreateRoot("Signpost", typeof(RectTransform), typeof(Image), typeof(Button), typeof(SceneButton))
             .GetComponent<SceneButton>();

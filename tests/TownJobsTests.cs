@@ -172,6 +172,7 @@ namespace Game.Tests
         public void Building_PressingItOpensCustomizationAndTheChosenSkinIsBoughtAndSaved()
         {
             StartToMap(online: true);
+            var errors = Logged(LogType.Error);
             var customize = UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding");
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
@@ -202,8 +203,9 @@ namespace Game.Tests
             Assert.Equal(300, CollectRatingReward(2));
             Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Rating));
 
-            // Mending the fountain puts up its scaffold for an hour, sped up for 400 coins; a tap on
-            // the fountain then finishes the task, and the gold skin is back.
+            // Mending the fountain puts up its scaffold for an hour, sped up for 400 coins, and the
+            // camera turns to the fountain; a tap on it then finishes the task, and the gold skin is
+            // back.
             GameController.Instance.AddCurrency(400, SoftCurrencyType.Coins);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
@@ -215,6 +217,8 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             fix.OnSpeedUpButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
+            Assert.True(GameStart.RunUntil(() => Vector2.Distance(CameraController.Instance.transform.position, new Vector2(2, 0)) < 0.05f, 300));
+            Assert.DoesNotContain("Wrong targetPosition", errors);
             Assert.True(Pointer.Click(building));
             Assert.True(GameStart.RunUntil(() => fix.Quest.Status == Quest.State.Complete && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
             Assert.Equal("fountain_gold", fountain.CurrentSkin);
@@ -449,6 +453,7 @@ namespace Game.Tests
             builder = GameController.Instance.BuildManager;
             cafe = builder.GetItemById("cafe");
             var exceptions = Logged(LogType.Exception);
+            var errors = Logged(LogType.Error);
             UIBusinessTab tab = OpenJournalTab<UIBusinessTab>("Business");
             Business.UIBusinessItem row = tab.Store.GetItemById("cafe");
             row.OnBuyButtonClick();
@@ -487,9 +492,11 @@ namespace Game.Tests
             UI.GetWindow<Business.UIBuildPanel>("BuildWindow").NextZone();
             UI.GetWindow<Business.UIBuildPanel>("BuildWindow").Confirm();
             Assert.Equal(2, cafe.BuildZoneID);
-            Assert.Equal(new Vector3(6, 0, 0), building.transform.position);
+            Assert.Equal(new Vector3(6, 0, 2), building.transform.position);
             Assert.True(builder.FindBuildZoneByID(1).empty);
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(GameStart.RunUntil(() => Vector2.Distance(CameraController.Instance.transform.position, new Vector2(6, 0)) < 0.05f, 300));
+            Assert.DoesNotContain("Wrong targetPosition", errors);
         }
 
         // The player opens the journal (closing what stands in front of the map) and presses the tab's toggle.
