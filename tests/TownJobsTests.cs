@@ -497,6 +497,10 @@ namespace Game.Tests
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(GameStart.RunUntil(() => Vector2.Distance(CameraController.Instance.transform.position, new Vector2(6, 0)) < 0.05f, 300));
             Assert.DoesNotContain("Wrong targetPosition", errors);
+
+            // Kept: the next launch has the cafe standing on the second plot.
+            Relaunch();
+            Assert.Equal(new Vector3(6, 0, 2), GameController.Instance.BuildManager.GetItemById("cafe").BusinessBuilding.transform.position);
         }
 
         // The player opens the journal (closing what stands in front of the map) and presses the tab's toggle.
