@@ -23,15 +23,21 @@ namespace Game.Tests
             Assert.Equal("training", quests.CurrentChaperId);
 
             // The journal lists the day's tasks, each row with its icon; its other tabs are hidden.
-            GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
+            // Mending the fence ends the day: it is offered once the day's other tasks are done.
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             var rows = UI.GetWindow("Journal").GetComponentsInChildren<UIQuestElement>().Where(x => x.Quest != null).ToArray();
-            Assert.Equal(new[] { "q_fence", "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
+            Assert.Equal(new[] { "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
             Assert.All(rows, x => Assert.True(x.questImage.enabled));
             TabGroup tabs = UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
             Assert.All(new[] { "Business", "Shop", "Training" }, id => Assert.False(((MonoBehaviour)tabs.GetTab(id)).gameObject.activeInHierarchy));
-            Assert.Equal(new[] { "Mend the fence", "Open the gate", "Build a fountain", "Hire a keeper", "Fix the fountain" }, rows.Select(x => x.questTitle.text));
+            Assert.Equal(new[] { "Open the gate", "Build a fountain", "Hire a keeper", "Fix the fountain" }, rows.Select(x => x.questTitle.text));
+            DoTask("q_fountain", "CustomizeBuilding", () => UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick());
+            DoTask("q_keeper");
+            DoTask("q_fountain_fix");
+            DoTask("q_gate", "AreaRewardPopup", () => UI.GetWindow<UIAreaRewardPopup>("AreaRewardPopup").ClosePopupAccepted());
+            GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
+            OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
@@ -40,8 +46,9 @@ namespace Game.Tests
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
             Assert.Equal(Quest.State.Available, task.Quest.Status);
 
-            // With three stars: the task starts and its price is spent; finishing it ends the
-            // chapter's last day and the story goes on in the next chapter, and is saved.
+            // With three stars: the task starts and its price is spent, and the stars' rating
+            // points (50 a star) bring the zoo's next level; finishing the task ends the chapter's
+            // last day and the story goes on in the next chapter, and is saved.
             UI.GetWindow("NotEnoughKeys").CloseWindow();
             GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
@@ -50,6 +57,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             Assert.Equal(Quest.State.Building, task.Quest.Status);
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
+            CollectRatingReward(2);
 
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
@@ -59,6 +67,32 @@ namespace Game.Tests
             Assert.Equal("chapter1", quests.CurrentChaperId);
             Assert.Equal(Quest.State.Available, quests.GetQuestByName("q_pond").Status);
             Assert.Equal("chapter1", StorageController.Instance.data.questData.currentChapter);
+
+            // The pond's three stars bring level 3; it is kept: the next launch is on level 3,
+            // with no reward again.
+            GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
+            StartTask("q_pond");
+            int coins = CollectRatingReward(3);
+            Relaunch();
+            GameStart.RunUntil(() => false, 120);
+            Assert.Equal(3, GameController.Instance.RatingController.CurrentLevel);
+            Assert.False(GameStart.WindowOpen("RatingRewardPopup"));
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+        }
+
+        // The zoo's next rating level: its reward window shows the level, and a tap on it raises
+        // the level and pays the reward, 50 coins, once. Returns the coins then.
+        static int CollectRatingReward(int level)
+        {
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RatingRewardPopup"), 300));
+            var reward = UI.GetWindow<UIRewardPopupNew>("RatingRewardPopup");
+            Assert.Equal((level.ToString(), "Your zoo is on a new level!"), (reward.text.text, reward.title.text));
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            Assert.True(Pointer.Click(reward.gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("RatingRewardPopup") == "Closed", 300));
+            Assert.Equal(level, GameController.Instance.RatingController.CurrentLevel);
+            Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            return coins + 50;
         }
 
         // The task row of the open journal that shows the quest.
@@ -138,6 +172,7 @@ namespace Game.Tests
         public void Building_PressingItOpensCustomizationAndTheChosenSkinIsBoughtAndSaved()
         {
             StartToMap(online: true);
+            var errors = Logged(LogType.Error);
             var customize = UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding");
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
@@ -164,19 +199,13 @@ namespace Game.Tests
             Assert.Equal(250, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(building.GetComponent<BuildingGameObject>().buildingSkins.Single(x => x.activeSelf).name == "fountain_gold");
 
-            // The two skins' rating points (5 and 10) reach the zoo's next rating level: its reward
-            // window shows the level, and closing it pays the reward, once.
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RatingRewardPopup"), 300));
-            var reward = UI.GetWindow<UIRewardPopupNew>("RatingRewardPopup");
-            Assert.Equal("2", reward.text.text);
-            reward.ClosePopupAccepted();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("RatingRewardPopup") == "Closed", 300));
-            Assert.Equal(2, GameController.Instance.RatingController.CurrentLevel);
+            // The two skins' rating points (5 and 10) reach the zoo's next rating level.
+            Assert.Equal(300, CollectRatingReward(2));
             Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Rating));
-            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
-            // Mending the fountain puts up its scaffold for an hour, sped up for 400 coins; a tap on
-            // the fountain then finishes the task, and the gold skin is back.
+            // Mending the fountain puts up its scaffold for an hour, sped up for 400 coins, and the
+            // camera turns to the fountain; a tap on it then finishes the task, and the gold skin is
+            // back.
             GameController.Instance.AddCurrency(400, SoftCurrencyType.Coins);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
@@ -188,6 +217,8 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             fix.OnSpeedUpButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
+            Assert.True(GameStart.RunUntil(() => Vector2.Distance(CameraController.Instance.transform.position, new Vector2(2, 0)) < 0.05f, 300));
+            Assert.DoesNotContain("Wrong targetPosition", errors);
             Assert.True(Pointer.Click(building));
             Assert.True(GameStart.RunUntil(() => fix.Quest.Status == Quest.State.Complete && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
             Assert.Equal("fountain_gold", fountain.CurrentSkin);
@@ -304,6 +335,17 @@ namespace Game.Tests
         // once the scene is over finishes the task.
         internal static void DoTask(string questId, string sceneWindow = null, Action answer = null)
         {
+            UIQuestElement task = StartTask(questId, sceneWindow, answer);
+            OpenJournalTab<UIQuestTab>("Quests");
+            task.OnButtonFinishClick();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
+            Assert.Equal(Quest.State.Complete, task.Quest.Status);
+        }
+
+        // The player starts the journal's task, answers the window its scene opens (if any), and
+        // waits for the scene's end.
+        internal static UIQuestElement StartTask(string questId, string sceneWindow = null, Action answer = null)
+        {
             OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask(questId);
             task.OnButtonCompleteClick();
@@ -313,10 +355,7 @@ namespace Game.Tests
                 answer();
             }
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning && GameStart.WindowState("Journal") == "Closed", 600));
-            OpenJournalTab<UIQuestTab>("Quests");
-            task.OnButtonFinishClick();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
-            Assert.Equal(Quest.State.Complete, task.Quest.Status);
+            return task;
         }
 
         // A tutorial's stage as the player sees it: its button inside the tutorial window, and the
@@ -436,6 +475,7 @@ namespace Game.Tests
             builder = GameController.Instance.BuildManager;
             cafe = builder.GetItemById("cafe");
             var exceptions = Logged(LogType.Exception);
+            var errors = Logged(LogType.Error);
             UIBusinessTab tab = OpenJournalTab<UIBusinessTab>("Business");
             Business.UIBusinessItem row = tab.Store.GetItemById("cafe");
             row.OnBuyButtonClick();
@@ -474,9 +514,15 @@ namespace Game.Tests
             UI.GetWindow<Business.UIBuildPanel>("BuildWindow").NextZone();
             UI.GetWindow<Business.UIBuildPanel>("BuildWindow").Confirm();
             Assert.Equal(2, cafe.BuildZoneID);
-            Assert.Equal(new Vector3(6, 0, 0), building.transform.position);
+            Assert.Equal(new Vector3(6, 0, 2), building.transform.position);
             Assert.True(builder.FindBuildZoneByID(1).empty);
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(GameStart.RunUntil(() => Vector2.Distance(CameraController.Instance.transform.position, new Vector2(6, 0)) < 0.05f, 300));
+            Assert.DoesNotContain("Wrong targetPosition", errors);
+
+            // Kept: the next launch has the cafe standing on the second plot.
+            Relaunch();
+            Assert.Equal(new Vector3(6, 0, 2), GameController.Instance.BuildManager.GetItemById("cafe").BusinessBuilding.transform.position);
         }
 
         // The player opens the journal (closing what stands in front of the map) and presses the tab's toggle.
