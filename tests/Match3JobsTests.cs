@@ -173,8 +173,8 @@ namespace Game.Tests
         public void Level_FourInALineMakesABomb_TheBombExplodesAndBreaksARope()
         {
             // Level 4 (data: settings_levels): colours laid out; its row y=2 reads 2 2 1 2 with a 2
-            // above the 1, and a rope on the chip below it.
-            StartLevelFromTheMap(level: 4, moves: 10);
+            // above the 1, and a rope on the chip below it; a rainbow and a dynamite bought stand elsewhere.
+            StartLevelFromTheMap(level: 4, moves: 10, inWindow: window => BuyBooster(window.BuyBoostC, BoosterType.DynamiteAndLightning));
             FieldAssistant f = FieldAssistant.main;
             Slot above = f.GetSlot(2, 3), gap = f.GetSlot(2, 2);
             Chip roped = f.GetSlot(2, 1).GetChip();
@@ -185,15 +185,21 @@ namespace Game.Tests
             Settle();
             Assert.Equal(9, SessionAssistant.MovesCount);
 
-            // The bomb tapped twice: a move spent, the bomb and its neighbours gone, the rope broken.
+            // The dynamite tapped twice: a move spent; its blast, three cells each way (the bomb's cell from anywhere on
+            // the board), sets the bomb off, a chain whose combo text shows; the bomb and its neighbours gone, the roped
+            // chip freed by one blast and broken by the other.
+            var exceptions = Logged(LogType.Exception);
             Bomb bomb = (Bomb)gap.GetChip();
+            Slot dynamite = f.allSlots.Single(s => s.GetChip() is Bomb b && b != bomb);
             Chip neighbour = f.GetSlot(1, 2).GetChip();
-            Tap(gap);
-            Tap(gap);
-            Assert.True(GameStart.RunUntil(() => !bomb && !neighbour, 600));
+            Tap(dynamite);
+            Tap(dynamite);
+            UIExplosionChainPopupTween combo = null;
+            Assert.True(GameStart.RunUntil(() => (combo = UnityEngine.Object.FindObjectOfType<UIExplosionChainPopupTween>()) != null, 600));
+            Assert.Equal("Double boom!", combo.GetComponentInChildren<TMPro.TMP_Text>().text);
+            Assert.True(GameStart.RunUntil(() => !bomb && !neighbour && !roped, 600));
             Assert.Equal(8, SessionAssistant.MovesCount);
-            Assert.True(roped);
-            Assert.Null(roped.GetAbility<Match3Engine.Abilities.LockAbility>());
+            Assert.Empty(exceptions);
             Settle();
         }
 
