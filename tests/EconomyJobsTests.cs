@@ -287,7 +287,10 @@ namespace Game.Tests
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1200));
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopuppiggy_bank");
             Assert.Matches(@"^\d+d \d+h$", popup.timerTextElement.text);
-            popup.BuyButtonClick();
+            GameObject buy = popup.buyButton.gameObject;
+            Assert.True(buy.transform.IsChildOf(popup.transform));
+            Assert.Equal("piggy_buy", popup.buyButton.image.sprite.name);
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankConfirmPopup"), 300));
             Assert.Contains(UIMainController.Instance.GetWindow("PiggyBankConfirmPopup").GetComponentsInChildren<TMPro.TMP_Text>(),
                 t => t.text == $"Your piggy bank holds {balance} coins. Break it now?");
@@ -304,13 +307,13 @@ namespace Game.Tests
 
             // Breaking it open is a store purchase: unpaid, nothing changes; paid and accepted, its coins come and it empties.
             int coins = Coins;
-            popup.BuyButtonClick();
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.Equal(coins, Coins);
             Assert.Equal(60, piggy.Balance);
             Billing.NextPurchasePaid = true;
             Server.AcceptNextPurchase = true;
-            popup.BuyButtonClick();
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => Coins != coins, 600));
             Assert.Equal(coins + 60, Coins);
             Assert.Equal(0, piggy.Balance);

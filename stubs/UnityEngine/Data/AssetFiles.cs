@@ -7,7 +7,8 @@
 //                     prefab (a field given as null stays empty, as Unity's None, in a nested value too; "$complete": true: it holds
 //                     only these components, none is added when asked for; "$active": false: it is saved inactive; "$children":
 //                     [Resources paths of prefab data files] built as its children, which its fields naming those paths refer to,
-//                     as a prefab's objects do in Unity, and a field naming P's last part refers to its own object); else a blank placeholder
+//                     as a prefab's objects do in Unity, and a field naming P's last part refers to its own object; a child's fields
+//                     may name the objects of the prefab it is in the same way); else a blank placeholder
 //                     prefab named after P's last part (holding the component class of that name if there is
 //                     one; a placeholder adds any other component asked of it)
 //   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name, with the
@@ -117,7 +118,7 @@ namespace UnityEngine.StandIn
             return so;
         }
 
-        static GameObject LoadPrefab(string file, string name)
+        static GameObject LoadPrefab(string file, string name, Dictionary<string, GameObject> enclosing = null)
         {
             Engine.Suspend();
             try
@@ -127,14 +128,15 @@ namespace UnityEngine.StandIn
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
                 try
                 {
-                    Dictionary<string, GameObject> children = new Dictionary<string, GameObject> { { name, go } };
+                    Dictionary<string, GameObject> children = enclosing == null ? new Dictionary<string, GameObject>() : new Dictionary<string, GameObject>(enclosing);
+                    children[name] = go;
                     JsonElement kids;
                     if (doc.RootElement.TryGetProperty("$children", out kids))
                         foreach (JsonElement kid in kids.EnumerateArray())
                         {
                             string kidFile = FirstExisting(Path.Combine(Host.DataRoot, "Resources", kid.GetString()), ".prefab.json");
                             if (kidFile == null) { Debug.LogWarning("Prefab " + file + ": no prefab data " + kid.GetString()); continue; }
-                            GameObject child = LoadPrefab(kidFile, ShortName(kid.GetString()));
+                            GameObject child = LoadPrefab(kidFile, ShortName(kid.GetString()), children);
                             Engine.SetParent(child.m_Transform, go.m_Transform, false);
                             children[kid.GetString()] = child;
                         }
