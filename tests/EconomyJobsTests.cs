@@ -154,17 +154,21 @@ namespace Game.Tests
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
 
             // The next day, in the same session (the game's clock is the device's, so the day is taken off the bonus's
-            // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup;
-            // taking it grants its coins once.
+            // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup, which
+            // shows the day's gift and its amount; its Take button grants the coins once.
             bonus.lastTime -= 86400;
             BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyBonusPopup"), 1200));
             UIDailyBonusPopup popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
             Assert.Equal("DailyBonus1", popup.PackName);
+            var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToList();
+            Assert.Contains("Day 1", texts);
+            Assert.Contains(popup.GiftsPack.Products[0].Count.ToString(), texts);
+            GameObject take = popup.transform.Find("TakeButton").gameObject;
             int coins = Coins;
-            popup.ApplyReward();
+            Assert.True(Pointer.Click(take));
             GameStart.RunUntil(() => false, 120);
-            popup.ApplyReward();
+            Pointer.Click(take);
             bonus.ApplyReward();
             GameStart.RunUntil(() => false, 60);
 
