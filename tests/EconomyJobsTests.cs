@@ -152,6 +152,8 @@ namespace Game.Tests
             BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => bonus.lastTime != 0, 300));
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
+            // The coins offer (from level 3) pops up there too; the player closes it.
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("SpecialOfferPopupcoins_offer") == "Closed", 600));
 
             // The next day, in the same session (the game's clock is the device's, so the day is taken off the bonus's
             // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup, which
@@ -242,19 +244,25 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => offers.HasByKey("coins_offer"), 300));
             SpecialOffer offer = offers.GetByKey("coins_offer");
 
-            // At the offer's level, back on the map (as from a level), its popup opens with its
-            // timer (the offer lasts 10 s from its load, by the device's clock, which the game reads).
-            StorageController.Instance.data.progressData.Match3Level = 40;
-            BackOnTheMap(() => GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 600);
+            // Two levels won from the map reach the offer's level 3: back on the map, once the player has closed the
+            // windows in front, its popup is up with its timer (the offer lasts 60 s from its load, by the device's
+            // clock, which the game reads) and its Buy button.
+            Assert.Equal(3, offer.MinLevel);
+            WinALevel();
+            Assert.False(GameStart.WindowOpen("SpecialOfferPopupcoins_offer"));
+            WinALevel();
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 1200));
             var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
             GameStart.RunUntil(() => false, 60);
             var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
-            Assert.Matches("^00:00:(10|0[0-9])$", texts.First(t => t.StartsWith("00:")));
+            Assert.Matches("^00:00:[0-5][0-9]$", texts.First(t => t.StartsWith("00:")));
             Assert.Contains("Coins sale", texts);
+            GameObject buy = popup.transform.Find("BuyButton").gameObject;
+            Assert.Equal("Buy", buy.GetComponent<TMPro.TMP_Text>().text);
 
             // Buying goes to the store, which answers unpaid: nothing is granted, the popup stays.
             int coins = Coins;
-            popup.OnBuyButtonClick();
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.Equal(coins, Coins);
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
@@ -262,7 +270,7 @@ namespace Game.Tests
             Assert.Single(Server.Requests, "offers_v3.event");   // the first view, no purchase
 
             // The popup closes when the offer's time is up, not before.
-            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 900));
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 3600));
             Assert.True(DateTimeUtils.GetCurrentTime() >= offer.EndTime);
             Assert.True(offer.Expired);
         }
@@ -340,10 +348,11 @@ namespace Game.Tests
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
             SettingsJobsTests.StartLevelInATestBuild();
             SettingsJobsTests.Press<FinishLevelButton>();
-            // The level's end shows the piggy bank's part, and goes on once it has closed.
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankLevelComplete"), 1800), GameStart.WindowState("PiggyBankLevelComplete"));
+            // The level's end shows the piggy bank's part once the bank has started, and goes on once it has closed.
+            bool piggy = Game.EventController.GetByKey("piggy_bank").IsStarted();
+            if (piggy) Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankLevelComplete"), 1800), GameStart.WindowState("PiggyBankLevelComplete"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
-            Assert.True(UIMainController.Instance.GetWindow("PiggyBankLevelComplete").IsWindowCompletelyClosed());
+            if (piggy) Assert.True(UIMainController.Instance.GetWindow("PiggyBankLevelComplete").IsWindowCompletelyClosed());
             Match3JobsTests.ContinueToTheMap();
         }
     }
