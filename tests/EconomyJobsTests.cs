@@ -152,19 +152,25 @@ namespace Game.Tests
             BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => bonus.lastTime != 0, 300));
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
+            // The coins offer (from level 3) pops up there too; the player closes it.
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("SpecialOfferPopupcoins_offer") == "Closed", 600));
 
             // The next day, in the same session (the game's clock is the device's, so the day is taken off the bonus's
-            // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup;
-            // taking it grants its coins once.
+            // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup, which
+            // shows the day's gift and its amount; its Take button grants the coins once.
             bonus.lastTime -= 86400;
             BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyBonusPopup"), 1200));
             UIDailyBonusPopup popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
             Assert.Equal("DailyBonus1", popup.PackName);
+            var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToList();
+            Assert.Contains("Day 1", texts);
+            Assert.Contains(popup.GiftsPack.Products[0].Count.ToString(), texts);
+            GameObject take = popup.transform.Find("TakeButton").gameObject;
             int coins = Coins;
-            popup.ApplyReward();
+            Assert.True(Pointer.Click(take));
             GameStart.RunUntil(() => false, 120);
-            popup.ApplyReward();
+            Pointer.Click(take);
             bonus.ApplyReward();
             GameStart.RunUntil(() => false, 60);
 
@@ -238,19 +244,25 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => offers.HasByKey("coins_offer"), 300));
             SpecialOffer offer = offers.GetByKey("coins_offer");
 
-            // At the offer's level, back on the map (as from a level), its popup opens with its
-            // timer (the offer lasts 10 s from its load, by the device's clock, which the game reads).
-            StorageController.Instance.data.progressData.Match3Level = 40;
-            BackOnTheMap(() => GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 600);
+            // Two levels won from the map reach the offer's level 3: back on the map, once the player has closed the
+            // windows in front, its popup is up with its timer (the offer lasts 60 s from its load, by the device's
+            // clock, which the game reads) and its Buy button.
+            Assert.Equal(3, offer.MinLevel);
+            WinALevel();
+            Assert.False(GameStart.WindowOpen("SpecialOfferPopupcoins_offer"));
+            WinALevel();
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 1200));
             var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
             GameStart.RunUntil(() => false, 60);
             var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
-            Assert.Matches("^00:00:(10|0[0-9])$", texts.First(t => t.StartsWith("00:")));
+            Assert.Matches("^00:00:[0-5][0-9]$", texts.First(t => t.StartsWith("00:")));
             Assert.Contains("Coins sale", texts);
+            GameObject buy = popup.transform.Find("BuyButton").gameObject;
+            Assert.Equal("Buy", buy.GetComponent<TMPro.TMP_Text>().text);
 
             // Buying goes to the store, which answers unpaid: nothing is granted, the popup stays.
             int coins = Coins;
-            popup.OnBuyButtonClick();
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.Equal(coins, Coins);
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
@@ -258,7 +270,7 @@ namespace Game.Tests
             Assert.Single(Server.Requests, "offers_v3.event");   // the first view, no purchase
 
             // The popup closes when the offer's time is up, not before.
-            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 900));
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 3600));
             Assert.True(DateTimeUtils.GetCurrentTime() >= offer.EndTime);
             Assert.True(offer.Expired);
         }
@@ -287,7 +299,10 @@ namespace Game.Tests
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1200));
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopuppiggy_bank");
             Assert.Matches(@"^\d+d \d+h$", popup.timerTextElement.text);
-            popup.BuyButtonClick();
+            GameObject buy = popup.buyButton.gameObject;
+            Assert.True(buy.transform.IsChildOf(popup.transform));
+            Assert.Equal("piggy_buy", popup.buyButton.image.sprite.name);
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankConfirmPopup"), 300));
             Assert.Contains(UIMainController.Instance.GetWindow("PiggyBankConfirmPopup").GetComponentsInChildren<TMPro.TMP_Text>(),
                 t => t.text == $"Your piggy bank holds {balance} coins. Break it now?");
@@ -304,13 +319,13 @@ namespace Game.Tests
 
             // Breaking it open is a store purchase: unpaid, nothing changes; paid and accepted, its coins come and it empties.
             int coins = Coins;
-            popup.BuyButtonClick();
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
             Assert.Equal(coins, Coins);
             Assert.Equal(60, piggy.Balance);
             Billing.NextPurchasePaid = true;
             Server.AcceptNextPurchase = true;
-            popup.BuyButtonClick();
+            Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => Coins != coins, 600));
             Assert.Equal(coins + 60, Coins);
             Assert.Equal(0, piggy.Balance);
@@ -333,10 +348,11 @@ namespace Game.Tests
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
             SettingsJobsTests.StartLevelInATestBuild();
             SettingsJobsTests.Press<FinishLevelButton>();
-            // The level's end shows the piggy bank's part, and goes on once it has closed.
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankLevelComplete"), 1800), GameStart.WindowState("PiggyBankLevelComplete"));
+            // The level's end shows the piggy bank's part once the bank has started, and goes on once it has closed.
+            bool piggy = Game.EventController.GetByKey("piggy_bank").IsStarted();
+            if (piggy) Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankLevelComplete"), 1800), GameStart.WindowState("PiggyBankLevelComplete"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
-            Assert.True(UIMainController.Instance.GetWindow("PiggyBankLevelComplete").IsWindowCompletelyClosed());
+            if (piggy) Assert.True(UIMainController.Instance.GetWindow("PiggyBankLevelComplete").IsWindowCompletelyClosed());
             Match3JobsTests.ContinueToTheMap();
         }
     }
