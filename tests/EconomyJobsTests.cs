@@ -343,7 +343,7 @@ namespace Game.Tests
 
         // The windows in front of the map closed, the next level from its play button, won (the test build's finish
         // button does this), then Continue.
-        static void WinALevel()
+        internal static void WinALevel()
         {
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
             SettingsJobsTests.StartLevelInATestBuild();

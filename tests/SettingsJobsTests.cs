@@ -58,13 +58,13 @@ namespace Game.Tests
             UISettingsWindow settings = OpenSettings();
             Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // the player's avatar among them
 
-            // The music and sound toggles (the window's prefab wires them to these).
-            settings.OnSwitchMusic(false);
-            settings.OnSwitchSound(false);
+            // The music and sound toggles, switched off.
+            Assert.True(Pointer.Click(settings.transform.Find("Music").gameObject));
+            Assert.True(Pointer.Click(settings.transform.Find("Sound").gameObject));
             Assert.False(AudioManager.Instance.gameMusic.enabled);
             Assert.False(AudioManager.Instance.uiAudioSource.enabled);
 
-            settings.OnSwitchLanguage();
+            Assert.True(Tap(settings, "EN"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LanguageWindow"), 300));
             UILanguageButton[] languages = UI.GetWindow<UILanguageWindow>("LanguageWindow").GetComponentsInChildren<UILanguageButton>();
             Assert.Equal(new[] { "English", "Deutsch" }, languages.Select(b => b.text.text));
@@ -96,13 +96,14 @@ namespace Game.Tests
             StartToMap(online: true);
             Assert.False(OpenSettings().testButton.activeSelf);
             Assert.Empty(UI.GetWindow<UISettingsWindow>("Settings").GetComponentsInChildren<UIChangeLevelMenu>());
-            UI.GetWindow<UISettingsWindow>("Settings").CloseWindow();
+            Assert.True(Pointer.Click(UI.GetWindow("Settings").transform.Find("Close").gameObject));
 
-            // A test build: its game settings have the test functions on.
+            // A test build: its game settings have the test functions on; the settings' test button opens the test popup.
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
-            Assert.True(OpenSettings().testButton.activeSelf);
+            UISettingsWindow settings = OpenSettings();
+            Assert.True(settings.testButton.activeSelf);
+            Assert.True(Tap(settings, "Test menu"));
             TestPopup cheats = UI.GetWindow<TestPopup>("TestPopup");
-            cheats.OpenWindow();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
 
             cheats.currencyText.text = "Coins";
@@ -117,7 +118,7 @@ namespace Game.Tests
             cheats.match3TypeText.text = "Default";
             cheats.match3KeyText.text = "";
             cheats.match3LevelInput.text = "3";
-            cheats.SetLevel();
+            Assert.True(Tap(cheats, "Set level"));
             Assert.Equal(3, GameController.Instance.GetMatch3Level());
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
 
@@ -152,7 +153,7 @@ namespace Game.Tests
 
             // Support gets the session's log from the game's start on, under the player's id.
             string id = GameServer.Instance.GetActualId;
-            settings.OpenSupportWindowOnButtonClick();
+            Assert.True(Tap(settings, "Help"));
             Assert.True(GameStart.RunUntil(() => Server.LogOf(id) != null, 300));
             Assert.Contains("[Log] GameController start", Server.LogOf(id));
 
@@ -173,14 +174,16 @@ namespace Game.Tests
         public void RateUs_TheSettingsButtonAndThePopupOpenTheStorePageAndThePopupNotesThePlayerRated()
         {
             StartToMap(online: true);
-            OpenSettings().OnRateUsButtonClick();
+            Assert.True(Tap(OpenSettings(), "Rate us"));
             string fromSettings = Host.LastOpenedUrl;
             Assert.StartsWith("https://play.google.com/store/apps/details?id=", fromSettings);
             Assert.False(GameController.Instance.GetProgress().EverRatedUs);
 
+            // The popup comes after level 2 (the tooltips' data): two levels won from the map.
+            EconomyJobsTests.WinALevel();
+            EconomyJobsTests.WinALevel();
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("RateUsPopup"), 1200));
             UIRateUsPopup rateUs = UI.GetWindow<UIRateUsPopup>("RateUsPopup");
-            rateUs.OpenWindow();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RateUsPopup"), 300));
             Assert.Contains(rateUs.GetComponentsInChildren<TMP_Text>(), t => t.text == "Enjoying the zoo? Please rate the game in the store.");
             Assert.True(Tap(rateUs, "Rate us"));
             Assert.NotEqual(fromSettings, Host.LastOpenedUrl);
@@ -226,12 +229,11 @@ namespace Game.Tests
             // off and later starts try no silent sign-in.
             UISettingsWindow settings = OpenSettings();
             Toggle gp = settings.GetComponentsInChildren<Toggle>().Single(t => t.name == "_gpToggle");
-            gp.isOn = true;
-            settings.ClickGpButtonAction();
+            Assert.True(Tap(settings, "Google Play"));
             GameStart.RunUntil(() => false, 5);
             Assert.False(gp.isOn);
             Assert.False(GplayServices.ConnectedPrefs);
-            settings.CloseWindow();
+            Assert.True(Pointer.Click(settings.transform.Find("Close").gameObject));
 
             // Two levels won in a row before; the third is finished with a test build's finish button.
             StorageController.Instance.Progress.LevelsInRowWithOutFail = 2;
@@ -322,14 +324,14 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
+            Assert.True(Tap(OpenSettings(), "Test menu"));
             TestPopup cheats = UI.GetWindow<TestPopup>("TestPopup");
-            cheats.OpenWindow();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
             Assert.True(Pointer.Click(cheats.PerfToggle.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PerformanceMonitor"), 300));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal("60", UI.GetWindow<UIPerformanceMonitorWindow>("PerformanceMonitor").fpsText.text);
-            cheats.CloseWindow();
+            Assert.True(Pointer.Click(cheats.transform.Find("TestClose").gameObject));
 
             // The settings' level menu (a panel of the window's prefab): level 4 is set and offered.
             var menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();

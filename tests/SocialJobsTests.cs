@@ -274,7 +274,7 @@ namespace Game.Tests
             UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
-            settings.OnChangeNameButtonClick();
+            Assert.True(Tap(settings, "Change your name"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserInput"), 300));
             UIUserInputWindow profile = UI.GetWindow<UIUserInputWindow>("UserInput");
             profile.OpenUserNameInputPopup();
@@ -306,7 +306,7 @@ namespace Game.Tests
             string id = GameServer.Instance.GetActualId;
             Assert.False(string.IsNullOrEmpty(id));
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "ID: " + id);
-            settings.OnGetFbIdButtonClick();
+            Assert.True(Tap(settings, "ID: " + id));
             Assert.Equal(id, UniClipboard.GetText());
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CopyIDPopup"), 300));
             Assert.Equal("Your ID " + id + " is copied.", UI.GetWindow<UICopyIDPopup>("CopyIDPopup").text.text);
@@ -325,7 +325,7 @@ namespace Game.Tests
 
             // The overlay opens; the player closes it without signing in: still a guest, no
             // sign-up gift, and the button still offers to connect.
-            settings.ClickDorberoIdButtonAction();
+            Assert.True(Tap(settings, "Connect"));
             Assert.True(GameStart.RunUntil(() => BackOfficeSDK.DorberoId.StandIn.OverlayOpen, 300));
             BackOfficeSDK.DorberoId.StandIn.CloseOverlay();
             GameStart.RunUntil(() => false, 30);

@@ -33,9 +33,9 @@ namespace UnityEngine.Events
         }
 
         // The persistent listeners are called before the runtime ones, as in Unity.
-        protected void InvokePersistent()
+        protected void InvokePersistent(params object[] args)
         {
-            foreach (PersistentCall call in m_PersistentCalls.m_Calls) call.Invoke();
+            foreach (PersistentCall call in m_PersistentCalls.m_Calls) call.Invoke(args);
         }
 
         public void RemoveAllListeners()
@@ -62,8 +62,9 @@ namespace UnityEngine.Events
 
     // A listener set in the inspector: a public method of its target, a component (a GameObject target stands
     // for its component of the class that m_TargetAssemblyTypeName names), without parameters or with the one
-    // argument its m_Arguments give, by m_Mode as PersistentListenerMode: 2 an object (a GameObject argument stands
-    // likewise for its component that the type name names), 3 an int, 5 a string.
+    // argument its m_Arguments give, by m_Mode as PersistentListenerMode: 0 the event's own one argument (a toggle's
+    // value), 2 an object (a GameObject argument stands likewise for its component that the type name names), 3 an
+    // int, 5 a string.
     [Serializable]
     internal class PersistentCall
     {
@@ -73,11 +74,11 @@ namespace UnityEngine.Events
         [SerializeField] private int m_Mode = 1;
         [SerializeField] private ArgumentCache m_Arguments = new ArgumentCache();
 
-        internal void Invoke()
+        internal void Invoke(object[] args)
         {
             Object target = Resolve(m_Target, m_TargetAssemblyTypeName);
             if (target == null) return;
-            object argument = m_Mode == 2 ? Resolve(m_Arguments.m_ObjectArgument, m_Arguments.m_ObjectArgumentAssemblyTypeName)
+            object argument = m_Mode == 0 && args.Length == 1 ? args[0] : m_Mode == 2 ? Resolve(m_Arguments.m_ObjectArgument, m_Arguments.m_ObjectArgumentAssemblyTypeName)
                 : m_Mode == 3 ? m_Arguments.m_IntArgument : m_Mode == 5 ? m_Arguments.m_StringArgument : null;
             MethodInfo method = target.GetType().GetMethod(m_MethodName, argument == null ? Type.EmptyTypes : new[] { argument.GetType() });
             if (method == null)
@@ -133,7 +134,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            InvokePersistent();
+            InvokePersistent(arg0);
             foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0);
         }
     }
