@@ -188,14 +188,14 @@ namespace Game.Tests
             StartToMap();
             UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
-            UI.GetWindow<UISettingsWindow>("Settings").OnShareButtonClick();
+            Assert.True(Tap(UI.GetWindow("Settings"), "Share"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ZooShareWindow"), 300));
             UIZooShareWindow share = UI.GetWindow<UIZooShareWindow>("ZooShareWindow");
             Assert.True(share.sharingButton.activeSelf);
 
             // The submit button takes the screenshot to the item's path and shows it.
             Sprite blank = share.mainImage.sprite;
-            share.OnSubmitButtonAction();
+            Assert.True(Tap(share, "Take a photo"));
             Assert.True(GameStart.RunUntil(() => share.mainImage.sprite != blank, 300));
             string shot = Path.Combine(Application.persistentDataPath, "zoo.png");
             Assert.True(File.Exists(shot));
@@ -203,7 +203,7 @@ namespace Game.Tests
 
             // The share button hands the picture, the text and the link to the system's share sheet;
             // the window closes when the player comes back to the game.
-            share.OnShareButtonAction();
+            Assert.True(Tap(share, "Share"));
             GameStart.RunUntil(() => false, 2);
             Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("android.content.Intent.putExtra(") && c.EndsWith(", Come and see my zoo!\nhttps://fb.me/YOUR_APP_LINK_ID)"));
             Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith(".startActivity(UnityEngine.AndroidJavaObject)"));
