@@ -283,22 +283,22 @@ namespace Game.Tests
 
             // The name popup's submit button, with an empty name, then a bad word from the list.
             nameInput.inputField.text = "";
-            nameInput.OnSubmitButtonClick();
+            Assert.True(Tap(nameInput, "OK"));
             nameInput.inputField.text = "Big Stinker";
-            nameInput.OnSubmitButtonClick();
+            Assert.True(Tap(nameInput, "OK"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("HintPopup"), 300));
             Assert.Equal("Please choose another name.", UI.GetWindow<UIHintPopup>("HintPopup").mainTextElement.text);
             Assert.True(GameStart.WindowOpen("UserNameInput"));
             Assert.Equal("", nameInput.inputField.text);
 
             nameInput.inputField.text = "Zookeeper";
-            nameInput.OnSubmitButtonClick();
+            Assert.True(Tap(nameInput, "OK"));
             Assert.Equal("Zookeeper", profile.inputField.text);
 
-            // An avatar from the list (laid out in the container's layout prefab), then the profile's submit button.
-            UIAvatar third = Host.Asset<UnityEngine.UI.LayoutGroup>("GridLayoutGroup").GetComponentsInChildren<UIAvatar>(true).Single(a => a.Id == 2);
-            profile.avatarContainer.OnAvatarClick(third);
-            profile.OnSubmitButtonClick();
+            // An avatar from the window's list, then the profile's submit button.
+            UIAvatar third = profile.avatarContainer.GetComponentsInChildren<UIAvatar>().Single(a => a.Id == 2);
+            Assert.True(Pointer.Click(third.gameObject));
+            Assert.True(Tap(profile, "OK"));
             Assert.Equal("Zookeeper", GameController.Instance.GetUserInput("name"));
             Assert.Equal("2", GameController.Instance.GetUserInput("aid"));
 
