@@ -110,10 +110,23 @@ namespace Game.Tests
             UIMoreLivesPopUp moreLives = UI.GetWindow<UIMoreLivesPopUp>("GetMoreLives");
             moreLives.AskForLives();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
-            UI.GetWindow("FacebookSignIn").CloseWindow();
+            Assert.True(Pointer.Click(UI.GetWindow("FacebookSignIn").transform.Find("Close").gameObject));
             moreLives.SendLives();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
             Assert.False(GameStart.WindowOpen("AskLivesPopup") || GameStart.WindowOpen("SendLivesPopup"));
+
+            // The sign-in's login button (a login there would give coins) takes the settings' Facebook
+            // button's way: the player cancels, and stays signed out with no reward.
+            UIFacebookloginPopUp signIn = UI.GetWindow<UIFacebookloginPopUp>("FacebookSignIn");
+            Assert.Contains(signIn.GetComponentsInChildren<TMP_Text>(), t => t.text == "100");
+            int coins = game.GetCurrency(SoftCurrencyType.Coins);
+            bool? signedIn = null;
+            FacebookActions.OnFbLogin += x => signedIn = x;
+            Assert.True(Tap(signIn, "Log in"));
+            Assert.True(GameStart.RunUntil(() => signedIn == false && !GameStart.WindowOpen("FacebookSignIn") && !GameStart.WindowOpen("BackForFb"), 600));
+            Assert.False(FacebookActions.IsFacebookLoggedIn());
+            Assert.False(GameStart.WindowOpen("LostConnection"));
+            Assert.Equal(coins, game.GetCurrency(SoftCurrencyType.Coins));
 
             // A friend sends a life twice while the player is away; on the next start they wait in the inbox.
             AnotherPlayerSendsALifeTo(GameServer.Instance.GetActualId);
@@ -221,7 +234,7 @@ namespace Game.Tests
             UI.GetWindow<UIInviteFriendsPopUp>("InviteFriendsPopup").OpenPopup(x => { });
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
             Assert.False(GameStart.WindowOpen("InviteFriendsPopup"));
-            UI.GetWindow("FacebookSignIn").CloseWindow();
+            Assert.True(Pointer.Click(UI.GetWindow("FacebookSignIn").transform.Find("Close").gameObject));
 
             // The map's Referral notification opens the referrals window, which asks the referral SDK for
             // the list: a new player has none, so its friend slot shows empty. Its share button hands the
@@ -353,23 +366,11 @@ namespace Game.Tests
             // The game checks its connection to Facebook, whose site answers; the sign-in comes
             // over its background window, the player cancels it, and the background closes.
             FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
-            settings.ClickFbButtonAction();
+            Assert.True(Tap(settings, "Log in"));
             Assert.True(GameStart.RunUntil(() => answers == 1 && !GameStart.WindowOpen("BackForFb"), 600));
             Assert.False(signedIn);
             Assert.False(FacebookActions.IsFacebookLoggedIn());
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Log in");
-            Assert.False(GameStart.WindowOpen("LostConnection"));
-
-            // The sign-in popup's login button (a login there would give coins) takes the same way.
-            UIFacebookloginPopUp signIn = UI.GetWindow<UIFacebookloginPopUp>("FacebookSignIn");
-            signIn.OpenWindow();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
-            Assert.Contains(signIn.GetComponentsInChildren<TMP_Text>(), t => t.text == "100");
-            FacebookActions.OnFbLogin += x => { answers++; signedIn = x; };
-            signIn.FbLoginButtonAction();
-            Assert.True(GameStart.RunUntil(() => answers == 2 && !GameStart.WindowOpen("FacebookSignIn") && !GameStart.WindowOpen("BackForFb"), 600));
-            Assert.False(signedIn);
-            Assert.False(FacebookActions.IsFacebookLoggedIn());
             Assert.False(GameStart.WindowOpen("LostConnection"));
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         }
