@@ -25,7 +25,7 @@ namespace Game.Tests
             UI.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIMainTeamIcon>(true).OnClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamInfoPopup"), 300), "the team icon opened no popup");
             Assert.Contains(UI.GetWindow("TeamInfoPopup").GetComponentsInChildren<TMP_Text>(), t => t.text.StartsWith("Join a team"));
-            UI.GetWindow<UITeamInfoPopup>("TeamInfoPopup").OnJoinButtonClick();
+            Assert.True(Tap(UI.GetWindow("TeamInfoPopup"), "Find a team"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
             var leaders = UI.GetWindow<UITeamWindow>("TeamWindow").GetComponentInChildren<UILeadersTab>();
             Assert.True(GameStart.RunUntil(() => leaders.UITeams.Count > 0, 300), "no teams by rank");
@@ -39,17 +39,18 @@ namespace Game.Tests
             TeamsController teams = GameController.Instance.TeamsController;
             var window = UI.GetWindow<UITeamWindow>("TeamWindow");
             var errors = Logged(LogType.Error);
-            OpenTheTeamWindowFromTheMap().OnOpenSearchButtonClick();
+            Assert.True(Tap(OpenTheTeamWindowFromTheMap(), "Search"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamSearchPopup"), 300));
             UISearchTab search = UI.GetWindow<UITeamSearchPopup>("TeamSearchPopup").searchBoard;
             search.GetComponentInChildren<TMP_InputField>(true).text = "lion";
-            search.OnSearchButtonClick();
+            Assert.True(Tap(search, "Search"));
             Assert.True(GameStart.RunUntil(() => search.UITeams.Count > 0, 300));
             UITeamItem lions = search.UITeams.Single();
             Assert.Equal("Lions", lions.Origin.Name);
 
             // Joining closes the search; the team window comes back on the team's members.
-            lions.OnJoinButtonClick();
+            Host.RunFrame(); // the row's labels show from its first frame
+            Assert.True(Tap(lions, "Join"));
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
             Assert.Equal(501, teams.CurrentTeam.Id);
             var members = window.GetComponentInChildren<UIMyTeamViewTab>(true);
@@ -63,19 +64,21 @@ namespace Game.Tests
             // The chat tab: an empty message is refused with a hint, a written one reaches the team's chat.
             window.mainTeamTab.InTeamGroup.OpenTab("chat");
             var chat = window.GetComponentInChildren<UIChatTab>();
-            chat.OnSendChatMessageButtonClick();
+            Host.RunFrame(); // the tab shows its labels from its first frame
+            Assert.True(Tap(chat, "Send"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("HintPopup"), 60), "an empty message got no hint");
             chat.GetComponentInChildren<TMP_InputField>().text = "Hello, Lions";
-            chat.OnSendChatMessageButtonClick();
+            Assert.True(Tap(chat, "Send"));
             Assert.True(GameStart.RunUntil(() => chat.UIMessages.Any(m => m.Origin.Text == "Hello, Lions"), 300), "the message is not in the chat");
 
             // Leaving, confirmed in its popup: the team chat is told (as it was of the joining), then the team is left.
             window.mainTeamTab.InTeamGroup.OpenTab("myteam");
-            window.GetComponentInChildren<UIMyTeamTab>().OnLeaveTeamButtonClick();
+            Host.RunFrame(); // the tab shows its labels from its first frame
+            Assert.True(Tap(window.GetComponentInChildren<UIMyTeamTab>(), "Leave"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamLeaveServicePopup"), 300));
             var leave = UI.GetWindow<UITeamLeaveServicePopup>("TeamLeaveServicePopup");
             Assert.Equal(("Yes", "No"), (leave.buttonAcceptedTextElement.text, leave.buttonDeniedTextElement.text));
-            leave.OnAcceptButtonClick();
+            Assert.True(Tap(leave, "Yes"));
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam == null, 300), "still in the team after leaving");
             Assert.Equal(new[] { "team.chat.send", "team.chat.send", "team.chat.send", "team.exit" }, Server.Requests.Where(x => x == "team.chat.send" || x == "team.exit"));
             Assert.Equal(0, StorageController.Instance.data.progressData.teamData.teamId);
@@ -86,23 +89,23 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             TeamsController teams = GameController.Instance.TeamsController;
-            OpenTheTeamWindowFromTheMap().OnCreateTeamButtonClick();
+            Assert.True(Tap(OpenTheTeamWindowFromTheMap(), "Create a team"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamCreatePopup"), 300));
             UICreateTeamTab create = UI.GetWindow<UITeamCreatePopup>("TeamCreatePopup").createTab;
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
 
             // A team without a name is refused with a hint; so is one below the lowest level a team may ask of its members.
-            create.OnCreateTeamButtonClick();
+            Assert.True(Tap(create, "100"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("HintPopup"), 60), "a nameless team got no hint");
             create.GetComponentsInChildren<TMP_InputField>(true)[0].text = "Owls";
-            create.OnCreateTeamButtonClick();
+            Assert.True(Tap(create, "100"));
             GameStart.RunUntil(() => false, 30);
             Assert.DoesNotContain("team.create", Server.Requests);
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             // The player reaches level 35 (set in the save: no level play here); the team costs its price.
             StorageController.Instance.data.progressData.Match3Level = 35;
-            create.OnCreateTeamButtonClick();
+            Assert.True(Tap(create, "100"));
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after creating one");
             Assert.Equal("Owls", teams.CurrentTeam.Name);
             Assert.True(teams.IsCreater());
@@ -110,13 +113,14 @@ namespace Game.Tests
 
             // Its leader renames it in the edit popup, from the team's tab.
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamWindow"), 300));
-            UI.GetWindow<UITeamWindow>("TeamWindow").GetComponentInChildren<UIMyTeamTab>().OnEditTeamButtonClick();
+            Host.RunFrame(); // the team's tab shows its labels from its first frame
+            Assert.True(Tap(UI.GetWindow<UITeamWindow>("TeamWindow").GetComponentInChildren<UIMyTeamTab>(), "Edit"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamEditPopup"), 300));
             var edit = (UIMyTeamEditTab)UI.GetWindow<UITeamEditPopup>("TeamEditPopup").createTab;
             TMP_InputField name = edit.GetComponentsInChildren<TMP_InputField>(true)[0];
             Assert.Equal("Owls", name.text);
             name.text = "Night Owls";
-            edit.OnSaveTeamButtonClick();
+            Assert.True(Tap(edit, "Save"));
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam.Name == "Night Owls" && GameStart.WindowOpen("TeamWindow"), 300), "the team was not renamed");
         }
 

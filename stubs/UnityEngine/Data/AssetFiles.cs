@@ -8,7 +8,7 @@
 //                     only these components, none is added when asked for; "$active": false: it is saved inactive; "$children":
 //                     [Resources paths of prefab data files] built as its children, which its fields naming those paths refer to,
 //                     as a prefab's objects do in Unity, and a field naming P's last part refers to its own object; a child's data
-//                     may name the objects of its whole prefab the same way, those built before it); else a blank placeholder
+//                     may name the objects of its whole prefab the same way, those built before it, and the components their data gives); else a blank placeholder
 //                     prefab named after P's last part (holding the component class of that name if there is
 //                     one; a placeholder adds any other component asked of it)
 //   any other type (Sprite, Texture2D, AudioClip, Material...)   a blank placeholder of that name, with the
@@ -130,6 +130,7 @@ namespace UnityEngine.StandIn
                 {
                     Dictionary<string, GameObject> children = tree ?? new Dictionary<string, GameObject>();
                     children[name] = go;
+                    s_Building[go] = doc.RootElement;
                     JsonElement kids;
                     if (doc.RootElement.TryGetProperty("$children", out kids))
                         foreach (JsonElement kid in kids.EnumerateArray())
@@ -161,7 +162,7 @@ namespace UnityEngine.StandIn
                             Debug.LogWarning("Prefab " + file + ": no component class " + p.Name);
                             continue;
                         }
-                        Component c = Engine.AddComponent(go, ct);
+                        Component c = s_Early.Remove(go.GetInstanceID() + p.Name, out Component early) ? early : Engine.AddComponent(go, ct);
                         if (c == null) continue;
                         List<string> givenNull = new List<string>();
                         if (p.Value.ValueKind == JsonValueKind.Object)
@@ -175,6 +176,7 @@ namespace UnityEngine.StandIn
                 finally
                 {
                     Placeholders.s_Children = outer;
+                    s_Building.Remove(go);
                 }
                 return go;
             }
@@ -182,6 +184,28 @@ namespace UnityEngine.StandIn
             {
                 Engine.Resume();
             }
+        }
+
+        // The prefab objects whose data is being read, and the components a child's data named before their turn.
+        static readonly Dictionary<GameObject, JsonElement> s_Building = new Dictionary<GameObject, JsonElement>();
+        static readonly Dictionary<string, Component> s_Early = new Dictionary<string, Component>();
+
+        // The component of this type that go's data gives, while go is being built: a child's data names it
+        // before go's own components are added (as a prefab's child refers to its window), so it is added now.
+        internal static Component Early(GameObject go, Type type)
+        {
+            JsonElement data;
+            if (!s_Building.TryGetValue(go, out data)) return null;
+            foreach (Component own in go.m_Components) if (type.IsInstanceOfType(own)) return own;
+            foreach (JsonProperty p in data.EnumerateObject())
+            {
+                Type ct = p.Name.StartsWith("$") ? null : TypeFinder.Find(p.Name, typeof(Component));
+                if (ct == null || ct.IsAbstract || !type.IsAssignableFrom(ct)) continue;
+                Component c;
+                if (!s_Early.TryGetValue(go.GetInstanceID() + p.Name, out c)) s_Early[go.GetInstanceID() + p.Name] = c = Engine.AddComponent(go, ct);
+                return c;
+            }
+            return null;
         }
 
         // The fields a data object sets to null, those inside a [Serializable] field as "field.name".

@@ -186,7 +186,7 @@ namespace UnityEngine.StandIn
             if (string.IsNullOrEmpty(name)) return null;
             GameObject child;
             if (s_Children != null && (t == typeof(GameObject) || t == typeof(Object) || typeof(Component).IsAssignableFrom(t)) && s_Children.TryGetValue(name, out child))
-                return t == typeof(GameObject) || t == typeof(Object) ? child : child.GetComponent(t);
+                return t == typeof(GameObject) || t == typeof(Object) ? child : AssetFiles.Early(child, t) ?? child.GetComponent(t);
             string key = t.FullName + "|" + name;
             Object found;
             if (s_Named.TryGetValue(key, out found) && found != null) return found;
