@@ -403,7 +403,7 @@ namespace Game.Tests
             Assert.Equal(100, bar.maxValue);
 
             // The team tournament's standings rank the teams by their members' points: the Lions with 40.
-            UI.GetWindow<UITeamsChestTournamentPopup>("TeamsChestPopupteam_chest").CloseWindow();
+            Assert.True(Pointer.Click(UI.GetWindow("TeamsChestPopupteam_chest").transform.Find("TeamsChestClose").gameObject));
             var tournament = GameController.Instance.EventController.GetByKey("team_tournament");
             Assert.True(notices.TryGetNotification(tournament, out notice));
             notice.OnSelect();
@@ -430,11 +430,12 @@ namespace Game.Tests
             // Its reward for the stage is claimed once: a second claim brings nothing.
             var stage = UI.GetWindow<UIBattlePassPopup>("BattlePassPopupbattle_pass").GetComponentsInChildren<UIBattlePassRewardElement>(true);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            stage[0].OnReceivRewardClick();
+            GameObject claim = stage[0].getObjects[0];
+            Assert.True(Tap(stage[0], "Claim"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the stage reward did not come");
             UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
             Assert.True(GameStart.RunUntil(() => pass.IsRewardReceived(0), 120));
-            stage[0].OnReceivRewardClick();
+            Pointer.Click(claim); // hidden now: the stage's reward is taken
             GameStart.RunUntil(() => false, 60);
             Assert.False(GameStart.WindowOpen("RewardPopup"));
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
