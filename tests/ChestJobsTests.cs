@@ -1,6 +1,7 @@
 using Assets.Scripts.Core;
 using Chests;
 using ConditionalChestEvent;
+using UnityEngine.EventSystems.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -34,7 +35,7 @@ namespace Game.Tests
             notice.OnSelect();
             Assert.True(EventsJobsTests.BackUntilOpen("ChestEventPopupchest"), "the chest popup did not open");
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIChestPopup>("ChestEventPopupchest").GetComponentInChildren<UIAnimatedSendingChest>().Click();
+            Assert.True(Pointer.Click(UI.GetWindow<UIChestPopup>("ChestEventPopupchest").GetComponentInChildren<UIAnimatedSendingChest>().transform.Find("ChestOpen").gameObject));
             Assert.True(GameStart.RunUntil(() => !part.CanGetReward, 600), "the chest did not open");
             Assert.Equal(coins + 40, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("ChestEventPopupchest"), 600), "the chest popup stayed");
@@ -46,7 +47,7 @@ namespace Game.Tests
             var shut = UI.GetWindow<UIConditionalChestPopup>("ConditionalChestPopupconditional_chest").GetComponentInChildren<UIAnimatedSendingChest>();
             Assert.True(shut.progressBar.gameObject.activeSelf && !shut.IsOpenButtonOn);
             Assert.Equal(1, condition.CurrentProgress);
-            shut.Click();
+            Assert.True(Pointer.Click(shut.gameObject));
             GameStart.RunUntil(() => false, 180);
             Assert.False(condition.CanGetReward);
             Assert.Equal(coins + 40, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -63,9 +64,9 @@ namespace Game.Tests
             var open = UI.GetWindow<UIConditionalChestPopup>("ConditionalChestPopupconditional_chest").GetComponentInChildren<UIAnimatedSendingChest>();
             Assert.True(open.IsOpenButtonOn);
             coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            open.Click();
+            Assert.True(Pointer.Click(open.transform.Find("ConditionalChestOpen").gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ConditionalChestRewardPopup"), 600), "the conditional chest's reward did not come");
-            UI.GetWindow<UIRewardPopupNew>("ConditionalChestRewardPopup").ClosePopupAccepted();
+            Assert.True(Tap(UI.GetWindow("ConditionalChestRewardPopup"), "Claim"));
             Assert.Equal(coins + 40, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             // Its reward taken, the conditional chest's event is over.
             Assert.True(GameStart.RunUntil(() => !conditional.IsAvailable(), 120));
