@@ -284,9 +284,9 @@ namespace Game.Tests
             var piggy = (PiggyBank.PiggyBankEventItem)events.GetByKey("piggy_bank");
             Assert.False(piggy.IsStarted());   // it opens from level 4
 
-            // At level 4, back on the map (as from a level), it starts empty.
-            StorageController.Instance.Progress.Match3Level = 4;
-            BackOnTheMap(piggy.IsStarted);
+            // Three levels won from the map reach level 4: back on the map, it starts empty.
+            for (int i = 0; i < 3; i++) WinALevel();
+            Assert.True(GameStart.RunUntil(piggy.IsStarted, 600));
             Assert.Equal(0, piggy.Balance);
 
             // A level won from the map: its coins, times the segment's 2, go in. Past the bank's minimum of 10 but
@@ -304,12 +304,13 @@ namespace Game.Tests
             Assert.Equal("piggy_buy", popup.buyButton.image.sprite.name);
             Assert.True(Pointer.Click(buy));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankConfirmPopup"), 300));
-            Assert.Contains(UIMainController.Instance.GetWindow("PiggyBankConfirmPopup").GetComponentsInChildren<TMPro.TMP_Text>(),
-                t => t.text == $"Your piggy bank holds {balance} coins. Break it now?");
-            UIMainController.Instance.GetWindow<UIPiggyBankConfirmPopup>("PiggyBankConfirmPopup").OnDenyButtonAction();
+            UIBaseWindow confirm = UIMainController.Instance.GetWindow("PiggyBankConfirmPopup");
+            var confirmTexts = confirm.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToList();
+            Assert.Equal(new[] { $"Your piggy bank holds {balance} coins. Break it now?", "Yes", "No" }, confirmTexts);
+            Assert.True(Pointer.Click(confirm.transform.Find("ConfirmNo").gameObject));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal(balance, piggy.Balance);
-            popup.CloseWindow();
+            Assert.True(Pointer.Click(popup.transform.Find("CloseButton").gameObject));
 
             // The next level's coins fill it up to its 60: full, it shows itself on the map.
             WinALevel();
