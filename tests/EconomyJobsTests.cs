@@ -192,7 +192,7 @@ namespace Game.Tests
             BackOnTheMap(() => GameStart.WindowOpen("MissingForNDaysPopup"));
             var popup = UIMainController.Instance.GetWindow<UIMissingForNDaysPopup>("MissingForNDaysPopup");
             Assert.Equal("MissingFor3DaysGifts", popup.PackName);
-            popup.CloseWindow();
+            Assert.True(Tap(popup, "Claim"));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal(coins + 200, Coins);
 
