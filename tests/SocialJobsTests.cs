@@ -127,13 +127,13 @@ namespace Game.Tests
             UIServerRequestItem[] gifts = UI.GetWindow("LivesInboxPopup").GetComponentsInChildren<UIServerRequestItem>().Where(x => x.Origin != null).ToArray();
             Assert.Equal(2, gifts.Length);
             Assert.Equal("Friend", gifts[0].NameTextElement.text);
-            gifts[0].OnButtonClick();
+            Assert.True(Tap(gifts[0], "Accept"));
             Assert.True(GameStart.RunUntil(() => !gifts[0].gameObject.activeSelf, 300));
             Assert.Equal(game.MaxHearts, game.GetHearts());
             Assert.Contains("gifts_v2.accept", Server.Requests);
 
             // The second, with lives full: the game says so and keeps the gift.
-            gifts[1].OnButtonClick();
+            Assert.True(Tap(gifts[1], "Accept"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesFullPopup"), 300));
             Assert.Contains(UI.GetWindow("LivesFullPopup").GetComponentsInChildren<TMP_Text>(), t => t.text == "Your lives are full.");
             Assert.True(gifts[1].gameObject.activeSelf);
