@@ -234,7 +234,7 @@ namespace Game.Tests
             ReferralView slot = referrals.GetComponentInChildren<ReferralView>();
             Assert.Equal("Friends", referrals.GetComponentInChildren<TMP_Text>().text);
             Assert.False(slot.levelContainer.activeSelf);
-            referrals.ShareLink();
+            Assert.True(Pointer.Click(referrals.transform.Find("ShareButton").gameObject));
             var link = RALSARIO.SmartShare.SmartShareManager.GetInstance().Shares.Last();
             Assert.Equal(("Come and play with me!", "https://127.0.0.1/share/zoo.png", "Join my zoo", "Play with me and we both get rewards."),
                 (link.body, link.imageLink, link.title, link.description));
@@ -245,7 +245,7 @@ namespace Game.Tests
             // reopened window lists them, the notification's badge shows a present to take, and the
             // first present (level 5) gives its coins once taken.
             RALSARIO.Referrals.StandIn.ReferralServer.InstallThrough(RALSARIO.Referrals.RefferalsManager.GetInstance().Link, "Buddy", "1", 7);
-            referrals.CloseWindow();
+            Assert.True(Pointer.Click(referrals.transform.Find("CloseButton").gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("ReferralsPopup") == "Closed", 300));
             GameObject badge = notice.transform.Find("ReferralsBadge").gameObject;
             Assert.False(badge.activeSelf);
@@ -256,9 +256,9 @@ namespace Game.Tests
             Assert.True(slot.levelContainer.activeSelf);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             RALSARIO.Referrals.User listed = slot.Player;
-            slot.GetReward(0);
+            Assert.True(Pointer.Click(slot._presentViews[0].gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ReferralRewardPopup"), 300));
-            UI.GetWindow<UIRewardPopupNew>("ReferralRewardPopup").ClosePopupAccepted();
+            Assert.True(Tap(UI.GetWindow("ReferralRewardPopup"), "Claim"));
             // The list comes again from the referral server, which keeps the reward taken up to level 5.
             Assert.True(GameStart.RunUntil(() => slot.Player != null && slot.Player != listed, 300));
             Assert.Equal(5, slot.Player.taken_score);
