@@ -140,13 +140,13 @@ namespace Game.Tests
             UIServerRequestItem[] gifts = UI.GetWindow("LivesInboxPopup").GetComponentsInChildren<UIServerRequestItem>().Where(x => x.Origin != null).ToArray();
             Assert.Equal(2, gifts.Length);
             Assert.Equal("Friend", gifts[0].NameTextElement.text);
-            gifts[0].OnButtonClick();
+            Assert.True(Tap(gifts[0], "Accept"));
             Assert.True(GameStart.RunUntil(() => !gifts[0].gameObject.activeSelf, 300));
             Assert.Equal(game.MaxHearts, game.GetHearts());
             Assert.Contains("gifts_v2.accept", Server.Requests);
 
             // The second, with lives full: the game says so and keeps the gift.
-            gifts[1].OnButtonClick();
+            Assert.True(Tap(gifts[1], "Accept"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesFullPopup"), 300));
             Assert.Contains(UI.GetWindow("LivesFullPopup").GetComponentsInChildren<TMP_Text>(), t => t.text == "Your lives are full.");
             Assert.True(gifts[1].gameObject.activeSelf);
@@ -247,7 +247,7 @@ namespace Game.Tests
             ReferralView slot = referrals.GetComponentInChildren<ReferralView>();
             Assert.Equal("Friends", referrals.GetComponentInChildren<TMP_Text>().text);
             Assert.False(slot.levelContainer.activeSelf);
-            referrals.ShareLink();
+            Assert.True(Pointer.Click(referrals.transform.Find("ShareButton").gameObject));
             var link = RALSARIO.SmartShare.SmartShareManager.GetInstance().Shares.Last();
             Assert.Equal(("Come and play with me!", "https://127.0.0.1/share/zoo.png", "Join my zoo", "Play with me and we both get rewards."),
                 (link.body, link.imageLink, link.title, link.description));
@@ -258,7 +258,7 @@ namespace Game.Tests
             // reopened window lists them, the notification's badge shows a present to take, and the
             // first present (level 5) gives its coins once taken.
             RALSARIO.Referrals.StandIn.ReferralServer.InstallThrough(RALSARIO.Referrals.RefferalsManager.GetInstance().Link, "Buddy", "1", 7);
-            referrals.CloseWindow();
+            Assert.True(Pointer.Click(referrals.transform.Find("CloseButton").gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("ReferralsPopup") == "Closed", 300));
             GameObject badge = notice.transform.Find("ReferralsBadge").gameObject;
             Assert.False(badge.activeSelf);
@@ -269,9 +269,9 @@ namespace Game.Tests
             Assert.True(slot.levelContainer.activeSelf);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             RALSARIO.Referrals.User listed = slot.Player;
-            slot.GetReward(0);
+            Assert.True(Pointer.Click(slot._presentViews[0].gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ReferralRewardPopup"), 300));
-            UI.GetWindow<UIRewardPopupNew>("ReferralRewardPopup").ClosePopupAccepted();
+            Assert.True(Tap(UI.GetWindow("ReferralRewardPopup"), "Claim"));
             // The list comes again from the referral server, which keeps the reward taken up to level 5.
             Assert.True(GameStart.RunUntil(() => slot.Player != null && slot.Player != listed, 300));
             Assert.Equal(5, slot.Player.taken_score);
