@@ -31,7 +31,7 @@ namespace Game.Tests
             // The chest's popup, from its notification: the chest's button opens it and its reward comes.
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
-            notice.OnSelect();
+            Assert.True(UnityEngine.EventSystems.StandIn.Pointer.Click(notice.gameObject));
             Assert.True(EventsJobsTests.BackUntilOpen("ChestEventPopupchest"), "the chest popup did not open");
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             UI.GetWindow<UIChestPopup>("ChestEventPopupchest").GetComponentInChildren<UIAnimatedSendingChest>().Click();
@@ -41,7 +41,7 @@ namespace Game.Tests
 
             // The conditional chest, one level short: its popup shows it shut, and its chest's button gives nothing.
             Assert.True(notices.TryGetNotification(conditional, out notice));
-            notice.OnSelect();
+            Assert.True(UnityEngine.EventSystems.StandIn.Pointer.Click(notice.gameObject));
             Assert.True(EventsJobsTests.BackUntilOpen("ConditionalChestPopupconditional_chest"), "the conditional chest popup did not open");
             var shut = UI.GetWindow<UIConditionalChestPopup>("ConditionalChestPopupconditional_chest").GetComponentInChildren<UIAnimatedSendingChest>();
             Assert.True(shut.progressBar.gameObject.activeSelf && !shut.IsOpenButtonOn);

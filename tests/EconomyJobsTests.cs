@@ -295,7 +295,7 @@ namespace Game.Tests
             int balance = piggy.Balance;
             Assert.InRange(balance, 10, 59);
             Assert.True(GameUI.eventNotificationController.TryGetNotification(piggy, out UIEventNotification notice));
-            notice.OnSelect();
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1200));
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopuppiggy_bank");
             Assert.Matches(@"^\d+d \d+h$", popup.timerTextElement.text);

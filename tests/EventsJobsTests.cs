@@ -22,7 +22,7 @@ namespace Game.Tests
         // whose button opens the team window at its first tab, the teams by rank.
         static UILeadersTab OpenTheTeamWindowFromTheMap()
         {
-            UI.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIMainTeamIcon>(true).OnClick();
+            Assert.True(Pointer.Click(UI.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIMainTeamIcon>(true).gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamInfoPopup"), 300), "the team icon opened no popup");
             Assert.Contains(UI.GetWindow("TeamInfoPopup").GetComponentsInChildren<TMP_Text>(), t => t.text.StartsWith("Join a team"));
             UI.GetWindow<UITeamInfoPopup>("TeamInfoPopup").OnJoinButtonClick();
@@ -131,7 +131,7 @@ namespace Game.Tests
 
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(collect, out UIEventNotification notice));
-            notice.OnSelect();
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("CollectEventPopupcollect_1"), "the event's popup did not open");
             Assert.Equal("0", UI.GetWindow<UICollectEventWindowBase>("CollectEventPopupcollect_1").countText.text);
         }
@@ -168,7 +168,7 @@ namespace Game.Tests
             Assert.True(daily.IsStarted());
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(daily, out UIEventNotification notice));
-            notice.OnSelect();
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("DailyTaskPopupdaily_tasks"), "the daily tasks popup did not open");
             DailyTaskSubEventItem spendCoins = daily.RuntimeActiveTasks.Single(x => x.id == "spend_coins");
             DailyTaskSubEventItem spendStars = daily.RuntimeActiveTasks.Single(x => x.id == "spend_stars");
@@ -245,7 +245,7 @@ namespace Game.Tests
             // The tournament's standings, from the server, with the player in them.
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(tournament, out UIEventNotification notice));
-            notice.OnSelect();
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("TournamentPopuptournament"), "the tournament popup did not open");
             var standings = UI.GetWindow<UITournamentPopup>("TournamentPopuptournament").usersContainer;
             Assert.True(GameStart.RunUntil(() => standings.SelfPosition == 1, 300), "the player is not in the standings");
@@ -313,7 +313,7 @@ namespace Game.Tests
             var spin = (Spin.SpinEventItem)GameController.Instance.EventController.GetByKey("spin");
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(spin, out UIEventNotification notice));
-            notice.OnSelect();
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("SpinEventPopupspin"), "the wheel did not open");
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
 
@@ -392,7 +392,7 @@ namespace Game.Tests
             // The chest's popup shows the team's progress towards its goal of 100.
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
-            notice.OnSelect();
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("TeamsChestPopupteam_chest"), "the team chest popup did not open");
             var bar = UI.GetWindow<UITeamsChestTournamentPopup>("TeamsChestPopupteam_chest").progressBar.GetComponentInChildren<UnityEngine.UI.Slider>(true);
             Assert.True(GameStart.RunUntil(() => bar.value == 40, 300), "the chest's bar does not show the team's 40 points");
@@ -402,7 +402,7 @@ namespace Game.Tests
             UI.GetWindow<UITeamsChestTournamentPopup>("TeamsChestPopupteam_chest").CloseWindow();
             var tournament = GameController.Instance.EventController.GetByKey("team_tournament");
             Assert.True(notices.TryGetNotification(tournament, out notice));
-            notice.OnSelect();
+            Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("TeamTournamentPopupteam_tournament"), "the team tournament popup did not open");
             var standings = UI.GetWindow<UITeamTournamentPopup>("TeamTournamentPopupteam_tournament").usersContainer;
             Assert.True(GameStart.RunUntil(() => standings.GetLeaderBoard() != null, 300), "no team standings");

@@ -122,7 +122,7 @@ namespace Game.Tests
             UIHeartsNotificationElement inboxButton = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.heartsNotificationElement;
             Assert.True(GameStart.RunUntil(() => inboxButton.heartsMessagesTextElement.text == "2", 300));
             Assert.Equal(game.MaxHearts - 1, game.GetHearts());
-            inboxButton.OnButtonClick();
+            Assert.True(Pointer.Click(inboxButton.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesInboxPopup"), 300));
             UIServerRequestItem[] gifts = UI.GetWindow("LivesInboxPopup").GetComponentsInChildren<UIServerRequestItem>().Where(x => x.Origin != null).ToArray();
             Assert.Equal(2, gifts.Length);
