@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.Equal(Game.MaxHearts, Game.GetHearts());
 
             // Full lives: the hearts button shows the lives window.
-            GameUI.OnHeartsButtonClick();
+            Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesPopup"), 300));
             UIMainController.Instance.GetWindow("LivesPopup").CloseWindow();
 
@@ -40,7 +40,7 @@ namespace Game.Tests
 
             // A refill for coins: bought with enough coins, refused (and the bank opened) without.
             Game.TrySubstractHeart();
-            GameUI.OnHeartsButtonClick();
+            Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             int coins = Coins;
             UIMainController.Instance.GetWindow<UIMoreLivesPopUp>("GetMoreLives").BuyMoreButtonAction();
@@ -50,7 +50,7 @@ namespace Game.Tests
             Game.TrySubstractHeart();
             Game.TrySpendCoins(Coins - settings.oneHeartPrice + 1);
             GameStart.RunUntil(() => !GameStart.WindowOpen("GetMoreLives"), 300);
-            GameUI.OnHeartsButtonClick();
+            Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             UIMainController.Instance.GetWindow<UIMoreLivesPopUp>("GetMoreLives").BuyMoreButtonAction();
             Assert.Equal(Game.MaxHearts - 1, Game.GetHearts());
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.False(GameUI.heartsCountTextElement.gameObject.activeSelf);
             Assert.Matches("^(60:00|59:5[0-9]|01:00:00|00:59:5[0-9])$", GameUI.heartsTimerTextElement.text);
             // The hearts button shows the lives window with the time they have left.
-            GameUI.OnHeartsButtonClick();
+            Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesPopup"), 300));
             var livesPopup = UIMainController.Instance.GetWindow<UILivesPopup>("LivesPopup");
             Assert.Matches("^Unlimited lives: (01:00:00|59:5[0-9]) left$", livesPopup.mainText.text);
@@ -92,7 +92,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
 
-            GameUI.OnCoinsButtonClick();
+            Assert.True(TapOnTheMap("CoinsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             UIPackBankPopup bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
             Assert.Equal(Coins.ToString(), bank.coins.text);

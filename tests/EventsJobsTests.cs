@@ -267,7 +267,7 @@ namespace Game.Tests
             Assert.Equal("20", StreakReward("StreakEventPopupstreak"));
             // The next level, from the map's play button: at its start the streak's popup gives that reward (20 coins), once.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(BackUntilOpen("TasksForLevel"));
             UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
@@ -454,7 +454,7 @@ namespace Game.Tests
         // that lines up three of that colour, once the streak's popup is off the board; Continue goes back to the map.
         internal static void WinTheFirstLevel(System.Action onTheLevelCompleteWindow = null)
         {
-            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(BackUntilOpen("TasksForLevel"));
             UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));

@@ -79,6 +79,12 @@ namespace Game.Tests
             return UnityEngine.EventSystems.StandIn.Pointer.Click(window.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<TMP_Text>().text == label).gameObject);
         }
 
+        /// <summary>The player taps the map's button of this name (a child of the GameUI window); true when its click handler ran.</summary>
+        internal static bool TapOnTheMap(string button)
+        {
+            return UnityEngine.EventSystems.StandIn.Pointer.Click(UIMainController.Instance.GetWindow("GameUI").transform.Find(button).gameObject);
+        }
+
         /// <summary>The messages of this type the game logs from now until the engine is reset (a new launch, the test's end).</summary>
         internal static List<string> Logged(LogType type)
         {

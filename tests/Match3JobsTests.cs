@@ -51,6 +51,7 @@ namespace Game.Tests
             ContinueToTheMap();
             Assert.Equal(2, GameController.Instance.GetMatch3Level());
             Assert.True(GameStart.RunUntil(() => new LocalStorage().GetLocalSaves()?.progressData.Match3Level == 2, 300));
+            Assert.Equal("2", UI.GetWindow<UIGameWindow>("GameUI").levelMatch3TextElement.text); // on the map's play button
 
             // Level 2, as its tutorial leads the player there: Play on the map, the level's goals,
             // their Play; in the level, a tap on the lit goals ends its tutorial. A swipe of the goal's
@@ -332,7 +333,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             StorageController.Instance.Progress.Match3Level = level;
-            PlayFromTheMap(UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick, "Level " + level, inWindow, moves);
+            PlayFromTheMap(() => Assert.True(TapOnTheMap("Match3Button")), "Level " + level, inWindow, moves);
         }
 
         // A play button on the map, the level's goals window with its title, what the player does

@@ -22,7 +22,7 @@ namespace Game.Tests
 
         static UISettingsWindow OpenSettings()
         {
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             return UI.GetWindow<UISettingsWindow>("Settings");
         }
@@ -31,7 +31,7 @@ namespace Game.Tests
         internal static void StartLevelInATestBuild()
         {
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
-            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
             UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
@@ -85,7 +85,7 @@ namespace Game.Tests
             Assert.False(AudioManager.Instance.IsSoundOn());
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
             Assert.False(OpenSettings().GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle").isOn);
-            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && GameStart.WindowOpen("UpdatePopup"), 300));
             NoTextKey(); // the update popup (before the texts' bundle), the map, the level window
         }
@@ -351,7 +351,7 @@ namespace Game.Tests
             menu.match3LevelInput.text = "6";
             Assert.True(Pointer.Click(menu.transform.Find("SetLevelButton").gameObject));
             UI.GetWindow("TasksForLevel").CloseWindow();
-            UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
             Assert.Equal("You have played all the levels! New levels are coming soon.", UI.GetWindow<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").mainLabel.text);
         }

@@ -105,7 +105,7 @@ namespace Game.Tests
             game.TrySubstractHeart();
 
             // Friends to ask or send to come from Facebook: the game offers its sign-in instead.
-            UI.GetWindow<UIGameWindow>("GameUI").OnHeartsButtonClick();
+            Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             UIMoreLivesPopUp moreLives = UI.GetWindow<UIMoreLivesPopUp>("GetMoreLives");
             moreLives.AskForLives();
@@ -186,7 +186,7 @@ namespace Game.Tests
         {
             // The settings window's share button (the game settings show it there) opens the map's share window.
             StartToMap();
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UI.GetWindow<UISettingsWindow>("Settings").OnShareButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ZooShareWindow"), 300));
@@ -271,7 +271,7 @@ namespace Game.Tests
         public void Profile_TheNameIsChangedUnlessEmptyOrABadWordTheAvatarIsChosenAndTheIdCopied()
         {
             StartToMap(online: true);
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
             settings.OnChangeNameButtonClick();
@@ -319,7 +319,7 @@ namespace Game.Tests
         public void StudioAccount_TheSettingsButtonOpensTheOverlayAndTheGuestGetsNoGift()
         {
             StartToMap(online: true);
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
 
@@ -344,7 +344,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
             int answers = 0;
