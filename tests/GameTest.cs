@@ -59,16 +59,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The player closes the windows in front of the map, one by one as each has opened, until done holds
+        /// The player closes the windows in front of the map with Back, one by one as each has opened, until done holds
         /// (at 60 frames a second, for at most the given frames).
         /// </summary>
         internal static bool CloseFrontWindowsUntil(Func<bool> done, int frames)
         {
             return GameStart.RunUntil(() =>
             {
+                Input.StandIn.SetKey(KeyCode.Escape, false);
                 if (done()) return true;
                 UIBaseWindow front = UIMainController.Instance.GetLastWindow();
-                if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
+                if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) Input.StandIn.SetKey(KeyCode.Escape, true);
                 return false;
             }, frames);
         }
