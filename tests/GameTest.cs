@@ -59,16 +59,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The player closes the windows in front of the map, one by one as each has opened, until done holds
+        /// The player closes the windows in front of the map with Back, one by one as each has opened, until done holds
         /// (at 60 frames a second, for at most the given frames).
         /// </summary>
         internal static bool CloseFrontWindowsUntil(Func<bool> done, int frames)
         {
             return GameStart.RunUntil(() =>
             {
+                Input.StandIn.SetKey(KeyCode.Escape, false);
                 if (done()) return true;
                 UIBaseWindow front = UIMainController.Instance.GetLastWindow();
-                if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) front.CloseWindow();
+                if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) Input.StandIn.SetKey(KeyCode.Escape, true);
                 return false;
             }, frames);
         }
@@ -77,6 +78,12 @@ namespace Game.Tests
         internal static bool Tap(Component window, string label)
         {
             return UnityEngine.EventSystems.StandIn.Pointer.Click(window.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<TMP_Text>()?.text == label).gameObject);
+        }
+
+        /// <summary>The player taps the map's button of this name (a child of the GameUI window); true when its click handler ran.</summary>
+        internal static bool TapOnTheMap(string button)
+        {
+            return UnityEngine.EventSystems.StandIn.Pointer.Click(UIMainController.Instance.GetWindow("GameUI").transform.Find(button).gameObject);
         }
 
         /// <summary>The messages of this type the game logs from now until the engine is reset (a new launch, the test's end).</summary>

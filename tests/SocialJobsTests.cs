@@ -105,7 +105,7 @@ namespace Game.Tests
             game.TrySubstractHeart();
 
             // Friends to ask or send to come from Facebook: the game offers its sign-in instead.
-            UI.GetWindow<UIGameWindow>("GameUI").OnHeartsButtonClick();
+            Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             UIMoreLivesPopUp moreLives = UI.GetWindow<UIMoreLivesPopUp>("GetMoreLives");
             moreLives.AskForLives();
@@ -135,7 +135,7 @@ namespace Game.Tests
             UIHeartsNotificationElement inboxButton = UI.GetWindow<UIGameWindow>("GameUI").notificationsPanel.heartsNotificationElement;
             Assert.True(GameStart.RunUntil(() => inboxButton.heartsMessagesTextElement.text == "2", 300));
             Assert.Equal(game.MaxHearts - 1, game.GetHearts());
-            inboxButton.OnButtonClick();
+            Assert.True(Pointer.Click(inboxButton.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesInboxPopup"), 300));
             UIServerRequestItem[] gifts = UI.GetWindow("LivesInboxPopup").GetComponentsInChildren<UIServerRequestItem>().Where(x => x.Origin != null).ToArray();
             Assert.Equal(2, gifts.Length);
@@ -199,7 +199,7 @@ namespace Game.Tests
         {
             // The settings window's share button (the game settings show it there) opens the map's share window.
             StartToMap();
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             Assert.True(Tap(UI.GetWindow("Settings"), "Share"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ZooShareWindow"), 300));
@@ -284,7 +284,7 @@ namespace Game.Tests
         public void Profile_TheNameIsChangedUnlessEmptyOrABadWordTheAvatarIsChosenAndTheIdCopied()
         {
             StartToMap(online: true);
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
             Assert.True(Tap(settings, "Change your name"));
@@ -332,7 +332,7 @@ namespace Game.Tests
         public void StudioAccount_TheSettingsButtonOpensTheOverlayAndTheGuestGetsNoGift()
         {
             StartToMap(online: true);
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
 
@@ -357,7 +357,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             UISettingsWindow settings = UI.GetWindow<UISettingsWindow>("Settings");
             int answers = 0;
