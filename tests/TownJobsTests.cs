@@ -32,16 +32,22 @@ namespace Game.Tests
             TabGroup tabs = UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
             Assert.All(new[] { "Business", "Shop", "Training" }, id => Assert.False(((MonoBehaviour)tabs.GetTab(id)).gameObject.activeInHierarchy));
             Assert.Equal(new[] { "Open the gate", "Build a fountain", "Hire a keeper", "Fix the fountain" }, rows.Select(x => x.questTitle.text));
-            DoTask("q_fountain", "CustomizeBuilding", () => UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick());
+            DoTask("q_fountain", "CustomizeBuilding", AcceptSkin);
             DoTask("q_keeper");
-            DoTask("q_fountain_fix");
-            DoTask("q_gate", "AreaRewardPopup", () => UI.GetWindow<UIAreaRewardPopup>("AreaRewardPopup").ClosePopupAccepted());
+            // Mending the fountain takes an hour, sped up for 400 coins.
+            GameController.Instance.AddCurrency(400, SoftCurrencyType.Coins);
+            UIQuestElement fix = StartTask("q_fountain_fix");
+            OpenJournalTab<UIQuestTab>("Quests");
+            Assert.True(Tap(fix, "400"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
+            FinishTask("q_fountain_fix");
+            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward);
             GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
             OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask("q_fence");
 
             // One star of two: refused, nothing spent.
-            task.OnButtonCompleteClick();
+            Assert.True(Tap(task, "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("NotEnoughKeys"), 300));
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
             Assert.Equal(Quest.State.Available, task.Quest.Status);
@@ -49,11 +55,11 @@ namespace Game.Tests
             // With three stars: the task starts and its price is spent, and the stars' rating
             // points (50 a star) bring the zoo's next level; finishing the task ends the chapter's
             // last day and the story goes on in the next chapter, and is saved.
-            UI.GetWindow("NotEnoughKeys").CloseWindow();
+            Assert.True(Tap(UI.GetWindow("NotEnoughKeys"), "Close"));
             GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
-            task.OnButtonCompleteClick();
+            Assert.True(Tap(task, "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             Assert.Equal(Quest.State.Building, task.Quest.Status);
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
@@ -61,7 +67,7 @@ namespace Game.Tests
 
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
-            task.OnButtonFinishClick();
+            Assert.True(Tap(task, "Finish"));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal(Quest.State.Complete, quests.GetQuestByName("q_fence").Status);
             Assert.Equal("chapter1", quests.CurrentChaperId);
@@ -110,7 +116,7 @@ namespace Game.Tests
             UIQuestElement task = JournalTask("q_fountain_fix");
 
             // Mending the fountain takes an hour once started.
-            task.OnButtonCompleteClick();
+            Assert.True(Tap(task, "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
             Assert.Equal(Quest.State.Building, task.Quest.Status);
@@ -119,15 +125,15 @@ namespace Game.Tests
             // Ten minutes or more left costs 400 coins: with 300 the bank opens, nothing is spent.
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
-            task.OnSpeedUpButtonClick();
+            Assert.True(Tap(task, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(task.Quest.TimerActive);
 
             // With 500 coins the speed-up is bought: 400 spent and the building done.
-            UI.GetWindow("BankPopup").CloseWindow();
+            Assert.True(Tap(UI.GetWindow("BankPopup"), "Close"));
             GameController.Instance.AddCurrency(200, SoftCurrencyType.Coins);
-            task.OnSpeedUpButtonClick();
+            Assert.True(Tap(task, "400"));
             Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(task.Quest.TimerActive);
         }
@@ -142,7 +148,7 @@ namespace Game.Tests
 
             // The task costs nothing: starting it plays its cut-scene. The camera moves to the
             // spot first, then the keeper speaks; the journal stays shut while the scene runs.
-            task.OnButtonCompleteClick();
+            Assert.True(Tap(task, "Start"));
             var actions = Assets.Scripts.Cutscene.ActionManager.Instance;
             var dialogue = UI.GetWindow<UICharacterDialogueWindow>("CharacterDialogue");
             Assert.True(GameStart.RunUntil(() => dialogue.dialogueTextElement.text != "", 600));
@@ -158,7 +164,7 @@ namespace Game.Tests
             Assert.False(dialogue.IsDialoguePanelShown);
             Assert.True(GameController.Instance.Journal.UnlockAnyAnimalArea());
             Assert.True(actions.IsRunning);
-            UI.GetWindow<UIAreaRewardPopup>("AreaRewardPopup").ClosePopupAccepted();
+            TakeAreaReward();
             Assert.True(GameStart.RunUntil(() => !actions.IsRunning, 600));
             Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(Quest.State.Building, task.Quest.Status);
@@ -179,10 +185,10 @@ namespace Game.Tests
             // The fountain's quest makes it customizable and offers its skins; the free one is taken.
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
-            JournalTask("q_fountain").OnButtonCompleteClick();
+            Assert.True(Tap(JournalTask("q_fountain"), "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 600));
             customize.SelectBuildingSkin(0);
-            customize.OnAcceptButtonClick();
+            AcceptSkin();
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning
                 && GameStart.WindowState("CustomizeBuilding") == "Closed", 600));
             Assert.Equal("fountain_stone", fountain.CurrentSkin);
@@ -194,7 +200,7 @@ namespace Game.Tests
             Pointer.Up();
             var gold = customize.GetComponentsInChildren<UICustomizeBuildingElement>().Single(x => x.SkinOption != null && x.SkinOption.Name == "fountain_gold");
             Assert.True(Pointer.Click(gold.button.gameObject));
-            customize.OnAcceptButtonClick();
+            AcceptSkin();
             Assert.Equal("fountain_gold", fountain.CurrentSkin);
             Assert.Equal(250, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(building.GetComponent<BuildingGameObject>().buildingSkins.Single(x => x.activeSelf).name == "fountain_gold");
@@ -210,12 +216,12 @@ namespace Game.Tests
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             UIQuestElement fix = JournalTask("q_fountain_fix");
-            fix.OnButtonCompleteClick();
+            Assert.True(Tap(fix, "Start"));
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning && GameStart.WindowState("Journal") == "Closed", 600));
             Assert.Equal("fountain_scaffold", fountain.CurrentSkin);
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
-            fix.OnSpeedUpButtonClick();
+            Assert.True(Tap(fix, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             Assert.True(GameStart.RunUntil(() => Vector2.Distance(CameraController.Instance.transform.position, new Vector2(2, 0)) < 0.05f, 300));
             Assert.DoesNotContain("Wrong targetPosition", errors);
@@ -247,7 +253,7 @@ namespace Game.Tests
 
             // The keeper's quest brings him in at the gate (0, 0, 0) and sends him to the pond
             // (4, 0, 4): he keeps to the path, by its bend at (4, 0, 0), and the scene ends there.
-            JournalTask("q_keeper").OnButtonCompleteClick();
+            Assert.True(Tap(JournalTask("q_keeper"), "Start"));
             CharacterSystem.BaseCharacter keeper = null;
             Assert.True(GameStart.RunUntil(() => (keeper = GameController.Instance.GetCharacterByName("Keeper")) != null, 600));
             var route = new System.Collections.Generic.List<Vector3>();
@@ -281,24 +287,10 @@ namespace Game.Tests
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
             // The gate's task done (its scene's lions reward: 5 coins), its closing scene shows the
-            // shop tutorial: the journal's button, then the Shop tab, which it opens.
-            DoTask("q_gate", "AreaRewardPopup", () => UI.GetWindow<UIAreaRewardPopup>("AreaRewardPopup").ClosePopupAccepted());
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
-            var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenShop>();
-            Assert.False(shop.isAvailable);
-            Assert.True(Pointer.Click(TutorialStage(fue, 0, "The shop is open! Open your journal.")));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
-            Assert.True(Pointer.Click(TutorialStage(fue, 1, "Tap the Shop tab.")));
-            GameObject item = TutorialStage(fue, 2, "New looks for your buildings are sold here. Tap one to buy it!");
-            Assert.True(UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup.GetTab("Shop").IsOpened);
-
-            // Its last step buys the shop's first item, the gold fountain: 305 coins of 500, so the
-            // bank opens instead, nothing is spent; the tutorial is over and kept as seen.
-            Assert.True(Pointer.Click(item));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup") && GameStart.WindowState("GameFUE") == "Closed", 300));
+            // shop tutorial, which the player follows.
+            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, ShopTutorial);
             Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(shop.isShopFUEWatched);
-            UI.GetWindow("BankPopup").CloseWindow();
 
             // The Shop tab, from its toggle, shows one tab a pack type: the gold fountain for sale,
             // the marble one locked until the fountain's quest is done.
@@ -317,7 +309,7 @@ namespace Game.Tests
 
             // The fountain's quest done (its free stone skin taken, and finished), the marble one
             // is for sale for 800 coins, and bought.
-            DoTask("q_fountain", "CustomizeBuilding", () => UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick());
+            DoTask("q_fountain", "CustomizeBuilding", AcceptSkin);
             GameController.Instance.AddCurrency(700, SoftCurrencyType.Coins);
             rows = ShopRows();
             Assert.True(rows[1].unlockedStatus.gameObject.activeSelf);
@@ -333,14 +325,48 @@ namespace Game.Tests
 
         // The player starts the journal's task, answers the window its scene opens (if any), and
         // once the scene is over finishes the task.
-        internal static void DoTask(string questId, string sceneWindow = null, Action answer = null)
+        internal static void DoTask(string questId, string sceneWindow = null, Action answer = null, Action finishScene = null)
         {
-            UIQuestElement task = StartTask(questId, sceneWindow, answer);
+            StartTask(questId, sceneWindow, answer);
+            FinishTask(questId, finishScene);
+        }
+
+        // The player finishes the journal's started task and follows what its closing scene shows (if any).
+        internal static void FinishTask(string questId, Action finishScene = null)
+        {
             OpenJournalTab<UIQuestTab>("Quests");
-            task.OnButtonFinishClick();
+            UIQuestElement task = JournalTask(questId);
+            Assert.True(Tap(task, "Finish"));
+            finishScene?.Invoke();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 600));
             Assert.Equal(Quest.State.Complete, task.Quest.Status);
         }
+
+        // The gate's closing scene shows the shop tutorial, which opens the shop: the journal's button
+        // (the player's way to the journal while it shows), then the Shop tab, which it opens; its last
+        // step buys the shop's first item, the gold fountain, 500 coins: with fewer the bank opens
+        // instead, nothing is spent, and the tutorial is over. The player closes the bank and the journal.
+        static void ShopTutorial()
+        {
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
+            var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenShop>();
+            Assert.False(global::Shop.ShopController.Instance.isAvailable);
+            Assert.True(Pointer.Click(TutorialStage(fue, 0, "The shop is open! Open your journal.")));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            Assert.True(Pointer.Click(TutorialStage(fue, 1, "Tap the Shop tab.")));
+            GameObject item = TutorialStage(fue, 2, "New looks for your buildings are sold here. Tap one to buy it!");
+            Assert.True(UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup.GetTab("Shop").IsOpened);
+            Assert.True(Pointer.Click(item));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup") && GameStart.WindowState("GameFUE") == "Closed", 300));
+            Assert.True(Tap(UI.GetWindow("BankPopup"), "Close"));
+            Assert.True(Tap(UI.GetWindow("Journal"), "Close"));
+        }
+
+        // The player takes a quest's free skin (the selected one) in the customization window.
+        static void AcceptSkin() => Assert.True(Tap(UI.GetWindow("CustomizeBuilding"), "OK"));
+
+        // The player taps the area's reward window, which takes the reward.
+        static void TakeAreaReward() => Assert.True(Pointer.Click(UI.GetWindow("AreaRewardPopup").gameObject));
 
         // The player starts the journal's task, answers the window its scene opens (if any), and
         // waits for the scene's end.
@@ -348,7 +374,7 @@ namespace Game.Tests
         {
             OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask(questId);
-            task.OnButtonCompleteClick();
+            Assert.True(Tap(task, "Start"));
             if (sceneWindow != null)
             {
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen(sceneWindow), 600));
@@ -396,7 +422,7 @@ namespace Game.Tests
             Assert.True(Pointer.Click(row.prices[0].button.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuildingShop"), 300));
             Assert.Equal(skin, GameController.Instance.Locations.GetBuildingByName("fountain").CurrentSkin);
-            UI.GetWindow<UICustomizeBuildingShopWindow>("CustomizeBuildingShop").OnAcceptButtonClick();
+            Assert.True(Tap(UI.GetWindow("CustomizeBuildingShop"), "Buy"));
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
         }
 
@@ -453,7 +479,7 @@ namespace Game.Tests
             var items = UI.GetWindow("SceneNavigationPopup").GetComponentsInChildren<SceneNavigationItem>();
             Assert.Equal(new[] { "ZooScene", "SafariScene" }, items.Select(x => x.realSceneName).ToArray());
             Assert.True(items[0].goButton.interactable && !items[1].goButton.interactable);
-            items[0].OnGoButtonClick();
+            Assert.True(Tap(items[0], "Go"));
             Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "ZooScene" && GameStart.MapUp(), 1800));
             Assert.Null(StorageController.Instance.data.progressData.s);
             Assert.Equal("Closed", GameStart.WindowState("SceneNavigationPopup"));
@@ -469,7 +495,7 @@ namespace Game.Tests
 
             // The fountain's task done, the next start opens building: the journal's Business tab
             // lists the cafe; its Buy puts the cafe on the first free plot and asks to confirm.
-            DoTask("q_fountain", "CustomizeBuilding", () => UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick());
+            DoTask("q_fountain", "CustomizeBuilding", AcceptSkin);
             Assert.False(builder.available);
             Relaunch();
             builder = GameController.Instance.BuildManager;
@@ -478,7 +504,7 @@ namespace Game.Tests
             var errors = Logged(LogType.Error);
             UIBusinessTab tab = OpenJournalTab<UIBusinessTab>("Business");
             Business.UIBusinessItem row = tab.Store.GetItemById("cafe");
-            row.OnBuyButtonClick();
+            Assert.True(Tap(row, "100"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuildWindow"), 300));
             Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             UI.GetWindow<Business.UIBuildPanel>("BuildWindow").Confirm();
@@ -487,17 +513,17 @@ namespace Game.Tests
             Assert.Equal(1, cafe.BuildZoneID);
             Assert.False(builder.FindBuildZoneByID(1).empty);
 
-            // Collecting before its second is up gives nothing; after it, the 25 coins it earns. Its
-            // row shows the timer with no exception.
+            // Collecting before its second is up gives nothing; after it (its button lit), the 25
+            // coins it earns. Its row shows the timer with no exception.
             OpenJournalTab<UIBusinessTab>("Business");
-            row.OnActionButtonClick();
+            Assert.True(Tap(row, "Earns coins over time"));
             Assert.Equal(200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
-            Assert.True(GameStart.RunUntil(() => cafe.Ready(), 300));
-            row.OnActionButtonClick();
+            Assert.True(GameStart.RunUntil(() => row.GetComponentsInChildren<UnityEngine.UI.Button>().Any(b => b.name == "BusinessAction" && b.interactable), 300));
+            Assert.True(Tap(row, "Earns coins over time"));
             Assert.Equal(225, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(cafe.Ready());
             Assert.Empty(exceptions);
-            UI.GetWindow("Journal").CloseWindow();
+            Assert.True(Tap(UI.GetWindow("Journal"), "Close"));
 
             // To the safari and back: the town's map comes with its own plots, the cafe on the first.
             GoByTheSignpost("SafariScene");
