@@ -238,13 +238,13 @@ namespace Game.Tests
             // The training item (data: TrainingSettings, Training/HorseJump; its levels
             // Levels/Training/horse_jump/st001-st003, 5 moves, goals: colours 1, 2, 3), listed in the journal's
             // training tab: each Play starts a step on its own track, not the player's level.
-            // The keeper's task started and the game started again: it is still in the journal and
-            // done from there. The next start opens the trainings, and their tutorial leads the
+            // The keeper's task started and the game started again: it is still under way in the
+            // journal and finished from there. The next start opens the trainings, and their tutorial leads the
             // player there: the journal's button, the Training tab, then the training's Play.
             StartToMap(online: true);
             TownJobsTests.StartTask("q_keeper");
             Relaunch();
-            TownJobsTests.DoTask("q_keeper");
+            TownJobsTests.FinishTask("q_keeper");
             Relaunch();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300), GameStart.WindowState("GameFUE"));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenTraining>();

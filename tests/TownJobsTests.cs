@@ -74,13 +74,14 @@ namespace Game.Tests
             Assert.Equal(Quest.State.Available, quests.GetQuestByName("q_pond").Status);
             Assert.Equal("chapter1", StorageController.Instance.data.questData.currentChapter);
 
-            // The pond's three stars bring level 3; it is kept: the next launch is on level 3,
-            // with no reward again.
+            // The pond's three stars bring level 3; both are kept: the next launch has the pond's
+            // task under way, its stars not asked again, on level 3, with no reward again.
             GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
             StartTask("q_pond");
             int coins = CollectRatingReward(3);
             Relaunch();
             GameStart.RunUntil(() => false, 120);
+            Assert.Equal(Quest.State.Building, QuestSystem.Instance.GetQuestByName("q_pond").Status);
             Assert.Equal(3, GameController.Instance.RatingController.CurrentLevel);
             Assert.False(GameStart.WindowOpen("RatingRewardPopup"));
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));

@@ -21,8 +21,8 @@ public class QuestData : BaseData
     public List<SQuest> quests = new List<SQuest>();
 
     /// <summary>
-    /// Stores only completed quests, so every other quest is left to QuestSystem's own state on
-    /// load.
+    /// Stores started and completed quests, the ones Apply restores, so every other quest is left
+    /// to QuestSystem's own state on load.
     /// </summary>
     public override void Update()
     {
@@ -33,7 +33,7 @@ public class QuestData : BaseData
         
         foreach (KeyValuePair<string, Quest> t in QuestSystem.Instance.AllQuests)
         {
-            if (t.Value.Status != Quest.State.Complete)
+            if (t.Value.Status != Quest.State.Complete && t.Value.Status != Quest.State.Building)
             {
                 continue;
             }
