@@ -248,7 +248,8 @@ namespace Game.Tests
         [Fact]
         public void Characters_TheKeeperWalksHisWaypointsFromTheGateToThePond()
         {
-            StartToMap(online: true);
+            // Offline: a first start that has not had the server's list of bundles.
+            StartToMap();
             UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
 
@@ -270,7 +271,7 @@ namespace Game.Tests
             Assert.Equal(Assets.Scripts.Quests.Quest.State.Building, QuestSystem.Instance.GetQuestByName("q_keeper").Status);
 
             // The player leaves: the game is saved with the keeper and his skin, and the next
-            // launch brings him back where he stood.
+            // launch brings him back where he stood, his task under way and finished from the journal.
             GameStart.Pause();
             string saved = JsonUtility.ToJson(GlobalStorageController.Instance.LocalStorage.GetLocalSaves());
             Assert.Contains("\"CharacterName\":\"Keeper\"", saved);
@@ -278,6 +279,7 @@ namespace Game.Tests
             Relaunch();
             Assert.True(GameStart.RunUntil(() => (keeper = GameController.Instance.GetCharacterByName("Keeper")) != null, 300));
             Assert.True(Vector3.Distance(new Vector3(4, 0, 4), keeper.transform.position) < 0.5f);
+            FinishTask("q_keeper");
         }
 
         [Fact]

@@ -24,8 +24,7 @@ public class DTOQuest
         currencySpent = new Dictionary<int, int>();
         currencyBalance = new Dictionary<int, int>();
         levelId = MonoSingleton<GameController>.Instance.GetMatch3Level();
-        // Throws if "settings" is not loaded.
-        var bundleParams = MonoSingleton<AssetBundlesLoader>.Instance.ServerBundlesStorage.Bundles["settings"];
+        var bundleParams = MonoSingleton<AssetBundlesLoader>.Instance.GetServerBundleParams("settings");
         var bundleVersion = bundleParams.version;
         var majorBundleVersion = ResourceManager.GetGeneralSettings().MajorBundleVersionInt;
         this.bundleVersion = string.Format("{0}.{1}", majorBundleVersion, bundleVersion);
