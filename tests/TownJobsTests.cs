@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.True(Tap(fix, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             FinishTask("q_fountain_fix");
-            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward);
+            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, ShopTutorial);
             GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
             OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask("q_fence");
