@@ -289,7 +289,7 @@ namespace Game.Tests
                 Match3JobsTests.Swipe(a, b);
                 GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 300);
             }
-            UI.GetWindow<UIOutOfMovesWindow>("OutOfMoves").ButtonCloseAction();
+            Assert.True(Tap(UI.GetWindow("OutOfMoves"), "Give up"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreakPoint3Popup"), 300), "the streak's popup did not open");
             UI.GetWindow<Streak.UIStreakPointPopup>("StreakPoint3Popup").ClosePopupAccepted();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300), GameStart.WindowState("TryLevelAgain"));
@@ -483,7 +483,7 @@ namespace Game.Tests
             Input.StandIn.TouchUp(0, b);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 2400), GameStart.WindowState("LevelComplete"));
             onTheLevelCompleteWindow?.Invoke();
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !UnityEngine.SceneManagement.SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
     }

@@ -76,7 +76,7 @@ namespace Game.Tests
         /// <summary>The player taps the window's one button that shows this text; true when its click handler ran.</summary>
         internal static bool Tap(Component window, string label)
         {
-            return UnityEngine.EventSystems.StandIn.Pointer.Click(window.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<TMP_Text>().text == label).gameObject);
+            return UnityEngine.EventSystems.StandIn.Pointer.Click(window.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<TMP_Text>()?.text == label).gameObject);
         }
 
         /// <summary>The messages of this type the game logs from now until the engine is reset (a new launch, the test's end).</summary>

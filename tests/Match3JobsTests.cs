@@ -94,7 +94,7 @@ namespace Game.Tests
 
             // Continue for coins: five more moves, and the board takes swipes again.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIOutOfMovesWindow>("OutOfMoves").ButtonPlayAction();
+            Assert.True(Tap(UI.GetWindow("OutOfMoves"), "Play on"));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("OutOfMoves"), 600));
             Assert.Equal(coins - 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(5, SessionAssistant.MovesCount);
@@ -145,7 +145,7 @@ namespace Game.Tests
 
             UnityEngine.Object.FindObjectOfType<UIMatch3SettingsPanel>().OnButtonCloseMatch3Click();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitMatch3PopUp"), 600), GameStart.WindowState("QuitMatch3PopUp"));
-            UI.GetWindow<UIQuitMatch3Window>("QuitMatch3PopUp").ButtonCloseAction();
+            Assert.True(Tap(UI.GetWindow("QuitMatch3PopUp"), "Quit level"));
 
             Assert.True(GameStart.RunUntil(() => GameController.Instance.GetHearts() == hearts - 1, 300));
         }
@@ -155,10 +155,10 @@ namespace Game.Tests
         {
             StartLevelFromTheMap();
             HammerBoosterButton hammer = HUDController.Instance.hammerButton;
-            BuyBooster(hammer.OnButtonClickAction, BoosterType.Hammer);
+            BuyBooster(() => Assert.True(Pointer.Click(hammer.button.gameObject)), BoosterType.Hammer);
             Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
-            hammer.OnButtonClickAction();
+            Assert.True(Pointer.Click(hammer.button.gameObject));
             Slot slot = FieldAssistant.main.GetSlot(2, 2);
             Chip chip = slot.GetChip();
             Tap(slot);
@@ -209,8 +209,8 @@ namespace Game.Tests
 
             // The glove, bought for coins: a swipe that lines nothing up still swaps, and no move is spent.
             GloveBoosterButton glove = HUDController.Instance.gloveButton;
-            BuyBooster(glove.OnButtonClickAction, BoosterType.Glove);
-            glove.OnButtonClickAction();
+            BuyBooster(() => Assert.True(Pointer.Click(glove.button.gameObject)), BoosterType.Glove);
+            Assert.True(Pointer.Click(glove.button.gameObject));
             var (a, b) = FindSwap(matching: false);
             Chip chipA = a.GetChip(), chipB = b.GetChip();
             Swipe(a, b);
@@ -222,8 +222,8 @@ namespace Game.Tests
 
             // The cross rocket: the tapped chip's row and column go.
             CrossRocketBoosterButton rocket = HUDController.Instance.crossRocketButton;
-            BuyBooster(rocket.OnButtonClickAction, BoosterType.CrossRocket);
-            rocket.OnButtonClickAction();
+            BuyBooster(() => Assert.True(Pointer.Click(rocket.button.gameObject)), BoosterType.CrossRocket);
+            Assert.True(Pointer.Click(rocket.button.gameObject));
             var hit = new[] { f.GetSlot(2, 2), f.GetSlot(0, 2), f.GetSlot(5, 2), f.GetSlot(2, 0), f.GetSlot(2, 5) }.Select(s => s.GetChip()).ToArray();
             Tap(f.GetSlot(2, 2));
             Assert.True(GameStart.RunUntil(() => hit.All(c => !c), 600));
@@ -260,7 +260,7 @@ namespace Game.Tests
                 if (step > 1) view = TrainingView();
                 Assert.Equal($"{step - 1} / 3", view.currentProgress.text);
                 Assert.Equal(("Horse jump", "Teach the horse to jump: win three levels."), (view.key.text, view.description.text));
-                PlayFromTheMap(step == 1 ? () => Assert.True(Pointer.Click(play)) : view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
+                PlayFromTheMap(() => Assert.True(Pointer.Click(step == 1 ? play : view.play.gameObject)), $"Step {step} of 3", moves: 5);
                 Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
                 WinBySwipes();
                 ContinueToTheMap();
@@ -284,14 +284,14 @@ namespace Game.Tests
             Assert.Equal("3 / 3", done.currentProgress.text);
             Assert.True(done.readyButtonPanel.activeSelf);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            done.OnPlayCutsceneButtonAction();
+            Assert.True(Tap(done, "Watch"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), GameStart.WindowState("RewardPopup"));
             UI.GetWindow("RewardPopup").CloseWindow();
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("RewardPopup") && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
             Assert.Equal(coins + 150, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             done = TrainingView();
             Assert.True(done.finishedPanel.activeSelf);
-            done.OnPlayCutsceneButtonAction();
+            Assert.False(done.readyButtonPanel.activeSelf);
             GameStart.RunUntil(() => false, 120);
             Assert.False(GameStart.WindowOpen("RewardPopup"));
             Assert.Equal(coins + 150, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -377,7 +377,7 @@ namespace Game.Tests
 
         internal static void ContinueToTheMap()
         {
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
 
@@ -413,7 +413,7 @@ namespace Game.Tests
             click();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuyBooster"), 300), GameStart.WindowState("BuyBooster"));
             Assert.NotEqual("Gift." + booster, UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").boosterName.text);
-            UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
+            Assert.True(Tap(UI.GetWindow("BuyBooster"), "Buy"));
             Assert.True(GameStart.RunUntil(() => GameController.Instance.GetBoosterCount(booster) == 3, 300));
             Assert.True(GameController.Instance.GetCurrency(SoftCurrencyType.Coins) < coins);
             if (SessionAssistant.main) Settle();

@@ -296,7 +296,7 @@ namespace Game.Tests
             StartLevelInATestBuild();
             Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
 
             // The tooltips' data: rate us after level 2, follow us after level 3. Back on the map,
             // the player closes the windows queued before it (an event's, say).
@@ -346,11 +346,10 @@ namespace Game.Tests
             Assert.Equal(new[] { "0:10" }, level.LevelTasksContainer.GetComponentsInChildren<UICollectTaskInfo>().Select(g => g.Id + ":" + g.Counter.text));
 
             // Level 6, past the last shipped level (the game settings' 6): Play on the map says so.
-            UI.GetWindow("TasksForLevel").CloseWindow();
+            Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Close"));
             menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "6";
             Assert.True(Pointer.Click(menu.transform.Find("SetLevelButton").gameObject));
-            UI.GetWindow("TasksForLevel").CloseWindow();
             UI.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
             Assert.Equal("You have played all the levels! New levels are coming soon.", UI.GetWindow<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").mainLabel.text);

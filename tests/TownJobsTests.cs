@@ -409,7 +409,7 @@ namespace Game.Tests
             SettingsJobsTests.StartLevelInATestBuild();
             SettingsJobsTests.Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
 
             // Level 2 reached: on the map the tutorial points at Play, the map held still; then at
             // the level's goals, and at their Play button, which starts the level.
