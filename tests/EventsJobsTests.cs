@@ -232,7 +232,7 @@ namespace Game.Tests
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the collect event's stage reward did not come");
                 Assert.Equal(1, collect.Progress);
                 int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-                UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+                CollectReward();
                 Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             });
             Assert.True(collect.GetPart<RewardPart>().IsReceived(0));
@@ -291,7 +291,7 @@ namespace Game.Tests
             }
             Assert.True(Tap(UI.GetWindow("OutOfMoves"), "Give up"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreakPoint3Popup"), 300), "the streak's popup did not open");
-            UI.GetWindow<Streak.UIStreakPointPopup>("StreakPoint3Popup").ClosePopupAccepted();
+            Assert.True(Tap(UI.GetWindow("StreakPoint3Popup"), "OK"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300), GameStart.WindowState("TryLevelAgain"));
             var again = UI.GetWindow<UITryLevelAgainWindow>("TryLevelAgain");
             Assert.Equal(("Level 2", "You lost a life."), (again.LevelNum.text, again.livesDescription.text));
@@ -323,7 +323,7 @@ namespace Game.Tests
             Assert.Equal("30", wheel.GetComponentInChildren<RewardDisplaySettings>().GetComponentInChildren<UIBaseProduct>().text.text);
             Assert.True(Tap(wheel, "Spin"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), "the wheel's reward did not come");
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.Equal(coins + 30, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             // The spin is used: the event waits a day for the next one, and its notification is gone.
             Assert.False(spin.IsAvailable());
@@ -344,14 +344,14 @@ namespace Game.Tests
             Relaunch();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), GameStart.WindowState("RewardPopup"));
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.True(GameStart.RunUntil(() => Server.Requests.Contains("tournament.finish"), 300), "the tournament was not finished");
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             // Its 10 cup points reach the cup's first rank: the cup popup comes in its turn and grants that rank's reward.
             BackUntilOpen("TournamentCupPopup");
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the cup's reward did not come");
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TournamentCupPopup"), 300), "the cup popup did not open again");
             Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(1, StorageController.Instance.Progress.cups.Single().rewardsReceived);
@@ -428,13 +428,19 @@ namespace Game.Tests
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             stage[0].OnReceivRewardClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the stage reward did not come");
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.True(GameStart.RunUntil(() => pass.IsRewardReceived(0), 120));
             stage[0].OnReceivRewardClick();
             GameStart.RunUntil(() => false, 60);
             Assert.False(GameStart.WindowOpen("RewardPopup"));
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(pass.IsRewardReceived(1));
+        }
+
+        // The player collects the reward window's gifts with its Collect button.
+        internal static void CollectReward()
+        {
+            Assert.True(Tap(UI.GetWindow("RewardPopup"), "Collect"));
         }
 
         // The window comes in its turn in the game's queue of popups: the player closes with Back the popups

@@ -286,7 +286,7 @@ namespace Game.Tests
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             Assert.True(Tap(done, "Watch"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), GameStart.WindowState("RewardPopup"));
-            UI.GetWindow("RewardPopup").CloseWindow();
+            EventsJobsTests.CollectReward();
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("RewardPopup") && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
             Assert.Equal(coins + 150, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             done = TrainingView();
