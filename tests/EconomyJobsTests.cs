@@ -26,7 +26,7 @@ namespace Game.Tests
             // Full lives: the hearts button shows the lives window.
             GameUI.OnHeartsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesPopup"), 300));
-            UIMainController.Instance.GetWindow("LivesPopup").CloseWindow();
+            Assert.True(Tap(UIMainController.Instance.GetWindow("LivesPopup"), "Close"));
 
             // A life lost: the map shows the time to the next one; once the game's clock (the
             // device's UTC time, which a test cannot move) is past the recovery time kept in the
@@ -43,7 +43,7 @@ namespace Game.Tests
             GameUI.OnHeartsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             int coins = Coins;
-            UIMainController.Instance.GetWindow<UIMoreLivesPopUp>("GetMoreLives").BuyMoreButtonAction();
+            Assert.True(Tap(UIMainController.Instance.GetWindow("GetMoreLives"), settings.oneHeartPrice.ToString()));
             Assert.Equal(Game.MaxHearts, Game.GetHearts());
             Assert.Equal(coins - settings.oneHeartPrice, Coins);
 
@@ -52,7 +52,7 @@ namespace Game.Tests
             GameStart.RunUntil(() => !GameStart.WindowOpen("GetMoreLives"), 300);
             GameUI.OnHeartsButtonClick();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
-            UIMainController.Instance.GetWindow<UIMoreLivesPopUp>("GetMoreLives").BuyMoreButtonAction();
+            Assert.True(Tap(UIMainController.Instance.GetWindow("GetMoreLives"), settings.oneHeartPrice.ToString()));
             Assert.Equal(Game.MaxHearts - 1, Game.GetHearts());
             Assert.Equal(settings.oneHeartPrice - 1, Coins);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesPopup"), 300));
             var livesPopup = UIMainController.Instance.GetWindow<UILivesPopup>("LivesPopup");
             Assert.Matches("^Unlimited lives: (01:00:00|59:5[0-9]) left$", livesPopup.mainText.text);
-            livesPopup.CloseWindow();
+            Assert.True(Tap(livesPopup, "Close"));
 
             // Once the game's clock (the device's) is past their end, kept in the save, they are gone.
             StorageController.Instance.Progress.InfinityLivesFinishTime -= 3600;
@@ -206,34 +206,40 @@ namespace Game.Tests
         [Fact]
         public void RewardedAd_HiddenUntilOneIsReadySkippingGrantsNothingWatchingGrantsThePlacementsRewardOnce()
         {
-            StartToMap(online: true);
-            // The try-again window's ad button plays the rewarded video (data: Match3/TryLevelAgain).
-            UITryLevelAgainWindow window = UIMainController.Instance.GetWindow<UITryLevelAgainWindow>("TryLevelAgain");
+            // A level lost (its moves spent, the player gives up) opens the try-again window, whose ad button plays
+            // the rewarded video (data: Match3/TryLevelAgain) and, watched, starts the level again.
+            Match3JobsTests.StartLevelFromTheMap();
+            UITryLevelAgainWindow window = LoseTheLevel();
             GameObject adButton = window.adsButton.button.gameObject;
             int coins = Coins;
-
-            window.OpenWindow();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300));
             Assert.False(adButton.activeSelf);
-            window.CloseWindow();
-            GameStart.RunUntil(() => false, 60);
+            Assert.True(Tap(window, "Try again"));
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("TryLevelAgain") && Match3Engine.FieldCamera.Instance.IsFieldShown, 1200));
 
             IronSourceStandIn.MakeRewardedVideoReady(AdOutcome.Skipped);
-            window.OpenWindow();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300));
+            LoseTheLevel();
             Assert.True(adButton.activeSelf);
-            window.adsButton.OnShowButtonClick();
+            Assert.True(Tap(window, "Watch a video"));
             GameStart.RunUntil(() => false, 30);
             Assert.Equal(coins, Coins);
 
+            // Watched: its reward once, the button gone, the level started again.
             IronSourceStandIn.MakeRewardedVideoReady();
-            window.adsButton.OnShowButtonClick();
-            GameStart.RunUntil(() => false, 30);
-            window.adsButton.OnShowButtonClick();
+            Assert.True(Tap(window, "Watch a video"));
             GameStart.RunUntil(() => false, 30);
             var reward = (Products.Product)Ads.AdvertisementManager.Instance.Settings.GetUnit("rewardedVideo").RewardPack.GetBaseProducts()[0];
             Assert.Equal(coins + reward.Count, Coins);
             Assert.False(adButton.activeSelf);
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("TryLevelAgain") && Match3Engine.FieldCamera.Instance.IsFieldShown, 1200));
+        }
+
+        // The level's moves spent and given up: the try-again window.
+        static UITryLevelAgainWindow LoseTheLevel()
+        {
+            Match3JobsTests.SpendTheMoves();
+            Assert.True(Tap(UIMainController.Instance.GetWindow("OutOfMoves"), "Give up"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300), GameStart.WindowState("TryLevelAgain"));
+            return UIMainController.Instance.GetWindow<UITryLevelAgainWindow>("TryLevelAgain");
         }
 
         [Fact]

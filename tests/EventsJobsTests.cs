@@ -281,14 +281,7 @@ namespace Game.Tests
             // Level 2 lost (its moves spent on chips its goal doesn't count) and given up: the streak's popup warns of
             // the streak lost, and its accept ends the streak, costs a life and offers the level again.
             int hearts = GameController.Instance.GetHearts();
-            int goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single().TargetId;
-            while (!GameStart.WindowOpen("OutOfMoves"))
-            {
-                Match3JobsTests.Settle();
-                var (a, b) = Match3JobsTests.FindSwap(matching: true, colour => colour != goal, fromTop: true);
-                Match3JobsTests.Swipe(a, b);
-                GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 300);
-            }
+            Match3JobsTests.SpendTheMoves();
             Assert.True(Tap(UI.GetWindow("OutOfMoves"), "Give up"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreakPoint3Popup"), 300), "the streak's popup did not open");
             Assert.True(Tap(UI.GetWindow("StreakPoint3Popup"), "OK"));

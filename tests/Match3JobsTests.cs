@@ -328,7 +328,7 @@ namespace Game.Tests
         }
 
         // The map's play button, the level's goals window, Play; the board is up and takes input.
-        static void StartLevelFromTheMap(int level = 1, int moves = 2, Action<UIMatch3TaskWindow> inWindow = null)
+        internal static void StartLevelFromTheMap(int level = 1, int moves = 2, Action<UIMatch3TaskWindow> inWindow = null)
         {
             StartToMap(online: true);
             StorageController.Instance.Progress.Match3Level = level;
@@ -373,6 +373,19 @@ namespace Game.Tests
                 Settle();
             }
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
+        }
+
+        // Swipes of colours the goal doesn't count, from the top (the fewest chips fall), until the moves run out.
+        internal static void SpendTheMoves()
+        {
+            int goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single().TargetId;
+            while (!GameStart.WindowOpen("OutOfMoves"))
+            {
+                Settle();
+                var (a, b) = FindSwap(matching: true, colour => colour != goal, fromTop: true);
+                Swipe(a, b);
+                GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 300);
+            }
         }
 
         internal static void ContinueToTheMap()
