@@ -236,7 +236,7 @@ namespace Game.Tests
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the collect event's stage reward did not come");
                 Assert.Equal(1, collect.Progress);
                 int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-                UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+                CollectReward();
                 Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             });
             Assert.True(collect.GetPart<RewardPart>().IsReceived(0));
@@ -285,17 +285,10 @@ namespace Game.Tests
             // Level 2 lost (its moves spent on chips its goal doesn't count) and given up: the streak's popup warns of
             // the streak lost, and its accept ends the streak, costs a life and offers the level again.
             int hearts = GameController.Instance.GetHearts();
-            int goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single().TargetId;
-            while (!GameStart.WindowOpen("OutOfMoves"))
-            {
-                Match3JobsTests.Settle();
-                var (a, b) = Match3JobsTests.FindSwap(matching: true, colour => colour != goal, fromTop: true);
-                Match3JobsTests.Swipe(a, b);
-                GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 300);
-            }
-            UI.GetWindow<UIOutOfMovesWindow>("OutOfMoves").ButtonCloseAction();
+            Match3JobsTests.SpendTheMoves();
+            Assert.True(Tap(UI.GetWindow("OutOfMoves"), "Give up"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreakPoint3Popup"), 300), "the streak's popup did not open");
-            UI.GetWindow<Streak.UIStreakPointPopup>("StreakPoint3Popup").ClosePopupAccepted();
+            Assert.True(Tap(UI.GetWindow("StreakPoint3Popup"), "OK"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TryLevelAgain"), 300), GameStart.WindowState("TryLevelAgain"));
             var again = UI.GetWindow<UITryLevelAgainWindow>("TryLevelAgain");
             Assert.Equal(("Level 2", "You lost a life."), (again.LevelNum.text, again.livesDescription.text));
@@ -327,7 +320,7 @@ namespace Game.Tests
             Assert.Equal("30", wheel.GetComponentInChildren<RewardDisplaySettings>().GetComponentInChildren<UIBaseProduct>().text.text);
             Assert.True(Tap(wheel, "Spin"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), "the wheel's reward did not come");
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.Equal(coins + 30, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             // The spin is used: the event waits a day for the next one, and its notification is gone.
             Assert.False(spin.IsAvailable());
@@ -348,14 +341,14 @@ namespace Game.Tests
             Relaunch();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), GameStart.WindowState("RewardPopup"));
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.True(GameStart.RunUntil(() => Server.Requests.Contains("tournament.finish"), 300), "the tournament was not finished");
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             // Its 10 cup points reach the cup's first rank: the cup popup comes in its turn and grants that rank's reward.
             BackUntilOpen("TournamentCupPopup");
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the cup's reward did not come");
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TournamentCupPopup"), 300), "the cup popup did not open again");
             Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(1, StorageController.Instance.Progress.cups.Single().rewardsReceived);
@@ -433,13 +426,19 @@ namespace Game.Tests
             GameObject claim = stage[0].getObjects[0];
             Assert.True(Tap(stage[0], "Claim"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the stage reward did not come");
-            UI.GetWindow<UIRewardPopup>("RewardPopup").CloseWindow();
+            CollectReward();
             Assert.True(GameStart.RunUntil(() => pass.IsRewardReceived(0), 120));
             Pointer.Click(claim); // hidden now: the stage's reward is taken
             GameStart.RunUntil(() => false, 60);
             Assert.False(GameStart.WindowOpen("RewardPopup"));
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(pass.IsRewardReceived(1));
+        }
+
+        // The player collects the reward window's gifts with its Collect button.
+        internal static void CollectReward()
+        {
+            Assert.True(Tap(UI.GetWindow("RewardPopup"), "Collect"));
         }
 
         // The window comes in its turn in the game's queue of popups: the player closes with Back the popups
@@ -488,7 +487,7 @@ namespace Game.Tests
             Input.StandIn.TouchUp(0, b);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 2400), GameStart.WindowState("LevelComplete"));
             onTheLevelCompleteWindow?.Invoke();
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !UnityEngine.SceneManagement.SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
     }

@@ -95,7 +95,7 @@ namespace Game.Tests
 
             // Continue for coins: five more moves, and the board takes swipes again.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            UI.GetWindow<UIOutOfMovesWindow>("OutOfMoves").ButtonPlayAction();
+            Assert.True(Tap(UI.GetWindow("OutOfMoves"), "Play on"));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("OutOfMoves"), 600));
             Assert.Equal(coins - 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(5, SessionAssistant.MovesCount);
@@ -146,7 +146,7 @@ namespace Game.Tests
 
             UnityEngine.Object.FindObjectOfType<UIMatch3SettingsPanel>().OnButtonCloseMatch3Click();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitMatch3PopUp"), 600), GameStart.WindowState("QuitMatch3PopUp"));
-            UI.GetWindow<UIQuitMatch3Window>("QuitMatch3PopUp").ButtonCloseAction();
+            Assert.True(Tap(UI.GetWindow("QuitMatch3PopUp"), "Quit level"));
 
             Assert.True(GameStart.RunUntil(() => GameController.Instance.GetHearts() == hearts - 1, 300));
         }
@@ -156,10 +156,10 @@ namespace Game.Tests
         {
             StartLevelFromTheMap();
             HammerBoosterButton hammer = HUDController.Instance.hammerButton;
-            BuyBooster(hammer.OnButtonClickAction, BoosterType.Hammer);
+            BuyBooster(() => Assert.True(Pointer.Click(hammer.button.gameObject)), BoosterType.Hammer);
             Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
-            hammer.OnButtonClickAction();
+            Assert.True(Pointer.Click(hammer.button.gameObject));
             Slot slot = FieldAssistant.main.GetSlot(2, 2);
             Chip chip = slot.GetChip();
             Tap(slot);
@@ -210,8 +210,8 @@ namespace Game.Tests
 
             // The glove, bought for coins: a swipe that lines nothing up still swaps, and no move is spent.
             GloveBoosterButton glove = HUDController.Instance.gloveButton;
-            BuyBooster(glove.OnButtonClickAction, BoosterType.Glove);
-            glove.OnButtonClickAction();
+            BuyBooster(() => Assert.True(Pointer.Click(glove.button.gameObject)), BoosterType.Glove);
+            Assert.True(Pointer.Click(glove.button.gameObject));
             var (a, b) = FindSwap(matching: false);
             Chip chipA = a.GetChip(), chipB = b.GetChip();
             Swipe(a, b);
@@ -223,8 +223,8 @@ namespace Game.Tests
 
             // The cross rocket: the tapped chip's row and column go.
             CrossRocketBoosterButton rocket = HUDController.Instance.crossRocketButton;
-            BuyBooster(rocket.OnButtonClickAction, BoosterType.CrossRocket);
-            rocket.OnButtonClickAction();
+            BuyBooster(() => Assert.True(Pointer.Click(rocket.button.gameObject)), BoosterType.CrossRocket);
+            Assert.True(Pointer.Click(rocket.button.gameObject));
             var hit = new[] { f.GetSlot(2, 2), f.GetSlot(0, 2), f.GetSlot(5, 2), f.GetSlot(2, 0), f.GetSlot(2, 5) }.Select(s => s.GetChip()).ToArray();
             Tap(f.GetSlot(2, 2));
             Assert.True(GameStart.RunUntil(() => hit.All(c => !c), 600));
@@ -261,7 +261,7 @@ namespace Game.Tests
                 if (step > 1) view = TrainingView();
                 Assert.Equal($"{step - 1} / 3", view.currentProgress.text);
                 Assert.Equal(("Horse jump", "Teach the horse to jump: win three levels."), (view.key.text, view.description.text));
-                PlayFromTheMap(step == 1 ? () => Assert.True(Pointer.Click(play)) : view.OnPlayButtonAction, $"Step {step} of 3", moves: 5);
+                PlayFromTheMap(() => Assert.True(Pointer.Click(step == 1 ? play : view.play.gameObject)), $"Step {step} of 3", moves: 5);
                 Assert.Equal(Match3Type.Training, LevelLoadController.Match3Type);
                 WinBySwipes();
                 ContinueToTheMap();
@@ -285,14 +285,14 @@ namespace Game.Tests
             Assert.Equal("3 / 3", done.currentProgress.text);
             Assert.True(done.readyButtonPanel.activeSelf);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            done.OnPlayCutsceneButtonAction();
+            Assert.True(Tap(done, "Watch"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 600), GameStart.WindowState("RewardPopup"));
-            UI.GetWindow("RewardPopup").CloseWindow();
+            EventsJobsTests.CollectReward();
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("RewardPopup") && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
             Assert.Equal(coins + 150, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             done = TrainingView();
             Assert.True(done.finishedPanel.activeSelf);
-            done.OnPlayCutsceneButtonAction();
+            Assert.False(done.readyButtonPanel.activeSelf);
             GameStart.RunUntil(() => false, 120);
             Assert.False(GameStart.WindowOpen("RewardPopup"));
             Assert.Equal(coins + 150, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -329,7 +329,7 @@ namespace Game.Tests
         }
 
         // The map's play button, the level's goals window, Play; the board is up and takes input.
-        static void StartLevelFromTheMap(int level = 1, int moves = 2, Action<UIMatch3TaskWindow> inWindow = null)
+        internal static void StartLevelFromTheMap(int level = 1, int moves = 2, Action<UIMatch3TaskWindow> inWindow = null)
         {
             StartToMap(online: true);
             StorageController.Instance.Progress.Match3Level = level;
@@ -376,9 +376,22 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800), GameStart.WindowState("LevelComplete"));
         }
 
+        // Swipes of colours the goal doesn't count, from the top (the fewest chips fall), until the moves run out.
+        internal static void SpendTheMoves()
+        {
+            int goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single().TargetId;
+            while (!GameStart.WindowOpen("OutOfMoves"))
+            {
+                Settle();
+                var (a, b) = FindSwap(matching: true, colour => colour != goal, fromTop: true);
+                Swipe(a, b);
+                GameStart.RunUntil(() => GameStart.WindowOpen("OutOfMoves"), 300);
+            }
+        }
+
         internal static void ContinueToTheMap()
         {
-            UI.GetWindow<UILevelCompleteWindow>("LevelComplete").ButtonContinueAction();
+            Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
         }
 
@@ -414,7 +427,7 @@ namespace Game.Tests
             click();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuyBooster"), 300), GameStart.WindowState("BuyBooster"));
             Assert.NotEqual("Gift." + booster, UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").boosterName.text);
-            UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
+            Assert.True(Tap(UI.GetWindow("BuyBooster"), "Buy"));
             Assert.True(GameStart.RunUntil(() => GameController.Instance.GetBoosterCount(booster) == 3, 300));
             Assert.True(GameController.Instance.GetCurrency(SoftCurrencyType.Coins) < coins);
             if (SessionAssistant.main) Settle();
