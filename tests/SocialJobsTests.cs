@@ -108,10 +108,12 @@ namespace Game.Tests
             Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             UIMoreLivesPopUp moreLives = UI.GetWindow<UIMoreLivesPopUp>("GetMoreLives");
-            moreLives.AskForLives();
+            Assert.True(Tap(moreLives, "Ask friends"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
             Assert.True(Pointer.Click(UI.GetWindow("FacebookSignIn").transform.Find("Close").gameObject));
-            moreLives.SendLives();
+            Assert.True(TapOnTheMap("HeartsButton"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
+            Assert.True(Tap(moreLives, "Send lives"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
             Assert.False(GameStart.WindowOpen("AskLivesPopup") || GameStart.WindowOpen("SendLivesPopup"));
 
