@@ -61,8 +61,9 @@ namespace Game.Tests
             // Ann was last online in November 2023: days and hours ago.
             Assert.Contains(members.UITeamMembers.Single(m => m.Origin.Name == "Ann").GetComponentsInChildren<TMP_Text>(), t => Regex.IsMatch(t.text, @"^\d+d \d+h$"));
 
-            // The chat tab: an empty message is refused with a hint, a written one reaches the team's chat.
-            window.mainTeamTab.InTeamGroup.OpenTab("chat");
+            // The chat tab, by its toggle: an empty message is refused with a hint, a written one reaches the team's chat.
+            var tabs = (ToggleTabGroup)window.mainTeamTab.InTeamGroup;
+            Assert.True(Pointer.Click(tabs.GetToggleByTab(tabs.GetTab("chat")).gameObject));
             var chat = window.GetComponentInChildren<UIChatTab>();
             Host.RunFrame(); // the tab shows its labels from its first frame
             Assert.True(Tap(chat, "Send"));
@@ -72,7 +73,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => chat.UIMessages.Any(m => m.Origin.Text == "Hello, Lions"), 300), "the message is not in the chat");
 
             // Leaving, confirmed in its popup: the team chat is told (as it was of the joining), then the team is left.
-            window.mainTeamTab.InTeamGroup.OpenTab("myteam");
+            Assert.True(Pointer.Click(tabs.GetToggleByTab(tabs.GetTab("myteam")).gameObject));
             Host.RunFrame(); // the tab shows its labels from its first frame
             Assert.True(Tap(window.GetComponentInChildren<UIMyTeamTab>(), "Leave"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamLeaveServicePopup"), 300));
