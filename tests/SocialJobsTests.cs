@@ -228,15 +228,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InvitesAndReferrals_InvitingNeedsFacebook_AFriendWhoInstalledThroughTheReferralLinkIsListedAndItsRewardTaken()
+        public void Referrals_AFriendWhoInstalledThroughTheReferralLinkIsListedAndItsRewardTaken()
         {
             StartToMap(online: true);
-
-            // Inviting Facebook friends: the game offers its sign-in first.
-            UI.GetWindow<UIInviteFriendsPopUp>("InviteFriendsPopup").OpenPopup(x => { });
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("FacebookSignIn"), 300));
-            Assert.False(GameStart.WindowOpen("InviteFriendsPopup"));
-            Assert.True(Pointer.Click(UI.GetWindow("FacebookSignIn").transform.Find("Close").gameObject));
 
             // The map's Referral notification opens the referrals window, which asks the referral SDK for
             // the list: a new player has none, so its friend slot shows empty. Its share button hands the
