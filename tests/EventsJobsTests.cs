@@ -75,7 +75,13 @@ namespace Game.Tests
             // Leaving, confirmed in its popup: the team chat is told (as it was of the joining), then the team is left.
             Assert.True(Pointer.Click(tabs.GetToggleByTab(tabs.GetTab("myteam")).gameObject));
             Host.RunFrame(); // the tab shows its labels from its first frame
-            Assert.True(Tap(window.GetComponentInChildren<UIMyTeamTab>(), "Leave"));
+            var myTeam = window.GetComponentInChildren<UIMyTeamTab>();
+            Assert.True(Tap(myTeam, "Leave"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamLeaveServicePopup"), 300));
+            // Back closes only the popup, the front window: the team window stays, the player in the team.
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("TeamLeaveServicePopup") == "Closed", 300));
+            Assert.True(GameStart.WindowOpen("TeamWindow") && teams.CurrentTeam != null);
+            Assert.True(Tap(myTeam, "Leave"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamLeaveServicePopup"), 300));
             var leave = UI.GetWindow<UITeamLeaveServicePopup>("TeamLeaveServicePopup");
             Assert.Equal(("Yes", "No"), (leave.buttonAcceptedTextElement.text, leave.buttonDeniedTextElement.text));
