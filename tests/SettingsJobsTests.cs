@@ -102,17 +102,19 @@ namespace Game.Tests
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
             UISettingsWindow settings = OpenSettings();
             Assert.True(settings.testButton.activeSelf);
+            var errors = Logged(LogType.Error);
             Assert.True(Tap(settings, "Test menu"));
             TestPopup cheats = UI.GetWindow<TestPopup>("TestPopup");
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
+            Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // the AB test controller its start reads
 
             cheats.currencyText.text = "Coins";
             cheats.currencyInput.text = "777";
-            cheats.SetCurrency();
+            Assert.True(Tap(cheats, "Set currency"));
             Assert.Equal(777, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             cheats.timeInput.text = "3600";
-            cheats.UseInfinityLives();
+            Assert.True(Tap(cheats, "Unlimited lives"));
             Assert.True(GameController.Instance.IsInfiniteLives);
 
             cheats.match3TypeText.text = "Default";
@@ -122,10 +124,13 @@ namespace Game.Tests
             Assert.Equal(3, GameController.Instance.GetMatch3Level());
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
 
-            // A new game: the server is asked to forget the player, the game forgets its account,
+            // A new game (from the test popup again): the server is asked to forget the player, the game forgets its account,
             // and the next start signs in as a new player.
+            Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Close"));
+            Assert.True(Tap(OpenSettings(), "Test menu"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
             string id = GameServer.Instance.GetActualId;
-            cheats.NewGame();
+            Assert.True(Tap(cheats, "New game"));
             Assert.True(GameStart.RunUntil(() => Server.Requests.Contains("tools.remove.user"), 300));
             Assert.True(GameStart.RunUntil(() => string.IsNullOrEmpty(GlobalStorageController.Instance.LocalStorage.GetGameToken()), 300));
             Relaunch();
