@@ -320,7 +320,7 @@ namespace Game.Tests
             // link for this store; a tap opens it.
             var tiles = OpenSettings().GetComponentsInChildren<MoreGamesContent>().Single().GetComponentsInChildren<MoreGamesComponent>(true);
             Assert.Equal(2, tiles.Length);
-            tiles[1].GoToURL();
+            Assert.True(Pointer.Click(tiles[1].gameObject));
             Assert.Equal("https://play.google.com/store/apps/details?id=com.example.zootwo", Host.LastOpenedUrl);
         }
 
