@@ -61,10 +61,16 @@ namespace Game.Tests
         [Fact]
         public void Lives_UnlimitedLivesShowTheirTimeOnTheMapAndRunOutOnTime()
         {
-            StartToMap();
-            // An hour of unlimited lives (as a reward pack grants them), with a life lost before.
+            StartToMap(online: true);
+            // An hour of unlimited lives from the bank's pack, paid and accepted by the server's purchase check, with a life lost before.
             Game.TrySubstractHeart();
-            Game.UseInfinityLives(3600);
+            Assert.True(TapOnTheMap("CoinsButton"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
+            Billing.NextPurchasePaid = true;
+            Server.AcceptNextPurchase = true;
+            Assert.True(Pointer.Click(UIMainController.Instance.GetWindow("SpecialPackbank_pack").gameObject));
+            Assert.True(GameStart.RunUntil(() => Game.IsInfiniteLives, 600));
+            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.GetLastWindow().nameId == "GameUI", 300));
             GameStart.RunUntil(() => false, 70);
             Assert.True(Game.IsInfiniteLives);
             Assert.Equal(Game.MaxHearts, Game.GetHearts());
