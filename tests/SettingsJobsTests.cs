@@ -352,14 +352,18 @@ namespace Game.Tests
             Assert.Equal("Level 4", level.LevelNum.text);
             Assert.Equal(new[] { "0:10" }, level.LevelTasksContainer.GetComponentsInChildren<UICollectTaskInfo>().Select(g => g.Id + ":" + g.Counter.text));
 
-            // Level 6, past the last shipped level (the game settings' 6): Play on the map says so.
+            // Level 6, past the last shipped level (the game settings' 6): the level menu says so, and so does Play on the map.
             Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Close"));
             menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "6";
+            var exceptions = Logged(LogType.Exception);
             Assert.True(Pointer.Click(menu.transform.Find("SetLevelButton").gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("MaxMatch3LevelPopup") == "Closed", 300));
             Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
             Assert.Equal("You have played all the levels! New levels are coming soon.", UI.GetWindow<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").mainLabel.text);
+            Assert.Empty(exceptions);
         }
     }
 }

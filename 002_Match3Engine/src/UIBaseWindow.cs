@@ -272,7 +272,8 @@ public class UIBaseWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Closes this window and opens the named one (a level's window through its own OpenWindow).
+	/// Closes this window and opens the named one (a level's window as the map's Play opens it, so
+	/// past the last level the player is told there are no more).
 	/// </summary>
 	public void SwitchWindow(string windowName)
 	{
@@ -280,7 +281,7 @@ public class UIBaseWindow : MonoBehaviour
 		UIBaseWindow window = MonoSingleton<UIMainController>.Instance.GetWindow(windowName);
 		if (window is UIMatch3TaskWindow)
 		{
-			((UIMatch3TaskWindow)window).OpenWindow(false);
+			MonoSingleton<UIMainController>.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick(Match3Engine.LevelLoadController.Match3Type, Match3Engine.LevelLoadController.LevelKey);
 		}
 		else if (window != null)
 		{
