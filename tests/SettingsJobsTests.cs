@@ -102,17 +102,19 @@ namespace Game.Tests
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
             UISettingsWindow settings = OpenSettings();
             Assert.True(settings.testButton.activeSelf);
+            var errors = Logged(LogType.Error);
             Assert.True(Tap(settings, "Test menu"));
             TestPopup cheats = UI.GetWindow<TestPopup>("TestPopup");
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
+            Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // the AB test controller its start reads
 
             cheats.currencyText.text = "Coins";
             cheats.currencyInput.text = "777";
-            cheats.SetCurrency();
+            Assert.True(Tap(cheats, "Set currency"));
             Assert.Equal(777, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             cheats.timeInput.text = "3600";
-            cheats.UseInfinityLives();
+            Assert.True(Tap(cheats, "Unlimited lives"));
             Assert.True(GameController.Instance.IsInfiniteLives);
 
             cheats.match3TypeText.text = "Default";
@@ -122,10 +124,13 @@ namespace Game.Tests
             Assert.Equal(3, GameController.Instance.GetMatch3Level());
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
 
-            // A new game: the server is asked to forget the player, the game forgets its account,
+            // A new game (from the test popup again): the server is asked to forget the player, the game forgets its account,
             // and the next start signs in as a new player.
+            Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Close"));
+            Assert.True(Tap(OpenSettings(), "Test menu"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
             string id = GameServer.Instance.GetActualId;
-            cheats.NewGame();
+            Assert.True(Tap(cheats, "New game"));
             Assert.True(GameStart.RunUntil(() => Server.Requests.Contains("tools.remove.user"), 300));
             Assert.True(GameStart.RunUntil(() => string.IsNullOrEmpty(GlobalStorageController.Instance.LocalStorage.GetGameToken()), 300));
             Relaunch();
@@ -315,7 +320,7 @@ namespace Game.Tests
             // link for this store; a tap opens it.
             var tiles = OpenSettings().GetComponentsInChildren<MoreGamesContent>().Single().GetComponentsInChildren<MoreGamesComponent>(true);
             Assert.Equal(2, tiles.Length);
-            tiles[1].GoToURL();
+            Assert.True(Pointer.Click(tiles[1].gameObject));
             Assert.Equal("https://play.google.com/store/apps/details?id=com.example.zootwo", Host.LastOpenedUrl);
         }
 
@@ -347,14 +352,18 @@ namespace Game.Tests
             Assert.Equal("Level 4", level.LevelNum.text);
             Assert.Equal(new[] { "0:10" }, level.LevelTasksContainer.GetComponentsInChildren<UICollectTaskInfo>().Select(g => g.Id + ":" + g.Counter.text));
 
-            // Level 6, past the last shipped level (the game settings' 6): Play on the map says so.
+            // Level 6, past the last shipped level (the game settings' 6): the level menu says so, and so does Play on the map.
             Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Close"));
             menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
             menu.match3LevelInput.text = "6";
+            var exceptions = Logged(LogType.Exception);
             Assert.True(Pointer.Click(menu.transform.Find("SetLevelButton").gameObject));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("MaxMatch3LevelPopup") == "Closed", 300));
             Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("MaxMatch3LevelPopup"), 300));
             Assert.Equal("You have played all the levels! New levels are coming soon.", UI.GetWindow<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").mainLabel.text);
+            Assert.Empty(exceptions);
         }
     }
 }
