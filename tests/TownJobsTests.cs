@@ -24,8 +24,7 @@ namespace Game.Tests
 
             // The journal lists the day's tasks, each row with its icon; its other tabs are hidden.
             // Mending the fence ends the day: it is offered once the day's other tasks are done.
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             var rows = UI.GetWindow("Journal").GetComponentsInChildren<UIQuestElement>().Where(x => x.Quest != null).ToArray();
             Assert.Equal(new[] { "q_gate", "q_fountain", "q_keeper", "q_fountain_fix" }, rows.Select(x => x.Quest.Id));
             Assert.All(rows, x => Assert.True(x.questImage.enabled));
@@ -57,16 +56,14 @@ namespace Game.Tests
             // last day and the story goes on in the next chapter, and is saved.
             Assert.True(Tap(UI.GetWindow("NotEnoughKeys"), "Close"));
             GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             Assert.True(Tap(task, "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             Assert.Equal(Quest.State.Building, task.Quest.Status);
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
             CollectRatingReward(2);
 
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             Assert.True(Tap(task, "Finish"));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal(Quest.State.Complete, quests.GetQuestByName("q_fence").Status);
@@ -112,8 +109,7 @@ namespace Game.Tests
         public void Journal_ATimedTaskIsSpedUpForThePriceTheRulesSetForTheTimeLeft()
         {
             StartToMap(online: true);
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             UIQuestElement task = JournalTask("q_fountain_fix");
 
             // Mending the fountain takes an hour once started.
@@ -124,8 +120,7 @@ namespace Game.Tests
             Assert.InRange(task.Quest.GetRemainingTime(), 3590, 3600);
 
             // Ten minutes or more left costs 400 coins: with 300 the bank opens, nothing is spent.
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             Assert.True(Tap(task, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -143,8 +138,7 @@ namespace Game.Tests
         public void Cutscene_AQuestsActionNodesRunInOrderAndTheQuestGoesOnWhenTheyEnd()
         {
             StartToMap(online: true);
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             UIQuestElement task = JournalTask("q_gate");
 
             // The task costs nothing: starting it plays its cut-scene. The camera moves to the
@@ -156,7 +150,7 @@ namespace Game.Tests
             Assert.Equal(("Keeper", "Welcome to the zoo! Let's open the gate."), (dialogue.characterNameTextElement.text, dialogue.dialogueTextElement.text));
             Assert.Equal(4f, CameraController.Instance.transform.position.x, 2);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 60));
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(TapOnTheMap("JournalButton"));
             Assert.Equal("Closed", GameStart.WindowState("Journal"));
 
             // The dialogue is hidden and the lions' area unlocked, with its reward shown; closing
@@ -184,8 +178,7 @@ namespace Game.Tests
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
             // The fountain's quest makes it customizable and offers its skins; the free one is taken.
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             Assert.True(Tap(JournalTask("q_fountain"), "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 600));
             customize.SelectBuildingSkin(0);
@@ -214,14 +207,12 @@ namespace Game.Tests
             // camera turns to the fountain; a tap on it then finishes the task, and the gold skin is
             // back.
             GameController.Instance.AddCurrency(400, SoftCurrencyType.Coins);
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             UIQuestElement fix = JournalTask("q_fountain_fix");
             Assert.True(Tap(fix, "Start"));
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning && GameStart.WindowState("Journal") == "Closed", 600));
             Assert.Equal("fountain_scaffold", fountain.CurrentSkin);
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
             Assert.True(Tap(fix, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             Assert.True(GameStart.RunUntil(() => Vector2.Distance(CameraController.Instance.transform.position, new Vector2(2, 0)) < 0.05f, 300));
@@ -250,8 +241,7 @@ namespace Game.Tests
         {
             // Offline: a first start that has not had the server's list of bundles.
             StartToMap();
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+            OpenJournal();
 
             // The keeper's quest brings him in at the gate (0, 0, 0) and sends him to the pond
             // (4, 0, 4): he keeps to the path, by its bend at (4, 0, 0), and the scene ends there.
@@ -363,6 +353,13 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup") && GameStart.WindowState("GameFUE") == "Closed", 300));
             Assert.True(Tap(UI.GetWindow("BankPopup"), "Close"));
             Assert.True(Tap(UI.GetWindow("Journal"), "Close"));
+        }
+
+        // The player taps the map's journal button and waits for the journal.
+        static void OpenJournal()
+        {
+            Assert.True(TapOnTheMap("JournalButton"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
         }
 
         // The player takes a quest's free skin (the selected one) in the customization window.
@@ -477,7 +474,7 @@ namespace Game.Tests
 
             // The navigation lists the town and the safari, the safari marked as here; the town's
             // button takes the player back.
-            UI.GetWindow<UIGameWindow>("GameUI").OpenSceneNavigation();
+            Assert.True(TapOnTheMap("SceneNavigationButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("SceneNavigationPopup"), 300));
             var items = UI.GetWindow("SceneNavigationPopup").GetComponentsInChildren<SceneNavigationItem>();
             Assert.Equal(new[] { "ZooScene", "SafariScene" }, items.Select(x => x.realSceneName).ToArray());
@@ -557,7 +554,7 @@ namespace Game.Tests
         // The player opens the journal (closing what stands in front of the map) and presses the tab's toggle.
         internal static T OpenJournalTab<T>(string id) where T : MonoBehaviour, ITab
         {
-            UI.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            Assert.True(TapOnTheMap("JournalButton"));
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("Journal"), 600), GameStart.WindowState("Journal"));
             var tabs = (ToggleTabGroup)UI.GetWindow<UIQuestJournalWindow>("Journal").TabGroup;
             var tab = (T)tabs.GetTab(id);
