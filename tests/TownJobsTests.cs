@@ -174,14 +174,13 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             var errors = Logged(LogType.Error);
-            var customize = UI.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding");
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
             // The fountain's quest makes it customizable and offers its skins; the free one is taken.
             OpenJournal();
             Assert.True(Tap(JournalTask("q_fountain"), "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 600));
-            customize.SelectBuildingSkin(0);
+            Assert.True(TapSkin("fountain_stone"));
             AcceptSkin();
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning
                 && GameStart.WindowState("CustomizeBuilding") == "Closed", 600));
@@ -192,8 +191,7 @@ namespace Game.Tests
             Pointer.Down(building, Pointer.ScreenPositionOf(building));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 120));
             Pointer.Up();
-            var gold = customize.GetComponentsInChildren<UICustomizeBuildingElement>().Single(x => x.SkinOption != null && x.SkinOption.Name == "fountain_gold");
-            Assert.True(Pointer.Click(gold.button.gameObject));
+            Assert.True(TapSkin("fountain_gold"));
             AcceptSkin();
             Assert.Equal("fountain_gold", fountain.CurrentSkin);
             Assert.Equal(250, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -362,6 +360,13 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
         }
 
+        // The player taps the skin's element in the customization window.
+        static bool TapSkin(string skin)
+        {
+            var element = UI.GetWindow("CustomizeBuilding").GetComponentsInChildren<UICustomizeBuildingElement>().Single(x => x.SkinOption != null && x.SkinOption.Name == skin);
+            return Pointer.Click(element.button.gameObject);
+        }
+
         // The player takes a quest's free skin (the selected one) in the customization window.
         static void AcceptSkin() => Assert.True(Tap(UI.GetWindow("CustomizeBuilding"), "OK"));
 
@@ -507,7 +512,7 @@ namespace Game.Tests
             Assert.True(Tap(row, "100"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuildWindow"), 300));
             Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
-            UI.GetWindow<Business.UIBuildPanel>("BuildWindow").Confirm();
+            Assert.True(Tap(UI.GetWindow("BuildWindow"), "Place here"));
             Assert.Equal(Business.BusinessItem.State.Built, cafe.CurrentState);
             Assert.Equal(200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(1, cafe.BuildZoneID);
@@ -537,8 +542,8 @@ namespace Game.Tests
             Pointer.Down(building, Pointer.ScreenPositionOf(building));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuildWindow"), 120));
             Pointer.Up();
-            UI.GetWindow<Business.UIBuildPanel>("BuildWindow").NextZone();
-            UI.GetWindow<Business.UIBuildPanel>("BuildWindow").Confirm();
+            Assert.True(Pointer.Click(UI.GetWindow("BuildWindow").transform.Find("BuildMoveButtons/BuildNext").gameObject));
+            Assert.True(Tap(UI.GetWindow("BuildWindow"), "Place here"));
             Assert.Equal(2, cafe.BuildZoneID);
             Assert.Equal(new Vector3(6, 0, 2), building.transform.position);
             Assert.True(builder.FindBuildZoneByID(1).empty);
