@@ -34,14 +34,14 @@ namespace Game.Tests
             DoTask("q_fountain", "CustomizeBuilding", AcceptSkin);
             DoTask("q_keeper");
             // Mending the fountain takes an hour, sped up for 400 coins.
-            GameController.Instance.AddCurrency(400, SoftCurrencyType.Coins);
+            SetInTheTestMenu(SoftCurrencyType.Coins, 700);
             UIQuestElement fix = StartTask("q_fountain_fix");
             OpenJournalTab<UIQuestTab>("Quests");
             Assert.True(Tap(fix, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             FinishTask("q_fountain_fix");
             DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, ShopTutorial);
-            GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
+            SetInTheTestMenu(SoftCurrencyType.Stars, 1);
             OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask("q_fence");
 
@@ -55,7 +55,7 @@ namespace Game.Tests
             // points (50 a star) bring the zoo's next level; finishing the task ends the chapter's
             // last day and the story goes on in the next chapter, and is saved.
             Assert.True(Tap(UI.GetWindow("NotEnoughKeys"), "Close"));
-            GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
+            SetInTheTestMenu(SoftCurrencyType.Stars, 3);
             OpenJournal();
             Assert.True(Tap(task, "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
@@ -73,7 +73,7 @@ namespace Game.Tests
 
             // The pond's three stars bring level 3; both are kept: the next launch has the pond's
             // task under way, its stars not asked again, on level 3, with no reward again.
-            GameController.Instance.AddCurrency(2, SoftCurrencyType.Stars);
+            SetInTheTestMenu(SoftCurrencyType.Stars, 3);
             StartTask("q_pond");
             int coins = CollectRatingReward(3);
             Relaunch();
@@ -128,7 +128,8 @@ namespace Game.Tests
 
             // With 500 coins the speed-up is bought: 400 spent and the building done.
             Assert.True(Tap(UI.GetWindow("BankPopup"), "Close"));
-            GameController.Instance.AddCurrency(200, SoftCurrencyType.Coins);
+            SetInTheTestMenu(SoftCurrencyType.Coins, 500);
+            OpenJournal();
             Assert.True(Tap(task, "400"));
             Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(task.Quest.TimerActive);
@@ -204,7 +205,7 @@ namespace Game.Tests
             // Mending the fountain puts up its scaffold for an hour, sped up for 400 coins, and the
             // camera turns to the fountain; a tap on it then finishes the task, and the gold skin is
             // back.
-            GameController.Instance.AddCurrency(400, SoftCurrencyType.Coins);
+            SetInTheTestMenu(SoftCurrencyType.Coins, 700);
             OpenJournal();
             UIQuestElement fix = JournalTask("q_fountain_fix");
             Assert.True(Tap(fix, "Start"));
@@ -291,9 +292,11 @@ namespace Game.Tests
             Assert.True(rows[0].unlockedStatus.gameObject.activeSelf && rows[1].lockedStatus.gameObject.activeSelf);
             Assert.Equal("500", rows[0].prices[0].priceText.text);
 
-            // With enough coins the fountain shows the gold skin; accepting buys it.
-            GameController.Instance.AddCurrency(295, SoftCurrencyType.Coins);
-            BuyFromTheShop(rows[0], "fountain_gold");
+            // With enough coins (the journal closed, and them set) the fountain shows the gold skin;
+            // accepting buys it.
+            Assert.True(Tap(UI.GetWindow("Journal"), "Close"));
+            SetInTheTestMenu(SoftCurrencyType.Coins, 600);
+            BuyFromTheShop(ShopRows()[0], "fountain_gold");
             Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(global::Shop.Status.bought, shop.shopItems[0].status);
             Assert.True(fountain.SkinOptions["fountain_gold"].Purchased);
@@ -301,7 +304,7 @@ namespace Game.Tests
             // The fountain's quest done (its free stone skin taken, and finished), the marble one
             // is for sale for 800 coins, and bought.
             DoTask("q_fountain", "CustomizeBuilding", AcceptSkin);
-            GameController.Instance.AddCurrency(700, SoftCurrencyType.Coins);
+            SetInTheTestMenu(SoftCurrencyType.Coins, 800);
             rows = ShopRows();
             Assert.True(rows[1].unlockedStatus.gameObject.activeSelf);
             BuyFromTheShop(rows[1], "fountain_marble");
@@ -358,6 +361,23 @@ namespace Game.Tests
         {
             Assert.True(TapOnTheMap("JournalButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
+        }
+
+        // A test build (its game settings with the test functions on): the player closes what stands
+        // over the map, sets the currency to the amount in the settings' test menu, and closes both.
+        static void SetInTheTestMenu(SoftCurrencyType type, int amount)
+        {
+            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
+            Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow().nameId == "GameUI", 600));
+            Assert.True(TapOnTheMap("SettingsButton"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
+            Assert.True(Tap(UI.GetWindow("Settings"), "Test menu"));
+            var cheats = UI.GetWindow<TestPopup>("TestPopup");
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
+            cheats.currencyText.text = type.ToString();
+            cheats.currencyInput.text = amount.ToString();
+            Assert.True(Tap(cheats, "Set currency"));
+            Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow().nameId == "GameUI", 600));
         }
 
         // The player taps the skin's element in the customization window.
