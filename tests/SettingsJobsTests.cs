@@ -162,7 +162,7 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => Server.LogOf(id) != null, 300));
             Assert.Contains("[Log] GameController start", Server.LogOf(id));
 
-            settings.OpenSupportWindowOnButtonClickDefault();
+            Assert.True(Tap(settings, "Report an issue"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("SupportWindow"), 300));
             var support = UI.GetWindow<UISelectorWindow>("SupportWindow");
             Assert.Contains(support.GetComponentsInChildren<TMP_Text>(), t => t.text == "What do you need help with?");
