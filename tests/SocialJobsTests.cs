@@ -286,7 +286,7 @@ namespace Game.Tests
             Assert.True(Tap(settings, "Change your name"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserInput"), 300));
             UIUserInputWindow profile = UI.GetWindow<UIUserInputWindow>("UserInput");
-            profile.OpenUserNameInputPopup();
+            Assert.True(Tap(profile, "Your name"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserNameInput"), 300));
             UIUserNameInputPopup nameInput = UI.GetWindow<UIUserNameInputPopup>("UserNameInput");
 
