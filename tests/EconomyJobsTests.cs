@@ -19,7 +19,7 @@ namespace Game.Tests
         [Fact]
         public void Lives_ALostLifeShowsItsTimerComesBackOnItAndARefillCostsCoins()
         {
-            StartToMap();
+            StartToMap(online: true);
             GameSettings settings = ResourceManager.GetGameSettings();
             Assert.Equal(Game.MaxHearts, Game.GetHearts());
 
@@ -28,18 +28,10 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LivesPopup"), 300));
             Assert.True(Tap(UIMainController.Instance.GetWindow("LivesPopup"), "Close"));
 
-            // A life lost: the map shows the time to the next one; once the game's clock (the
-            // device's UTC time, which a test cannot move) is past the recovery time kept in the
-            // save, the life comes back.
-            Game.TrySubstractHeart();
+            // A life lost: the map shows the time to the next one; a refill for coins, bought with enough coins.
+            LoseALife();
             GameStart.RunUntil(() => false, 70);
             Assert.Matches("^(30:00|29:5[0-9])$", GameUI.heartsTimerTextElement.text);
-            StorageController.Instance.Progress.NextHeartRecoveryTime -= settings.heartRecoveryTime + 1;
-            GameStart.RunUntil(() => false, 5);
-            Assert.Equal(Game.MaxHearts, Game.GetHearts());
-
-            // A refill for coins: bought with enough coins, refused (and the bank opened) without.
-            Game.TrySubstractHeart();
             Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             int coins = Coins;
@@ -47,15 +39,49 @@ namespace Game.Tests
             Assert.Equal(Game.MaxHearts, Game.GetHearts());
             Assert.Equal(coins - settings.oneHeartPrice, Coins);
 
-            Game.TrySubstractHeart();
-            Game.TrySpendCoins(Coins - settings.oneHeartPrice + 1);
+            // Another lost, with too few coins (set in the test build's menu): the refill is refused and the bank opened.
             GameStart.RunUntil(() => !GameStart.WindowOpen("GetMoreLives"), 300);
+            LoseALife();
+            SetCoins(settings.oneHeartPrice - 1);
             Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             Assert.True(Tap(UIMainController.Instance.GetWindow("GetMoreLives"), settings.oneHeartPrice.ToString()));
             Assert.Equal(Game.MaxHearts - 1, Game.GetHearts());
             Assert.Equal(settings.oneHeartPrice - 1, Coins);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
+
+            // Once the game's clock (the device's UTC time, which a test cannot move) is past the recovery time kept in
+            // the save, the life comes back.
+            StorageController.Instance.Progress.NextHeartRecoveryTime -= settings.heartRecoveryTime + 1;
+            GameStart.RunUntil(() => false, 5);
+            Assert.Equal(Game.MaxHearts, Game.GetHearts());
+        }
+
+        // A life lost as a player loses one: the player's level (level 1, whose goal is colour 0) from the map, a move
+        // made, and the game closed; the next start takes the life.
+        internal static void LoseALife()
+        {
+            SettingsJobsTests.StartLevelInATestBuild();
+            Match3JobsTests.Settle();
+            var (a, b) = Match3JobsTests.FindSwap(matching: true, colour => colour != 0, fromTop: true);
+            Match3JobsTests.Swipe(a, b);
+            Assert.True(GameStart.RunUntil(() => Game.IsMatch3LevelWasStarted(), 60));
+            Relaunch();
+        }
+
+        // In a test build, the player sets the coins in the settings' test menu ("Set currency") and closes it.
+        internal static void SetCoins(int coins)
+        {
+            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
+            Assert.True(TapOnTheMap("SettingsButton"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
+            Assert.True(Tap(UIMainController.Instance.GetWindow("Settings"), "Test menu"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
+            TestPopup cheats = UIMainController.Instance.GetWindow<TestPopup>("TestPopup");
+            cheats.currencyText.text = "Coins";
+            cheats.currencyInput.text = coins.ToString();
+            Assert.True(Tap(cheats, "Set currency"));
+            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.GetLastWindow() == GameUI, 300));
         }
 
         [Fact]
@@ -63,7 +89,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             // An hour of unlimited lives from the bank's pack, paid and accepted by the server's purchase check, with a life lost before.
-            Game.TrySubstractHeart();
+            LoseALife();
             Assert.True(TapOnTheMap("CoinsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup"), 300));
             Billing.NextPurchasePaid = true;

@@ -200,12 +200,12 @@ namespace Game.Tests
         public void Notifications_OnPauseTheLivesDailyBonusAndEventRemindersAreScheduledAndNoneWithPushOff()
         {
             StartToMap(online: true);
+            EconomyJobsTests.LoseALife();
             // A life lost and the first day's bonus taken; both come due at the next 06:00 or
             // 18:00 (a UTC device; written into the save, as the game's clock is the device's,
             // and away from the data's quiet hour, 23:00). The server's collect event ends in 2033.
             int now = DateTimeUtils.GetCurrentTime();
             int due = (now - 21600) / 43200 * 43200 + 64800;
-            GameController.Instance.TrySubstractHeart();
             GameStart.RunUntil(() => false, 5);
             StorageController.Instance.Progress.NextHeartRecoveryTime = due;
             DailyBonusController.Instance.day = 1;

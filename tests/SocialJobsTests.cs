@@ -21,7 +21,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins) + 55;
-            GameController.Instance.AddCurrency(55, SoftCurrencyType.Coins);
+            EconomyJobsTests.SetCoins(coins);
 
             Relaunch();
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
@@ -101,8 +101,8 @@ namespace Game.Tests
         public void LivesFromFriends_AskingAndSendingNeedFacebookAndALifeAFriendSentIsAddedWhenAccepted()
         {
             StartToMap(online: true);
+            EconomyJobsTests.LoseALife();
             GameController game = GameController.Instance;
-            game.TrySubstractHeart();
 
             // Friends to ask or send to come from Facebook: the game offers its sign-in instead.
             Assert.True(TapOnTheMap("HeartsButton"));
