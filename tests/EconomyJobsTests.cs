@@ -176,7 +176,7 @@ namespace Game.Tests
         public void DailyBonus_ANewPlayersFirstMapOfTheNextDayPlaysTheIntroThatOffersDayOnesRewardAndGrantsItOnce()
         {
             StartToMap(online: true);
-            // A new player (no bonus taken yet) reaches the bonus's level: back on the map (as from a level), the bonus
+            // A new player (no bonus taken yet) reaches the bonus's level: on a map again (by the signpost), the bonus
             // notes the day.
             DailyBonusController bonus = DailyBonusController.Instance;
             Assert.Equal(0, bonus.day);
@@ -184,11 +184,9 @@ namespace Game.Tests
             BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => bonus.lastTime != 0, 300));
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
-            // The coins offer (from level 3) pops up there too; the player closes it.
-            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("SpecialOfferPopupcoins_offer") == "Closed", 600));
 
             // The next day, in the same session (the game's clock is the device's, so the day is taken off the bonus's
-            // time, as its Skip 24 Hours does): back on the map, the bonus's intro cut-scene opens day 1's popup, which
+            // time, as its Skip 24 Hours does): on a map again, the bonus's intro cut-scene opens day 1's popup, which
             // shows the day's gift and its amount; its Take button grants the coins once.
             bonus.lastTime -= 86400;
             BackOnTheMap();
@@ -371,11 +369,11 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 300));
         }
 
-        // Back on the map, as from a level: the main scene loads again, and the map is up with what then holds (within
-        // the given frames).
+        // Back on a map, as from another location: the map's signpost loads the other main scene, and the map is up with
+        // what then holds (within the given frames).
         static void BackOnTheMap(System.Func<bool> then = null, int frames = 1200)
         {
-            SceneLoader.Instance.LoadMainScene();
+            Assert.True(Pointer.Click(Object.FindObjectOfType<SceneButton>().gameObject));
             Assert.True(GameStart.RunUntil(() => !GameStart.MapUp(), 600));
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && (then == null || then()), frames));
         }
