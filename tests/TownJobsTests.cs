@@ -41,7 +41,17 @@ namespace Game.Tests
             Assert.True(Tap(fix, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             FinishTask("q_fountain_fix");
-            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, ShopTutorial);
+            // The keeper, hired, tells the gate's line, his bubble over him; nothing throws.
+            var thrown = Logged(LogType.Exception);
+            DoTask("q_gate", "CharacterDialogue", () =>
+            {
+                var dialogue = UI.GetWindow<UICharacterDialogueWindow>("CharacterDialogue");
+                Assert.True(GameStart.RunUntil(() => dialogue.dialogueTextElement.text == "Welcome to the zoo! Let's open the gate.", 600));
+                Assert.True(dialogue.DialogueBubble.gameObject.activeSelf && dialogue.DialogueBubble.dialogueTextElement.text == "...");
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("AreaRewardPopup"), 600));
+                TakeAreaReward();
+            }, ShopTutorial);
+            Assert.Empty(thrown);
             GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
             OpenJournalTab<UIQuestTab>("Quests");
             UIQuestElement task = JournalTask("q_fence");
