@@ -52,6 +52,7 @@ public class UIBaseWindow : MonoBehaviour
 	/// </summary>
 	public bool PreventQueue;
 
+	[SerializeField]
 	protected bool _preventEscape;
 
 	private WindowState _currentState = WindowState.Closed;
