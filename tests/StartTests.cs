@@ -20,6 +20,16 @@ namespace Game.Tests
             Assert.Equal(startCoins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(online, GameServer.Instance.IsOnline());
 
+            // Offline, the word that the server could not be reached stands in front of the map.
+            if (!online)
+            {
+                var lost = UIMainController.Instance.GetWindow<UILostConnectionPopup>("LostConnection");
+                Assert.Same(lost, UIMainController.Instance.GetLastWindow());
+                Assert.True(lost.transform.GetSiblingIndex() > UIMainController.Instance.GetWindow("GameUI").transform.GetSiblingIndex());
+                Assert.Equal("Could not reach the server. Please check your internet connection and try again.", lost.titleTextElement.text);
+                return;
+            }
+
             // Back with nothing in front of the map offers to quit the game; its button quits.
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.GetLastWindow().nameId == "GameUI", 600));
             Input.StandIn.SetKey(KeyCode.Escape, true);
@@ -32,7 +42,6 @@ namespace Game.Tests
             Assert.True(Host.QuitRequested);
 
             // A newer build out: the next start's version check (before the texts' bundle loads) offers the update, in words.
-            if (!online) return;
             Relaunch(() => Server.ReleaseBuild(2));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UpdatePopup"), 300));
             Assert.Equal("A new version of the game is out. Update now to get the latest features and fixes.",

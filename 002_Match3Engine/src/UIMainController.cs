@@ -12,7 +12,7 @@ using UnityEngine;
 /// (LoadUIBundleTask); the built-in database serves the windows needed before the bundles are
 /// loaded and is read from Resources when the scene gives none.
 /// It also keeps the list of open windows, the window queue (one queued window shows at a time)
-/// and the back button, which goes to the window opened last.
+/// and the back button, which goes to the window in front.
 /// </summary>
 public class UIMainController : MonoSingleton<UIMainController>
 {
@@ -264,7 +264,7 @@ public class UIMainController : MonoSingleton<UIMainController>
 	}
 
 	/// <summary>
-	/// The window opened last among those still shown; null when none is.
+	/// The window in front among those still shown; null when none is.
 	/// </summary>
 	public UIBaseWindow GetLastWindow()
 	{
@@ -314,7 +314,15 @@ public class UIMainController : MonoSingleton<UIMainController>
 		if (state == UIBaseWindow.WindowState.OpenAnimation)
 		{
 			_activeWindows.Remove(window);
-			_activeWindows.Add(window);
+			// A popup waits for the player's answer: a window that is not one (the map's main window,
+			// opened once the start has loaded it) opens behind the popups shown in front.
+			int index = _activeWindows.Count;
+			while (!(window is UIPopupWindow) && index > 0 && _activeWindows[index - 1] is UIPopupWindow
+				&& _activeWindows[index - 1].IsWindowVisible() && _activeWindows[index - 1].transform.parent == window.transform.parent)
+			{
+				window.transform.SetSiblingIndex(_activeWindows[--index].transform.GetSiblingIndex());
+			}
+			_activeWindows.Insert(index, window);
 			EventHelper.SafeCall(OnWindowOpened, window);
 		}
 		else if (state == UIBaseWindow.WindowState.Closed)
