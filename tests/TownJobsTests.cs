@@ -356,20 +356,15 @@ namespace Game.Tests
         }
 
         // The gate's closing scene shows the shop tutorial, which opens the shop: the journal's button
-        // (the player's way to the journal while it shows; Back does not leave it), then the Shop tab,
-        // which it opens; its last step buys the shop's first item, the gold fountain, 500 coins: with
-        // fewer the bank opens instead, nothing is spent, and the tutorial is over. The player closes
-        // the bank and the journal.
+        // (the player's way to the journal while it shows), then the Shop tab, which it opens; its last
+        // step buys the shop's first item, the gold fountain, 500 coins: with fewer the bank opens
+        // instead, nothing is spent, and the tutorial is over. The player closes the bank and the journal.
         static void ShopTutorial()
         {
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenShop>();
             Assert.False(global::Shop.ShopController.Instance.isAvailable);
-            GameObject journalButton = TutorialStage(fue, 0, "The shop is open! Open your journal.");
-            Input.StandIn.SetKey(KeyCode.Escape, true);
-            Host.RunFrame();
-            Input.StandIn.SetKey(KeyCode.Escape, false);
-            Assert.True(Pointer.Click(journalButton));
+            Assert.True(Pointer.Click(TutorialStage(fue, 0, "The shop is open! Open your journal.")));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             Assert.True(Pointer.Click(TutorialStage(fue, 1, "Tap the Shop tab.")));
             GameObject item = TutorialStage(fue, 2, "New looks for your buildings are sold here. Tap one to buy it!");

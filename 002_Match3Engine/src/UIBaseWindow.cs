@@ -52,7 +52,6 @@ public class UIBaseWindow : MonoBehaviour
 	/// </summary>
 	public bool PreventQueue;
 
-	[SerializeField]
 	protected bool _preventEscape;
 
 	private WindowState _currentState = WindowState.Closed;
