@@ -41,6 +41,7 @@ namespace Game.Tests
             Assert.True(Tap(fix, "400"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300));
             FinishTask("q_fountain_fix");
+            Assert.False(global::Shop.ShopController.Instance.isAvailable);
             // The keeper, hired, tells the gate's line, his bubble over him; nothing throws.
             var thrown = Logged(LogType.Exception);
             DoTask("q_gate", "CharacterDialogue", () =>
@@ -296,12 +297,22 @@ namespace Game.Tests
         public void Shop_ListsWhatTheControllerAllowsAndBuyingWithCoinsGivesTheItem()
         {
             StartToMap(online: true);
-            var shop = global::Shop.ShopController.Instance;
-            Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
             // The gate's task done (its scene's lions reward: 5 coins), its closing scene shows the
-            // shop tutorial, which the player follows.
-            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, ShopTutorial);
+            // shop tutorial; Back closes it before its first step, and the next launch shows it
+            // again, which the player follows.
+            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, () =>
+            {
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
+                Input.StandIn.SetKey(KeyCode.Escape, true);
+                Host.RunFrame();
+                Input.StandIn.SetKey(KeyCode.Escape, false);
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowState("GameFUE") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
+                Relaunch();
+                ShopTutorial();
+            });
+            var shop = global::Shop.ShopController.Instance;
+            Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
             Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(shop.isShopFUEWatched);
 
@@ -363,8 +374,8 @@ namespace Game.Tests
         {
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectOpenShop>();
-            Assert.False(global::Shop.ShopController.Instance.isAvailable);
             Assert.True(Pointer.Click(TutorialStage(fue, 0, "The shop is open! Open your journal.")));
+            Assert.True(global::Shop.ShopController.Instance.isAvailable);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Journal"), 300));
             Assert.True(Pointer.Click(TutorialStage(fue, 1, "Tap the Shop tab.")));
             GameObject item = TutorialStage(fue, 2, "New looks for your buildings are sold here. Tap one to buy it!");

@@ -77,7 +77,7 @@ public class RepairSaveManager
 
 	/// <summary>
 	/// At most one tip opens per instance, because each tip sets fueShown; training is tried before
-	/// sharing.
+	/// sharing, and sharing before the shop.
 	/// </summary>
 	public void RepairFUE()
 	{
@@ -85,6 +85,7 @@ public class RepairSaveManager
 		{
 		    ShowTrainingFUE();
 		    ShowSharingFUE();
+		    ShowShopFUE();
         }
 		catch (Exception e)
 		{
@@ -177,6 +178,7 @@ public class RepairSaveManager
 				RepairBuildings(questInfo);
 				UnlockTraining(questInfo.id);
 				UnlockBusiness(questInfo.id);
+				UnlockShop(questInfo.id);
 				UnlockAreas(questInfo.id);
 			}
 		}
@@ -410,6 +412,15 @@ public class RepairSaveManager
 			{
 				MonoSingleton<GameController>.Instance.BuildManager.available = true;
 			}
+		}
+	}
+
+	void UnlockShop(string questId)
+	{
+		string unlockShopQuest = MonoSingleton<ShopController>.Instance.shopPacksStorage.questIDToUnlockShop;
+		if (questId == unlockShopQuest)
+		{
+			MonoSingleton<ShopController>.Instance.isAvailable = true;
 		}
 	}
 
