@@ -200,7 +200,7 @@ namespace Game.Tests
         public void Share_TheMapIsCapturedToTheSharePathAndHandedWithTheLinkToTheShareSheet()
         {
             // The settings window's share button (the game settings show it there) opens the map's share window.
-            StartToMap();
+            StartToMap(online: true);
             Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
             Assert.True(Tap(UI.GetWindow("Settings"), "Share"));

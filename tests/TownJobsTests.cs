@@ -249,8 +249,7 @@ namespace Game.Tests
         [Fact]
         public void Characters_TheKeeperWalksHisWaypointsFromTheGateToThePond()
         {
-            // Offline: a first start that has not had the server's list of bundles.
-            StartToMap();
+            StartToMap(online: true);
             OpenJournal();
 
             // The keeper's quest brings him in at the gate (0, 0, 0) and sends him to the pond

@@ -24,7 +24,8 @@ public class DTOQuest
         currencySpent = new Dictionary<int, int>();
         currencyBalance = new Dictionary<int, int>();
         levelId = MonoSingleton<GameController>.Instance.GetMatch3Level();
-        var bundleParams = MonoSingleton<AssetBundlesLoader>.Instance.GetServerBundleParams("settings");
+        // Throws if "settings" is not loaded.
+        var bundleParams = MonoSingleton<AssetBundlesLoader>.Instance.ServerBundlesStorage.Bundles["settings"];
         var bundleVersion = bundleParams.version;
         var majorBundleVersion = ResourceManager.GetGeneralSettings().MajorBundleVersionInt;
         this.bundleVersion = string.Format("{0}.{1}", majorBundleVersion, bundleVersion);
