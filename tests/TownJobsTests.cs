@@ -373,7 +373,7 @@ namespace Game.Tests
             Assert.True(Pointer.Click(item));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BankPopup") && GameStart.WindowState("GameFUE") == "Closed", 300));
             Assert.True(Tap(UI.GetWindow("BankPopup"), "Close"));
-            Assert.True(Tap(UI.GetWindow("Journal"), "Close"));
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("Journal") == "Closed", 300)); // Back: the tutorial holds the journal no more
         }
 
         // The player taps the map's journal button and waits for the journal.

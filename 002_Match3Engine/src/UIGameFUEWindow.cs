@@ -664,6 +664,7 @@ public class UIFUEObjectOpenShop : UIFUEObject
     public void OnShopItemAction()
     {
         _fueWindow.CloseWindow();
+        _journalWindow.PreventWindowEscape(false);
         item.Buy(item.prices[0]);
 
         // Set only after the purchase call.
