@@ -278,9 +278,7 @@ namespace Game.Tests
             Assert.Equal("20", StreakReward("StreakEventPopupstreak"));
             // The next level, from the map's play button: at its start the streak's popup gives that reward (20 coins), once.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            Assert.True(TapOnTheMap("Match3Button"));
-            Assert.True(BackUntilOpen("TasksForLevel"));
-            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Match3JobsTests.PlayTheNextLevel();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
             UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask(); // level 2's tutorial: a tap on its lit spot
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreavelraNixPopup"), 1200), "the streak's popup did not open at the level's start");
@@ -465,9 +463,7 @@ namespace Game.Tests
         // that lines up three of that colour, once the streak's popup is off the board; Continue goes back to the map.
         internal static void WinTheFirstLevel(System.Action onTheLevelCompleteWindow = null)
         {
-            Assert.True(TapOnTheMap("Match3Button"));
-            Assert.True(BackUntilOpen("TasksForLevel"));
-            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Match3JobsTests.PlayTheNextLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
             GameStart.RunUntil(() => false, 30);
             Assert.True(GameStart.RunUntil(() => SessionAssistant.main.CanIWait() && !ControlAssistant.IsInputLocked

@@ -336,6 +336,14 @@ namespace Game.Tests
             PlayFromTheMap(() => Assert.True(TapOnTheMap("Match3Button")), "Level " + level, inWindow, moves);
         }
 
+        // The map's play button, the level's goals window (the popups queued ahead of it closed with Back), its Play.
+        internal static void PlayTheNextLevel()
+        {
+            Assert.True(TapOnTheMap("Match3Button"));
+            Assert.True(EventsJobsTests.BackUntilOpen("TasksForLevel"));
+            Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Play"));
+        }
+
         // A play button on the map, the level's goals window with its title, what the player does
         // there, Play; the board is up and takes input.
         static void PlayFromTheMap(Action play, string title, Action<UIMatch3TaskWindow> inWindow = null, int moves = 2)
@@ -345,7 +353,7 @@ namespace Game.Tests
             var window = UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
             Assert.Equal(title, window.LevelNum.text);
             inWindow?.Invoke(window);
-            window.StartLevel();
+            Assert.True(Tap(window, "Play"));
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
             Assert.All(FieldAssistant.main.allSlots, s => Assert.NotNull(s.GetChip()));
             Assert.Equal(moves, SessionAssistant.MovesCount);

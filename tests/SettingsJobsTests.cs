@@ -31,9 +31,7 @@ namespace Game.Tests
         internal static void StartLevelInATestBuild()
         {
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
-            Assert.True(TapOnTheMap("Match3Button"));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
-            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Match3JobsTests.PlayTheNextLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
         }
 
