@@ -280,7 +280,7 @@ namespace Game.Tests
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             Match3JobsTests.PlayTheNextLevel();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
-            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask(); // level 2's tutorial: a tap on its lit spot
+            Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject)); // level 2's tutorial: a tap on its lit spot
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreavelraNixPopup"), 1200), "the streak's popup did not open at the level's start");
             Assert.Equal("20", StreakReward("StreavelraNixPopup"));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("StreavelraNixPopup"), 300), "the streak's popup did not close");

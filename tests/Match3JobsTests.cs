@@ -62,7 +62,7 @@ namespace Game.Tests
             TownJobsTests.PressStartMatch3Stages(fue);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 1800), GameStart.WindowState("Match3FUE"));
             Assert.Equal("These are the level's goals. Collect them before the moves run out!", UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").textElement.text);
-            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask();
+            Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject));
             Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
             Settle();
             WinBySwipes();

@@ -453,7 +453,7 @@ namespace Game.Tests
             // Level 2's own tutorial shows its goals; a tap on the lit spot ends it, and it is kept as done.
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
             Assert.NotNull(Match3Engine.FUEController.fueInProgress);
-            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask();
+            Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject));
             Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
 
             // The next launch goes to the map without the map's tutorial, the level's kept as done.
