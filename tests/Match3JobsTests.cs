@@ -144,7 +144,7 @@ namespace Game.Tests
 
             int hearts = GameController.Instance.GetHearts();
 
-            UnityEngine.Object.FindObjectOfType<UIMatch3SettingsPanel>().OnButtonCloseMatch3Click();
+            Assert.True(Tap(HUDController.Instance, "Quit"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitMatch3PopUp"), 600), GameStart.WindowState("QuitMatch3PopUp"));
             Assert.True(Tap(UI.GetWindow("QuitMatch3PopUp"), "Quit level"));
 
