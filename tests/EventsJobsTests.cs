@@ -32,13 +32,9 @@ namespace Game.Tests
             return leaders;
         }
 
-        [Fact]
-        public void Teams_TheWindowFindsTheServersTeamThePlayerJoinsAndLeavesIt()
+        // The team window's search, from the map, finds the Lions by name; the player taps Join on their row.
+        static void JoinTheLions()
         {
-            StartToMap(online: true);
-            TeamsController teams = GameController.Instance.TeamsController;
-            var window = UI.GetWindow<UITeamWindow>("TeamWindow");
-            var errors = Logged(LogType.Error);
             Assert.True(Tap(OpenTheTeamWindowFromTheMap(), "Search"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamSearchPopup"), 300));
             UISearchTab search = UI.GetWindow<UITeamSearchPopup>("TeamSearchPopup").searchBoard;
@@ -47,10 +43,19 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => search.UITeams.Count > 0, 300));
             UITeamItem lions = search.UITeams.Single();
             Assert.Equal("Lions", lions.Origin.Name);
-
-            // Joining closes the search; the team window comes back on the team's members.
             Host.RunFrame(); // the row's labels show from its first frame
             Assert.True(Tap(lions, "Join"));
+        }
+
+        [Fact]
+        public void Teams_TheWindowFindsTheServersTeamThePlayerJoinsAndLeavesIt()
+        {
+            StartToMap(online: true);
+            TeamsController teams = GameController.Instance.TeamsController;
+            var window = UI.GetWindow<UITeamWindow>("TeamWindow");
+            var errors = Logged(LogType.Error);
+            // Joining closes the search; the team window comes back on the team's members.
+            JoinTheLions();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
             Assert.Equal(501, teams.CurrentTeam.Id);
             var members = window.GetComponentInChildren<UIMyTeamViewTab>(true);
@@ -365,8 +370,8 @@ namespace Game.Tests
             StartToMap(online: true);
             var chest = (TeamChestTournamentEventItem)GameController.Instance.EventController.GetByKey("team_chest");
             TeamsController teams = GameController.Instance.TeamsController;
-            // The player joins the Lions (as their join button does), whose Ann has put 30 points in the chest.
-            teams.JoinTeam(501);
+            // The player joins the Lions from the team window, whose Ann has put 30 points in the chest.
+            JoinTheLions();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
 
             // The won level's 10 points go to the team: the server adds them to Ann's. The chest's notification
