@@ -53,12 +53,10 @@ namespace Game.Tests
             Assert.Equal(coins + 40, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(conditional.IsAvailable());
 
-            // A second level won (the first played again): the condition holds, its popup opens by itself and the chest pays.
+            // A second level won (level 2): the condition holds, its popup opens by itself and the chest pays.
             // The player first closes what is still open: the shut chest's popup and the first chest's reward.
             Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow().nameId == "GameUI", 600));
-            StorageController.Instance.Progress.Match3Level = 1;
-            UnityEngine.Random.InitState(0); // the first run's deal again, which has a swipe of the goal's colour
-            EventsJobsTests.WinTheFirstLevel();
+            Match3JobsTests.WinTheNextLevel();
             Assert.True(condition.CanGetReward);
             Assert.True(EventsJobsTests.BackUntilOpen("ConditionalChestPopupconditional_chest"), "the conditional chest popup did not open");
             var open = UI.GetWindow<UIConditionalChestPopup>("ConditionalChestPopupconditional_chest").GetComponentInChildren<UIAnimatedSendingChest>();

@@ -328,12 +328,12 @@ namespace Game.Tests
             return TownJobsTests.OpenJournalTab<Training.UITrainingTab>("Training").GetComponentsInChildren<Training.UITrainingItem>().Single();
         }
 
-        // The map's play button, the level's goals window, Play; the board is up and takes input.
+        // The map's play button (a later level: set in a test build's level menu), the level's goals window, Play;
+        // the board is up and takes input.
         internal static void StartLevelFromTheMap(int level = 1, int moves = 2, Action<UIMatch3TaskWindow> inWindow = null)
         {
             StartToMap(online: true);
-            StorageController.Instance.Progress.Match3Level = level;
-            PlayFromTheMap(() => Assert.True(TapOnTheMap("Match3Button")), "Level " + level, inWindow, moves);
+            PlayFromTheMap(() => { if (level == 1) Assert.True(TapOnTheMap("Match3Button")); else SettingsJobsTests.OpenLevelInATestBuild(level); }, "Level " + level, inWindow, moves);
         }
 
         // The map's play button, the level's goals window (the popups queued ahead of it closed with Back), its Play.
@@ -342,6 +342,24 @@ namespace Game.Tests
             Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(EventsJobsTests.BackUntilOpen("TasksForLevel"));
             Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Play"));
+        }
+
+        // The player's level played from the map and won by swipes (level 2's own tutorial ended with a tap on its
+        // lit spot), then Continue.
+        internal static void WinTheNextLevel()
+        {
+            bool tutorial = GameController.Instance.GetMatch3Level() == 2;
+            PlayTheNextLevel();
+            Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
+            if (tutorial)
+            {
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 1800), GameStart.WindowState("Match3FUE"));
+                Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject));
+                Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
+            }
+            Settle();
+            WinBySwipes();
+            ContinueToTheMap();
         }
 
         // A play button on the map, the level's goals window with its title, what the player does

@@ -35,6 +35,15 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
         }
 
+        // In a build with the test functions on, the settings' level menu sets this level and opens its goals window.
+        internal static void OpenLevelInATestBuild(int level)
+        {
+            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
+            var menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
+            menu.match3LevelInput.text = level.ToString();
+            Assert.True(Pointer.Click(menu.transform.Find("SetLevelButton").gameObject));
+        }
+
         // No text shown, nor reminder scheduled, is a key that its language's sheet lacks.
         static void NoTextKey()
         {
@@ -238,8 +247,9 @@ namespace Game.Tests
             Assert.False(GplayServices.ConnectedPrefs);
             Assert.True(Pointer.Click(settings.transform.Find("Close").gameObject));
 
-            // Two levels won in a row before; the third is finished with a test build's finish button.
-            StorageController.Instance.Progress.LevelsInRowWithOutFail = 2;
+            // Two levels won in a row before, and the third, each finished with a test build's finish button.
+            EconomyJobsTests.WinALevel();
+            EconomyJobsTests.WinALevel();
             StartLevelInATestBuild();
             Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
@@ -296,9 +306,7 @@ namespace Game.Tests
         [Fact]
         public void Tooltips_AfterTheLevelItsRuleOpensFollowUsWhoseButtonOpensThePage_MoreGamesOpensAGamesPage()
         {
-            StartToMap(online: true);
-            StorageController.Instance.Progress.Match3Level = 3;
-            StartLevelInATestBuild();
+            Match3JobsTests.StartLevelFromTheMap(level: 3, moves: 20);
             Press<FinishLevelButton>();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
             Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
