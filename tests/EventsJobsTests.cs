@@ -32,13 +32,9 @@ namespace Game.Tests
             return leaders;
         }
 
-        [Fact]
-        public void Teams_TheWindowFindsTheServersTeamThePlayerJoinsAndLeavesIt()
+        // The team window's search, from the map, finds the Lions by name; the player taps Join on their row.
+        static void JoinTheLions()
         {
-            StartToMap(online: true);
-            TeamsController teams = GameController.Instance.TeamsController;
-            var window = UI.GetWindow<UITeamWindow>("TeamWindow");
-            var errors = Logged(LogType.Error);
             Assert.True(Tap(OpenTheTeamWindowFromTheMap(), "Search"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TeamSearchPopup"), 300));
             UISearchTab search = UI.GetWindow<UITeamSearchPopup>("TeamSearchPopup").searchBoard;
@@ -47,10 +43,19 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => search.UITeams.Count > 0, 300));
             UITeamItem lions = search.UITeams.Single();
             Assert.Equal("Lions", lions.Origin.Name);
-
-            // Joining closes the search; the team window comes back on the team's members.
             Host.RunFrame(); // the row's labels show from its first frame
             Assert.True(Tap(lions, "Join"));
+        }
+
+        [Fact]
+        public void Teams_TheWindowFindsTheServersTeamThePlayerJoinsAndLeavesIt()
+        {
+            StartToMap(online: true);
+            TeamsController teams = GameController.Instance.TeamsController;
+            var window = UI.GetWindow<UITeamWindow>("TeamWindow");
+            var errors = Logged(LogType.Error);
+            // Joining closes the search; the team window comes back on the team's members.
+            JoinTheLions();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
             Assert.Equal(501, teams.CurrentTeam.Id);
             var members = window.GetComponentInChildren<UIMyTeamViewTab>(true);
@@ -278,11 +283,9 @@ namespace Game.Tests
             Assert.Equal("20", StreakReward("StreakEventPopupstreak"));
             // The next level, from the map's play button: at its start the streak's popup gives that reward (20 coins), once.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            Assert.True(TapOnTheMap("Match3Button"));
-            Assert.True(BackUntilOpen("TasksForLevel"));
-            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Match3JobsTests.PlayTheNextLevel();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 600));
-            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask(); // level 2's tutorial: a tap on its lit spot
+            Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject)); // level 2's tutorial: a tap on its lit spot
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("StreavelraNixPopup"), 1200), "the streak's popup did not open at the level's start");
             Assert.Equal("20", StreakReward("StreavelraNixPopup"));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("StreavelraNixPopup"), 300), "the streak's popup did not close");
@@ -367,8 +370,8 @@ namespace Game.Tests
             StartToMap(online: true);
             var chest = (TeamChestTournamentEventItem)GameController.Instance.EventController.GetByKey("team_chest");
             TeamsController teams = GameController.Instance.TeamsController;
-            // The player joins the Lions (as their join button does), whose Ann has put 30 points in the chest.
-            teams.JoinTeam(501);
+            // The player joins the Lions from the team window, whose Ann has put 30 points in the chest.
+            JoinTheLions();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
 
             // The won level's 10 points go to the team: the server adds them to Ann's. The chest's notification
@@ -465,9 +468,7 @@ namespace Game.Tests
         // that lines up three of that colour, once the streak's popup is off the board; Continue goes back to the map.
         internal static void WinTheFirstLevel(System.Action onTheLevelCompleteWindow = null)
         {
-            Assert.True(TapOnTheMap("Match3Button"));
-            Assert.True(BackUntilOpen("TasksForLevel"));
-            UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+            Match3JobsTests.PlayTheNextLevel();
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
             GameStart.RunUntil(() => false, 30);
             Assert.True(GameStart.RunUntil(() => SessionAssistant.main.CanIWait() && !ControlAssistant.IsInputLocked

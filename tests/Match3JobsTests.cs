@@ -62,7 +62,7 @@ namespace Game.Tests
             TownJobsTests.PressStartMatch3Stages(fue);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 1800), GameStart.WindowState("Match3FUE"));
             Assert.Equal("These are the level's goals. Collect them before the moves run out!", UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").textElement.text);
-            UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").CloseWindowByMask();
+            Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject));
             Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
             Settle();
             WinBySwipes();
@@ -144,7 +144,7 @@ namespace Game.Tests
 
             int hearts = GameController.Instance.GetHearts();
 
-            UnityEngine.Object.FindObjectOfType<UIMatch3SettingsPanel>().OnButtonCloseMatch3Click();
+            Assert.True(Tap(HUDController.Instance, "Quit"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitMatch3PopUp"), 600), GameStart.WindowState("QuitMatch3PopUp"));
             Assert.True(Tap(UI.GetWindow("QuitMatch3PopUp"), "Quit level"));
 
@@ -328,12 +328,38 @@ namespace Game.Tests
             return TownJobsTests.OpenJournalTab<Training.UITrainingTab>("Training").GetComponentsInChildren<Training.UITrainingItem>().Single();
         }
 
-        // The map's play button, the level's goals window, Play; the board is up and takes input.
+        // The map's play button (a later level: set in a test build's level menu), the level's goals window, Play;
+        // the board is up and takes input.
         internal static void StartLevelFromTheMap(int level = 1, int moves = 2, Action<UIMatch3TaskWindow> inWindow = null)
         {
             StartToMap(online: true);
-            StorageController.Instance.Progress.Match3Level = level;
-            PlayFromTheMap(() => Assert.True(TapOnTheMap("Match3Button")), "Level " + level, inWindow, moves);
+            PlayFromTheMap(() => { if (level == 1) Assert.True(TapOnTheMap("Match3Button")); else SettingsJobsTests.OpenLevelInATestBuild(level); }, "Level " + level, inWindow, moves);
+        }
+
+        // The map's play button, the level's goals window (the popups queued ahead of it closed with Back), its Play.
+        internal static void PlayTheNextLevel()
+        {
+            Assert.True(TapOnTheMap("Match3Button"));
+            Assert.True(EventsJobsTests.BackUntilOpen("TasksForLevel"));
+            Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Play"));
+        }
+
+        // The player's level played from the map and won by swipes (level 2's own tutorial ended with a tap on its
+        // lit spot), then Continue.
+        internal static void WinTheNextLevel()
+        {
+            bool tutorial = GameController.Instance.GetMatch3Level() == 2;
+            PlayTheNextLevel();
+            Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
+            if (tutorial)
+            {
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Match3FUE"), 1800), GameStart.WindowState("Match3FUE"));
+                Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject));
+                Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
+            }
+            Settle();
+            WinBySwipes();
+            ContinueToTheMap();
         }
 
         // A play button on the map, the level's goals window with its title, what the player does
@@ -345,7 +371,7 @@ namespace Game.Tests
             var window = UI.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
             Assert.Equal(title, window.LevelNum.text);
             inWindow?.Invoke(window);
-            window.StartLevel();
+            Assert.True(Tap(window, "Play"));
             Assert.True(GameStart.RunUntil(() => FieldCamera.HasInstance && FieldCamera.Instance.IsFieldShown, 1200));
             Assert.All(FieldAssistant.main.allSlots, s => Assert.NotNull(s.GetChip()));
             Assert.Equal(moves, SessionAssistant.MovesCount);
