@@ -27,6 +27,10 @@ namespace Game.Tests
                 Assert.Same(lost, UIMainController.Instance.GetLastWindow());
                 Assert.True(lost.transform.GetSiblingIndex() > UIMainController.Instance.GetWindow("GameUI").transform.GetSiblingIndex());
                 Assert.Equal("Could not reach the server. Please check your internet connection and try again.", lost.titleTextElement.text);
+                // Try again asks for the bundle list again; still offline, the word comes back.
+                Assert.True(Tap(lost, "Try again"));
+                Assert.False(GameStart.WindowOpen("LostConnection"));
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LostConnection"), 300));
                 return;
             }
 
