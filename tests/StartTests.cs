@@ -27,10 +27,12 @@ namespace Game.Tests
                 Assert.Same(lost, UIMainController.Instance.GetLastWindow());
                 Assert.True(lost.transform.GetSiblingIndex() > UIMainController.Instance.GetWindow("GameUI").transform.GetSiblingIndex());
                 Assert.Equal("Could not reach the server. Please check your internet connection and try again.", lost.titleTextElement.text);
-                // Try again asks for the bundle list again; still offline, the word comes back.
+                // Try again asks for the bundle list again; still offline, the word comes back, over the one map.
                 Assert.True(Tap(lost, "Try again"));
                 Assert.False(GameStart.WindowOpen("LostConnection"));
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LostConnection"), 300));
+                Host.RunFrames(60);
+                Assert.Single(Object.FindObjectsOfType<CameraController>());
                 return;
             }
 

@@ -73,6 +73,13 @@ public class InitialBundlesLoader
     /// </summary>
     public void LoadInitialBundles(Action onStartLoad, Action onLoaded)
     {
+        // Asked again once the main scene is in (the bundle list again, from the lost-connection
+        // popup), it loads the bundles only and does not start the main scene a second time.
+        if (SceneManager.GetSceneByName(MonoSingleton<SceneLoader>.Instance.MainSceneSettings.sceneName).isLoaded)
+        {
+            onStartLoad = null;
+        }
+
         _waitForMainScene = true;
         CreateTasks();
         StartRound(onStartLoad, onLoaded, true);
