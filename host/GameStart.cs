@@ -61,6 +61,7 @@ public static class GameStart
         UIStartScreenWindow startScreen = Object.Instantiate(Host.Prefab<UIStartScreenWindow>(), ui.windowsRoot, false);
         startScreen.name = startScreen.nameId = UIConstants.WINDOW_START_SCREEN;
         startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.OnStartButtonClick);
+        startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.CloseWindow);
 
         UIAnimationLogo logo = Host.CreateRoot<UIAnimationLogo>("Logo");
         logo.startDelay = 0.5f;

@@ -19,6 +19,7 @@ namespace Game.Tests
             Assert.Equal(1, GameController.Instance.GetMatch3Level());
             Assert.Equal(startCoins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(online, GameServer.Instance.IsOnline());
+            Assert.Equal(UIBaseWindow.WindowState.Closed, UIMainController.Instance.GetWindow("StartScreen").CurrentState);
 
             // Offline, the word that the server could not be reached stands in front of the map.
             if (!online)
