@@ -176,11 +176,13 @@ namespace Game.Tests
         public void DailyBonus_ANewPlayersFirstMapOfTheNextDayPlaysTheIntroThatOffersDayOnesRewardAndGrantsItOnce()
         {
             StartToMap(online: true);
-            // A new player (no bonus taken yet) reaches the bonus's level: on a map again (by the signpost), the bonus
-            // notes the day.
+            // A new player (no bonus taken yet) reaches the bonus's level (the test build's level menu): on a map again
+            // (by the signpost), the bonus notes the day.
             DailyBonusController bonus = DailyBonusController.Instance;
             Assert.Equal(0, bonus.day);
-            StorageController.Instance.data.progressData.Match3Level = bonus.Settings.minimalLevel;
+            SettingsJobsTests.OpenLevelInATestBuild(bonus.Settings.minimalLevel);
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
+            Assert.True(Tap(UIMainController.Instance.GetWindow("TasksForLevel"), "Close"));
             BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => bonus.lastTime != 0, 300));
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
@@ -201,7 +203,6 @@ namespace Game.Tests
             Assert.True(Pointer.Click(take));
             GameStart.RunUntil(() => false, 120);
             Pointer.Click(take);
-            bonus.ApplyReward();
             GameStart.RunUntil(() => false, 60);
 
             Assert.Equal(coins + popup.GiftsPack.Products[0].Count, Coins);
