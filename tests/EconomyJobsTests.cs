@@ -176,10 +176,31 @@ namespace Game.Tests
         public void DailyBonus_ANewPlayersFirstMapOfTheNextDayPlaysTheIntroThatOffersDayOnesRewardAndGrantsItOnce()
         {
             StartToMap(online: true);
-            // A new player (no bonus taken yet) reaches the bonus's level (the test build's level menu): on a map again
-            // (by the signpost), the bonus notes the day.
             DailyBonusController bonus = DailyBonusController.Instance;
             Assert.Equal(0, bonus.day);
+            int coins = Coins;
+            // Day 1's popup shows the day's gift and its amount; its Take button grants the coins once.
+            UIDailyBonusPopup popup = TakeTheFirstDailyBonus(shown =>
+            {
+                Assert.Equal("DailyBonus1", shown.PackName);
+                var texts = shown.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToList();
+                Assert.Contains("Day 1", texts);
+                Assert.Contains(shown.GiftsPack.Products[0].Count.ToString(), texts);
+            });
+
+            Assert.Equal(coins + popup.GiftsPack.Products[0].Count, Coins);
+            Assert.Equal(2, bonus.day);
+            Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
+            Assert.False(Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning);
+        }
+
+        // A new player (no bonus taken yet) reaches the bonus's level (the test build's level menu): on a map again (by the
+        // signpost), the bonus notes the day. The next day, in the same session (the game's clock is the device's, so the day
+        // is taken off the bonus's time, as its Skip 24 Hours does): on a map again, the bonus's intro cut-scene opens day 1's
+        // popup (which `shown` reads), and the player taps its Take button.
+        internal static UIDailyBonusPopup TakeTheFirstDailyBonus(System.Action<UIDailyBonusPopup> shown = null)
+        {
+            DailyBonusController bonus = DailyBonusController.Instance;
             SettingsJobsTests.OpenLevelInATestBuild(bonus.Settings.minimalLevel);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
             Assert.True(Tap(UIMainController.Instance.GetWindow("TasksForLevel"), "Close"));
@@ -187,28 +208,17 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => bonus.lastTime != 0, 300));
             Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
 
-            // The next day, in the same session (the game's clock is the device's, so the day is taken off the bonus's
-            // time, as its Skip 24 Hours does): on a map again, the bonus's intro cut-scene opens day 1's popup, which
-            // shows the day's gift and its amount; its Take button grants the coins once.
             bonus.lastTime -= 86400;
             BackOnTheMap();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("DailyBonusPopup"), 1200));
             UIDailyBonusPopup popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
-            Assert.Equal("DailyBonus1", popup.PackName);
-            var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToList();
-            Assert.Contains("Day 1", texts);
-            Assert.Contains(popup.GiftsPack.Products[0].Count.ToString(), texts);
+            shown?.Invoke(popup);
             GameObject take = popup.transform.Find("TakeButton").gameObject;
-            int coins = Coins;
             Assert.True(Pointer.Click(take));
             GameStart.RunUntil(() => false, 120);
             Pointer.Click(take);
             GameStart.RunUntil(() => false, 60);
-
-            Assert.Equal(coins + popup.GiftsPack.Products[0].Count, Coins);
-            Assert.Equal(2, bonus.day);
-            Assert.False(GameStart.WindowOpen("DailyBonusPopup"));
-            Assert.False(Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning);
+            return popup;
         }
 
         [Fact]

@@ -208,14 +208,15 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             EconomyJobsTests.LoseALife();
+            EconomyJobsTests.TakeTheFirstDailyBonus();
             // A life lost and the first day's bonus taken; both come due at the next 06:00 or
             // 18:00 (a UTC device; written into the save, as the game's clock is the device's,
-            // and away from the data's quiet hour, 23:00). The server's collect event ends in 2033.
+            // and away from the data's quiet hour, 23:00; the bonus's reminder comes 12 hours
+            // after its last day). The server's collect event ends in 2033.
             int now = DateTimeUtils.GetCurrentTime();
             int due = (now - 21600) / 43200 * 43200 + 64800;
             GameStart.RunUntil(() => false, 5);
             StorageController.Instance.Progress.NextHeartRecoveryTime = due;
-            DailyBonusController.Instance.day = 1;
             DailyBonusController.Instance.lastTime = due - 43200;
 
             GameStart.Pause();
