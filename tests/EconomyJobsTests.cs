@@ -304,6 +304,11 @@ namespace Game.Tests
             var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
             Assert.Matches("^00:00:[0-5][0-9]$", texts.First(t => t.StartsWith("00:")));
             Assert.Contains("Coins sale", texts);
+            // No blank text: its description, and how many are left (the offer's limit, 1); its old price (the coins_1 pack's,
+            // shown with the discount) beside its new one (the offer's product), each as the store gives it (the stand-in's 0.01 USD).
+            Assert.DoesNotContain("", texts);
+            Assert.Contains("Only 1 left!", texts);
+            Assert.Equal(2, texts.Count(t => t == "0.01 USD"));
             GameObject buy = popup.transform.Find("BuyButton").gameObject;
             Assert.Equal("Buy", buy.GetComponent<TMPro.TMP_Text>().text);
 
