@@ -305,10 +305,11 @@ namespace Game.Tests
             Assert.Matches("^00:00:[0-5][0-9]$", texts.First(t => t.StartsWith("00:")));
             Assert.Contains("Coins sale", texts);
             // No blank text: its description, and how many are left (the offer's limit, 1); its old price (the coins_1 pack's,
-            // shown with the discount) beside its new one (the offer's product), each as the store gives it (the stand-in's 0.01 USD).
+            // shown with the discount) beside its new one (the offer's product), each as the store gives it (the stand-in's 0.01 USD); the coins it sells.
             Assert.DoesNotContain("", texts);
             Assert.Contains("Only 1 left!", texts);
             Assert.Equal(2, texts.Count(t => t == "0.01 USD"));
+            Assert.Contains(offer.ProductsPack.Products[0].Count.ToString(), texts);
             GameObject buy = popup.transform.Find("BuyButton").gameObject;
             Assert.Equal("Buy", buy.GetComponent<TMPro.TMP_Text>().text);
 
