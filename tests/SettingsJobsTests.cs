@@ -82,7 +82,7 @@ namespace Game.Tests
             NoTextKey(); // the settings, the map's timers, the reminders scheduled on pause
             Host.Pause(false);
 
-            Toggle push = settings.GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle");
+            Toggle push = settings.GetComponentsInChildren<Toggle>().Single(t => t.name == "Push");
             Assert.True(Pointer.Click(push.gameObject));
             Assert.False(GameController.PushEnabled);
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Benachrichtigungen aus");
@@ -91,7 +91,7 @@ namespace Game.Tests
             Assert.False(AudioManager.Instance.IsMusicOn());
             Assert.False(AudioManager.Instance.IsSoundOn());
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
-            Assert.False(OpenSettings().GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle").isOn);
+            Assert.False(OpenSettings().GetComponentsInChildren<Toggle>().Single(t => t.name == "Push").isOn);
             Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel") && GameStart.WindowOpen("UpdatePopup"), 300));
             NoTextKey(); // the update popup (before the texts' bundle), the map, the level window
@@ -227,7 +227,7 @@ namespace Game.Tests
             // Back in the game they are called off; with push switched off none is scheduled.
             Host.Pause(false);
             Assert.Empty(AndroidNotifications.Scheduled);
-            Toggle push = OpenSettings().GetComponentsInChildren<Toggle>().Single(t => t.name == "_pushEnableToggle");
+            Toggle push = OpenSettings().GetComponentsInChildren<Toggle>().Single(t => t.name == "Push");
             Assert.True(Pointer.Click(push.gameObject));
             GameStart.Pause();
             Assert.Empty(AndroidNotifications.Scheduled);
