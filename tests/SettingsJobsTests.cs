@@ -119,6 +119,7 @@ namespace Game.Tests
             cheats.currencyInput.text = "777";
             Assert.True(Tap(cheats, "Set currency"));
             Assert.Equal(777, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(new[] { "0", "777" }, UI.GetWindow("GameUI").GetComponentsInChildren<UICurrencyItem>().Select(c => c.text.text).Take(2)); // the map's stars and coins
 
             cheats.timeInput.text = "3600";
             Assert.True(Tap(cheats, "Unlimited lives"));
