@@ -58,7 +58,7 @@ public static class GameStart
         uiCamera.transform.SetParent(ui.transform, false);
         uiCamera.enabled = false;
         ui.GetComponent<Canvas>().worldCamera = uiCamera;
-        UIStartScreenWindow startScreen = Object.Instantiate(Host.Prefab<UIStartScreenWindow>(), ui.windowsRoot, false);
+        UIStartScreenWindow startScreen = Object.Instantiate(Resources.Load<UIStartScreenWindow>("UI/StartScreen/StartScreen"), ui.windowsRoot, false);
         startScreen.name = startScreen.nameId = UIConstants.WINDOW_START_SCREEN;
         startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.OnStartButtonClick);
         startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.CloseWindow);

@@ -20,6 +20,7 @@ namespace Game.Tests
             Assert.Equal(startCoins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(online, GameServer.Instance.IsOnline());
             Assert.Equal(UIBaseWindow.WindowState.Closed, UIMainController.Instance.GetWindow("StartScreen").CurrentState);
+            Assert.Equal("Start", UIMainController.Instance.GetWindow<UIStartScreenWindow>("StartScreen").StartButton.GetComponent<TMPro.TMP_Text>().text);
 
             // Offline, the word that the server could not be reached stands in front of the map.
             if (!online)
