@@ -524,6 +524,7 @@ namespace Game.Tests
             var items = UI.GetWindow("SceneNavigationPopup").GetComponentsInChildren<SceneNavigationItem>();
             Assert.Equal(new[] { "ZooScene", "SafariScene" }, items.Select(x => x.realSceneName).ToArray());
             Assert.True(items[0].goButton.interactable && !items[1].goButton.interactable);
+            Assert.Equal("Coming soon!", items[0].transform.parent.GetChild(2).GetComponent<TMPro.TMP_Text>().text); // after the two
             Assert.True(Tap(items[0], "Go"));
             Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "ZooScene" && GameStart.MapUp(), 1800));
             Assert.Null(StorageController.Instance.data.progressData.s);
