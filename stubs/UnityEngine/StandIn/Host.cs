@@ -11,7 +11,6 @@
 //                                  Resources/<path>.prefab.json = {"ComponentClass": {its fields, as JsonUtility}, ...};
 //                                  a Unity-object field there is a string: a component's class name (its prefab),
 //                                  an asset's name, or a ScriptableObject's Resources path.
-//   Prefab(className) / Prefab<T>()  the prefab (not in a scene) holding that component, as a data file names it.
 //   Asset<T>(name)                 the blank asset of that name (Sprite, AudioClip, GameObject, ScriptableObject...).
 //   RunFrame(), RunFrames(n), RunUntil(condition, maxFrames) -> bool
 //                                  a frame: Time advances 1/60 s; FixedUpdate steps; async operations; Start of new
@@ -93,16 +92,6 @@ namespace UnityEngine.StandIn
         public static GameObject CreateRoot(string name, params Type[] components)
         {
             return Placeholders.CreateRoot(name, components ?? Type.EmptyTypes, false);
-        }
-
-        public static GameObject Prefab(string componentClassName)
-        {
-            return (GameObject)Placeholders.Named(typeof(GameObject), componentClassName);
-        }
-
-        public static T Prefab<T>() where T : Component
-        {
-            return (T)Placeholders.Named(typeof(T), typeof(T).Name);
         }
 
         public static T Asset<T>(string name) where T : Object
