@@ -60,8 +60,6 @@ public static class GameStart
         ui.GetComponent<Canvas>().worldCamera = uiCamera;
         UIStartScreenWindow startScreen = Object.Instantiate(Resources.Load<UIStartScreenWindow>("UI/StartScreen/StartScreen"), ui.windowsRoot, false);
         startScreen.name = startScreen.nameId = UIConstants.WINDOW_START_SCREEN;
-        startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.OnStartButtonClick);
-        startScreen.StartButton.GetComponent<Button>().onClick.AddListener(startScreen.CloseWindow);
 
         UIAnimationLogo logo = Host.CreateRoot<UIAnimationLogo>("Logo");
         logo.startDelay = 0.5f;
