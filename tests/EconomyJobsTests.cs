@@ -42,7 +42,7 @@ namespace Game.Tests
             // Another lost, with too few coins (set in the test build's menu): the refill is refused and the bank opened.
             GameStart.RunUntil(() => !GameStart.WindowOpen("GetMoreLives"), 300);
             LoseALife();
-            SetCoins(settings.oneHeartPrice - 1);
+            TownJobsTests.SetInTheTestMenu(SoftCurrencyType.Coins, settings.oneHeartPrice - 1);
             Assert.True(TapOnTheMap("HeartsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GetMoreLives"), 300));
             Assert.True(Tap(UIMainController.Instance.GetWindow("GetMoreLives"), settings.oneHeartPrice.ToString()));
@@ -67,21 +67,6 @@ namespace Game.Tests
             Match3JobsTests.Swipe(a, b);
             Assert.True(GameStart.RunUntil(() => Game.IsMatch3LevelWasStarted(), 60));
             Relaunch();
-        }
-
-        // In a test build, the player sets the coins in the settings' test menu ("Set currency") and closes it.
-        internal static void SetCoins(int coins)
-        {
-            JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
-            Assert.True(TapOnTheMap("SettingsButton"));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
-            Assert.True(Tap(UIMainController.Instance.GetWindow("Settings"), "Test menu"));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
-            TestPopup cheats = UIMainController.Instance.GetWindow<TestPopup>("TestPopup");
-            cheats.currencyText.text = "Coins";
-            cheats.currencyInput.text = coins.ToString();
-            Assert.True(Tap(cheats, "Set currency"));
-            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.GetLastWindow() == GameUI, 300));
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins) + 55;
-            EconomyJobsTests.SetCoins(coins);
+            TownJobsTests.SetInTheTestMenu(SoftCurrencyType.Coins, coins);
 
             Relaunch();
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));

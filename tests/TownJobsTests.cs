@@ -385,7 +385,7 @@ namespace Game.Tests
 
         // A test build (its game settings with the test functions on): the player closes what stands
         // over the map, sets the currency to the amount in the settings' test menu, and closes both.
-        static void SetInTheTestMenu(SoftCurrencyType type, int amount)
+        internal static void SetInTheTestMenu(SoftCurrencyType type, int amount)
         {
             JsonUtility.FromJsonOverwrite("{\"testFunctionality\":true}", ResourceManager.GetGameSettings());
             Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow().nameId == "GameUI", 600));
