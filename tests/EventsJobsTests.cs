@@ -457,9 +457,7 @@ namespace Game.Tests
         {
             for (int back = 0; back < 3 && !GameStart.RunUntil(() => GameStart.WindowOpen(window), 120); back++)
             {
-                Input.StandIn.SetKey(KeyCode.Escape, true);
-                Host.RunFrame();
-                Input.StandIn.SetKey(KeyCode.Escape, false);
+                PressBack();
             }
             return GameStart.RunUntil(() => GameStart.WindowOpen(window), 120);
         }
@@ -487,16 +485,10 @@ namespace Game.Tests
                         from d in new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }
                         where Id(x, y) != 0 && Id(x + d.Item1, y + d.Item2) == 0 && Lines(x, y, d.Item1, d.Item2)
                         select (target: f.GetSlot(x, y), source: f.GetSlot(x + d.Item1, y + d.Item2))).First();
-            Vector2 a = Camera.main.WorldToScreenPoint(swap.source.transform.position), b = Camera.main.WorldToScreenPoint(swap.target.transform.position);
-            Input.StandIn.TouchDown(0, a);
-            Host.RunFrame();
-            Input.StandIn.TouchMove(0, b);
-            Host.RunFrame();
-            Input.StandIn.TouchUp(0, b);
+            Match3JobsTests.Swipe(swap.source, swap.target);
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 2400), GameStart.WindowState("LevelComplete"));
             onTheLevelCompleteWindow?.Invoke();
-            Assert.True(Tap(UI.GetWindow("LevelComplete"), "Continue"));
-            Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && !UnityEngine.SceneManagement.SceneManager.GetSceneByName(GameStart.Match3Scene).isLoaded, 1800));
+            Match3JobsTests.ContinueToTheMap();
         }
     }
 }

@@ -59,6 +59,16 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The player presses the device's Back key, for one frame.
+        /// </summary>
+        internal static void PressBack()
+        {
+            Input.StandIn.SetKey(KeyCode.Escape, true);
+            Host.RunFrame();
+            Input.StandIn.SetKey(KeyCode.Escape, false);
+        }
+
+        /// <summary>
         /// The player closes the windows in front of the map with Back, one by one as each has opened, until done holds
         /// (at 60 frames a second, for at most the given frames).
         /// </summary>

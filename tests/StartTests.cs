@@ -40,9 +40,7 @@ namespace Game.Tests
 
             // Back with nothing in front of the map offers to quit the game; its button quits.
             Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.GetLastWindow().nameId == "GameUI", 600));
-            Input.StandIn.SetKey(KeyCode.Escape, true);
-            Host.RunFrame();
-            Input.StandIn.SetKey(KeyCode.Escape, false);
+            PressBack();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("QuitGamePopup"), 300));
             var quit = UIMainController.Instance.GetWindow<UIQuitGamePopup>("QuitGamePopup");
             Assert.Contains(quit.GetComponentsInChildren<TMPro.TMP_Text>(), t => t.text == "Do you want to quit the game?");

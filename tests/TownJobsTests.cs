@@ -292,9 +292,7 @@ namespace Game.Tests
             DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, () =>
             {
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
-                Input.StandIn.SetKey(KeyCode.Escape, true);
-                Host.RunFrame();
-                Input.StandIn.SetKey(KeyCode.Escape, false);
+                PressBack();
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowState("GameFUE") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
                 Relaunch();
                 ShopTutorial();
