@@ -188,10 +188,11 @@ namespace Game.Tests
             var errors = Logged(LogType.Error);
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
 
-            // The fountain's quest makes it customizable and offers its skins; the free one is taken.
+            // The fountain's quest makes it customizable and offers its skins, each tile with its icon; the free one is taken.
             OpenJournal();
             Assert.True(Tap(JournalTask("q_fountain"), "Start"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 600));
+            Assert.DoesNotContain(errors, e => e.StartsWith("Not found object"));
             Assert.True(TapSkin("fountain_stone"));
             AcceptSkin();
             Assert.True(GameStart.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning
