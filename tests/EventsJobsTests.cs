@@ -355,11 +355,19 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => Server.Requests.Contains("tournament.finish"), 300), "the tournament was not finished");
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
-            // Its 10 cup points reach the cup's first rank: the cup popup comes in its turn and grants that rank's reward.
+            // Its 10 cup points reach the cup's first rank: the cup popup comes in its turn, its cup full (10/10, one star
+            // of three), and grants that rank's reward; then the cup goes on to the next rank's 20 points.
             BackUntilOpen("TournamentCupPopup");
+            var cup = UI.GetWindow("TournamentCupPopup").GetComponentInChildren<CupView>();
+            var stars = new[] { "CupStar1", "CupStar2", "CupStar3" }.Select(x => cup.transform.Find(x).gameObject);
+            TMP_Text points = cup.GetComponentInChildren<TMP_Text>();
+            Assert.Equal("10/10", points.text);
+            Assert.Equal(new[] { true, false, false }, stars.Select(x => x.activeSelf));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the cup's reward did not come");
             CollectReward();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TournamentCupPopup"), 300), "the cup popup did not open again");
+            Assert.True(GameStart.RunUntil(() => points.text == "0/20", 120), points.text);
+            Assert.Equal(new[] { true, false, false }, stars.Select(x => x.activeSelf));
             Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(1, StorageController.Instance.Progress.cups.Single().rewardsReceived);
         }
