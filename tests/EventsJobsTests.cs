@@ -190,21 +190,25 @@ namespace Game.Tests
             DailyTaskSubEventItem spendStars = daily.RuntimeActiveTasks.Single(x => x.id == "spend_stars");
             Assert.True(spendCoins.IsActive() && spendStars.IsActive());
             Assert.True(spendCoins.GetSpecialEventPopup().IsWindowVisible());
-            // Each row, in the window, says what its task asks.
-            var rows = UI.GetWindow("DailyTaskPopupdaily_tasks").GetComponentsInChildren<TMP_Text>().Select(t => t.text);
-            Assert.Contains("Spend 50 coins", rows);
-            Assert.Contains("Spend 2 stars", rows);
+            // Each row, in the window, says what its task asks, how far it is, and what skipping it costs.
+            Assert.Equal(new[] { "Spend 50 coins", "0/50", "Skip", "30", "100" }, Texts(spendCoins));
+            Assert.Equal(new[] { "Spend 2 stars", "0/2", "Skip", "50", "100" }, Texts(spendStars));
 
             // Skipping the stars task costs 50 coins, which is what the coins task asks for.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            Assert.True(PlayButton(spendStars));
+            Assert.True(Tap(spendStars.GetSpecialEventPopup(), "Skip"));
             Assert.Equal(0, spendStars.Progress); // coins spent are no stars spent
             Assert.True(GameStart.RunUntil(() => !daily.RuntimeActiveTasks.Any(x => ReferenceEquals(x, spendStars)), 60), "the skipped task stayed");
             Assert.Equal(coins - 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(spendCoins.IsDone());
 
+            // Opened again, the coins row is full, and its button claims the reward in place of the skip.
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("DailyTaskPopupdaily_tasks") == "Closed", 300));
+            Assert.True(Pointer.Click(notice.gameObject));
+            Assert.True(BackUntilOpen("DailyTaskPopupdaily_tasks"), "the daily tasks popup did not open again");
+            Assert.Equal(new[] { "Spend 50 coins", "50/50", "Claim", "100" }, Texts(spendCoins));
             var claim = (UIDailySubTaskPopup)spendCoins.GetSpecialEventPopup();
-            Assert.True(PlayButton(spendCoins));
+            Assert.True(Tap(claim, "Claim"));
             GameStart.RunUntil(() => false, 30);
             Assert.Equal(coins - 50 + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             // The claimed task and its window are gone: nothing is left to claim again.
@@ -213,10 +217,10 @@ namespace Game.Tests
             Assert.Equal(2, daily.RuntimeActiveTasks.Count(x => x.IsActive() && !x.IsDone()));
         }
 
-        // The player taps a daily task row's button (skip while undone, claim once done).
-        static bool PlayButton(DailyTaskSubEventItem task)
+        // The texts a daily task's row shows, in order.
+        static string[] Texts(DailyTaskSubEventItem task)
         {
-            return Pointer.Click(task.GetSpecialEventPopup().GetComponentsInChildren<UnityEngine.UI.Button>().Single(b => b.name == "DailyTaskPlayButton").gameObject);
+            return task.GetSpecialEventPopup().GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToArray();
         }
     
         [Fact]
