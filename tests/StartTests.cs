@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -50,8 +51,14 @@ namespace Game.Tests
             // A newer build out: the next start's version check (before the texts' bundle loads) offers the update, in words.
             Relaunch(() => Server.ReleaseBuild(2));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UpdatePopup"), 300));
-            Assert.Equal("A new version of the game is out. Update now to get the latest features and fixes.",
-                UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup").updateText.text);
+            var update = UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup");
+            Assert.Equal("A new version of the game is out. Update now to get the latest features and fixes.", update.updateText.text);
+            // Not a required one: Skip and Update, no Exit. Update opens the game's store page; Skip goes on to the map.
+            Assert.Equal(new[] { "Skip", "Update" }, update.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.GetComponent<TMPro.TMP_Text>().text));
+            Assert.True(Tap(update, "Update"));
+            Assert.Equal("https://play.google.com/store/apps/details?id=com.braredex.zoo", Host.LastOpenedUrl);
+            Assert.True(Tap(update, "Skip"));
+            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("UpdatePopup") && GameStart.MapUp(), 300));
         }
     }
 }
