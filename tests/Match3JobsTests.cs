@@ -364,7 +364,7 @@ namespace Game.Tests
 
         // A play button on the map, the level's goals window with its title, what the player does
         // there, Play; the board is up and takes input.
-        static void PlayFromTheMap(Action play, string title, Action<UIMatch3TaskWindow> inWindow = null, int moves = 2)
+        internal static void PlayFromTheMap(Action play, string title, Action<UIMatch3TaskWindow> inWindow = null, int moves = 2)
         {
             play();
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300), GameStart.WindowState("TasksForLevel"));

@@ -272,10 +272,7 @@ namespace Game.Tests
         {
             StartToMap(online: true);
             StartLevelInATestBuild();
-            // The level scene's editor button of a test build.
-            Press<CreatorMatch3RunnerButton>();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CreatorPopup"), 300));
-            var creator = UI.GetWindow<CreatorPopup>("CreatorPopup");
+            CreatorPopup creator = OpenTheEditor();
             Assert.Same(LevelLoadController.currLevelDataOrigin, creator.targetData);
 
             // The chip tool's button, then two cells of the top row: chips of colour 3 there.
@@ -295,14 +292,46 @@ namespace Game.Tests
             Assert.True(Pointer.Click(creator.undoButton.gameObject));
             Assert.True(Pointer.Click(creator.undoButton.gameObject));
             Assert.Equal(-1, creator.targetData.levelData[0, 0].id);
-            Assert.True(Pointer.Click(tools[2].button.gameObject));
-            Assert.True(Pointer.Click(creator.inspectPopup.transform.Find("InspectOk").gameObject)); // on the level's own name
+            // Load on a typed name with no saved level: refused (the editor logs why), the board as it was.
+            var exceptions = Logged(LogType.Exception);
+            LoadByName(creator, "st000");
+            Assert.Contains(exceptions, e => e.StartsWith("FileNotFoundException"));
+            Assert.Equal(-1, creator.targetData.levelData[0, 0].id);
+            LoadByName(creator, "st001"); // the level's own name, which the field shows first
             Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
             File.Delete(file);
             Assert.True(Pointer.Click(tools[1].button.gameObject));
             Assert.Equal(saved, File.ReadAllText(file));
             Assert.True(Pointer.Click(creator.closeButton));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("CreatorPopup") && FieldAssistant.main.GetChip(1, top).id == 3, 300));
+
+            // The next start; in level 3's editor, Load on level 1's name: its board, as saved.
+            Relaunch();
+            Match3JobsTests.PlayFromTheMap(() => OpenLevelInATestBuild(3), "Level 3", moves: 20);
+            creator = OpenTheEditor();
+            LoadByName(creator, "st001");
+            Assert.Equal("st003", creator.targetData.name);
+            top = FieldAssistant.main.field.height - 1;
+            Assert.Equal(new[] { 3, 3 }, new[] { FieldAssistant.main.GetChip(0, top).id, FieldAssistant.main.GetChip(1, top).id });
+        }
+
+        // The level scene's editor button of a test build.
+        static CreatorPopup OpenTheEditor()
+        {
+            Press<CreatorMatch3RunnerButton>();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CreatorPopup"), 300));
+            return UI.GetWindow<CreatorPopup>("CreatorPopup");
+        }
+
+        // The editor's Load tool; the player types the level's name into its field (ending the edit), then OK.
+        static void LoadByName(CreatorPopup creator, string name)
+        {
+            Assert.True(Pointer.Click(creator.toolsRoot.GetComponentsInChildren<UIClickTool>()[2].button.gameObject));
+            var row = creator.inspectPopup.GetComponentsInChildren<ClassInspector.UIFieldWrapperInput>().Single(r => r.label.text == "fileName");
+            Assert.Equal(creator.targetData.name, row.input.text);
+            row.input.text = name;
+            row.input.SubmitStandIn();
+            Assert.True(Pointer.Click(creator.inspectPopup.transform.Find("InspectOk").gameObject));
         }
 
         [Fact]
