@@ -327,7 +327,8 @@ namespace Game.Tests
         static void LoadByName(CreatorPopup creator, string name)
         {
             Assert.True(Pointer.Click(creator.toolsRoot.GetComponentsInChildren<UIClickTool>()[2].button.gameObject));
-            var row = creator.inspectPopup.GetComponentsInChildren<ClassInspector.UIFieldWrapperInput>().Single(r => r.label.text == "fileName");
+            var row = creator.inspectPopup.GetComponentsInChildren<ClassInspector.UIFieldWrapperInput>().Single(); // the one row shown
+            Assert.Equal("fileName", row.label.text);
             Assert.Equal(creator.targetData.name, row.input.text);
             row.input.text = name;
             row.input.SubmitStandIn();
