@@ -59,6 +59,18 @@ namespace Game.Tests
             Assert.Equal("https://play.google.com/store/apps/details?id=com.braredex.zoo", Host.LastOpenedUrl);
             Assert.True(Tap(update, "Skip"));
             Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("UpdatePopup") && GameStart.MapUp(), 300));
+
+            // A build that is no longer supported: a required update, Update and Exit, no Skip; Exit quits.
+            Relaunch(() => Server.ReleaseBuild(3, least: 3));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UpdatePopup"), 300));
+            update = UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup");
+            Assert.Equal("This version is no longer supported. Please update the game to keep playing.", update.updateText.text);
+            Assert.Equal(new[] { "Update", "Exit" }, update.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.GetComponent<TMPro.TMP_Text>().text));
+            Assert.True(Tap(update, "Update"));
+            Assert.Equal("https://play.google.com/store/apps/details?id=com.braredex.zoo", Host.LastOpenedUrl);
+            Assert.False(Host.QuitRequested);
+            Assert.True(Tap(update, "Exit"));
+            Assert.True(Host.QuitRequested);
         }
     }
 }

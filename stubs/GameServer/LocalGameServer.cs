@@ -51,8 +51,8 @@ namespace GameServerStandIn
         /// <summary>Only a test's own call may do this: the tournament's end time comes now (its standings are final).</summary>
         public void EndTournament(string id) { lock (gate) endedTournaments.Add(id); }
 
-        /// <summary>Only a test's own call may do this: a newer build of the game is out (the versions answer names it as the newest).</summary>
-        public void ReleaseBuild(int build) { lock (gate) data["versions"]["android"] = build.ToString(); }
+        /// <summary>Only a test's own call may do this: a newer build of the game is out (the versions answer names it as the newest, and least as the oldest still supported).</summary>
+        public void ReleaseBuild(int build, int least = 0) { lock (gate) { data["versions"]["android"] = build.ToString(); data["versions"]["androidLeast"] = least.ToString(); } }
 
         public int Port { get; }
         public string BaseUrl => $"http://127.0.0.1:{Port}/";
