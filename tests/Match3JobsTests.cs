@@ -75,7 +75,7 @@ namespace Game.Tests
         {
             // A pre-level booster (two swap rockets), bought for coins in the level's goals window:
             // its chips stand on the board as the level starts, and the first move takes it.
-            StartLevelFromTheMap(inWindow: window => BuyBooster(window.BuyBoostA, BoosterType.TwoBombs));
+            StartLevelFromTheMap(inWindow: window => BuyBooster(() => Assert.True(Pointer.Click(window.boosterElements[0].gameObject)), BoosterType.TwoBombs));
             Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket) == 2, 600));
             Settle();
@@ -115,7 +115,7 @@ namespace Game.Tests
             // Level 3 (20 moves, goal: 12 chips of colour 2) from a new start, with a rainbow and a
             // dynamite bought: the rainbow swiped onto a neighbour strikes every chip of its colour,
             // a move spent; the goal met, the level ends with its reward.
-            StartLevelFromTheMap(level: 3, moves: 20, inWindow: window => BuyBooster(window.BuyBoostC, BoosterType.DynamiteAndLightning));
+            StartLevelFromTheMap(level: 3, moves: 20, inWindow: window => BuyBooster(() => Assert.True(Pointer.Click(window.boosterElements[2].gameObject)), BoosterType.DynamiteAndLightning));
             Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Count(s => s.GetChip() is RainbowChip) == 1, 600));
             Settle();
             Slot rainbow = FieldAssistant.main.allSlots.Single(s => s.GetChip() is RainbowChip);
@@ -173,8 +173,9 @@ namespace Game.Tests
         {
             // Level 4 (data: settings_levels): colours laid out; its row y=2 reads 2 2 1 2 with a 2
             // above the 1, and a rope on the chip below it; a rainbow and a dynamite bought stand elsewhere.
-            StartLevelFromTheMap(level: 4, moves: 10, inWindow: window => BuyBooster(window.BuyBoostC, BoosterType.DynamiteAndLightning));
+            StartLevelFromTheMap(level: 4, moves: 10, inWindow: window => BuyBooster(() => Assert.True(Pointer.Click(window.boosterElements[2].gameObject)), BoosterType.DynamiteAndLightning));
             FieldAssistant f = FieldAssistant.main;
+            Assert.Single(f.allSlots, s => s.GetChip() is RainbowChip);
             Slot above = f.GetSlot(2, 3), gap = f.GetSlot(2, 2);
             Chip roped = f.GetSlot(2, 1).GetChip();
             Assert.NotNull(roped.GetAbility<Match3Engine.Abilities.LockAbility>());
