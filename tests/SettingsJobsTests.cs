@@ -173,6 +173,8 @@ namespace Game.Tests
             Assert.True(Tap(settings, "Report an issue"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("SupportWindow"), 300));
             var support = UI.GetWindow<UISelectorWindow>("SupportWindow");
+            Assert.Same(support, UI.GetLastWindow());
+            Assert.True(support.transform.GetSiblingIndex() > settings.transform.GetSiblingIndex());
             Assert.Contains(support.GetComponentsInChildren<TMP_Text>(), t => t.text == "What do you need help with?");
             Assert.True(Tap(support, "Payments"));
             string[] mail = Host.LastOpenedUrl.Split('?', '&').Select(System.Uri.UnescapeDataString).ToArray();
@@ -181,6 +183,11 @@ namespace Game.Tests
             Assert.Contains("Coins: " + GameController.Instance.GetCoins() + "\n", mail[2]);
             Assert.Contains("Level: " + GameController.Instance.GetProgress().LastLevelCompleted + ",Type=Default,Key=\n", mail[2]);
             Assert.EndsWith("Topic: payment", mail[2]);
+
+            // Back closes the support window in front first; the settings stay open behind it.
+            PressBack();
+            Assert.True(GameStart.RunUntil(() => support.IsWindowCompletelyClosed(), 300));
+            Assert.True(settings.IsWindowVisible());
         }
 
         [Fact]

@@ -314,10 +314,10 @@ public class UIMainController : MonoSingleton<UIMainController>
 		if (state == UIBaseWindow.WindowState.OpenAnimation)
 		{
 			_activeWindows.Remove(window);
-			// A popup waits for the player's answer: a window that is not one (the map's main window,
-			// opened once the start has loaded it) opens behind the popups shown in front.
+			// A popup waits for the player's answer: the map's main window (opened once the start has
+			// loaded it) opens behind the popups shown in front.
 			int index = _activeWindows.Count;
-			while (!(window is UIPopupWindow) && index > 0 && _activeWindows[index - 1] is UIPopupWindow
+			while (window is UIGameWindow && index > 0 && _activeWindows[index - 1] is UIPopupWindow
 				&& _activeWindows[index - 1].IsWindowVisible() && _activeWindows[index - 1].transform.parent == window.transform.parent)
 			{
 				window.transform.SetSiblingIndex(_activeWindows[--index].transform.GetSiblingIndex());
