@@ -269,7 +269,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SpecialOffer_TheServersTimedOfferPopsUpOnTheMapUnpaidGrantsNothingAndItEndsOnTime()
+        public void SpecialOffer_TheServersTimedOfferPopsUpOnTheMapUnpaidGrantsNothingPaidSellsOnceAndItEndsOnTime()
         {
             StartToMap(online: true);
             SpecialOffersController offers = Game.SpecialOffers;
@@ -277,7 +277,7 @@ namespace Game.Tests
             SpecialOffer offer = offers.GetByKey("coins_offer");
 
             // Two levels won from the map reach the offer's level 3: back on the map, once the player has closed the
-            // windows in front, its popup is up with its timer (the offer lasts 60 s from its load, by the device's
+            // windows in front, its popup is up with its timer (the offer lasts an hour from its load, by the device's
             // clock, which the game reads) and its Buy button.
             Assert.Equal(3, offer.MinLevel);
             WinALevel();
@@ -287,7 +287,7 @@ namespace Game.Tests
             var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
             GameStart.RunUntil(() => false, 60);
             var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
-            Assert.Matches("^00:00:[0-5][0-9]$", texts.First(t => t.StartsWith("00:")));
+            Assert.Matches("^00:59:[0-5][0-9]$", texts.First(t => t.StartsWith("00:")));
             Assert.Contains("Coins sale", texts);
             // No blank text: its description, and how many are left (the offer's limit, 1); its old price (the coins_1 pack's,
             // shown with the discount) beside its new one (the offer's product), each as the store gives it (the stand-in's 0.01 USD); the coins it sells.
@@ -301,14 +301,30 @@ namespace Game.Tests
             // Buying goes to the store, which answers unpaid: nothing is granted, the popup stays.
             int coins = Coins;
             Assert.True(Pointer.Click(buy));
-            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("WaitBackground"), 300));
+            Assert.True(GameStart.RunUntil(() => !UIMainController.Instance.GetWindow("WaitBackground").IsWindowVisible(), 300));
             Assert.Equal(coins, Coins);
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
             Assert.True(GameStart.WindowOpen("SpecialOfferPopupcoins_offer"));
             Assert.Single(Server.Requests, "offers_v3.event");   // the first view, no purchase
 
-            // The popup closes when the offer's time is up, not before.
-            Assert.True(GameStart.RunUntil(() => !GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 3600));
+            // Paid, and accepted by the server's purchase check: its coins once; the one-time offer is sold out and its popup
+            // closes, so a second Buy sells nothing; on the next start it is not shown again.
+            Billing.NextPurchasePaid = true;
+            Server.AcceptNextPurchase = true;
+            Assert.True(Pointer.Click(buy));
+            Assert.True(GameStart.RunUntil(() => popup.IsWindowCompletelyClosed(), 600));
+            Assert.Equal(coins + offer.ProductsPack.Products[0].Count, Coins);
+            Assert.False(Pointer.Click(buy));
+            Relaunch();
+            Assert.False(CloseFrontWindowsUntil(() => GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 300));
+
+            // It ends an hour after its first show, kept in the save: once the game's clock (the device's, which a test cannot
+            // move) is past that, it is over on the next start, not before.
+            offer = Game.SpecialOffers.GetByKey("coins_offer");
+            Assert.False(offer.Expired);
+            StorageController.Instance.IAPHistory.GetViewedOffers().Single(v => v.Id == offer.Id).FirstShowData -= 3600;
+            Relaunch();
+            offer = Game.SpecialOffers.GetByKey("coins_offer");
             Assert.True(DateTimeUtils.GetCurrentTime() >= offer.EndTime);
             Assert.True(offer.Expired);
         }

@@ -112,6 +112,12 @@ public class StoreSpecialOffer : SpecialOffer, ISpecialOfferProduct, IPaymentHan
                     }));
             }
 
+            // Paid: the offer's popup is refreshed, which closes it once a one-time offer is sold out.
+            if (result == TXN_RESULT.Authorized)
+            {
+                GameController.Instance.SpecialOffers.UpdateOffers(new[] { this });
+            }
+
             // A pending purchase keeps the handler registered so the final result is still
             // reported.
             if (result != TXN_RESULT.Pending)
