@@ -75,7 +75,7 @@ namespace Game.Tests
         {
             // A pre-level booster (two swap rockets), bought for coins in the level's goals window:
             // its chips stand on the board as the level starts, and the first move takes it.
-            StartLevelFromTheMap(inWindow: window => BuyBooster(() => Assert.True(Pointer.Click(window.boosterElements[0].gameObject)), BoosterType.TwoBombs));
+            StartLevelFromTheMap(inWindow: window => BuyBooster(window.boosterElements[0].gameObject, BoosterType.TwoBombs));
             Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket) == 2, 600));
             Settle();
@@ -115,7 +115,7 @@ namespace Game.Tests
             // Level 3 (20 moves, goal: 12 chips of colour 2) from a new start, with a rainbow and a
             // dynamite bought: the rainbow swiped onto a neighbour strikes every chip of its colour,
             // a move spent; the goal met, the level ends with its reward.
-            StartLevelFromTheMap(level: 3, moves: 20, inWindow: window => BuyBooster(() => Assert.True(Pointer.Click(window.boosterElements[2].gameObject)), BoosterType.DynamiteAndLightning));
+            StartLevelFromTheMap(level: 3, moves: 20, inWindow: window => BuyBooster(window.boosterElements[2].gameObject, BoosterType.DynamiteAndLightning));
             Assert.True(GameStart.RunUntil(() => FieldAssistant.main.allSlots.Count(s => s.GetChip() is RainbowChip) == 1, 600));
             Settle();
             Slot rainbow = FieldAssistant.main.allSlots.Single(s => s.GetChip() is RainbowChip);
@@ -156,7 +156,7 @@ namespace Game.Tests
         {
             StartLevelFromTheMap();
             HammerBoosterButton hammer = HUDController.Instance.hammerButton;
-            BuyBooster(() => Assert.True(Pointer.Click(hammer.button.gameObject)), BoosterType.Hammer);
+            BuyBooster(hammer.button.gameObject, BoosterType.Hammer);
             Assert.Equal(210, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             Assert.True(Pointer.Click(hammer.button.gameObject));
@@ -173,7 +173,7 @@ namespace Game.Tests
         {
             // Level 4 (data: settings_levels): colours laid out; its row y=2 reads 2 2 1 2 with a 2
             // above the 1, and a rope on the chip below it; a rainbow and a dynamite bought stand elsewhere.
-            StartLevelFromTheMap(level: 4, moves: 10, inWindow: window => BuyBooster(() => Assert.True(Pointer.Click(window.boosterElements[2].gameObject)), BoosterType.DynamiteAndLightning));
+            StartLevelFromTheMap(level: 4, moves: 10, inWindow: window => BuyBooster(window.boosterElements[2].gameObject, BoosterType.DynamiteAndLightning));
             FieldAssistant f = FieldAssistant.main;
             Assert.Single(f.allSlots, s => s.GetChip() is RainbowChip);
             Slot above = f.GetSlot(2, 3), gap = f.GetSlot(2, 2);
@@ -211,7 +211,7 @@ namespace Game.Tests
 
             // The glove, bought for coins: a swipe that lines nothing up still swaps, and no move is spent.
             GloveBoosterButton glove = HUDController.Instance.gloveButton;
-            BuyBooster(() => Assert.True(Pointer.Click(glove.button.gameObject)), BoosterType.Glove);
+            BuyBooster(glove.button.gameObject, BoosterType.Glove);
             Assert.True(Pointer.Click(glove.button.gameObject));
             var (a, b) = FindSwap(matching: false);
             Chip chipA = a.GetChip(), chipB = b.GetChip();
@@ -224,7 +224,7 @@ namespace Game.Tests
 
             // The cross rocket: the tapped chip's row and column go.
             CrossRocketBoosterButton rocket = HUDController.Instance.crossRocketButton;
-            BuyBooster(() => Assert.True(Pointer.Click(rocket.button.gameObject)), BoosterType.CrossRocket);
+            BuyBooster(rocket.button.gameObject, BoosterType.CrossRocket);
             Assert.True(Pointer.Click(rocket.button.gameObject));
             var hit = new[] { f.GetSlot(2, 2), f.GetSlot(0, 2), f.GetSlot(5, 2), f.GetSlot(2, 0), f.GetSlot(2, 5) }.Select(s => s.GetChip()).ToArray();
             Tap(f.GetSlot(2, 2));
@@ -448,10 +448,10 @@ namespace Game.Tests
 
         // A booster's button with none in stock: the buy window, Buy; three in stock for coins (in a
         // level, the board takes input again).
-        static void BuyBooster(Action click, BoosterType booster)
+        static void BuyBooster(GameObject button, BoosterType booster)
         {
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            click();
+            Assert.True(Pointer.Click(button));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("BuyBooster"), 300), GameStart.WindowState("BuyBooster"));
             Assert.NotEqual("Gift." + booster, UI.GetWindow<UIBuyBoosterWindow>("BuyBooster").boosterName.text);
             Assert.True(Tap(UI.GetWindow("BuyBooster"), "Buy"));
