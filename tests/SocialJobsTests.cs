@@ -190,6 +190,9 @@ namespace Game.Tests
             Assert.False(badge.gameObject.activeSelf);
             UIMailWithRewards letter = UI.GetWindow("MailPopup").GetComponentInChildren<UIMailWithRewards>();
             Assert.Equal("Welcome to the zoo! Here is a little something to start with.", letter.letterText.text);
+            // Its one reward row shows the coins' amount, and no plus (nor any blank label) beside it.
+            Assert.Equal("100", Assert.Single(letter.layout.GetComponentsInChildren<UIBaseProduct>()).text.text);
+            Assert.DoesNotContain(letter.GetComponentsInChildren<TMP_Text>(), t => t.text == "" || t.text == "+");
             Assert.True(Pointer.Click(letter.gameObject));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowState("MailPopup") == "Closed", 300));
             Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));

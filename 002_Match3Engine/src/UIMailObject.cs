@@ -91,7 +91,7 @@ public class UIMailWithRewards : UIMailObject
         for (int i = 0, l = pack.Products.Count; i < l; i++)
         {
             // Clones are appended to layout, so calling SetOrigin again adds a second set.
-            gameObject.InstantiateClone<UIBaseProduct>(pack.Products[i].Source.GetUI(), layout, Sibling.SetAsLastSibling);
+            gameObject.InstantiateClone<UIBaseProduct>(pack.Products[i].Source.GetUI(), layout, Sibling.SetAsLastSibling).Origin = pack.Products[i];
             if (i < l - 1)
             {
                 // The plus template may be inactive, so each clone is switched on.
