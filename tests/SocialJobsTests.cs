@@ -206,6 +206,7 @@ namespace Game.Tests
             Assert.True(Tap(UI.GetWindow("Settings"), "Share"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ZooShareWindow"), 300));
             UIZooShareWindow share = UI.GetWindow<UIZooShareWindow>("ZooShareWindow");
+            Assert.Equal("Share your zoo", share.titleText.text);
             Assert.True(share.sharingButton.activeSelf);
 
             // The submit button takes the screenshot to the item's path and shows it.
@@ -289,6 +290,7 @@ namespace Game.Tests
             Assert.True(Tap(profile, "Your name"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserNameInput"), 300));
             UIUserNameInputPopup nameInput = UI.GetWindow<UIUserNameInputPopup>("UserNameInput");
+            Assert.Equal("Enter your name", nameInput.placeHolderElement.text);
 
             // The name popup's submit button, with an empty name, then a bad word from the list.
             nameInput.inputField.text = "";
