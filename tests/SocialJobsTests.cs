@@ -290,12 +290,17 @@ namespace Game.Tests
             Assert.True(Tap(profile, "Your name"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserNameInput"), 300));
             UIUserNameInputPopup nameInput = UI.GetWindow<UIUserNameInputPopup>("UserNameInput");
-            Assert.Equal("Enter your name", nameInput.placeHolderElement.text);
+            // The window's field shows its placeholder while empty, and hides it once a name is typed.
+            TMP_Text placeHolder = nameInput.placeHolderElement;
+            Assert.Equal("Enter your name", placeHolder.text);
+            Assert.True(nameInput.inputField.placeholder == placeHolder && nameInput.inputField.transform.IsChildOf(nameInput.transform));
+            Assert.True(placeHolder.enabled && placeHolder.gameObject.activeInHierarchy && placeHolder.transform.IsChildOf(nameInput.transform));
 
             // The name popup's submit button, with an empty name, then a bad word from the list.
             nameInput.inputField.text = "";
             Assert.True(Tap(nameInput, "OK"));
             nameInput.inputField.text = "Big Stinker";
+            Assert.False(placeHolder.enabled);
             Assert.True(Tap(nameInput, "OK"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("HintPopup"), 300));
             Assert.Equal("Please choose another name.", UI.GetWindow<UIHintPopup>("HintPopup").mainTextElement.text);
