@@ -201,11 +201,7 @@ namespace Game.Tests
 
             // Pressing the fountain on the map opens the skins again; the gold one costs 50 coins.
             GameObject building = fountain.Object.gameObject;
-            Pointer.Down(building, Pointer.ScreenPositionOf(building));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 120));
-            Pointer.Up();
-            Assert.True(TapSkin("fountain_gold"));
-            AcceptSkin();
+            BuySkinOnTheMap(fountain, "fountain_gold");
             Assert.Equal("fountain_gold", fountain.CurrentSkin);
             Assert.Equal(250, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(building.GetComponent<BuildingGameObject>().buildingSkins.Single(x => x.activeSelf).name == "fountain_gold");
@@ -303,32 +299,30 @@ namespace Game.Tests
             Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(shop.isShopFUEWatched);
 
-            // The Shop tab, from its toggle, shows one tab a pack type: the gold fountain for sale,
-            // the marble one locked until the fountain's quest is done.
+            // The Shop tab, from its toggle, shows one tab a pack type: the marble fountain, for
+            // sale since the tutorial.
             global::Shop.UIShopItem[] rows = ShopRows();
-            Assert.Equal(new[] { "fountain_gold", "fountain_marble" }, rows.Select(x => x.Origin.key));
-            Assert.Equal(new[] { "Gold fountain", "Marble fountain" }, rows.Select(x => x.name.text));
-            Assert.True(rows[0].unlockedStatus.gameObject.activeSelf && rows[1].lockedStatus.gameObject.activeSelf);
-            Assert.Equal("500", rows[0].prices[0].priceText.text);
+            Assert.Equal(new[] { "fountain_marble" }, rows.Select(x => x.Origin.key));
+            Assert.Equal(new[] { "Marble fountain" }, rows.Select(x => x.name.text));
+            Assert.True(rows[0].unlockedStatus.gameObject.activeSelf);
+            Assert.Equal("800", rows[0].prices[0].priceText.text);
 
-            // With enough coins (the journal closed, and them set) the fountain shows the gold skin;
-            // accepting buys it.
+            // With enough coins (the journal closed, and them set) the fountain shows the marble
+            // skin; accepting buys it.
             Assert.True(Tap(UI.GetWindow("Journal"), "Close"));
-            SetInTheTestMenu(SoftCurrencyType.Coins, 600);
-            BuyFromTheShop(ShopRows()[0], "fountain_gold");
-            Assert.Equal(100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
-            Assert.Equal(global::Shop.Status.bought, shop.shopItems[0].status);
-            Assert.True(fountain.SkinOptions["fountain_gold"].Purchased);
-
-            // The fountain's quest done (its free stone skin taken, and finished), the marble one
-            // is for sale for 800 coins, and bought.
-            DoTask("q_fountain", "CustomizeBuilding", AcceptSkin);
             SetInTheTestMenu(SoftCurrencyType.Coins, 800);
-            rows = ShopRows();
-            Assert.True(rows[1].unlockedStatus.gameObject.activeSelf);
-            BuyFromTheShop(rows[1], "fountain_marble");
+            BuyFromTheShop(ShopRows()[0], "fountain_marble");
             Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(global::Shop.Status.bought, shop.shopItems[0].status);
             Assert.True(fountain.SkinOptions["fountain_marble"].Purchased);
+
+            // The fountain's quest done (its free stone skin taken, and finished), the gold skin is
+            // bought on the fountain for 50 coins; the shop does not offer it.
+            DoTask("q_fountain", "CustomizeBuilding", AcceptSkin);
+            SetInTheTestMenu(SoftCurrencyType.Coins, 50);
+            BuySkinOnTheMap(fountain, "fountain_gold");
+            Assert.True(fountain.SkinOptions["fountain_gold"].Purchased);
+            Assert.Equal(new[] { "fountain_marble" }, ShopRows().Select(x => x.Origin.key));
 
             // The purchase is kept: a new launch finds the shop open and the item bought.
             Relaunch();
@@ -357,7 +351,7 @@ namespace Game.Tests
 
         // The gate's closing scene shows the shop tutorial, which opens the shop: the journal's button
         // (the player's way to the journal while it shows), then the Shop tab, which it opens; its last
-        // step buys the shop's first item, the gold fountain, 500 coins: with fewer the bank opens
+        // step buys the shop's first item, the marble fountain, 800 coins: with fewer the bank opens
         // instead, nothing is spent, and the tutorial is over. The player closes the bank and the journal.
         static void ShopTutorial()
         {
@@ -404,6 +398,17 @@ namespace Game.Tests
         {
             var element = UI.GetWindow("CustomizeBuilding").GetComponentsInChildren<UICustomizeBuildingElement>().Single(x => x.SkinOption != null && x.SkinOption.Name == skin);
             return Pointer.Click(element.button.gameObject);
+        }
+
+        // The player presses the building on the map, which opens its skins, and buys the skin.
+        static void BuySkinOnTheMap(Building building, string skin)
+        {
+            GameObject o = building.Object.gameObject;
+            Pointer.Down(o, Pointer.ScreenPositionOf(o));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("CustomizeBuilding"), 120));
+            Pointer.Up();
+            Assert.True(TapSkin(skin));
+            AcceptSkin();
         }
 
         // The player takes a quest's free skin (the selected one) in the customization window.
