@@ -29,9 +29,11 @@ namespace Game.Tests
             Assert.Equal(1, condition.CurrentLevel);
             Assert.False(condition.CanGetReward);
 
-            // The chest's popup, from its notification: the chest's button opens it and its reward comes.
+            // The chest's popup, from its notification once the player has closed the windows in front of the map (the
+            // level's reward, the popups that came after the level): the chest's button opens it and its reward comes.
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
+            Assert.True(CloseFrontWindowsUntil(() => UI.IsEmptyQuenue() && UI.GetLastWindow().nameId == "GameUI", 600));
             Assert.True(UnityEngine.EventSystems.StandIn.Pointer.Click(notice.gameObject));
             Assert.True(EventsJobsTests.BackUntilOpen("ChestEventPopupchest"), "the chest popup did not open");
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);

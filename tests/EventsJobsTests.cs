@@ -193,6 +193,14 @@ namespace Game.Tests
             // Each row, in the window, says what its task asks, how far it is, and what skipping it costs.
             Assert.Equal(new[] { "Spend 50 coins", "0/50", "Skip", "30", "100" }, Texts(spendCoins));
             Assert.Equal(new[] { "Spend 2 stars", "0/2", "Skip", "50", "100" }, Texts(spendStars));
+            // The rows are parts of the popup: one Back closes it with both, and opened again it shows both again.
+            PressBack();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("DailyTaskPopupdaily_tasks") == "Closed"
+                && spendCoins.GetSpecialEventPopup().IsWindowCompletelyClosed() && spendStars.GetSpecialEventPopup().IsWindowCompletelyClosed(), 120), "one Back did not close the popup");
+            Assert.True(Pointer.Click(notice.gameObject));
+            Assert.True(BackUntilOpen("DailyTaskPopupdaily_tasks"), "the daily tasks popup did not open again");
+            Assert.Equal(new[] { "Spend 50 coins", "0/50", "Skip", "30", "100" }, Texts(spendCoins));
+            Assert.Equal(new[] { "Spend 2 stars", "0/2", "Skip", "50", "100" }, Texts(spendStars));
 
             // Skipping the stars task costs 50 coins, which is what the coins task asks for.
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
@@ -202,15 +210,25 @@ namespace Game.Tests
             Assert.Equal(coins - 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.True(spendCoins.IsDone());
 
-            // Opened again, the coins row is full, and its button claims the reward in place of the skip.
+            // Back on the map from a won level, the finished task brings the popup up inside the map's window, under the level's
+            // reward (a RewardPopup at the root): Back closes the reward in front first, then the popup with its rows.
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("DailyTaskPopupdaily_tasks") == "Closed", 300));
+            WinTheFirstLevel();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup") && GameStart.WindowOpen("DailyTaskPopupdaily_tasks"), 300));
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("RewardPopup") == "Closed", 300));
+            Assert.True(GameStart.WindowOpen("DailyTaskPopupdaily_tasks") && spendCoins.GetSpecialEventPopup().IsWindowCompletelyOpen());
+            PressBack();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("DailyTaskPopupdaily_tasks") == "Closed", 120));
+
+            // Opened again, the coins row is full, and its button claims the reward in place of the skip.
+            coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("DailyTaskPopupdaily_tasks"), "the daily tasks popup did not open again");
             Assert.Equal(new[] { "Spend 50 coins", "50/50", "Claim", "100" }, Texts(spendCoins));
             var claim = (UIDailySubTaskPopup)spendCoins.GetSpecialEventPopup();
             Assert.True(Tap(claim, "Claim"));
             GameStart.RunUntil(() => false, 30);
-            Assert.Equal(coins - 50 + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             // The claimed task and its window are gone: nothing is left to claim again.
             Assert.DoesNotContain(daily.RuntimeActiveTasks, x => ReferenceEquals(x, spendCoins));
             Assert.True(claim == null);
@@ -408,9 +426,11 @@ namespace Game.Tests
             Assert.Equal(40, part.Scores);
             Assert.Equal(10, part.IndividualScore);
 
-            // The chest's popup shows the team's progress towards its goal of 100.
+            // The chest's popup shows the team's progress towards its goal of 100. The player first closes the windows in front
+            // of the map (the level's reward, the team window, the popups that came after the level).
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
+            Assert.True(CloseFrontWindowsUntil(() => UI.IsEmptyQuenue() && UI.GetLastWindow().nameId == "GameUI", 600));
             Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("TeamsChestPopupteam_chest"), "the team chest popup did not open");
             var bar = UI.GetWindow<UITeamsChestTournamentPopup>("TeamsChestPopupteam_chest").progressBar.GetComponentInChildren<UnityEngine.UI.Slider>(true);

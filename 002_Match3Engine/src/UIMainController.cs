@@ -264,12 +264,47 @@ public class UIMainController : MonoSingleton<UIMainController>
 	}
 
 	/// <summary>
-	/// The window in front among those still shown; null when none is.
+	/// The window in front among those still shown; null when none is. A window inside a popup (a
+	/// daily task's row) is a part of it and closes with it, so it is not one in front.
 	/// </summary>
 	public UIBaseWindow GetLastWindow()
 	{
 		_activeWindows.RemoveAll(x => x == null);
-		return _activeWindows.Count > 0 ? _activeWindows[_activeWindows.Count - 1] : null;
+		UIBaseWindow front = null;
+		for (int i = 0; i < _activeWindows.Count; i++)
+		{
+			UIBaseWindow window = _activeWindows[i];
+			if (window.transform.parent.GetComponentInParent<UIPopupWindow>(true) == null && (front == null || IsDrawnOver(window.transform, front.transform)))
+			{
+				front = window;
+			}
+		}
+		return front;
+	}
+
+	/// <summary>
+	/// True when a is drawn over b: later in the hierarchy, where a window's content (the windows
+	/// placed inside it) is drawn after it and before the windows that follow it.
+	/// </summary>
+	private static bool IsDrawnOver(Transform a, Transform b)
+	{
+		if (b.IsChildOf(a))
+		{
+			return false;
+		}
+		if (a.IsChildOf(b))
+		{
+			return true;
+		}
+		while (a.parent != null && !b.IsChildOf(a.parent))
+		{
+			a = a.parent;
+		}
+		while (b.parent != a.parent)
+		{
+			b = b.parent;
+		}
+		return a.GetSiblingIndex() > b.GetSiblingIndex();
 	}
 
 	/// <summary>
