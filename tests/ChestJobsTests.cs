@@ -33,7 +33,7 @@ namespace Game.Tests
             // level's reward, the popups that came after the level): the chest's button opens it and its reward comes.
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
-            Assert.True(CloseFrontWindowsUntil(() => UI.IsEmptyQuenue() && UI.GetLastWindow().nameId == "GameUI", 600));
+            CloseTheWindowsOverTheMap();
             Assert.True(UnityEngine.EventSystems.StandIn.Pointer.Click(notice.gameObject));
             Assert.True(EventsJobsTests.BackUntilOpen("ChestEventPopupchest"), "the chest popup did not open");
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);

@@ -409,7 +409,7 @@ namespace Game.Tests
         // button does this), then Continue.
         internal static void WinALevel()
         {
-            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow() == GameUI, 600));
+            CloseTheWindowsOverTheMap();
             SettingsJobsTests.StartLevelInATestBuild();
             SettingsJobsTests.Press<FinishLevelButton>();
             // The level's end shows the piggy bank's part once the bank has started, and goes on once it has closed.

@@ -430,7 +430,7 @@ namespace Game.Tests
             // of the map (the level's reward, the team window, the popups that came after the level).
             var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
-            Assert.True(CloseFrontWindowsUntil(() => UI.IsEmptyQuenue() && UI.GetLastWindow().nameId == "GameUI", 600));
+            CloseTheWindowsOverTheMap();
             Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("TeamsChestPopupteam_chest"), "the team chest popup did not open");
             var bar = UI.GetWindow<UITeamsChestTournamentPopup>("TeamsChestPopupteam_chest").progressBar.GetComponentInChildren<UnityEngine.UI.Slider>(true);

@@ -84,6 +84,12 @@ namespace Game.Tests
             }, frames);
         }
 
+        /// <summary>The player closes the windows in front of the map with Back until the map's window is in front and none waits in the queue.</summary>
+        internal static void CloseTheWindowsOverTheMap()
+        {
+            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow().nameId == "GameUI", 600));
+        }
+
         /// <summary>The player taps the window's one button that shows this text; true when its click handler ran.</summary>
         internal static bool Tap(Component window, string label)
         {
