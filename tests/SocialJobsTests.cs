@@ -290,6 +290,10 @@ namespace Game.Tests
             Assert.True(Tap(settings, "Change your name"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserInput"), 300));
             UIUserInputWindow profile = UI.GetWindow<UIUserInputWindow>("UserInput");
+            // The profile's field shows its placeholder while empty, hidden once a name is there.
+            TMP_Text profileHint = profile.placeHolderElement;
+            Assert.True(profile.inputField.placeholder == profileHint && profileHint.transform.IsChildOf(profile.inputField.transform));
+            Assert.Equal(("", "Enter text", true), (profile.inputField.text, profileHint.text, profileHint.enabled));
             Assert.True(Tap(profile, "Your name"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserNameInput"), 300));
             UIUserNameInputPopup nameInput = UI.GetWindow<UIUserNameInputPopup>("UserNameInput");
@@ -313,6 +317,7 @@ namespace Game.Tests
             nameInput.inputField.text = "Zookeeper";
             Assert.True(Tap(nameInput, "OK"));
             Assert.Equal("Zookeeper", profile.inputField.text);
+            Assert.False(profileHint.enabled);
 
             // An avatar from the window's list, then the profile's submit button.
             UIAvatar third = profile.avatarContainer.GetComponentsInChildren<UIAvatar>().Single(a => a.Id == 2);
@@ -320,6 +325,10 @@ namespace Game.Tests
             Assert.True(Tap(profile, "OK"));
             Assert.Equal("Zookeeper", GameController.Instance.GetUserInput("name"));
             Assert.Equal("2", GameController.Instance.GetUserInput("aid"));
+            Assert.True(Tap(settings, "Change your name"));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("UserInput"), 300));
+            Assert.Equal(("Zookeeper", false), (profile.inputField.text, profileHint.enabled));
+            Assert.True(Tap(profile, "OK"));
 
             // The settings show the player's id; its button copies it and says so for a while.
             string id = GameServer.Instance.GetActualId;
