@@ -57,6 +57,29 @@ namespace Game.Tests
             Assert.True(Pointer.Click(UnityEngine.Object.FindObjectOfType<T>().gameObject));
         }
 
+        // Settings' language button (showing the current code), then the language at this index; the languages offered.
+        static string[] SwitchLanguage(UISettingsWindow settings, string code, int index)
+        {
+            Assert.True(Tap(settings, code));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LanguageWindow"), 300));
+            UILanguageButton[] languages = UI.GetWindow<UILanguageWindow>("LanguageWindow").GetComponentsInChildren<UILanguageButton>();
+            Assert.True(Pointer.Click(languages[index].button.gameObject));
+            Assert.False(GameStart.WindowOpen("LanguageWindow"));
+            return languages.Select(b => b.text.text).ToArray();
+        }
+
+        // Settings' share button (with this label) opens the share window in place of the settings; its texts, read
+        // before Back closes it and the settings are opened again.
+        static string ShareTexts(UISettingsWindow settings, string label)
+        {
+            Assert.True(Tap(settings, label));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("ZooShareWindow"), 300));
+            string texts = string.Join(" | ", UI.GetWindow("ZooShareWindow").GetComponentsInChildren<TMP_Text>().Select(t => t.text));
+            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("ZooShareWindow") == "Closed", 300));
+            OpenSettings();
+            return texts;
+        }
+
         [Fact]
         public void Settings_MusicSoundLanguageAndNotificationsAreSwitchedAndKeptForTheNextStart()
         {
@@ -71,13 +94,14 @@ namespace Game.Tests
             Assert.False(AudioManager.Instance.gameMusic.enabled);
             Assert.False(AudioManager.Instance.uiAudioSource.enabled);
 
-            Assert.True(Tap(settings, "EN"));
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LanguageWindow"), 300));
-            UILanguageButton[] languages = UI.GetWindow<UILanguageWindow>("LanguageWindow").GetComponentsInChildren<UILanguageButton>();
-            Assert.Equal(new[] { "English", "Deutsch" }, languages.Select(b => b.text.text));
-            Assert.True(Pointer.Click(languages[1].button.gameObject));
-            Assert.False(GameStart.WindowOpen("LanguageWindow"));
+            // The share window, opened and closed before each switch, shows the new language when opened again.
+            Assert.Equal("Share your zoo | Take a photo | Share", ShareTexts(settings, "Share"));
+            Assert.Equal(new[] { "English", "Deutsch" }, SwitchLanguage(settings, "EN", 1));
             Assert.Contains(settings.GetComponentsInChildren<TMP_Text>(), t => t.text == "Benachrichtigungen an");
+            Assert.Equal("Teile deinen Zoo | Foto machen | Teilen", ShareTexts(settings, "Teilen"));
+            SwitchLanguage(settings, "DE", 0);
+            Assert.Equal("Share your zoo | Take a photo | Share", ShareTexts(settings, "Share"));
+            SwitchLanguage(settings, "EN", 1);
             GameStart.Pause();
             NoTextKey(); // the settings, the map's timers, the reminders scheduled on pause
             Host.Pause(false);

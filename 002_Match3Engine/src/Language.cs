@@ -161,7 +161,7 @@ public static class Language
 		PlayerPrefs.SetString(LANGUAGE_KEY, code.ToString());
 		PlayerPrefs.Save();
 		TextStyleAtlassesSettings.TryLoadAtlasses(code);
-		MonoBehaviour[] behaviours = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>();
+		MonoBehaviour[] behaviours = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true);
 		for (int i = 0; i < behaviours.Length; i++)
 		{
 			ILocalize localize = behaviours[i] as ILocalize;
