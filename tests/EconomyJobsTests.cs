@@ -285,9 +285,9 @@ namespace Game.Tests
             WinALevel();
             Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowOpen("SpecialOfferPopupcoins_offer"), 1200));
             var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopupcoins_offer");
-            // Back went to the window drawn in front: level 2's reward (a RewardPopup at the root, over the popups inside the
-            // map's window, where the offer's is) was closed first; the offer is in front now.
-            Assert.False(GameStart.WindowOpen("RewardPopup"));
+            // Back went to the window drawn in front: the conditional chest's reward that level 2 brings (at the root, over the
+            // popups inside the map's window, where the offer's is) was closed first; the offer is in front now.
+            Assert.False(GameStart.WindowOpen("ConditionalChestRewardPopup"));
             Assert.Same(popup, UIMainController.Instance.GetLastWindow());
             GameStart.RunUntil(() => false, 60);
             var texts = popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.text).ToList();
@@ -370,14 +370,9 @@ namespace Game.Tests
             Assert.Equal(balance, piggy.Balance);
             Assert.True(Pointer.Click(popup.transform.Find("CloseButton").gameObject));
 
-            // The next level's coins fill it up to its 60: full, it shows itself on the map, inside the map's window, under the
-            // level's reward (a RewardPopup at the root). Back closes the reward in front first; the bank stays, in front then.
+            // The next level's coins fill it up to its 60: full, it shows itself on the map, inside the map's window, in front.
             WinALevel();
-            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank"), 1200));
-            Assert.True(GameStart.WindowOpen("RewardPopup"));
-            Assert.True(CloseFrontWindowsUntil(() => GameStart.WindowState("RewardPopup") == "Closed", 600));
-            Assert.True(GameStart.WindowOpen("PiggyBankPopuppiggy_bank"));
-            Assert.Same(popup, UIMainController.Instance.GetLastWindow());
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PiggyBankPopuppiggy_bank") && UIMainController.Instance.GetLastWindow() == popup, 1200));
             Assert.Equal(60, piggy.Balance);
             Assert.Equal("60", popup.coinsText.text);
 

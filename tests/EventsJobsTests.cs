@@ -264,13 +264,16 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => day.Id == "day_1", 300));
             var collect = (CollectEventItem)events.GetByKey("collect_1");
 
-            // The won level's star counts for the collect event, which reaches its first stage: its reward comes.
+            // The won level's star counts for the collect event, which reaches its first stage: its reward comes. Back
+            // closes it as its Collect does: it pays its 50 coins and the stage is received.
+            int coins = 0;
             WinTheFirstLevel(() =>
             {
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("RewardPopup"), 300), "the collect event's stage reward did not come");
                 Assert.Equal(1, collect.Progress);
-                int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-                CollectReward();
+                coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+                PressBack();
+                Assert.True(GameStart.RunUntil(() => GameStart.WindowState("RewardPopup") == "Closed", 120));
                 Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             });
             Assert.True(collect.GetPart<RewardPart>().IsReceived(0));
@@ -287,6 +290,15 @@ namespace Game.Tests
             Assert.True(BackUntilOpen("TournamentPopuptournament"), "the tournament popup did not open");
             var standings = UI.GetWindow<UITournamentPopup>("TournamentPopuptournament").usersContainer;
             Assert.True(GameStart.RunUntil(() => standings.SelfPosition == 1, 300), "the player is not in the standings");
+
+            // The next won level does not offer the received stage again: back on the map, Back pays only the conditional
+            // chest's reward (40 coins, see ChestJobsTests) that this level brings, not the stage's 50 again.
+            EconomyJobsTests.WinALevel();
+            GameStart.RunUntil(() => false, 60);
+            Assert.False(GameStart.WindowOpen("RewardPopup"), "the received stage's reward came again");
+            coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            CloseTheWindowsOverTheMap();
+            Assert.Equal(coins + 40, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         }
 
         [Fact]

@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// A window opened with a callback that learns how it was closed. CloseWindow(parameters) hands
-/// the callback over once and forgets it; a plain CloseWindow closes without calling it.
+/// the callback over once and forgets it; a plain CloseWindow calls it only where the window's own
+/// CloseWindow does.
 /// </summary>
 public class UIPopupWindow : UIBaseWindow
 {
@@ -34,13 +35,17 @@ public class UIPopupWindow : UIBaseWindow
 	}
 
 	/// <summary>
-	/// Closes the window, then calls the callback of this opening with the parameters.
+	/// Closes the window, then calls the callback of this opening once: with the parameters the
+	/// window's own CloseWindow hands it (a reward popup's Accepted), else with these. A callback
+	/// set while closing (the window opened again) is kept.
 	/// </summary>
 	public void CloseWindow(PopupCallbackParameters parameters)
 	{
-		Action<PopupCallbackParameters> callback = _callback;
-		_callback = null;
+		Action<PopupCallbackParameters> callback = _callback, handedOver = p => parameters = p;
+		_callback = handedOver;
 		CloseWindow();
+		if (_callback == handedOver)
+			_callback = null;
 		EventHelper.SafeCall(callback, parameters);
 	}
 
