@@ -45,7 +45,9 @@ public class UIPopupWindow : UIBaseWindow
 		_callback = handedOver;
 		CloseWindow();
 		if (_callback == handedOver)
+		{
 			_callback = null;
+		}
 		EventHelper.SafeCall(callback, parameters);
 	}
 
