@@ -131,7 +131,7 @@ public class UIMainController : MonoSingleton<UIMainController>
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			UIBaseWindow window = GetLastWindow();
+			UIBaseWindow window = GetLastWindow(true);
 			if (window != null)
 			{
 				window.TryCloseWindowByEscapeButton();
@@ -265,16 +265,17 @@ public class UIMainController : MonoSingleton<UIMainController>
 
 	/// <summary>
 	/// The window in front among those still shown; null when none is. A window inside a popup (a
-	/// daily task's row) is a part of it and closes with it, so it is not one in front.
+	/// daily task's row) is a part of it and closes with it, so it is not one in front. Under the
+	/// guide: a tutorial's guide is passed over, as Back goes to the window it guides.
 	/// </summary>
-	public UIBaseWindow GetLastWindow()
+	public UIBaseWindow GetLastWindow(bool underTheGuide = false)
 	{
 		_activeWindows.RemoveAll(x => x == null);
 		UIBaseWindow front = null;
 		for (int i = 0; i < _activeWindows.Count; i++)
 		{
 			UIBaseWindow window = _activeWindows[i];
-			if (window.transform.parent.GetComponentInParent<UIPopupWindow>(true) == null && (front == null || IsDrawnOver(window.transform, front.transform)))
+			if (!(underTheGuide && window is UIGameFUEWindow) && window.transform.parent.GetComponentInParent<UIPopupWindow>(true) == null && (front == null || IsDrawnOver(window.transform, front.transform)))
 			{
 				front = window;
 			}
