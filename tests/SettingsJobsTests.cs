@@ -139,19 +139,29 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
             Assert.DoesNotContain(errors, e => e.StartsWith("asset is null")); // the AB test controller its start reads
 
-            cheats.currencyText.text = "Coins";
-            cheats.currencyInput.text = "777";
+            // The panel's children: a tap on a drop-down's caption opens it, a tap on an option picks it, and its fields take typing.
+            void Type(string field, string text) => cheats.transform.Find(field).GetComponent<TMP_InputField>().text = text;
+            Assert.True(Tap(cheats, "Set currency")); // nothing picked: nothing set
+            Assert.Equal(300, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(Tap(cheats, "CurrencyType") && Tap(cheats, "Coins"));
+            Type("TestCurrencyInput", "4321");
+            Assert.Equal("Enter text", cheats.currencyInput.placeholder.GetComponent<TMP_Text>().text);
             Assert.True(Tap(cheats, "Set currency"));
-            Assert.Equal(777, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
-            Assert.Equal(new[] { "0", "777" }, UI.GetWindow("GameUI").GetComponentsInChildren<UICurrencyItem>().Select(c => c.text.text).Take(2)); // the map's stars and coins
+            Assert.Equal(4321, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.True(Tap(cheats, "Coins") && Tap(cheats, "Stars"));
+            Type("TestCurrencyInput", "17");
+            Assert.True(Tap(cheats, "Set currency"));
+            Assert.Equal(new[] { "17", "4321" }, UI.GetWindow("GameUI").GetComponentsInChildren<UICurrencyItem>().Select(c => c.text.text).Take(2)); // the map's stars and coins
 
-            cheats.timeInput.text = "3600";
+            Type("TestTimeInput", "900");
             Assert.True(Tap(cheats, "Unlimited lives"));
             Assert.True(GameController.Instance.IsInfiniteLives);
+            Assert.InRange(GameController.Instance.GetInfinityLivesTimeLeft(), 890, 900);
 
-            cheats.match3TypeText.text = "Default";
-            cheats.match3KeyText.text = "";
-            cheats.match3LevelInput.text = "3";
+            Type("TestMatch3LevelInput", "3");
+            Assert.True(Tap(cheats, "Set level")); // nothing picked: no level set
+            Assert.Equal(1, GameController.Instance.GetMatch3Level());
+            Assert.True(Tap(cheats, "Match3Type") && Tap(cheats, "Default") && Tap(cheats, "Match3Key") && Tap(cheats, "")); // the default key: blank
             Assert.True(Tap(cheats, "Set level"));
             Assert.Equal(3, GameController.Instance.GetMatch3Level());
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TasksForLevel"), 300));
@@ -401,10 +411,13 @@ namespace Game.Tests
             Assert.True(Tap(OpenSettings(), "Test menu"));
             TestPopup cheats = UI.GetWindow<TestPopup>("TestPopup");
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
-            Assert.True(Pointer.Click(cheats.PerfToggle.gameObject));
+            GameObject perf = cheats.GetComponentsInChildren<Toggle>().Single(t => t.GetComponent<TMP_Text>()?.text == "Performance monitor").gameObject;
+            Assert.True(Pointer.Click(perf));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("PerformanceMonitor"), 300));
             GameStart.RunUntil(() => false, 60);
             Assert.Equal("60", UI.GetWindow<UIPerformanceMonitorWindow>("PerformanceMonitor").fpsText.text);
+            Assert.True(Pointer.Click(perf));
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("PerformanceMonitor") == "Closed", 300));
             Assert.True(Pointer.Click(cheats.transform.Find("TestClose").gameObject));
 
             // The settings' level menu (a panel of the window's prefab): level 4 is set and offered.
