@@ -409,7 +409,12 @@ namespace Game.Tests
 
             // The settings' level menu (a panel of the window's prefab): level 4 is set and offered.
             var menu = OpenSettings().GetComponentsInChildren<UIChangeLevelMenu>().Single();
+            // Its field (text and placeholder) and drop-downs are its children; the drop-downs show the first type and key Start gives.
+            TMP_Text hint = menu.match3LevelInput.placeholder as TMP_Text, type = menu.match3TypeDropdown.captionText, key = menu.match3TypeKeyDropdown.captionText;
+            Assert.Equal(new[] { menu.match3LevelInput.textComponent, hint, type, key }, new[] { "LevelInput/LevelText", "LevelInput/LevelHint", "TypeDropdown/TypeCaption", "KeyDropdown/KeyCaption" }.Select(p => menu.transform.Find(p)?.GetComponent<TMP_Text>()));
+            Assert.Equal(("Enter text", "Default", ""), (hint.text, type.text, key.text));
             menu.match3LevelInput.text = "4";
+            Assert.Equal(("4", false), (menu.match3LevelInput.textComponent.text, hint.enabled));
             Transform setLevel = menu.transform.Find("SetLevelButton");
             Assert.Equal("Set level", setLevel.GetComponent<TMP_Text>().text);
             Assert.True(Pointer.Click(setLevel.gameObject));
