@@ -387,8 +387,8 @@ namespace Game.Tests
             Assert.True(Tap(UI.GetWindow("Settings"), "Test menu"));
             var cheats = UI.GetWindow<TestPopup>("TestPopup");
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("TestPopup"), 300));
-            cheats.currencyText.text = type.ToString();
-            cheats.currencyInput.text = amount.ToString();
+            Assert.True(Pointer.Click(cheats.transform.Find("TestCurrencyCaption").gameObject) && Tap(cheats.transform.Find("TestCurrencyDropDown"), type.ToString()));
+            cheats.transform.Find("TestCurrencyInput").GetComponent<TMPro.TMP_InputField>().text = amount.ToString();
             Assert.True(Tap(cheats, "Set currency"));
             Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow().nameId == "GameUI", 600));
         }
