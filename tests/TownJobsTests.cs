@@ -491,6 +491,10 @@ namespace Game.Tests
             Assert.True(GameStart.RunUntil(() => GameStart.MapUp() && GameStart.WindowOpen("GameFUE"), 1800));
             var fue = UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectStartMatch3>();
             Assert.True(CameraController.Instance.IsFreezed);
+            // Back goes past the tutorial to the windows under it: the popups queued on the map close in
+            // turn, then the map offers to quit; No leaves the tutorial at its stage.
+            for (int back = 0; back < 6 && !GameStart.RunUntil(() => GameStart.WindowOpen("QuitGamePopup"), 120); back++) PressBack();
+            Assert.True(GameStart.WindowOpen("QuitGamePopup") && Tap(UI.GetWindow("QuitGamePopup"), "No"));
             PressStartMatch3Stages(fue);
             Assert.True(GameStart.RunUntil(() => Match3Engine.FieldCamera.HasInstance && Match3Engine.FieldCamera.Instance.IsFieldShown, 1200));
             Assert.Equal(2, Match3Engine.LevelLoadController.CurrentLevel);
@@ -501,6 +505,15 @@ namespace Game.Tests
             Assert.NotNull(Match3Engine.FUEController.fueInProgress);
             Assert.True(Pointer.Click(UI.GetWindow<UIMatch3FUEWindow>("Match3FUE").mask.gameObject));
             Assert.True(GameStart.RunUntil(() => Match3Engine.FUEController.fueInProgress == null, 300));
+
+            // Level 2 finished, the tutorial followed to its end: Back closes the next level's goals window again.
+            SettingsJobsTests.Press<FinishLevelButton>();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LevelComplete"), 1800));
+            Match3JobsTests.ContinueToTheMap();
+            Assert.True(TapOnTheMap("Match3Button"));
+            Assert.True(EventsJobsTests.BackUntilOpen("TasksForLevel"));
+            PressBack();
+            Assert.True(GameStart.RunUntil(() => GameStart.WindowState("TasksForLevel") == "Closed", 300));
 
             // The next launch goes to the map without the map's tutorial, the level's kept as done.
             Relaunch();
