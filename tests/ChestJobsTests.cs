@@ -57,7 +57,7 @@ namespace Game.Tests
 
             // A second level won (level 2): the condition holds, its popup opens by itself and the chest pays.
             // The player first closes what is still open: the shut chest's popup and the first chest's reward.
-            Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow().nameId == "GameUI", 600));
+            Assert.True(CloseFrontWindowsUntil(() => UI.GetLastWindow(true).nameId == "GameUI", 600));
             Match3JobsTests.WinTheNextLevel();
             Assert.True(condition.CanGetReward);
             Assert.True(EventsJobsTests.BackUntilOpen("ConditionalChestPopupconditional_chest"), "the conditional chest popup did not open");

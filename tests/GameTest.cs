@@ -70,7 +70,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The player closes the windows in front of the map with Back, one by one as each has opened, until done holds
-        /// (at 60 frames a second, for at most the given frames).
+        /// (at 60 frames a second, for at most the given frames). Back goes to the window under a tutorial's guide: the
+        /// guide stays, over the map's window, for the player to follow by its buttons.
         /// </summary>
         internal static bool CloseFrontWindowsUntil(Func<bool> done, int frames)
         {
@@ -78,16 +79,16 @@ namespace Game.Tests
             {
                 Input.StandIn.SetKey(KeyCode.Escape, false);
                 if (done()) return true;
-                UIBaseWindow front = UIMainController.Instance.GetLastWindow();
+                UIBaseWindow front = UIMainController.Instance.GetLastWindow(true);
                 if (front != null && front.nameId != "GameUI" && front.IsWindowCompletelyOpen()) Input.StandIn.SetKey(KeyCode.Escape, true);
                 return false;
             }, frames);
         }
 
-        /// <summary>The player closes the windows in front of the map with Back until the map's window is in front and none waits in the queue.</summary>
+        /// <summary>The player closes the windows in front of the map with Back until the map's window is in front (or under a tutorial's guide) and none waits in the queue.</summary>
         internal static void CloseTheWindowsOverTheMap()
         {
-            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow().nameId == "GameUI", 600));
+            Assert.True(CloseFrontWindowsUntil(() => UIMainController.Instance.IsEmptyQuenue() && UIMainController.Instance.GetLastWindow(true).nameId == "GameUI", 600));
         }
 
         /// <summary>The player taps the window's one button that shows this text; true when its click handler ran.</summary>

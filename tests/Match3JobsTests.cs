@@ -337,9 +337,16 @@ namespace Game.Tests
             PlayFromTheMap(() => { if (level == 1) Assert.True(TapOnTheMap("Match3Button")); else SettingsJobsTests.OpenLevelInATestBuild(level); }, "Level " + level, inWindow, moves);
         }
 
-        // The map's play button, the level's goals window (the popups queued ahead of it closed with Back), its Play.
+        // The map's play button, the level's goals window (the popups queued ahead of it closed with Back), its Play; while
+        // the map's tutorial shows (level 2), its stages do the same.
         internal static void PlayTheNextLevel()
         {
+            var fue = GameStart.WindowOpen("GameFUE") ? UI.GetWindow("GameFUE").GetComponentInChildren<UIFUEObjectStartMatch3>() : null;
+            if (fue != null)
+            {
+                TownJobsTests.PressStartMatch3Stages(fue);
+                return;
+            }
             Assert.True(TapOnTheMap("Match3Button"));
             Assert.True(EventsJobsTests.BackUntilOpen("TasksForLevel"));
             Assert.True(Tap(UI.GetWindow("TasksForLevel"), "Play"));

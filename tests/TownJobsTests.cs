@@ -284,16 +284,8 @@ namespace Game.Tests
             StartToMap(online: true);
 
             // The gate's task done (its scene's lions reward: 5 coins), its closing scene shows the
-            // shop tutorial; Back closes it before its first step, and the next launch shows it
-            // again, which the player follows.
-            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, () =>
-            {
-                Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("GameFUE"), 300));
-                PressBack();
-                Assert.True(GameStart.RunUntil(() => GameStart.WindowState("GameFUE") == "Closed" && !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, 300));
-                Relaunch();
-                ShopTutorial();
-            });
+            // shop tutorial, which the player follows.
+            DoTask("q_gate", "AreaRewardPopup", TakeAreaReward, ShopTutorial);
             var shop = global::Shop.ShopController.Instance;
             Building fountain = GameController.Instance.Locations.GetBuildingByName("fountain");
             Assert.Equal(305, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
