@@ -273,6 +273,10 @@ namespace Game.Tests
                 // does not come back.
                 if (step == 1)
                 {
+                    // The tutorial followed, the journal opened from the map closes by Back.
+                    Assert.Equal("1 / 3", TrainingView().currentProgress.text);
+                    PressBack();
+                    Assert.True(GameStart.RunUntil(() => GameStart.WindowState("Journal") == "Closed", 300), GameStart.WindowState("Journal"));
                     Relaunch();
                     GameStart.RunUntil(() => false, 120);
                     Assert.False(GameStart.WindowOpen("GameFUE"));

@@ -724,6 +724,7 @@ public class UIFUEObjectOpenTraining : UIFUEObject
             _journalWindow.TabGroup.OpenTab("Quests");
         }, 0.12f, false);
         _fueWindow.CloseWindow();
+        _journalWindow.PreventWindowEscape(false);
         // Progress below its target plays the item's action. A finished upgrade plays the cutscene
         // instead.
         var isInProgress = item.upgrade.upgrade.currentProgress < item.upgrade.upgrade.progress;
