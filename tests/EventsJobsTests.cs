@@ -406,12 +406,41 @@ namespace Game.Tests
             Assert.Equal(1, StorageController.Instance.Progress.cups.Single().rewardsReceived);
         }
 
+        // A team event's notice tapped: the popup for players who cannot take part opens in front; its text.
+        static string TheNotJoinedPopupsText(UIEventNotificationController notices, EventItem item)
+        {
+            Assert.True(notices.TryGetNotification(item, out UIEventNotification notice));
+            Assert.True(Pointer.Click(notice.gameObject));
+            Assert.True(GameStart.RunUntil(() => UI.GetLastWindow(true).nameId == "TeamTournamentStartPopup" && GameStart.WindowOpen("TeamTournamentStartPopup"), 300), "not in front: " + GameStart.WindowState("TeamTournamentStartPopup"));
+            return UI.GetWindow("TeamTournamentStartPopup").GetComponentInChildren<TMP_Text>().text;
+        }
+
         [Fact]
         public void Teams_AWonLevelRaisesTheTeamChestAndTheTeamTournamentByTheTeamsScores()
         {
             StartToMap(online: true);
             var chest = (TeamChestTournamentEventItem)GameController.Instance.EventController.GetByKey("team_chest");
+            var tournament = GameController.Instance.EventController.GetByKey("team_tournament");
             TeamsController teams = GameController.Instance.TeamsController;
+            var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
+            // With no team yet, the chest's notice and the tournament's open the popup that asks the player to join a team
+            // (in German too), with no exception; its close button closes it, and Back too.
+            var thrown = Logged(LogType.Exception);
+            CloseTheWindowsOverTheMap();
+            Assert.Equal("Join a team to take part in the team events!", TheNotJoinedPopupsText(notices, chest));
+            Assert.True(Pointer.Click(UI.GetWindow("TeamTournamentStartPopup").transform.Find("TeamTournamentStartClose").gameObject));
+            Assert.True(GameStart.RunUntil(() => UI.GetLastWindow(true).nameId == "GameUI", 300), "the close button did not close it");
+            Assert.Equal("Join a team to take part in the team events!", TheNotJoinedPopupsText(notices, tournament));
+            PressBack();
+            Assert.True(GameStart.RunUntil(() => UI.GetLastWindow(true).nameId == "GameUI", 300), "Back did not close it");
+            SettingsJobsTests.SwitchLanguage(SettingsJobsTests.OpenSettings(), "EN", 1);
+            CloseTheWindowsOverTheMap();
+            Assert.Equal("Tritt einem Team bei, um bei den Team-Events mitzumachen!", TheNotJoinedPopupsText(notices, chest));
+            CloseTheWindowsOverTheMap();
+            SettingsJobsTests.SwitchLanguage(SettingsJobsTests.OpenSettings(), "DE", 0);
+            CloseTheWindowsOverTheMap();
+            Assert.Empty(thrown);
+
             // The player joins the Lions from the team window, whose Ann has put 30 points in the chest.
             JoinTheLions();
             Assert.True(GameStart.RunUntil(() => teams.CurrentTeam != null, 300), "not in a team after joining");
@@ -440,7 +469,6 @@ namespace Game.Tests
 
             // The chest's popup shows the team's progress towards its goal of 100. The player first closes the windows in front
             // of the map (the level's reward, the team window, the popups that came after the level).
-            var notices = UI.GetWindow<UIGameWindow>("GameUI").eventNotificationController;
             Assert.True(notices.TryGetNotification(chest, out UIEventNotification notice));
             CloseTheWindowsOverTheMap();
             Assert.True(Pointer.Click(notice.gameObject));
@@ -451,7 +479,6 @@ namespace Game.Tests
 
             // The team tournament's standings rank the teams by their members' points: the Lions with 40.
             Assert.True(Pointer.Click(UI.GetWindow("TeamsChestPopupteam_chest").transform.Find("TeamsChestClose").gameObject));
-            var tournament = GameController.Instance.EventController.GetByKey("team_tournament");
             Assert.True(notices.TryGetNotification(tournament, out notice));
             Assert.True(Pointer.Click(notice.gameObject));
             Assert.True(BackUntilOpen("TeamTournamentPopupteam_tournament"), "the team tournament popup did not open");

@@ -20,7 +20,7 @@ namespace Game.Tests
     {
         static UIMainController UI => UIMainController.Instance;
 
-        static UISettingsWindow OpenSettings()
+        internal static UISettingsWindow OpenSettings()
         {
             Assert.True(TapOnTheMap("SettingsButton"));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("Settings"), 300));
@@ -58,7 +58,7 @@ namespace Game.Tests
         }
 
         // Settings' language button (showing the current code), then the language at this index; the languages offered.
-        static string[] SwitchLanguage(UISettingsWindow settings, string code, int index)
+        internal static string[] SwitchLanguage(UISettingsWindow settings, string code, int index)
         {
             Assert.True(Tap(settings, code));
             Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LanguageWindow"), 300));
