@@ -66,6 +66,9 @@ namespace Game.Tests
             update = UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup");
             Assert.Equal("This version is no longer supported. Please update the game to keep playing.", update.updateText.text);
             Assert.Equal(new[] { "Update", "Exit" }, update.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.GetComponent<TMPro.TMP_Text>().text));
+            // Back does not get past it: the popup stays in front.
+            PressBack();
+            Assert.False(GameStart.RunUntil(() => UIMainController.Instance.GetLastWindow().nameId != "UpdatePopup", 60));
             Assert.True(Tap(update, "Update"));
             Assert.Equal("https://play.google.com/store/apps/details?id=com.braredex.zoo", Host.LastOpenedUrl);
             Assert.False(Host.QuitRequested);

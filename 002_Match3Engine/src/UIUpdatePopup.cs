@@ -16,6 +16,7 @@ public class UIUpdatePopup : UIPopupWindow
     public override void OpenWindow()
     {
         base.OpenWindow();
+        PreventWindowEscape(updateType == UpdateType.HardUpdate);
         // Any other value leaves the buttons and text as the prefab has them.
         switch (updateType)
         {
