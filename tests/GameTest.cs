@@ -121,8 +121,9 @@ namespace Game.Tests
         /// game's process-wide state as at launch, the scenes registered, then GameStart.RunToMap until
         /// the town map is up. Online: a new game server stand-in on a free port (Server) with the
         /// settings pointed at it; offline: the settings point at a free port where nothing answers.
+        /// beforeStart is how the device differs (a slow request, say), set on the blank engine.
         /// </summary>
-        protected static void StartToMap(bool online = false)
+        protected static void StartToMap(bool online = false, Action beforeStart = null)
         {
             Host.Reset();
             StopServer();
@@ -137,6 +138,7 @@ namespace Game.Tests
             LocalServerFixture.PointAt("http://127.0.0.1:" + port + "/");
 
             GameStart.Register();
+            beforeStart?.Invoke();
             string waitingFor = GameStart.RunToMap(3000);
             Assert.True(waitingFor == null, "the start stopped before the map, waiting for " + waitingFor);
         }
@@ -193,7 +195,7 @@ namespace Game.Tests
             foreach (string e in new[] { "OnWindowAdded", "OnWindowRemoved", "OnWindowOpened", "OnWindowClosed" })
                 typeof(UIMainController).GetField(e, any).SetValue(null, null);
             typeof(Language).GetField("_currentLanguage", any).SetValue(null, null);
-            foreach (string f in new[] { "_sheets", "_missingSheets" })
+            foreach (string f in new[] { "_sheets", "_sheetsRead" })
                 ((System.Collections.IDictionary)typeof(Language).GetField(f, any).GetValue(null)).Clear();
             typeof(Assets.Scripts.Core.EventSystem.EventManager).GetField("m_Instance", any).SetValue(null, null);
             typeof(LogSystem.LogManager).GetField("_instance", any).SetValue(null, null);

@@ -23,7 +23,13 @@ namespace Game.Tests
         [Fact]
         public void Levels1And2_SwipesMatchAndCascade_AWinReturnsToTheMapALevelOn()
         {
-            StartLevelFromTheMap();
+            // A busy device: the texts' bundle comes in a few frames after the settings bundle has loaded and relabelled
+            // the screen. The goals window still reads the bundle's texts: its title and its Play.
+            int framesSinceSettings = 0;
+            StartToMap(online: true, beforeStart: () => UnityEngine.Networking.StandIn.Requests.Hold("settings_text",
+                () => AssetBundlesLoader.Instance.IsAssetBundleLoaded("settings") && ++framesSinceSettings > 2));
+            Assert.True(framesSinceSettings > 2);
+            PlayFromTheMap(() => Assert.True(TapOnTheMap("Match3Button")), "Level 1");
             var goal = ((CollectLevelLogic)SessionAssistant.logic).TaskList.Single();
             Assert.Equal(0, goal.TargetId);
 

@@ -6,8 +6,8 @@ using UnityEngine;
 /// Localised texts. Texts live in sheets (LanguageAsset "&lt;LANG&gt;_&lt;sheet&gt;"), read through
 /// ResourceManager.GetLanguageFileAsset: the predefined sheet from Resources/Languages, the others
 /// from the "settings_text" bundle once it is loaded (Resources/Languages before that). A sheet is
-/// read on first use and kept until the language changes. The chosen language is kept in
-/// PlayerPrefs; without one the device language is used when it is offered.
+/// read on first use and kept until the language changes or the text bundle comes in. The chosen
+/// language is kept in PlayerPrefs; without one the device language is used when it is offered.
 /// </summary>
 public static class Language
 {
@@ -22,10 +22,11 @@ public static class Language
 	private static readonly Dictionary<string, Dictionary<string, string>> _sheets = new Dictionary<string, Dictionary<string, string>>();
 
 	/// <summary>
-	/// Sheets that could not be read, with whether the text bundle was loaded then; such a sheet is
-	/// looked for again only once the bundle's state has changed.
+	/// Sheets looked for, found or not, with whether the text bundle was loaded then; a sheet is
+	/// looked for again once the bundle's state has changed (a sheet read from Resources before the
+	/// bundle came in is read again from the bundle).
 	/// </summary>
-	private static readonly Dictionary<string, bool> _missingSheets = new Dictionary<string, bool>();
+	private static readonly Dictionary<string, bool> _sheetsRead = new Dictionary<string, bool>();
 
 	/// <summary>
 	/// Fires when a requested switch could not be made; the language stays as it was.
@@ -147,13 +148,13 @@ public static class Language
 			return;
 		}
 		_sheets.Clear();
-		_missingSheets.Clear();
+		_sheetsRead.Clear();
 		_currentLanguage = code;
 		if (GetSheet(settings.predefSheetTitle) == null && GetSheet(settings.defaultSheetTitle) == null)
 		{
 			Debug.LogWarningFormat("No texts for language {0}", code);
 			_sheets.Clear();
-			_missingSheets.Clear();
+			_sheetsRead.Clear();
 			_currentLanguage = previous;
 			EventHelper.SafeCall(OnAbortSwitch);
 			return;
@@ -179,25 +180,15 @@ public static class Language
 		{
 			return null;
 		}
-		Dictionary<string, string> sheet;
-		if (_sheets.TryGetValue(sheetTitle, out sheet))
-		{
-			return sheet;
-		}
 		bool bundleLoaded = MonoSingleton<AssetBundlesLoader>.HasInstance && MonoSingleton<AssetBundlesLoader>.Instance.IsAssetBundleLoaded(TEXT_BUNDLE);
-		bool loadedAtMiss;
-		if (_missingSheets.TryGetValue(sheetTitle, out loadedAtMiss) && loadedAtMiss == bundleLoaded)
+		bool loadedAtRead;
+		if (_sheetsRead.TryGetValue(sheetTitle, out loadedAtRead) && loadedAtRead == bundleLoaded)
 		{
-			return null;
+			return _sheets[sheetTitle];
 		}
+		_sheetsRead[sheetTitle] = bundleLoaded;
 		LanguageAsset asset = ResourceManager.GetLanguageFileAsset(CurrentLanguage(), sheetTitle);
-		if (asset == null)
-		{
-			_missingSheets[sheetTitle] = bundleLoaded;
-			return null;
-		}
-		_missingSheets.Remove(sheetTitle);
-		sheet = asset.ToDictionary();
+		Dictionary<string, string> sheet = asset != null ? asset.ToDictionary() : null;
 		_sheets[sheetTitle] = sheet;
 		return sheet;
 	}

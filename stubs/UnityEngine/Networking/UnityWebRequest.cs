@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Networking.UnityWebRequest (+ UnityWebRequestAsyncOperation,
 // UnityWebRequestTexture): real HTTP through HttpClient on a background task (see HttpBackend: loopback hosts and
 // local files only). SendWebRequest returns an operation that completes on the first frame after the task has
-// finished; the request's results (responseCode, error, downloadHandler data) are set then.
+// finished and no hold of a test's (StandIn.Requests) keeps it; the request's results (responseCode, error,
+// downloadHandler data) are set then.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -137,7 +138,7 @@ namespace UnityEngine.Networking
             m_Operation = new UnityWebRequestAsyncOperation { webRequest = this };
             m_Operation.StandInDriveBy(() =>
             {
-                if (!m_Task.IsCompleted) return false;
+                if (!m_Task.IsCompleted || StandIn.Requests.Held(url)) return false;
                 Complete(m_Task.Result);
                 return true;
             });
@@ -176,5 +177,32 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest GetTexture(string uri, bool nonReadable)
             => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(!nonReadable), null);
+    }
+}
+
+namespace UnityEngine.Networking.StandIn
+{
+    // Stand-in-only, for tests: a slow disk or network. A request whose URL ends with a held name stays in progress
+    // after its answer has come, until the hold's condition holds (asked once a frame). A host reset lets every hold go.
+    public static class Requests
+    {
+        static readonly Dictionary<string, Func<bool>> s_Holds = new Dictionary<string, Func<bool>>();
+
+        static Requests()
+        {
+            UnityEngine.StandIn.Host.Resetting += () => s_Holds.Clear();
+        }
+
+        public static void Hold(string urlEnd, Func<bool> until)
+        {
+            s_Holds[urlEnd] = until;
+        }
+
+        internal static bool Held(string url)
+        {
+            foreach (KeyValuePair<string, Func<bool>> hold in s_Holds)
+                if (url != null && url.EndsWith(hold.Key, StringComparison.Ordinal) && !hold.Value()) return true;
+            return false;
+        }
     }
 }
