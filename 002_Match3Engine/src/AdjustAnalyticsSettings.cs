@@ -168,9 +168,13 @@ public class AdjustAnalyticsSettings : ScriptableObject
         _dict = new Dictionary<int, EventSettings>();
         for (int i = 0; i < _events.Length; i++)
         {
-            // Dictionary.Add throws on a duplicate key, so two entries with the same type and
-            // eventValue fail here, even when their regDay differs.
-            _dict.Add(((int)_events[i].type << SHIFT_VALUE) + _events[i].eventValue, _events[i]);
+            // Two entries with the same type and eventValue share a key; the first one in array
+            // order is kept, even when their regDay differs.
+            int key = ((int)_events[i].type << SHIFT_VALUE) + _events[i].eventValue;
+            if (!_dict.ContainsKey(key))
+            {
+                _dict.Add(key, _events[i]);
+            }
         }
     }
 	
