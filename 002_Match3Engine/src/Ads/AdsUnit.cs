@@ -35,7 +35,10 @@ namespace Ads
                 //need to update not state conditions. For example time interval conditions!
                 for(int i =0; i< conditions.Count; ++i)
                 {
-                    conditions[i].Update();
+                    if (conditions[i])
+                    {
+                        conditions[i].Update();
+                    }
                 }
 
                 // Null entries are ignored. With no conditions, or all of them true, the unit is
