@@ -24,10 +24,10 @@ namespace Ads
 		protected string appIOSKey = "YOUR_IRONSOURCE_IOS_APP_KEY";
 
 		/// <summary>
-		/// Returns the Android key on every platform; appIOSKey is not read here.
+		/// Returns the iOS key on iOS devices and the Android key on every other platform.
 		/// </summary>
 		public string AppKey { 
-			get { return appAndroidKey; } 
+			get { return Application.platform == RuntimePlatform.IPhonePlayer ? appIOSKey : appAndroidKey; } 
 		}
 		
 
