@@ -58,9 +58,13 @@ namespace Ads
         public string placement;
         public Button button;
         public UILevelCompleteWindow completeWindow; 
+        private bool rewarded;
 
         private void OnCompleteVideo(AdvertisementProvider provider, string placement)
         {
+            if (rewarded)
+                return;
+            rewarded = true;
             ActivateButton();
             // Grants the shown coin amount once more, then shows the reward as doubled.
             MonoSingleton<GameController>.Instance.AddCoins(completeWindow.GetCoinsAmount(), true, false);
@@ -69,7 +73,7 @@ namespace Ads
 
         private void ActivateButton()
         {
-            button.gameObject.SetActive(MonoSingleton<AdvertisementManager>.Instance.IsReady(placement));
+            button.gameObject.SetActive(!rewarded && MonoSingleton<AdvertisementManager>.Instance.IsReady(placement));
         }
 
         public void OnShowButtonClick()
@@ -79,6 +83,7 @@ namespace Ads
 
         private void OnEnable()
         {
+            rewarded = false;
             ActivateButton();
             MonoSingleton<AdvertisementManager>.Instance.OnVideoCompleted += OnCompleteVideo;
         }
