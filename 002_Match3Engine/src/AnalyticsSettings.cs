@@ -146,20 +146,37 @@ public class AnalyticsSettings : ScriptableObject
 		}
 
 		/// <summary>
-		/// Always returns the Android key, whatever the platform; the iOS and web keys are not read
-		/// here.
+		/// Returns the key for the build platform: iOS, web, or the Android key otherwise.
 		/// </summary>
 		public string AppKey
 		{
-			get { return androidAppKey; }
+			get
+			{
+#if UNITY_IOS
+				return iosAppKey;
+#elif UNITY_WEBGL || UNITY_WEBPLAYER
+				return webAppKey;
+#else
+				return androidAppKey;
+#endif
+			}
 		}
 
 		/// <summary>
-		/// Always returns the Android secret, as AppKey does.
+		/// Returns the secret for the build platform, as AppKey does.
 		/// </summary>
 		public AppSecret AppSecrets
 		{
-			get { return androidAppSecret; }
+			get
+			{
+#if UNITY_IOS
+				return iosAppSecret;
+#elif UNITY_WEBGL || UNITY_WEBPLAYER
+				return webAppSecret;
+#else
+				return androidAppSecret;
+#endif
+			}
 		}
 
 		[System.Serializable]
