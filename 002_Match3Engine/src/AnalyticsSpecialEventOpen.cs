@@ -38,7 +38,8 @@ public class AnalyticsSpecialEventOpen : MonoBehaviour
                 data.isAuto = popup.IsAutoOpen ? 0 : 1;
                 // Level relative to event start, e.g. level 120 with the event started at 100
                 // gives 20; the cast yields null when eventItem is not a ShopEventItem.
-                data.eventLevelId = GameController.Instance.GetMatch3Level() - ((object)eventItem as ShopEventItem).LevelOnEventStart;
+                var shopItem = (object)eventItem as ShopEventItem;
+                if (shopItem != null) data.eventLevelId = GameController.Instance.GetMatch3Level() - shopItem.LevelOnEventStart;
                 x.SpecialEventOpen(data);
             });
         }
