@@ -70,8 +70,16 @@ public class AnalyticsWeb : MonoBehaviour
 
         StartCoroutine(Request("CreateAccount", body, (resp, error) =>
         {
-            // On a network error resp is empty; the parse result is then used without a check.
+            // On a network error resp is empty and the login is reported as failed.
             JSONNode jsonNode = JSON.Parse(resp);
+            if (jsonNode == null)
+            {
+                if (callBack != null)
+                {
+                    callBack.Invoke(false);
+                }
+                return;
+            }
             JSONClass jsonObject = jsonNode.AsObject;
             bool status = jsonObject["success"].AsBool;
             if (callBack != null)
