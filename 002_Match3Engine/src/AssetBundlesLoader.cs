@@ -433,9 +433,9 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
                 return LoadAssetFromBundleAsync<T>(bundleName, fullPath, x => {
                     asset = (x as AssetBundleRequest).asset as T;
                     if (useAssetCache) {
-                        // Add throws if the same key was cached while this load ran, for example
+                        // The indexer overwrites an entry cached while this load ran, for example
                         // by a second async request for the same asset.
-                        _assetsCache[bundleName].Add(key, asset);
+                        _assetsCache[bundleName][key] = asset;
                     }
 
                     EventHelper.SafeCall(callBack, asset);
@@ -515,6 +515,8 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
         } else {
             if (_bundlesCache.ContainsKey(bundleName)) {
                 EventHelper.SafeCall(callback);
+            } else if (callback != null) {
+                CallOnBundleLoad(bundleName, callback);
             }
         }
     }
@@ -751,7 +753,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
                 }
             }
 
-            if (w.isNetworkError || timeOutError) {
+            if (w.isNetworkError || w.isHttpError || timeOutError) {
                 _bundlesLoadingWWW.Remove(bundleName);
 
                 // Bundles are queued for a retry and the lost connection popup opens only for
@@ -764,6 +766,9 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
                         _bundlesLoadFailed.Add(bundleName);
                     }
                     MonoSingleton<UIMainController>.Instance.GetWindow<UILostConnectionPopup>("LostConnection").OpenPopupCheckConnection(TryReloadFailesBundles);
+                    if (callback != null) {
+                        CallOnBundleLoad(bundleName, callback);
+                    }
                 }
 
                 if (ResourceManager.GetGeneralSettings().DebugMode) {
@@ -808,6 +813,17 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
         foreach (var bundleName in tmpList) {
             LoadAssetBundle(bundleName);
         }
+    }
+
+    private void CallOnBundleLoad(string bundleName, Action callback) {
+        Action<string> handler = null;
+        handler = x => {
+            if (x.Equals(bundleName)) {
+                OnAssetBundleLoad -= handler;
+                EventHelper.SafeCall(callback);
+            }
+        };
+        OnAssetBundleLoad += handler;
     }
 
     private void UnloadAssetBundles() {
