@@ -18,6 +18,7 @@ namespace Assets.Scripts.Audio
 		protected Tween currentTween;
 		protected float nextChangeTime;
 		protected Coroutine checkRoutine;
+		protected float clipVolumeScale = 1f;
 		/// <summary>
 		/// Returns false when the base Set fails or there are no clips. The volume is stored and
 		/// then muted, so fades start from silence and FadeIn can restore it.
@@ -94,7 +95,12 @@ namespace Assets.Scripts.Audio
                 var _clipName = audioClips[index];
 				AssetBundleAudioClip assetBundleAudioClip = MonoSingleton<AudioManager>.Instance.GetAssetBundleAudioClip(_clipName.containerName, _clipName.clipName);
 				this.audioSource.clip = assetBundleAudioClip.GetSource();
-				this.audioSource.volume *= assetBundleAudioClip.volumeScale;
+				float scale = assetBundleAudioClip.volumeScale;
+				if (this.clipVolumeScale != 0f)
+				{
+					this.audioSource.volume = this.audioSource.volume / this.clipVolumeScale * scale;
+				}
+				this.clipVolumeScale = scale;
 				result = true;
 			}
 			return result;
