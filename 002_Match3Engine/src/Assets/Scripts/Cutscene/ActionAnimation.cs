@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using Assets.Scripts.Quests;
 using CharacterSystem;
@@ -97,7 +98,7 @@ namespace Assets.Scripts.Cutscene
                 {
                     // The action waits until every object that has an animation controller reports
                     // its animation ended. Objects without one are not waited on.
-                    if (animObj.AnimController != null && !animObj.AnimController.isSetAnimationEnd)
+                    if (animObj != null && animObj.AnimController != null && !animObj.AnimController.isSetAnimationEnd)
                     {
                         return;
                     }
@@ -147,9 +148,9 @@ namespace Assets.Scripts.Cutscene
                             PlayInReverse = Convert.ToBoolean(value);
                             break;
                         case "time":
-                            // Convert.ToInt32 rounds the text to a whole number, so "1.5" throws
-                            // and fractional times cannot be given.
-                            Time = Convert.ToInt32(value);
+                            // The text is read as a float, so fractional times such as "1.5"
+                            // can be given.
+                            Time = Convert.ToSingle(value, CultureInfo.InvariantCulture);
                             break;
                         case "donotwaitforfinish":
                             DoNotWaitForFinish = Convert.ToBoolean(value);
