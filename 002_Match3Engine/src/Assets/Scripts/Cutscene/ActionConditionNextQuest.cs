@@ -17,7 +17,7 @@ namespace Assets.Scripts.Cutscene
 
         public override void Update()
         {
-            // Each iteration overwrites _state, so only the last quest in the list decides the
+            // The loop stops at the first matching quest, so any match in the list decides the
             // result. An empty list leaves _state unchanged.
             List<Quest> quest = MonoSingleton<QuestSystem>.Instance.GetCurrentChapter().GetCurrentDay().GetAvailableQuests();
             foreach (var item in quest)
@@ -26,6 +26,7 @@ namespace Assets.Scripts.Cutscene
                 if(item.Id == NextQuestName)
                 {
                     _state = true;
+                    break;
                 }
             }
         }
