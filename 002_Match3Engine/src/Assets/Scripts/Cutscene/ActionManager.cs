@@ -221,6 +221,7 @@ namespace Assets.Scripts.Cutscene
         /// </summary>
         public bool Stop()
         {
+            if (StageQueue.Count > 0 && StageQueue[0].IsRunning) StageQueue[0].Stop();
             StageQueue.Clear();
             IsRunning = false;
             EventHelper.SafeCall(OnQueueFinished);
@@ -249,6 +250,7 @@ namespace Assets.Scripts.Cutscene
             if (StageQueue.Count > 0)
             {
                 StageQueue[0].ForceFinish();
+                if (StageQueue[0].IsRunning) StageQueue[0].Stop();
                 StageQueue.RemoveAt(0);
             }
             if (StageQueue.Count == 0)
@@ -256,6 +258,7 @@ namespace Assets.Scripts.Cutscene
                 Stop();
                 return;
             }
+            IsRunning = false;
             DoStart();
         }
 
