@@ -91,9 +91,9 @@ namespace Assets.Scripts.Cutscene
 							CharacterName = value;
 							break;
 						case "duration":
-							// Convert.ToSingle parses with the current culture's decimal
+							// Convert.ToSingle parses with the invariant culture's decimal
 							// separator.
-							Duration = Convert.ToSingle(value);
+							Duration = Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
 							break;
 						case "donotwaitforfinish":
 							DoNotWaitForFinish = Convert.ToBoolean(value);
