@@ -79,9 +79,8 @@ namespace Assets.Scripts.Cutscene {
 
 			if(animationObjects != null && animationObjects.Count > 0) {
 				foreach(var animObj in animationObjects) {
-					// Objects without a controller do not block; a null entry here would throw,
-					// unlike the null skip in Start.
-					if(animObj.AnimController != null && !animObj.AnimController.isSetAnimationEnd) {
+					// Objects without a controller and null entries, skipped in Start, do not block.
+					if(animObj != null && animObj.AnimController != null && !animObj.AnimController.isSetAnimationEnd) {
 						return;
 					}
 				}
@@ -94,18 +93,20 @@ namespace Assets.Scripts.Cutscene {
 
 	/// <summary>
 	/// Loops the animation (PlayCount 0) and skips base.Start, so the base Start logic never runs
-	/// here.
+	/// here; the running state is set here instead.
 	/// </summary>
 	public class AnimWithDirectionNode : AnimationNode {
 		public override void Start() {
+			CurrentState = DoNotWaitForFinish ? State.RunningDetached : State.Running;
+
 			var characterName = CharacterName;
 
 			if(ParentStage != null && ParentStage.ActionOwner != null && string.IsNullOrEmpty(CharacterName)) {
 				ParentStage.ActionOwner.TryRenameCharacterName(ref characterName);
 			}
 
-			// This local hides the inherited character field, which therefore stays null.
-			var character = GameController.Instance.GetCharacterByName(characterName);
+			// The inherited character field is set here so Update can follow the animation.
+			character = GameController.Instance.GetCharacterByName(characterName);
 
 			if(character == null) {
 				return;
