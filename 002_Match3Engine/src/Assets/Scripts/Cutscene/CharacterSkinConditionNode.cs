@@ -24,8 +24,8 @@ namespace Assets.Scripts.Cutscene
             }
 
             var skin = character.skinManager.GetCurrentSkin();
-            // With Exists false, this is always false, so Exists does not negate the match.
-            _state = skin.name == SkinName && Exists;
+            // With Exists false, this is true when the current skin does not match.
+            _state = (skin.name == SkinName) == Exists;
         }
     }
 }
