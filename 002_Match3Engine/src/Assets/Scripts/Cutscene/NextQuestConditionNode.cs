@@ -9,7 +9,7 @@ namespace Assets.Scripts.Cutscene
 
         public override void Update()
         {
-            // Each quest resets _state, so only the last quest in the list decides. An empty list
+            // Each quest resets _state until the named quest is found, which ends the search. An empty list
             // leaves _state unchanged.
             var excludedQuests = QuestSystem.Instance.GetCurrentChapter().GetCurrentDay().GetAvailableQuests();
             foreach (var quest in excludedQuests)
@@ -18,6 +18,7 @@ namespace Assets.Scripts.Cutscene
                 if (quest.Id == NextQuestName)
                 {
                     _state = true;
+                    break;
                 }
             }
         }
