@@ -15,16 +15,15 @@ namespace Assets.Scripts.Cutscene
 
         public override bool GetState()
         {
-            // With equal false, each matching case returns false even when the value differs, and
-            // only an unlisted field type returns true.
+            // Each matching case returns true when the comparison result agrees with equal.
             switch (fieldType)
             {
                 case FieldType.Int:
-                    return PlayerPrefs.GetInt(key) == intValue && equal;
+                    return (PlayerPrefs.GetInt(key) == intValue) == equal;
                 case FieldType.Float:
-                    return PlayerPrefs.GetFloat(key) == floatValue && equal;
+                    return (PlayerPrefs.GetFloat(key) == floatValue) == equal;
                 case FieldType.String:
-                    return PlayerPrefs.GetString(key).Equals(stringValue) && equal;
+                    return PlayerPrefs.GetString(key).Equals(stringValue) == equal;
             }
 
             // Reached only for a field type outside the enum.
