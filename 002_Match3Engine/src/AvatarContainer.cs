@@ -21,6 +21,8 @@ public class AvatarContainer : MonoBehaviour
 
 	private bool _fbCallBackIsSetted;
 
+	private Action<FacebookActions.UserInfo> _fbUserInfoHandler;
+
 	/// <summary>
 	/// The stored avatar id comes from user input "aid"; unparsable input leaves 0.
 	/// </summary>
@@ -57,10 +59,15 @@ public class AvatarContainer : MonoBehaviour
 		if (avatarById.isFb && !FacebookActions.IsFacebookLoggedIn())
 		{
 			FacebookActions.LoginToFbWithInternetChecking(FacebookActions.FbLoginRewardedType.None);
-			// A new handler is added on every such click and never removed, so each pending click
-			// applies when info arrives.
-			FacebookActions.OnUserInfoReady += new Action<FacebookActions.UserInfo>(delegate(FacebookActions.UserInfo x)
+			// Only the latest such click stays subscribed; the handler removes itself when info arrives.
+			if (this._fbUserInfoHandler != null)
 			{
+				FacebookActions.OnUserInfoReady -= this._fbUserInfoHandler;
+			}
+			this._fbUserInfoHandler = new Action<FacebookActions.UserInfo>(delegate(FacebookActions.UserInfo x)
+			{
+				FacebookActions.OnUserInfoReady -= this._fbUserInfoHandler;
+				this._fbUserInfoHandler = null;
 				if (x != null)
 				{
 					avatar.UpdateView(avatarById);
@@ -69,6 +76,7 @@ public class AvatarContainer : MonoBehaviour
 					this.UpdateSelections(avatar.Id);
 				}
 			});
+			FacebookActions.OnUserInfoReady += this._fbUserInfoHandler;
 			return;
 		}
 		// Locked avatars show a hint with the avatar's localized key and are not selected.
@@ -83,6 +91,15 @@ public class AvatarContainer : MonoBehaviour
 		this._profileAvatar.image.overrideSprite = avatar.image.overrideSprite;
 		this.avatarId = avatar.Id;
 		this.UpdateSelections(avatar.Id);
+	}
+
+	private void OnDestroy()
+	{
+		if (this._fbUserInfoHandler != null)
+		{
+			FacebookActions.OnUserInfoReady -= this._fbUserInfoHandler;
+			this._fbUserInfoHandler = null;
+		}
 	}
 
 	public void UpdateSelections(int id)
