@@ -4,8 +4,8 @@ using BackOptimizer;
 namespace BackOptimizer
 {
     /// <summary>
-    /// Hooks the optimizer to window events from UIMainController; subscriptions are never removed
-    /// here.
+    /// Hooks the optimizer to window events from UIMainController; subscriptions are removed on the
+    /// first event after this object has been destroyed.
     /// </summary>
     public class BackgroundOptimizerController : BackgroundOptimizer
     {
@@ -16,8 +16,24 @@ namespace BackOptimizer
             UIMainController.OnWindowClosed += OnWindowClosed;
         }
         
+        private bool UnsubscribeIfDestroyed()
+        {
+            if (this != null)
+            {
+                return false;
+            }
+            UIMainController.OnWindowOpened -= OnWindowOpened;
+            UIMainController.OnWindowClosed -= OnWindowClosed;
+            return true;
+        }
+
         private void OnWindowClosed(UIBaseWindow obj)
         {
+            if (UnsubscribeIfDestroyed())
+            {
+                return;
+            }
+
             if (obj.PreventQueue)
             {
                 return;
@@ -33,6 +49,11 @@ namespace BackOptimizer
 
         private void OnWindowOpened(UIBaseWindow obj)
         {
+            if (UnsubscribeIfDestroyed())
+            {
+                return;
+            }
+
             if (disabled > 0)
             {
                 return;
