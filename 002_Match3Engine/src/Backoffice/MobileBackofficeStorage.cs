@@ -18,6 +18,9 @@ namespace Backoffice
         protected List<string> jsonPaths = new List<string>();
 
         protected List<Action> m_SaveActions = new List<Action>();
+        // The save threads add to m_SaveActions under its lock; GetSaveActions moves them here,
+        // and the caller takes out the ones it runs on its own thread.
+        private List<Action> m_ReadyActions = new List<Action>();
 
         public void Init(string directoryPath)
         {
@@ -27,7 +30,13 @@ namespace Backoffice
 
         public List<Action> GetSaveActions()
         {
-            return m_SaveActions;
+            lock (m_SaveActions)
+            {
+                m_ReadyActions.AddRange(m_SaveActions);
+                m_SaveActions.Clear();
+            }
+
+            return m_ReadyActions;
         }
 
         public void SaveEvents(object[] events, string sessionId, Action callback = null)
@@ -68,7 +77,10 @@ namespace Backoffice
                 {
                     // The callback is only queued, never called on this thread; whoever drains
                     // GetSaveActions runs it.
-                    m_SaveActions.Add(callback);
+                    lock (m_SaveActions)
+                    {
+                        m_SaveActions.Add(callback);
+                    }
                 }
             });
             // Files written on this thread are not added to the send list; they are only picked up
