@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 
@@ -45,10 +46,10 @@ namespace Backoffice
                 {
                     if (customAttibute == null)
                     {
-                        // Strings are quoted without escaping, bools are lowercased, and other
-                        // values use ToString, so floats follow the current culture.
-                        builder.AppendFormat(t != typeof(string) ? "\"{0}\":{1}," : "\"{0}\":\"{1}\",", value.Name,
-                            t != typeof(bool) ? val : val.ToString().ToLower());
+                        // Strings are quoted and escaped, bools are lowercased, and other
+                        // values are formatted with the invariant culture.
+                        builder.AppendFormat(CultureInfo.InvariantCulture, t != typeof(string) ? "\"{0}\":{1}," : "\"{0}\":\"{1}\",", value.Name,
+                            t == typeof(bool) ? val.ToString().ToLower() : t == typeof(string) ? EscapeJson((string) val) : val);
                     }
                     else
                     {
@@ -64,6 +65,20 @@ namespace Backoffice
             builder.Remove(builder.Length - 1, 1);
             builder.Append('}');
             return builder.ToString();
+        }
+
+        private static string EscapeJson(string s)
+        {
+            if (s == null) return null;
+            var sb = new StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+                else if (c < ' ') sb.AppendFormat(CultureInfo.InvariantCulture, "\\u{0:x4}", (int) c);
+                else sb.Append(c);
+            }
+
+            return sb.ToString();
         }
 
         public static string ToJson(object[] target)
