@@ -79,9 +79,11 @@ namespace Backoffice
             if (!string.IsNullOrEmpty(currentPack))
             {
                 // Joins two JSON arrays into one: the trailing ']' of the stored array is dropped
-                // and the new array's '[' becomes a comma. For example, [a] + [b] gives [a,b].
-                // Replace also changes any '[' inside the event data.
-                currentPack = currentPack.Remove(currentPack.Length - 1) + eventJson.Replace('[', ',');
+                // and the new array's leading '[' becomes a comma. For example, [a] + [b] gives [a,b].
+                // No comma is added when either array is empty.
+                var head = currentPack.Remove(currentPack.Length - 1);
+                var tail = eventJson.Substring(1);
+                currentPack = head + (head.EndsWith("[") || tail.StartsWith("]") ? "" : ",") + tail;
 
                 PlayerPrefs.SetString(directoryPath, currentPack);
             }
