@@ -101,6 +101,7 @@ public abstract class BaseInteractableGameobject : MonoBehaviour, IPointerEvents
 		if (this._pressCoroutine != null)
 		{
 			base.StopCoroutine(this._pressCoroutine);
+			this._pressCoroutine = null;
 			this.OnBreakPress(this._pressPointerData);
 		}
 	}
@@ -117,6 +118,7 @@ public abstract class BaseInteractableGameobject : MonoBehaviour, IPointerEvents
 			this.OnPointerPress(this._pressPointerData);
 		}
 		this.OnPointerPress(this._pressPointerData);
+		this._pressCoroutine = null;
 		this.OnBreakPress(this._pressPointerData);
 		yield break;
 	}
