@@ -41,12 +41,12 @@ public class BirdMovementController : MovementController
             float y = wp2.position.y;
             float z = wp.position.z;
 
-            int j=0;
+            int j=Path.IndexOf(wp);
             while (curAngle > 0)
             {
                 x = stretchX * curAngle * Mathf.Cos(curAngle) / Mathf.PI + wp2.position.x;
                 z = stretchZ * curAngle * Mathf.Sin(curAngle) / Mathf.PI + wp2.position.z;
-                // Points go in from index 1, and the last one inserted, closest to the target,
+                // Points go in right after the leg's start point, and the last one inserted, closest to the target,
                 // ends up first after it.
                 Path.Insert(j+1,new Waypoint(new Vector3(x, y, z)));
                 curAngle -= deltaAngle;
@@ -59,7 +59,7 @@ public class BirdMovementController : MovementController
             {
                 float tempDist = Vector3.Distance(_transform.position, Path[l].position);
                 if (tempDist > maxDist)
-                    Path.Remove(Path[l]);
+                    Path.RemoveAt(l--);
                 else
                     break;
             }
