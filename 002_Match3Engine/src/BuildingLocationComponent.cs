@@ -65,8 +65,8 @@ public class BuildingLocationComponent : BuildingSkinComponent
         base.SetSkin(value, type);
         if (value)
         {
-            currentColor = toColor;
-            currentMeshColor = toMeshColor;
+            currentColor = fromColor;
+            currentMeshColor = fromMeshColor;
         }
         else
         {
@@ -79,7 +79,7 @@ public class BuildingLocationComponent : BuildingSkinComponent
         OnMeshColorChange();
         
         // Each tween always heads for the "to" colours after delayDuration. For value true it
-        // starts there already, so there is no visible fade.
+        // starts at the "from" colours, so it fades visibly.
         var tweenColor = DG.Tweening.DOTween.To(() => currentColor, x => currentColor = x, toColor, duration);
         tweenColor.SetEase(ease).SetDelay(delayDuration).Play();
 
