@@ -21,6 +21,8 @@ public class BuildingSkinFadeComponent : BuildingSkinComponent
         // Showing is immediate. Only hiding fades out.
         if (value)
         {
+            for (int i = 0; i < renderers.Length; i++)
+                renderers[i].GetComponent<SpriteRenderer>().color = Color.white;
             OnComplete();
             return;
         }
