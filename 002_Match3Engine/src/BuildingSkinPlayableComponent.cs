@@ -39,6 +39,10 @@ public class BuildingSkinPlayableComponent : BuildingSkinComponent
                 return;
             }
 
+            if (m_Playable.IsValid())
+            {
+                m_Playable.Destroy();
+            }
             m_Playable = PlayableGraph.Create();
             // The animation runs on unscaled time, so pauses do not stall it. The speed, however,
             // is set from the timeScale at the moment it starts.
@@ -126,6 +130,10 @@ public class BuildingSkinPlayableComponent : BuildingSkinComponent
                 return;
             }
 
+            if (m_Playable.IsValid())
+            {
+                m_Playable.Destroy();
+            }
             m_Playable = PlayableGraph.Create();
             m_Playable.SetTimeUpdateMode(DirectorUpdateMode.UnscaledGameTime);
 
