@@ -8,6 +8,7 @@ using UnityEngine.Playables;
 public class BuildingTransitionPlayable : BuildingTransitionAnimation {
 	public AnimationClip clip;
 	private Animator animator;
+	private PlayableGraph playableGraph;
 	public override void PlayAnimation()
 	{
 		// An Animator is added on first play and reused afterwards.
@@ -18,10 +19,22 @@ public class BuildingTransitionPlayable : BuildingTransitionAnimation {
 		// Root motion is enabled so the clip may move the object. Each call builds a new one-clip
 		// graph that drives this animator directly.
 		this.animator.applyRootMotion = true;
-		PlayableGraph playableGraph = PlayableGraph.Create();
+		if (this.playableGraph.IsValid())
+		{
+			this.playableGraph.Destroy();
+		}
+		this.playableGraph = PlayableGraph.Create();
 		AnimationPlayableOutput animationPlayableOutput = AnimationPlayableOutput.Create(playableGraph, "Animation", this.animator);
 		AnimationClipPlayable sourcePlayable = AnimationClipPlayable.Create(playableGraph, this.clip);
 		animationPlayableOutput.SetSourcePlayable(sourcePlayable);
 		playableGraph.Play();
+	}
+
+	private void OnDestroy()
+	{
+		if (this.playableGraph.IsValid())
+		{
+			this.playableGraph.Destroy();
+		}
 	}
 }
