@@ -12,6 +12,7 @@ namespace Business
     {
         public AnimationClip clip;
         private Animator animator;
+        private PlayableGraph playableGraph;
 
         public override void ChangeState(BusinessBuilding.State state)
         {
@@ -28,7 +29,11 @@ namespace Business
             // Root motion lets the clip move the skin's transform.
             animator.applyRootMotion = true;
 
-            PlayableGraph playableGraph = PlayableGraph.Create();
+            if(playableGraph.IsValid())
+            {
+                playableGraph.Destroy();
+            }
+            playableGraph = PlayableGraph.Create();
             AnimationPlayableOutput playableOutput = AnimationPlayableOutput.Create(playableGraph, "Animation", animator);
                 AnimationClipPlayable clipPlayable = AnimationClipPlayable.Create(playableGraph, clip);
             playableOutput.SetSourcePlayable(clipPlayable);
