@@ -68,6 +68,7 @@ namespace Business
     protected bool isTimedBusiness;
     protected bool isActive;
     protected TimedBusinessItem timedBusiness;
+    private Action<BusinessItem> pendingConfirmBuild;
   
     protected override void OnOriginSet()
     {
@@ -330,6 +331,9 @@ namespace Business
         }
       };
 
+      if (pendingConfirmBuild != null)
+        GameController.Instance.BuildManager.OnConfirmBuild -= pendingConfirmBuild;
+      pendingConfirmBuild = onConfirmBuild;
       GameController.Instance.BuildManager.OnConfirmBuild += onConfirmBuild;
 
       // An upgrade reuses the rebuild flow; Upgrade runs only after the build manager confirms
