@@ -643,6 +643,7 @@ public class CameraController : MonoBehaviour
         // This sets the size at once and skips the LateUpdate zoom path, so the rect limits are
         // recomputed here.
         RecalculateCameraRectLimits();
+        _cameraConstraints.Update();
     }
 
     public void QuestMoveWithZoom(Vector3 targetPosition, float value)
