@@ -22,7 +22,7 @@ namespace ClassInspector {
         }
         public override void FillValue() {
             object value = targetArray.GetValue(index);
-            field.fieldType = GetFieldType(value.GetType());
+            field.fieldType = GetFieldType(value != null ? value.GetType() : targetArray.GetType().GetElementType());
             field.fieldValue.SetValue(field.fieldType, value);
         }
         public override void SetValue() {
