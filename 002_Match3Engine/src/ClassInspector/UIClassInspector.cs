@@ -64,6 +64,9 @@ namespace ClassInspector {
                 input.Init(fieldInfo, target);
             } else if (fieldInfo.FieldType.IsArray) {
                 System.Array array = fieldInfo.GetValue(target) as System.Array;
+                if (array == null) {
+                    return;
+                }
 
                 if (skipDefault) {
                     // With skipDefault, only empty arrays are hidden. Non-empty arrays are always
