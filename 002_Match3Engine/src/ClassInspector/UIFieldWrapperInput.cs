@@ -58,14 +58,14 @@ namespace ClassInspector {
         }
 
         public virtual void UpdateText() {
-            input.text = field.Value.ToString();
+            input.text = field.Value?.ToString();
         }
 
         public virtual void FillValue() {
             var value = fieldInfo.GetValue(target);
-            // The row type comes from the current value's runtime type, so a null field value
-            // cannot be shown.
-            field.fieldType = GetFieldType(value.GetType());
+            // The row type comes from the current value's runtime type, or from the declared
+            // field type when the value is null.
+            field.fieldType = GetFieldType(value != null ? value.GetType() : fieldInfo.FieldType);
             field.FillValue(target);
         }
         /// <summary>
