@@ -10,6 +10,7 @@ public class ConstantsStorage : ScriptableObject
     /// <summary>
     /// Generic base cannot serialize by itself, hence the concrete subclasses below.
     /// </summary>
+    [System.Serializable]
     public class KeyPair<T1, T2>
     {
         public T1 key;
