@@ -83,14 +83,14 @@ namespace ControlledLayout
 			if (index != current)
 			{
 				current = index;
-				// The listener gets the index wrapped into 0..count−1. This loops forever if count
-				// is 0 and the index is not 0.
+				// The listener gets the index wrapped into 0..count−1. If count is 0 the index is
+				// passed on unwrapped.
 				int wrapped = index;
-				while (wrapped >= count)
+				while (count > 0 && wrapped >= count)
 				{
 					wrapped -= count;
 				}
-				while (wrapped < 0)
+				while (count > 0 && wrapped < 0)
 				{
 					wrapped += count;
 				}
