@@ -73,6 +73,14 @@ public class CrossRocketBoosterButton : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Destroy execution.
+	/// </summary>
+	void OnDestroy()
+	{
+		LevelLogic.OnFinishLevelStart -= OnFinishLevelStart;
+	}
+
+	/// <summary>
 	/// Disable booster button.
 	/// </summary>
 	public void Disable()
