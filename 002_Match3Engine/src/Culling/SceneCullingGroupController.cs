@@ -52,7 +52,10 @@ namespace Culling
         /// </summary>
         private void OnEnable()
         {
-            group.enabled = true;
+            if (group != null)
+            {
+                group.enabled = true;
+            }
         }
 
         private void OnDisable()
