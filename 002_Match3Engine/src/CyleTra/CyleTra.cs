@@ -493,10 +493,9 @@ namespace CyleTra
         {
             if (responce.Status == CyleTraSender.Status.UNKNOWN_ERROR)
             {
-                // An UNKNOWN_ERROR throws from inside the response callback after the batch has
-                // already been removed from storage, so the events are lost and the caller's
-                // callback is never invoked for that batch.
-                throw new Exception("Bad responce: " + responce.Status + " Code: " + (long)responce.Status + " Message: " + responce.Message);
+                // An UNKNOWN_ERROR is logged as an error without throwing, so the response
+                // callback continues and the caller's callback is still invoked for that batch.
+                UnityEngine.Debug.LogError("Bad responce: " + responce.Status + " Code: " + (long)responce.Status + " Message: " + responce.Message);
             }
             else
             {
