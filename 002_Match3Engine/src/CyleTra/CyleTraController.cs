@@ -195,7 +195,11 @@ namespace CyleTra
                 user.x = FacebookActions.User.Gender;
             }
 
+#if UNITY_IOS
+            user.os = "ios";
+#else
             user.os = "android";
+#endif
             user.n = 30;
 
             user.o = Language.CurrentLanguage().ToString().ToLower();
