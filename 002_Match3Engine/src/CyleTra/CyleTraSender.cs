@@ -95,9 +95,16 @@ namespace CyleTra
 
                 Data = new ResponceData();
 
-                // Fields absent from the body keep their defaults; a body that is not JSON makes
-                // FromJsonOverwrite throw.
-                JsonUtility.FromJsonOverwrite(downloadhandlerText, Data);
+                // Fields absent from the body keep their defaults; a body that is not JSON leaves
+                // them all at their defaults.
+                try
+                {
+                    JsonUtility.FromJsonOverwrite(downloadhandlerText, Data);
+                }
+                catch (ArgumentException)
+                {
+                    Data = new ResponceData();
+                }
             }
         }
 
@@ -158,7 +165,14 @@ namespace CyleTra
                     // JsonUtility cannot read a top-level array, so the reply is wrapped as
                     // {"data":[...]} to match the private list field.
                     string formatResponce = "{\"data\":" + downloadhandlerText + "}";
-                    JsonUtility.FromJsonOverwrite(formatResponce, Data);
+                    try
+                    {
+                        JsonUtility.FromJsonOverwrite(formatResponce, Data);
+                    }
+                    catch (ArgumentException)
+                    {
+                        Data = new ResponceList();
+                    }
                 }
             }
         }
