@@ -19,9 +19,9 @@ namespace CyleTra
             string queuedEvents = PlayerPrefs.GetString(directoryPath);
             if (!string.IsNullOrEmpty(queuedEvents))
             {
-                // Joins the packs: the queued JSON loses its closing brace and the new one's '['
-                // becomes ',', so {"list":[a]} plus {"list":[b]} gives {"list":[a],b]}.
-                queuedEvents = queuedEvents.Remove(queuedEvents.Length - 1) + EventData.Replace('[',',');
+                // Joins the packs: the queued JSON loses its closing "]}" and the new one loses everything
+                // up to its first '[', so {"list":[a]} plus {"list":[b]} gives {"list":[a,b]}.
+                queuedEvents = queuedEvents.Remove(queuedEvents.Length - 2) + "," + EventData.Substring(EventData.IndexOf('[') + 1);
                 PlayerPrefs.SetString(directoryPath, queuedEvents);
             }
             else
