@@ -62,7 +62,7 @@ public class DogsHotelMainWindow : UILevelsEventPopup
 	/// </summary>
 	public override void OpenWindow()
 	{
-		if (!m_RewardPart.IsAvailable)
+		if (m_RewardPart != null && !m_RewardPart.IsAvailable)
 		{
 			return;
 		}
