@@ -120,7 +120,7 @@ public class EnergyBottle : MonoBehaviour
 
 		_filling = false;
 
-		if (Full && null != OnBottleUnfill)
+		if (!Full && null != OnBottleUnfill)
 		{
 			OnBottleUnfill.Invoke(this);
 		}
