@@ -8,6 +8,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using Assets.Scripts.Core;
 using UnityEngine;
 using UnityEngine.Events;
@@ -145,10 +146,10 @@ public static class FacebookActions
         string locale = Utilities.GetValueOrDefault<string>(result.ResultDictionary, "locale") ?? string.Empty;
         string birthday = Utilities.GetValueOrDefault<string>(result.ResultDictionary, "birthday") ?? string.Empty;
         var details = Utilities.GetValueOrDefault<Dictionary<string, object>>(result.ResultDictionary, "picture");
-        // This expects a "picture" object with a "data" entry, which the fields in SendUserProfile
-        // ask for.
-        var pictureDetails = details["data"] as Dictionary<string, object>;
-        var imageUrl = pictureDetails["url"] as string ?? string.Empty;
+        // This reads the "picture" object with a "data" entry, which the fields in SendUserProfile
+        // ask for. When it is absent the avatar url stays empty.
+        var pictureDetails = details?["data"] as Dictionary<string, object>;
+        var imageUrl = pictureDetails?["url"] as string ?? string.Empty;
         var hometown = string.Empty;
         var ho = Utilities.GetValueOrDefault<Dictionary<string, object>>(result.ResultDictionary, "hometown");
         if (ho != null)
@@ -160,7 +161,7 @@ public static class FacebookActions
         {
             Id = id,
             Gender = gender,
-            Age = !string.IsNullOrEmpty(birthday) ? DateTime.Now.Year - DateTime.Parse(birthday).Year : 0,
+            Age = !string.IsNullOrEmpty(birthday) ? GetAge(birthday) : 0,
             FirstName = firstName,
             LastName = lastName,
             FullName = firstName + " " + lastName,
@@ -175,6 +176,16 @@ public static class FacebookActions
         };
         User = userInfo;
         EventHelper.SafeCall(OnUserInfoReady, User);
+    }
+
+    private static int GetAge(string birthday)
+    {
+        var birth = DateTime.Parse(birthday, CultureInfo.InvariantCulture);
+        var today = DateTime.Today;
+        var age = today.Year - birth.Year;
+        if (birth.Date > today.AddYears(-age))
+            age--;
+        return age;
     }
 
     private static InitDelegate InitWindowsCallBack;
@@ -246,6 +257,9 @@ public static class FacebookActions
 
         FB.LogOut();
         _isLoggedIn = false;
+        _friends = new List<FriendInfo>();
+        _invitableFriends = new List<FriendInfo>();
+        totalFriendsCount = 0;
 
         OnFbLogout?.Invoke();
         GameServer.Instance.UpdateAccountData(null);
@@ -967,13 +981,17 @@ public static class FacebookActions
             if (req.isNetworkError)
             {
                 Debug.LogFormat("Error: {0}", req.error);
+                FacebookAvatars.LoadingAvatars.Remove(userId);
+                FacebookAvatars.AvatarLoaded(userId, null);
             }
             else
             {
                 if (req.responseCode == 404 || req.responseCode == 403)
                 {
                     Debug.LogFormat("Error: {0}", req.responseCode);
-                    yield return null;
+                    FacebookAvatars.LoadingAvatars.Remove(userId);
+                    FacebookAvatars.AvatarLoaded(userId, null);
+                    yield break;
                 }
 
                 var texture = DownloadHandlerTexture.GetContent(req);
