@@ -47,9 +47,13 @@ public class FadeObjectTransition : ObjectTransition
     {
         meshRenderer.material.shader = m_SavedShader;
         
-        // Both callbacks are invoked, so a stored callback from an earlier transition can fire
-        // again.
-        EventHelper.SafeCall(m_OnAnimateStartFinish);
-        EventHelper.SafeCall(m_OnAnimateDestroyFinish);
+        // Both callbacks are invoked once and cleared, so a stored callback from an earlier
+        // transition does not fire again.
+        var startFinish = m_OnAnimateStartFinish;
+        var destroyFinish = m_OnAnimateDestroyFinish;
+        m_OnAnimateStartFinish = null;
+        m_OnAnimateDestroyFinish = null;
+        EventHelper.SafeCall(startFinish);
+        EventHelper.SafeCall(destroyFinish);
     }
 }
