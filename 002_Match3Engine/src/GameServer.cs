@@ -517,7 +517,7 @@ public class GameServer : IServer
     }
     catch (Exception e)
     {
-      UnityEngine.Debug.LogException(new Exception($"OnLoadSave {response.RawStatus}", e));
+      UnityEngine.Debug.LogException(new Exception($"OnLoadSave {(response != null ? response.RawStatus : "null")}", e));
       EventHelper.SafeCall(callback, new SaveResponse());
     }
   }
