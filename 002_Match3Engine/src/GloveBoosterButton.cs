@@ -48,9 +48,12 @@ public class GloveBoosterButton : MonoBehaviour
     {
         Refresh();
 
-        // Subscribed here and never removed in this class, so the handler outlives the button
-        // unless it is unsubscribed elsewhere.
         LevelLogic.OnFinishLevelStart += OnFinishLevelStart;
+    }
+
+    void OnDestroy()
+    {
+        LevelLogic.OnFinishLevelStart -= OnFinishLevelStart;
     }
 
     public void Disable()
@@ -403,7 +406,7 @@ public class GloveBoosterButton : MonoBehaviour
     {
         // Uses the additional window's visibility as the sign that the booster is selected, so
         // leaving the level closes it.
-        if (additionalWindow.isElementShown)
+        if (additionalWindow != null && additionalWindow.isElementShown)
         {
             DeselectBooster();
         }
