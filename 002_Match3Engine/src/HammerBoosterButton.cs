@@ -39,6 +39,11 @@ public class HammerBoosterButton : MonoBehaviour
         Match3Engine.LevelLogic.OnFinishLevelStart += OnFinishLevelStart;
     }
 
+    void OnDestroy()
+    {
+        Match3Engine.LevelLogic.OnFinishLevelStart -= OnFinishLevelStart;
+    }
+
     public void Disable()
     {
         _locked = true;
@@ -323,7 +328,7 @@ public class HammerBoosterButton : MonoBehaviour
     {
         // A shown additional window means the hammer is selected, so this toggles it off before
         // the finish sequence.
-        if (additionalWindow.isElementShown)
+        if (additionalWindow != null && additionalWindow.isElementShown)
         {
             DeselectBooster();
         }
