@@ -47,7 +47,7 @@ public class IOSKeyChainStorage
 
         KeyChainBinding.GetKeyChainData(out string appKey, out string jsonData);
 
-        Debug.LogFormat("appKey = {0}, data = {1}", appKey, jsonData);
+        Debug.LogFormat("appKey = {0}", appKey);
         
         // Parse failures are logged and yield an empty object, so the next save overwrites the
         // stored data.
