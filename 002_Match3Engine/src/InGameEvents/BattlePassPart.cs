@@ -170,7 +170,7 @@ namespace InGameEvents
         }
 
         /// <summary>
-        /// index is the position in rewards and is used for RewardPart, while ReceivedReward is
+        /// index is the position in rewards and only confirms the reward exists; RewardPart is
         /// given the rewardIndex value.
         /// </summary>
         public void ReciveReward(int rewardIndex, System.Action callback = null)
@@ -179,10 +179,10 @@ namespace InGameEvents
             if (index > -1)
             {
                 RewardPart rewardPart = EventItem.GetPart<RewardPart>();
-                if (!rewardPart.IsReceived(index))
+                if (!rewardPart.IsReceived(rewardIndex))
                 {
                     UIBaseRewardPopup window = MonoSingleton<UIMainController>.Instance.GetWindow<UIBaseRewardPopup>("RewardPopup");
-                    window.GiftsPack = rewardPart.rewards[index].pack;
+                    window.GiftsPack = rewardPart.rewards[rewardIndex].pack;
                     window.OpenPopup(x =>
                     {
                         rewardPart.ReceivedReward(rewardIndex);
