@@ -101,13 +101,20 @@ namespace InGameEvents
 						if (championsTournamentBattle.t0.tid == teamId)
 						{
 							TrackStageEnd(championsTournamentBattle.t0, championsTournamentBattle.t1, stage);
-							// Returning here means the finish popup opens only when the player's
-							// battle was not found.
+							if (showPopupAtFinish)
+							{
+								OpenBattleFinishPopup(x);
+							}
+							// Returning here skips the fallback tracking below.
 							return;
 						}
 						if (championsTournamentBattle.t1.tid == teamId)
 						{
 							TrackStageEnd(championsTournamentBattle.t1, championsTournamentBattle.t0, stage);
+							if (showPopupAtFinish)
+							{
+								OpenBattleFinishPopup(x);
+							}
 							return;
 						}
 					}
