@@ -44,13 +44,14 @@ namespace InGameEvents
 		public override void StartEvent()
 		{
 			base.StartEvent();
-			// Only statuses are reset here. Progress and TotalBoughtProducts are left as they are.
+			// Statuses are reset here, and Progress and TotalBoughtProducts are rebuilt from them.
 			if (this.resetAllEmelentsOnStart)
 			{
 				foreach (ShopEventElement shopEventElement in this.elements)
 				{
 					shopEventElement.status = Shop.Status.unlocked;
 				}
+				this.CalculateCurrentProgress();
 			}
 		}
 
