@@ -81,9 +81,9 @@ namespace InGameEvents
                     _scoreAnimator.SetTrigger("AddScore");
                 }
 
-                // LastScores is synced with total Scores here, even in individual mode, so the
-                // next delta starts from this point.
-                m_TournamentPart.LastScores = m_TournamentPart.Scores;
+                // LastScores is synced with the score the delta is measured on (individual or
+                // total), so the next delta starts from this point.
+                m_TournamentPart.LastScores = _byIndividualScore ? m_TournamentPart.IndividualScore : m_TournamentPart.Scores;
             }
         }
 
