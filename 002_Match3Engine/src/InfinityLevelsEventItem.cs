@@ -23,7 +23,7 @@ public class InfinityLevelsEventItem : InGameEvents.SpecialEventItem
 
 		EventData.SInfinityEvent loadedData = (EventData.SInfinityEvent)sEventData;
 		EventData.SInfinityEvent presentData = (EventData.SInfinityEvent)GetSaveData();
-		presentData.levelBlocks = loadedData.levelBlocks;
+		loadedData.levelBlocks = presentData.levelBlocks;
 	}
 
 	public override void Load(EventData.SEvent sEventData)
