@@ -28,7 +28,8 @@ namespace Match3Engine
         public override void DestroyChip(bool notify = true)
         {
             // Skips the base destroy so the chip is collected or animated away instead.
-            Attack(notify);
+            if (!destroing)
+                Attack(notify);
         }
 
         protected override bool DoMatch(MatchInfo info)
