@@ -139,8 +139,12 @@ namespace Match3Engine
 
         public void Attack()
         {
+            if (level <= 0)
+            {
+                return;
+            }
             animation.Play("BlockCrush");
-            // The effect plays only while level is still positive, but every hit still decrements.
+            // The effect plays and the level decrements only while level is still positive.
             if (level > 0)
             {
                 Collect();
