@@ -42,10 +42,13 @@ namespace Match3Engine
 
         /// <summary>
         /// Unlike Block, this override has no once-per-event guard, so repeated calls in one event
-        /// each collect and decrement.
+        /// each collect and decrement until the bush is destroying.
         /// </summary>
         public override void TryCrush()
         {
+            if (Destroying)
+                return;
+
             AudioAssistant.Shot("BlockCrush");
 
             animation.Play("BlockCrush");
