@@ -120,9 +120,9 @@ namespace Match3Engine
 
 
         /// <summary>
-        /// Picks pointsCount distinct plain, replaceable, non-collection chips and flies chipId
-        /// chips from pos onto them. pos needs at least pointsCount entries, one per picked slot in
-        /// order.
+        /// Picks up to pointsCount distinct plain, replaceable, non-collection chips and flies
+        /// chipId chips from pos onto them. pos needs at least pointsCount entries, one per picked
+        /// slot in order.
         /// </summary>
         protected IEnumerator ChipConvertRoutine(Transform[] pos, int centerX, int centerY, int chipId, int pointsCount)
         {
@@ -151,7 +151,7 @@ namespace Match3Engine
             // Only accepted picks advance index; the usedSlots check keeps picks distinct.
             while (index < pointsCount)
             {
-                slot = FieldAssistant.main.GetRandomSlotToReplaceChip(true, (s) => !usedSlots.ContainsKey(s) && s.GetChip() != null && s.GetChip().powerup == Chip.PowerupType.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id), false);
+                slot = FieldAssistant.main.GetRandomSlotToReplaceChip(true, (s) => !usedSlots.ContainsKey(s) && s.GetChip() != null && s.GetChip().powerup == Chip.PowerupType.None && SessionAssistant.logic.CanReplaceItem(s.GetChip().id) && NonCollectionItem(s.GetChip()), false);
                 if (slot != null)
                 {
                     Chip chip = slot.GetChip();
@@ -160,6 +160,10 @@ namespace Match3Engine
                         usedSlots.Add(slot, null);
                         index++;
                     }
+                }
+                else
+                {
+                    break;
                 }
             }
 
@@ -289,6 +293,10 @@ namespace Match3Engine
                         index++;
                     }
                 }
+                else
+                {
+                    break;
+                }
             }
             SessionAssistant.main.matching++;
             counter = 0;
@@ -309,6 +317,10 @@ namespace Match3Engine
                     particles.Add(particle);
 
                     counter++;
+                }
+                else
+                {
+                    usedSlots.Remove(s);
                 }
             }
 
