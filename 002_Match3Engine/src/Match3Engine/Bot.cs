@@ -189,9 +189,15 @@ namespace Match3Engine
                     CalcMovesPotencialForLizardFalling(moves, LizardFallCost);
                 }
 
-                // FindBestMove reads moves[0], so the list must be non-empty here; the shuffle
-                // wait above ensures this only when bombs or rainbows exist as moves, since they
-                // add at least one move each unless every one is locked.
+                // FindBestMove reads moves[0], so the list must be non-empty here; when every bomb
+                // and rainbow is locked or has no swappable neighbour, the routine yields a frame
+                // and searches again.
+                if (moves.Count == 0)
+                {
+                    yield return 0;
+                    continue;
+                }
+
                 var bestMove = FindBestMove(moves);
 
                 // A bomb move whose from and to cells are the same is a detonation in place rather
