@@ -104,9 +104,9 @@ namespace Match3Engine
 
                 if (_waitForGeneration)
                 {
-                    // The extra is pulled once the spawned total reaches either limit. The field
-                    // limit is compared with the total spawned, not with the count on the board.
-                    if (maxOnField <= _bornedCount || totalCount <= _bornedCount)
+                    // The extra is pulled once the board or the spawned total reaches its limit. The field
+                    // limit is compared with the count on the board, not with the total spawned.
+                    if (maxOnField <= _onFieldCount || totalCount <= _bornedCount)
                     {
                         ChipSet.RemoveChip(id);
                         _waitForGeneration = false;
