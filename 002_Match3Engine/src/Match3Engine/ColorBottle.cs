@@ -92,7 +92,10 @@ namespace Match3Engine
             base.Awake();
 
             // Falls back to a sibling LiquidBottle when none is assigned in the inspector.
-            bottleImpl = bottleImpl ?? GetComponent<LiquidBottle>();
+            if (bottleImpl == null)
+            {
+                bottleImpl = GetComponent<LiquidBottle>();
+            }
             // -1 means no colour yet; CreateTask and ItSameColor both treat a negative colour as
             // inactive until Initialize runs.
             _targetColorIndex = -1;
