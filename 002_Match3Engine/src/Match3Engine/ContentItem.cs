@@ -35,9 +35,8 @@ namespace Match3Engine
             }
             else
             {
-                // Passing null detaches the current composite's transform, not this item, so
-                // _rootComposite must already be set.
-                _rootComposite.transform.SetParent(null, false);
+                // Passing null detaches this item's transform from the current composite.
+                transform.SetParent(null, false);
             }
             
             _rootComposite = composite;
