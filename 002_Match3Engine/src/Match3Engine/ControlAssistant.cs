@@ -75,9 +75,9 @@ namespace Match3Engine
             // input starts locked
             _lockCount = 1;
 
-            // Assigned directly, so OnActivate is not called for it even though input starts
-            // locked; the first SwitchContext deactivates it.
-            _handleVisitor = DefaultHandlerVisitor.GetInstance();
+            // Activated through SwitchContext so the visitor matches the locked count;
+            // the first SwitchContext deactivates it.
+            SwitchContext(LockInputHandlerVisitor.GetInstance());
             InputAdapter = new DeviceInputAdapter<IInputHandler>();
             _deviceInput = new DesktopInput(controlCamera);
 
