@@ -392,12 +392,12 @@ namespace Match3Engine.Core.Ability
 		{
 			SetInstanceLayer( layer );
 
-			// Layers step up by 5 from the root through the list in order. For example, with a
-			// root at 10 the abilities get 15, 20 and 25, so index 0 gets the lowest layer here,
-			// unlike in AddAbility.
+			// Layers step up by 5 from the root through the list from the bottom up. For example,
+			// with a root at 10 the abilities get 15, 20 and 25, so index 0 gets the highest layer,
+			// as in AddAbility.
 			int lastLayer = GetInstanceLayer() + 5;
 			IAbility current;
-			for ( int i = 0; i < _abilities.Count; i++ )
+			for ( int i = _abilities.Count - 1; i >= 0; i-- )
 			{
 				current = _abilities[i] as IAbility;
 				current.SetLayer( lastLayer );
