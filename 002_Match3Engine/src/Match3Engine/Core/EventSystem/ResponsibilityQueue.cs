@@ -51,8 +51,8 @@ namespace Match3Engine.Core.EventSystem
         }
 
         /// <summary>
-        /// Removing a middle handler cuts the chain at that point; handlers after it are no longer
-        /// reached from the head.
+        /// Removing a middle handler links its predecessor to its successor, so handlers after it are
+        /// still reached from the head.
         /// </summary>
         public void Remove(ResponsibilityHandler handler)
         {
@@ -60,7 +60,7 @@ namespace Match3Engine.Core.EventSystem
             {
                 if (_handlers[i].Next == handler)
                 {
-                    _handlers[i].Next = null;
+                    _handlers[i].Next = handler.Next;
                 }
             }
 
