@@ -23,7 +23,7 @@ namespace Match3Engine.Creator
             CreatorFieldAssistant.main.Ischanged = true;
             Slot targetSlot = slot.Slot;
             Field field = FieldAssistant.main.field;
-            bool hasCollector = false; 
+            bool hasCollector = targetSlot.GetComponentInChildren<Collector>() != null;
             switch (creatorActionType)
             {
                 case CreatorActionType.Toggle:
@@ -45,7 +45,7 @@ namespace Match3Engine.Creator
         {
             Slot targetSlot = slot.Slot;
             Field field = FieldAssistant.main.field;
-            bool hasCollector = false;
+            bool hasCollector = targetSlot.GetComponentInChildren<Collector>() != null;
             // Устанавливаем на поле
             if (value)
             {
