@@ -30,7 +30,7 @@ namespace Match3Engine.Creator
         public override void DoAction(CreatorSlot slot)
         {
             CreatorFieldAssistant.main.Ischanged = true;
-            bool hasLizard = false; 
+            bool hasLizard = slot.Slot.GetComponentInChildren<LizardHole>() != null; 
             switch (creatorActionType)
             {
                 case CreatorActionType.Toggle:
@@ -55,7 +55,7 @@ namespace Match3Engine.Creator
         {
             Slot targetSlot = slot.Slot;
             Field field = FieldAssistant.main.field;
-            bool hasLizard = false;
+            bool hasLizard = targetSlot.GetComponentInChildren<LizardHole>() != null;
             Debug.Log("Set lizard,  value" + value + ", hasLizard " + hasLizard + " ");
             // Устанавливаем на поле
             if (value)
