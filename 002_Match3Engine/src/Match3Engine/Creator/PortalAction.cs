@@ -22,12 +22,12 @@ namespace Match3Engine.Creator
         public override void DoAction(CreatorSlot slot)
         {
             CreatorFieldAssistant.main.Ischanged = true;
-            var hasPortal = 0; 
+            var hasPortal = slot.Slot.GetComponentInChildren<Portal>() ? 1 : 0; 
             switch (creatorActionType)
             {
                 case CreatorActionType.Toggle:
                     Debug.Log("Toogle action, hasPortal " + hasPortal + " "); 
-                    SetPortal(hasPortal == 0, slot, hasPortal);
+                    SetPortal(hasPortal == 0, slot, 0);
                     break; 
             }
         }
