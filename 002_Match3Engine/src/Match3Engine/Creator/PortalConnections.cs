@@ -34,7 +34,7 @@ namespace Match3Engine.Creator
         {
             CreatorFieldAssistant.main.Ischanged = true;
             Slot s = slot.Slot;
-            int hasPortal = 0; 
+            int hasPortal = s.GetComponentInChildren<Portal>() != null ? 1 : 0; 
             if (hasPortal != 0)
             {
                 Portal p = s.GetComponentInChildren<Portal>();
