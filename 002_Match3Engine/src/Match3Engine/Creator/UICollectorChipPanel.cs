@@ -84,13 +84,14 @@ namespace Match3Engine.Creator
 
             base.SetFromField(data);
 
-            // When the selected goal is null the fields are not cleared, so they keep their
-            // earlier text.
+            // When the selected goal is null the fields are cleared, so no earlier text is kept.
             switch (taskType)
             {
                 case CollectTaskType.First:
                     if (data.goal1 == null)
                     {
+                        colorInputField.text = string.Empty;
+                        countInputField.text = string.Empty;
                         return;
                     }
                     colorInputField.text = data.goal1.colorId.ToString();
@@ -101,6 +102,8 @@ namespace Match3Engine.Creator
                 case CollectTaskType.Second:
                     if (data.goal2 == null)
                     {
+                        colorInputField.text = string.Empty;
+                        countInputField.text = string.Empty;
                         return;
                     }
                     colorInputField.text = data.goal2.colorId.ToString();
@@ -110,6 +113,8 @@ namespace Match3Engine.Creator
                 case CollectTaskType.Third:
                     if (data.goal3 == null)
                     {
+                        colorInputField.text = string.Empty;
+                        countInputField.text = string.Empty;
                         return;
                     }
                     colorInputField.text = data.goal3.colorId.ToString();
