@@ -12,14 +12,22 @@ namespace Match3Engine.Creator
         public WallSide ThisWall;
         public enum WallSide { rightWall, topWall };
         /// <summary>
-        /// This field is never set in the shown code, so it stays false unless set elsewhere.
+        /// Whether the cell already holds a wall on this side; refreshed before each action.
         /// </summary>
         private bool hasWall;
+
+        private bool HasWallOn(Slot s)
+        {
+            foreach (Wall w in s.GetComponentsInChildren<Wall>())
+                if (w && w.h == (ThisWall == WallSide.topWall)) return true;
+            return false;
+        }
 
         public override void DoAction(CreatorSlot slot)
         {
             
             CreatorFieldAssistant.main.Ischanged = true;
+            hasWall = HasWallOn(slot.Slot);
             // Any of these actions marks the level as changed before the wall is placed or
             // removed.
             switch (creatorActionType)
@@ -42,6 +50,7 @@ namespace Match3Engine.Creator
         public void SetWall(bool value, CreatorSlot slot)
         {        
             Slot s = slot.Slot;
+            hasWall = HasWallOn(s);
             Field field = FieldAssistant.main.field;
 
             Debug.Log("Set wall,  value" + value + ", hasWall " + hasWall + " ");
