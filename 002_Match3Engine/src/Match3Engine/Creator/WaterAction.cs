@@ -17,8 +17,8 @@ namespace Match3Engine.Creator
         public override void DoAction(CreatorSlot slot)
         {
             CreatorFieldAssistant.main.Ischanged = true;
-            // Water presence is not read from the cell, so it always starts as false here.
-            bool hasWater = false;
+            // Water presence is read from the cell.
+            bool hasWater = slot.Slot.GetComponentInChildren<Water>() != null;
             
 
             switch (creatorActionType)
@@ -39,9 +39,9 @@ namespace Match3Engine.Creator
         {
             Slot s = slot.Slot;
             Field field = FieldAssistant.main.field;
-            // With this local always false, the removal branch always returns early and only
-            // adding water has any effect.
-            bool hasWater = false;
+            // Whether the cell already holds water decides if adding or removing has any
+            // effect.
+            bool hasWater = s.GetComponentInChildren<Water>() != null;
 
             if (value)
             {
