@@ -19,7 +19,7 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
             _cacheItemlist = new List<ColorBottle>();
             // Filled bottles are skipped, so only bottles still waiting for a color drive the
             // search.
-            _itemFilter = new Filter<ColorBottle>(bottle => bottle.parentSlot.slot != null && !bottle.Filled);
+            _itemFilter = new Filter<ColorBottle>(bottle => bottle.parentSlot != null && bottle.parentSlot.slot != null && !bottle.Filled);
         }
 
         public void Get(ref List<Slot> result, int count, List<Slot> blacklist, FieldAssistant field)
