@@ -86,12 +86,14 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
           Utils.RandomMigrate<Slot>(result, _cacheBottomlist, count - result.Count, blacklist);
         }
 
-        // The last pass draws again from _cacheBottomlist for whatever is still missing.
+        // The last pass draws from the side neighbours of the cells below for whatever is still
+        // missing; the cells below are gathered again, since the pass above emptied the list.
         if (result.Count < count)
         {
+          _bottomTargetFilter.Filtrate(ref _cacheBottomlist, list);
           _leftSlideFilter.Filtrate(ref _cacheSlideSlotlist, _cacheBottomlist);
           _rightSlideFilter.Filtrate(ref _cacheSlideSlotlist, _cacheBottomlist);
-          Utils.RandomMigrate<Slot>(result, _cacheBottomlist, count - result.Count, blacklist);
+          Utils.RandomMigrate<Slot>(result, _cacheSlideSlotlist, count - result.Count, blacklist);
         }
       }
     }
