@@ -72,12 +72,14 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
           Utils.RandomMigrate<Slot>(result, _cacheBottomlist, count - result.Count, blacklist);
         }
 
+        // The fallback cells are gathered again, since the pass above emptied the list.
         if (result.Count < count)
         {
+          BottomSlotFiltrate(ref _cacheBottomlist, list);
           _leftSlideFilter.Filtrate(ref _cacheSlideSlotlist, _cacheBottomlist);
           _rightSlideFilter.Filtrate(ref _cacheSlideSlotlist, _cacheBottomlist);
 
-          Utils.RandomMigrate<Slot>(result, _cacheBottomlist, count - result.Count, blacklist);
+          Utils.RandomMigrate<Slot>(result, _cacheSlideSlotlist, count - result.Count, blacklist);
         }
       }
     }
