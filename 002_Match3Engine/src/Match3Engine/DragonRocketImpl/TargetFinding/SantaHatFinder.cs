@@ -66,12 +66,14 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
         Utils.RandomMigrate<Slot>(result, _cacheBottomlist, count, blacklist);
 
         // The second pass runs only for the shortfall. With count 3 and 1 already taken, it asks
-        // for 2.
+        // for 2. It draws from the side neighbours of the cells below, gathered again, since the
+        // pass above emptied the list.
         if (result.Count < count)
         {
+          _bottomTargetFilter.Filtrate(ref _cacheBottomlist, list);
           _leftSlideFilter.Filtrate(ref _cacheSlideSlotlist, _cacheBottomlist);
           _rightSlideFilter.Filtrate(ref _cacheSlideSlotlist, _cacheBottomlist);
-          Utils.RandomMigrate<Slot>(result, _cacheBottomlist, count - result.Count, blacklist);
+          Utils.RandomMigrate<Slot>(result, _cacheSlideSlotlist, count - result.Count, blacklist);
         }
       }
     }
