@@ -15,7 +15,7 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
         public WhaleKillerFinder()
         {
             _cacheItemlist = new List<Slot>();
-            _itemTargetFilter = new CastFilter<WaterNomadChip, Slot>(whalekiller => whalekiller.parentSlot.slot != null, whalekiller => whalekiller.parentSlot.slot);
+            _itemTargetFilter = new CastFilter<WaterNomadChip, Slot>(whalekiller => whalekiller.parentSlot != null && whalekiller.parentSlot.slot != null, whalekiller => whalekiller.parentSlot.slot);
         }
 
         public void Get(ref List<Slot> result, int count, List<Slot> blacklist, FieldAssistant field)
