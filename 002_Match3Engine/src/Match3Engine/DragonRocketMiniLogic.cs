@@ -75,12 +75,12 @@ namespace Match3Engine
 							// Специально для колбы, чтобы не разбивать ее самой собой
 							int targetID = (slot.GetChip() as ColorBottle).TargetColor;
 							slot = FieldAssistant.main.GetRandomSlot(
-								(Slot s) => s.GetChip() != null && s.GetChip().id == targetID,
-								(Slot s) => s.GetChip() != null);
+								(Slot s) => s.GetChip() != null && s.GetChip().id == targetID && !IsBlacklisted(blacklist, s),
+								(Slot s) => s.GetChip() != null && !IsBlacklisted(blacklist, s));
 						}
 						// The check uses the id read before any redirect. For a chip with id 1003,
-						// the target moves one slot down when a bottom slot exists.
-						if( (id == 1003) && slot.bottomSlot ) {
+						// the target moves one slot down when a bottom slot exists outside the blacklist.
+						if( (id == 1003) && slot.bottomSlot && !IsBlacklisted(blacklist, slot.bottomSlot) ) {
 							slot = slot.bottomSlot;
                         }
 					}
@@ -90,7 +90,7 @@ namespace Match3Engine
 					{
                         // Goal id 8 with no target found: any slot holding a block is taken, so
                         // the dragon still has somewhere to fly.
-                        slot = FieldAssistant.main.GetRandomSlot((Slot s) => null != s.GetBlock(), (Slot s) => null != s.GetBlock());
+                        slot = FieldAssistant.main.GetRandomSlot((Slot s) => null != s.GetBlock() && !IsBlacklisted(blacklist, s), (Slot s) => null != s.GetBlock() && !IsBlacklisted(blacklist, s));
                     }
 
 					findeSlot = slot != null;
@@ -130,6 +130,11 @@ namespace Match3Engine
 
 			_cacheSlotlist.Clear();
 			return target;
+		}
+
+		private static bool IsBlacklisted(List<Slot> blacklist, Slot s)
+		{
+			return blacklist != null && blacklist.Contains(s);
 		}
 
 		/// <summary>
