@@ -245,6 +245,7 @@ namespace Match3Engine
         /// </summary>
         protected override void OnDestroy()
         {
+            SessionAssistant.OnSessionStart -= OnSessionStart;
             BaseDestroy();
         }
 
@@ -283,7 +284,8 @@ namespace Match3Engine
             {
                 bm.Ban(otherParts[i].parentSlot.slot);
             }
-            // This subscribes again on every call, so each session start adds one more handler.
+            // The handler is removed before subscribing, so only one stays registered.
+            SessionAssistant.OnSessionStart -= OnSessionStart;
             SessionAssistant.OnSessionStart += OnSessionStart;
         }
     }
