@@ -58,7 +58,7 @@ namespace Match3Engine.FUE
 
             var pumpkin = GetPumpkinPowerup();
 
-            yield return new WaitUntil(() => pumpkin != null);
+            yield return new WaitUntil(() => (pumpkin = GetPumpkinPowerup()) != null);
 
             centerSlot = new SceneSlot(pumpkin.parentSlot.slot);
 
