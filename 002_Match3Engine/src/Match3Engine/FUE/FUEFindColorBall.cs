@@ -5,8 +5,7 @@ namespace Match3Engine.FUE
     public class FUEFindColorBall : FUEFindSlotByTypeAction
     {
         /// <summary>
-        /// Expects every cached color ball to have a parentSlot; only a missing slot on that parent
-        /// is skipped.
+        /// Skips cached color balls that have no parentSlot or whose parent has no slot.
         /// </summary>
         protected override Slot GetSlot()
         {
@@ -16,7 +15,7 @@ namespace Match3Engine.FUE
             {
                 for (int i = 0; i < colorBalls.Count; i++)
                 {
-                    if (colorBalls[i].parentSlot.slot != null)
+                    if (colorBalls[i].parentSlot != null && colorBalls[i].parentSlot.slot != null)
                     {
                         return colorBalls[i].parentSlot.slot;
                     }
