@@ -27,7 +27,7 @@ namespace Match3Engine.FUE
 
             // A negative portal id puts the pivot at y 1.2 and any other id puts it at y -0.2, so
             // the mask opening sits on opposite sides of the slot.
-            if (slot.GetPortal().id < 0)
+            if (slot != null && slot.GetPortal().id < 0)
             {
                 data.maskProperties.pivot = new Vector2(0.5f, 1.2f);
             }
@@ -42,8 +42,7 @@ namespace Match3Engine.FUE
             Vector2 popupPosition = data.popupShownPositions[0],
                 popupHidePosition = data.popupHidePositions;
 
-            // The popup is shown only when a slot exists, but the lines above already read the
-            // slot, so a board with no portal fails before this check.
+            // The popup is shown only when a slot exists.
             if (centerSlot.Slot)
             {
                 popupPosition = GetNewPosition(popupPosition);
