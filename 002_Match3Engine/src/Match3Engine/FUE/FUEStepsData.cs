@@ -22,7 +22,7 @@ namespace Match3Engine.FUE {
         /// </summary>
         public virtual float GetScale()
         {
-            Vector3 screenSlotFirstRightPosition = FieldCamera.WorldToScreenPoint(Vector3.one * FieldAssistant.main.slotOffset);
+            Vector3 screenSlotFirstRightPosition = FieldCamera.WorldToScreenPoint(Vector3.right * FieldAssistant.main.slotOffset);
             Vector3 screenSlotFirstLeftPositiom = FieldCamera.WorldToScreenPoint(Vector3.zero);
             float screenSlotDistance = Vector3.Distance(screenSlotFirstRightPosition, screenSlotFirstLeftPositiom);
 
