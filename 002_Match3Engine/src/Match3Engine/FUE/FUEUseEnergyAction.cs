@@ -59,9 +59,14 @@ namespace Match3Engine.FUE
                 side = Side.Bottom;
                 nearSlot = new SceneSlot(centerSlot.Slot[side]);
             }
+            if (nearSlot == null)
+            {
+                SetAllColliders(true);
+                yield break;
+            }
             HUDController.DisableButtons();
             centerSlot.Collider.enabled = false;
-            // Throws when neither vertical neighbour is usable, since nearSlot stays null.
+            // Reached only when a vertical neighbour is usable, so nearSlot is set.
             nearSlot.Collider.enabled = false;
             Vector3 position = centerSlot.SlotPosition;
             float scale = data.GetScale();
