@@ -915,8 +915,8 @@ namespace Match3Engine {
 					transporter = new List<Transporter>();
 				}
 				slot = GetSlot(transportsData[idx][3], transportsData[idx][4]);
-				// Skipping here can leave a group empty, and tList[0] below would then throw on an
-				// empty group.
+				// Skipping here can leave a group empty, and an empty group is not added to the
+				// list below.
 				if (slot.AlreadyGenerated) {
 					continue;
 				}
@@ -927,7 +927,9 @@ namespace Match3Engine {
 				slot.SetTransporter(tran);
 				transporter.Add(tran);
 			}
-			transporters.Add(transporter);
+			if (0 < transporter.Count) {
+				transporters.Add(transporter);
+			}
 			// Each conveyor becomes a ring: the last piece links back to the first, and the first
 			// piece is marked Main.
 			foreach (List<Transporter> tList in transporters) {
@@ -2512,7 +2514,7 @@ namespace Match3Engine {
 			// draw that hits a killer removes that position. A draw that misses keeps it, so fewer
 			// than needWKsCount may get set.
 			int needWKsCount = fieldData.whaleKillerSettings.amount - wkCount;
-			for (int i = 0; i < needWKsCount; i++) {
+			for (int i = 0; i < needWKsCount && 0 < wkPositions.Count; i++) {
 				int randomIndex = Random.Range(0, wkPositions.Count);
 				int x = Mathf.RoundToInt(wkPositions[randomIndex].x);
 				int y = Mathf.RoundToInt(wkPositions[randomIndex].y);
