@@ -151,9 +151,11 @@ namespace Match3Engine.FlowerbedImpl
             foreach (var kvp in _spawnTargetTable)
             {
                 Chip c = kvp.Key.GetChip();
-                // Slots now holding a Panther or Kangaroo keep that chip and stay locked.
+                // Slots now holding a Panther or Kangaroo keep that chip; the spawned chip is discarded.
                 if (c is Panther || c is Kangaroo)
                 {
+                    kvp.Value.DestroyChip(true);
+                    kvp.Key.locked = false;
                     continue;
                 }
 
