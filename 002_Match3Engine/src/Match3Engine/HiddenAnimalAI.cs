@@ -108,9 +108,10 @@ namespace Match3Engine
 
         private void FindPath(Slot slot)
         {
-            // Only the candidate list is cleared; the member path keeps any slots left from an
-            // earlier walk and new ones are appended.
+            // Both the candidate list and the member path are cleared, so slots left from an
+            // earlier walk are dropped before new ones are appended.
             paths.Clear();
+            this.path.Clear();
             List<Slot> slots = FieldAssistant.main.allSlots.FindAll(FindHighLevelChips);
             int i;
             Slot slot2;
