@@ -104,6 +104,7 @@ namespace Match3Engine
             if (gnome == null)
                 return;
             FieldAssistant.main.RemoveCachedItem(gnome);
+            _collectedCount++;
             LevelLogic main = SessionAssistant.logic;
             CollectItemData collectItemData = new CollectItemData();
             collectItemData.id = 11;
