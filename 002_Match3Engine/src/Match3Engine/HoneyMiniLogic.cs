@@ -204,7 +204,7 @@ namespace Match3Engine
 
             // A move count that did not rise means a move was spent; an added move only updates
             // lastMove and does not spread honey.
-            if (current <= prev && 0 < _cachedHoneyList.Count)
+            if (current <= prev && _cachedHoneyList != null && 0 < _cachedHoneyList.Count)
             {
                 mainRoutine = StartCoroutine(MainRoutine());
             }
