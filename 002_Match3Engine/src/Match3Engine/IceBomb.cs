@@ -19,6 +19,7 @@ namespace Match3Engine
         private int _freezeMoveDelay;
 
         private bool _attackCooldown;
+        private bool _freezeStarted;
 
         /// <summary>
         /// Offsets of the four edge neighbours: down, left, right and up.
@@ -36,6 +37,7 @@ namespace Match3Engine
         public void Initialize(int hp, int moveDelay)
         {
             _attackCooldown = false;
+            _freezeStarted = false;
             _healthPoint = hp;
             _freezeMoveDelay = moveDelay;
         }
@@ -108,10 +110,11 @@ namespace Match3Engine
                   0 < SessionAssistant.logic.MovesCount)) 
                 return;
             
-            // With moveDelay 3 the bomb goes off on the third spent move. A later move can start
-            // another freeze routine before this object is destroyed.
-            if (--_freezeMoveDelay <= 0)
+            // With moveDelay 3 the bomb goes off on the third spent move. Later moves do not start
+            // another freeze routine.
+            if (!_freezeStarted && --_freezeMoveDelay <= 0)
             {
+                _freezeStarted = true;
                 StartCoroutine(FreezeDestroyRoutine());
             }
         }
