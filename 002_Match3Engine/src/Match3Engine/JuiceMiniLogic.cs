@@ -45,6 +45,10 @@ namespace Match3Engine {
             {
                 _cachedMushrooms = FieldAssistant.main.ForceCachedItemsList(typeof(HeartDrop));
             }
+            else
+            {
+                _cachedMushrooms = new System.Collections.Generic.List<MonoBehaviour>();
+            }
             
             
             // Pieces already on the board count toward the quota: with total 5 and 2 present at
