@@ -50,6 +50,7 @@ namespace Match3Engine {
 		public static Match3Level.LevelData currLevelDataOrigin;
 		private static LevelsBalance _levelsBalance;
 		private static LevelsScheme _scheme;
+		private static readonly Dictionary<string, int> _abVariantIds = new Dictionary<string, int>();
 
 		public bool AutoLoad;
 
@@ -223,8 +224,14 @@ namespace Match3Engine {
 					if(abGroup != null && abGroup.levels != null) {
 						var abLevel = abGroup.levels.SingleOrDefault(x => x.key == levelKey);
 						if(abLevel != null) {
+							var variantKey = groupType + "/" + groupKey + "/" + abTestGroupId + "/" + levelKey;
+							int variantId;
+							if(!_abVariantIds.TryGetValue(variantKey, out variantId)) {
+								variantId = UnityEngine.Random.Range(0, abLevel.variants.Length);
+								_abVariantIds[variantKey] = variantId;
+							}
 							var variant = new ABTestVariant {
-								id = UnityEngine.Random.Range(0, abLevel.variants.Length)
+								id = variantId
 							};
 							variant.filename = abLevel.variants[variant.id].filename;
 							return variant;
