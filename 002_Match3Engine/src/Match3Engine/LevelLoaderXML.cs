@@ -62,7 +62,7 @@ namespace Match3Engine
             // as given.
             if (_inputStream == null)
             {
-                _inputStream = new FileStream(_filename, FileMode.Open);
+                _inputStream = new FileStream(_filename, FileMode.Open, FileAccess.Read);
             }
 
             XmlReaderSettings settings = new XmlReaderSettings();
