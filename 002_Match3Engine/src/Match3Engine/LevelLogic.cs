@@ -1146,9 +1146,13 @@ namespace Match3Engine {
             yield return wait;
             // Coins that land after the level is marked completed are dropped rather than added.
             if (!LevelLoadController.Completed) {
-                // Assumes a Coins reward is in the list; Initialize adds one on every path except
-                // a balance with levelRewards but none of type Coins.
+                // Initialize adds no Coins reward for a balance with no listed rewards and zero
+                // coins, so one is added here when missing.
                 Match3Level.LevelReward coins = rewards.Find(x => x.type == SoftCurrencyType.Coins);
+                if (coins == null) {
+                    coins = new Match3Level.LevelReward() {type = SoftCurrencyType.Coins, count = 0};
+                    rewards.Add(coins);
+                }
                 coins.count += count;
                 EventManager.Notify<ICoreTaskLogic>(x => x.AddCollectItem(slotId, coins.count));
             }
@@ -1158,6 +1162,10 @@ namespace Match3Engine {
 
         private void AddCollectSlotValue(int slotId, int count) {
             Match3Level.LevelReward coins = rewards.Find(x => x.type == SoftCurrencyType.Coins);
+            if (coins == null) {
+                coins = new Match3Level.LevelReward() {type = SoftCurrencyType.Coins, count = 0};
+                rewards.Add(coins);
+            }
             coins.count += count;
             EventManager.Notify<ICoreTaskLogic>(x => x.AddCollectItem(slotId, coins.count));
         }
