@@ -52,7 +52,8 @@ namespace Match3Engine
             lastCachedLizardCount = _cachedLizardList.Count;
             // Balloons already on the field count toward the spawn target.
             _bornCount = _cachedLizardList.Count;
-            // Subscribed on every Initialize, so repeated calls add further handlers.
+            // Subscribed on every Initialize; any earlier handler is removed first.
+            SessionAssistant.OnMovesCountWasChanged -= OnMovesCountChanged;
             SessionAssistant.OnMovesCountWasChanged += OnMovesCountChanged;
 
             if (FieldAssistant.main.HasCachedItems(typeof(LizardHole)))
@@ -618,6 +619,11 @@ namespace Match3Engine
         }
         
         
+        private void OnDestroy()
+        {
+            SessionAssistant.OnMovesCountWasChanged -= OnMovesCountChanged;
+        }
+
         public void OnMovesCountChanged(int prev, int now)
         {
             if (now > prev) // Moves count incremented
