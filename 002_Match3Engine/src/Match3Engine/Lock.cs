@@ -119,6 +119,7 @@ namespace Match3Engine
             ContentAssistant.main.GetItem("RopeCrush", transform.position);
             AudioAssistant.Shot("RopeCrush");
             
+            power--;
             SetLockPower(power);
 
             // Restores the saved slot gravity and chip flags before collecting, so the freed chip
