@@ -19,10 +19,11 @@ namespace Match3Engine.NewCreator
             // leaves the level unchanged.
             for (int i = 0; i < mask.Length; i++)
             {
-                // The check allows a sum equal to the width or height, and negative offsets are
-                // not checked.
-                if (_x + Mathf.RoundToInt(mask[i].x) > _levelData.levelData.width ||
-                    _y + Mathf.RoundToInt(mask[i].y) > _levelData.levelData.height)
+                // The check rejects a sum below zero or reaching the width or height.
+                if (_x + Mathf.RoundToInt(mask[i].x) < 0 ||
+                    _y + Mathf.RoundToInt(mask[i].y) < 0 ||
+                    _x + Mathf.RoundToInt(mask[i].x) >= _levelData.levelData.width ||
+                    _y + Mathf.RoundToInt(mask[i].y) >= _levelData.levelData.height)
                 {
                     throw new System.Exception("Slot is not in field");
                 }
