@@ -24,8 +24,8 @@ namespace Match3Engine.NewCreator
 
         protected override void OnBeforeEdit()
         {
-            // Width comes from the first row, so all rows are taken to be that long.
-            Width = creator.targetData.levelData.lines[0].cells.Length;
+            // Width comes from the first row, so all rows are taken to be that long; zero when there are no rows.
+            Width = creator.targetData.levelData.lines.Length > 0 ? creator.targetData.levelData.lines[0].cells.Length : 0;
             Height = creator.targetData.levelData.lines.Length;
         }
 
