@@ -49,7 +49,7 @@ namespace Match3Engine.NewCreator {
         }
 
         public bool Undo() {
-            if (undoPool.Count > undoOffset) {
+            if (undoPool.Count > undoOffset + 1) {
                 undoOffset++;
                 var item = undoPool[undoOffset];
                 // Restores a deep clone so that later edits do not alter the stored snapshot.
@@ -71,10 +71,11 @@ namespace Match3Engine.NewCreator {
             return false;
         }
         /// <summary>
-        /// Only the pool is reset here; undoOffset is not cleared.
+        /// The pool is reset here and undoOffset is cleared.
         /// </summary>
         public void Reset() {
             undoPool.Reset();
+            undoOffset = 0;
         }
 
         public class UndoData {
