@@ -184,7 +184,9 @@ namespace Match3Engine
 
                 // Water nomad chips with stage above zero count by their current colour, not their
                 // id, and can be added twice to slotList if their id also matches.
-                if (item.GetStage() > 0 && item.GetColor() == targetId)
+                if (item.GetStage() > 0 && item.GetColor() == targetId
+                    && item.parentSlot && item.parentSlot.slot && !item.parentSlot.slot.waitChip
+                    && !item.parentSlot.slot.GetBlock() && !item.parentSlot.slot.GetAbility<HoneyAbility>() && !item.parentSlot.slot.GetAbility<BlockAbility>())
                 {
                     slotList.Add(item.parentSlot.slot);
                     if (!matchChips.ContainsKey(item))
@@ -515,17 +517,17 @@ namespace Match3Engine
                 }
             }
 
-            // Bombs go off one by one 0.05 seconds apart. The index is clamped because
-            // lightningList may be shorter than slotList; an empty lightningList would fail here.
+            // Bombs go off one by one 0.05 seconds apart. Each lightning is destroyed once;
+            // lightningList may be shorter than slotList.
             for(int i=0;i<slotList.Count;i++)
             {
                 if(slotList[i].GetChip()!=null)
                 {
                     slotList[i].GetChip().OnExplode(new ExplosionInfo());
                 }
-                if(lightningList[Mathf.Clamp(i,0,lightningList.Count-1)].gameObject!=null)
+                if(i < lightningList.Count && lightningList[i] != null)
                 {
-                    Destroy(lightningList[Mathf.Clamp(i,0,lightningList.Count-1)].gameObject);
+                    Destroy(lightningList[i].gameObject);
                 }
                 yield return wait_bomb;
             }
