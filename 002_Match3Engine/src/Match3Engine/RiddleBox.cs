@@ -149,11 +149,12 @@ namespace Match3Engine
             // One chip type is drawn per spawn; every target slot gets that type.
             var item = _chipSet.GetRandomWeightedItem();
 
-            // Keeps trying every frame until enough slots are found, so a field with too few
-            // suitable slots never finishes.
+            // Picks one slot per frame until enough slots are found or no suitable slot
+            // remains.
+            var skippedSlots = new HashSet<Slot>();
             while (_targetsTable.Count < _spawnItemCount)
             {
-                var slot = FieldAssistant.main.GetRandomSlot(s => !_targetsTable.ContainsKey(s),
+                var slot = FieldAssistant.main.GetRandomSlot(s => !_targetsTable.ContainsKey(s) && !skippedSlots.Contains(s),
                     s => SessionAssistant.CanSetChip(s) || SessionAssistant.CanReplaceChip(s));
 
                 if (slot != null)
@@ -161,12 +162,20 @@ namespace Match3Engine
                     var innerChip = slot.GetChip();
 
                     // Chips that are level collection items and not in ChipSet are left alone;
-                    // that slot is tried again later.
+                    // that slot is skipped for this spawn.
                     if (!innerChip || ChipSet.HasChip(innerChip.id) || !SessionAssistant.logic.CollectionItem(innerChip.id))
                     {
                         var newChip = ChipCreator.GetChip(item.Chip, parentSlot.transform.position);
                         _targetsTable.Add(slot, newChip);
                     }
+                    else
+                    {
+                        skippedSlots.Add(slot);
+                    }
+                }
+                else
+                {
+                    break;
                 }
                 
                 yield return new WaitForEndOfFrame();
