@@ -1711,6 +1711,7 @@ namespace Match3Engine
                 {
                     HUDController.HideShufflePopup();
                     yield return EventManager.GetSequence<ICoreTaskLogic>(x => x.UnshuffleFinishLevelRoutine());
+                    yield break;
                 }
 
                 yield return null;
