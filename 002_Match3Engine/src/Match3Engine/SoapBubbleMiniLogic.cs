@@ -28,7 +28,7 @@ namespace Match3Engine
             {
                 // The soap bubble collection task is looked up by target id; without such a task
                 // the logic counts as complete.
-                CollectingTask collectingTask = _collectLogic.TaskList.Find(x => x.TargetId == 1031);
+                CollectingTask collectingTask = _collectLogic == null ? null : _collectLogic.TaskList.Find(x => x.TargetId == 1031);
                 if (collectingTask == null)
                     return true;
 
@@ -156,8 +156,8 @@ namespace Match3Engine
                 return;
             }
 
-            // A null chip skips the id check and still reaches AddAbility below.
-            if(generatedChip != null && !CheckId(generatedChip))
+            // A null chip is ignored, like a chip that fails the id check.
+            if(generatedChip == null || !CheckId(generatedChip))
                 return;
             
             SoapBubbleAbility sba = ContentAssistant.main.GetItem<SoapBubbleAbility>("SoapBubbleAbility");
