@@ -51,8 +51,8 @@ namespace Match3Engine
 
 			FieldAssistant.main.CacheItem(this);
 			// Stage index is health minus one, so stageList needs MaxHP sprites. A health of 0
-			// gives index -1.
-			SetStage(_healthPoint - 1);
+			// uses the first sprite.
+			SetStage(Mathf.Max(_healthPoint - 1, 0));
 		}
 
 		public void Attack(int attackPoint)
