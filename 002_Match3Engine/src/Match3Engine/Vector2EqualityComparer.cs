@@ -13,7 +13,8 @@ namespace Match3Engine
 
         public int GetHashCode(Vector2 obj)
         {
-            return obj.GetHashCode();
+            // Hash on the nearest grid cell so vectors that compare equal share a hash.
+            return (Mathf.RoundToInt(obj.x) * 397) ^ Mathf.RoundToInt(obj.y);
         }
     }
 }
