@@ -293,8 +293,9 @@ public class WaterNomadChip : Chip, ICollectHandler, IDragonEventHandler, IColla
         }
         else if (stage == 1)
         {
-            // Stage 1 sets the animator's "small" bool to false, while stage 2 sets "big" to true.
+            // Stage 1 sets the "small" and "big" bools to false, while stage 2 sets "big" to true.
             skeletonAnimator.SetBool(ANIMATION_SMALL, false);
+            skeletonAnimator.SetBool(ANIMATION_BIG, false);
             if (!withOutTrigger)
             {
                 skeletonAnimator.SetTrigger(ANIMATION_SMALL_IDLE);
