@@ -79,7 +79,7 @@ namespace Match3Engine
 
             _avalableWhaleKillerMoveSlots.Clear();
             // The cached list stays null when the level had no whale pieces at start.
-            foreach (WaterNomadChip whaleKiller in _cachedWhaleKillerList)
+            foreach (WaterNomadChip whaleKiller in _cachedWhaleKillerList ?? Enumerable.Empty<MonoBehaviour>())
             {
                 foreach (var side in Utils.straightSides)
                 {
