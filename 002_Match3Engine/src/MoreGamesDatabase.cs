@@ -17,13 +17,18 @@ public class ItemInfo
     public AssetBundleSprite imageLink;
 
     /// <summary>
-    /// Amazon builds get urlSite, and every other build gets urlAndroid. urlIos is never read here.
+    /// Amazon builds get urlSite, iOS builds get urlIos, and every other build gets urlAndroid.
     /// </summary>
     public string GetUrl()
     {
         if (GeneralSettings.IsAmazonBuild())
         {
             return urlSite;
+        }
+
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            return urlIos;
         }
 
         return
