@@ -19,7 +19,7 @@ public class MovingState : StateMachineBehaviour
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         base.OnStateUpdate(animator, stateInfo, layerIndex);
-        // The curve is sampled by normalizedTime modulo the clip length.
-        animator.SetFloat(_parameterHash, _curve.Evaluate(stateInfo.normalizedTime % stateInfo.length));
+        // The curve is sampled by the fractional part of normalizedTime (progress within one loop).
+        animator.SetFloat(_parameterHash, _curve.Evaluate(stateInfo.normalizedTime % 1f));
     }
 }
