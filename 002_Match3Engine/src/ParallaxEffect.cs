@@ -99,13 +99,13 @@ public class ParallaxEffect : MonoBehaviour
 	{
 		// The gyroscope stays off unless parallax is enabled, and the early return in the update
 		// path then leaves the panel where it is.
-		Input.gyro.enabled = _isParallaxEnabled;
+		Input.gyro.enabled = _isParallaxEnabled && MonoSingleton<GameController>.Instance.GameSettings.parallaxSettings.IsUserParallaxEnabled;
 		MonoSingleton<GameController>.Instance.GameSettings.parallaxSettings.UserParallaxStatusChanged += OnStatusChanged;
 	}
 
 	public void OnStatusChanged(bool value)
 	{
-		Input.gyro.enabled = value;
+		Input.gyro.enabled = _isParallaxEnabled && value;
 	}
 
 	public void OnDisable()
