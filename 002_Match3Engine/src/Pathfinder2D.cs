@@ -252,7 +252,7 @@ public class Pathfinder2D : MonoBehaviour
         if (startNode != null)
         {
             //Check if endNode is not null
-            //endNode is only NULL if the closest node is unwalkable
+            //endNode is only NULL if the closest node is unwalkable or off the grid
             //Set the endposition to the second closest node.
             //The closest node(in this case) could be a wall
             if (endNode == null)
@@ -393,14 +393,16 @@ public class Pathfinder2D : MonoBehaviour
     /// <returns></returns>
     private Node FindClosestNode(Vector3 pos)
     {
-        // Both branches compute (pos - start) / Tilesize. For example, start -10, Tilesize 1 and
-        // pos.x 2.5 give column 12.
+        // Both branches compute (pos - (int)start) / Tilesize. For example, start -10, Tilesize 1
+        // and pos.x 2.5 give column 12.
         int x = MapStartPosition.x >= 0
-            ? Mathf.FloorToInt((float) ((pos.x - MapStartPosition.x) / Tilesize))
-            : Mathf.FloorToInt((float) ((pos.x + Mathf.Abs(MapStartPosition.x)) / Tilesize));
+            ? Mathf.FloorToInt((float) ((pos.x - (int) MapStartPosition.x) / Tilesize))
+            : Mathf.FloorToInt((float) ((pos.x + Mathf.Abs((int) MapStartPosition.x)) / Tilesize));
         int z = MapStartPosition.y >= 0
-            ? Mathf.FloorToInt((float) ((pos.y - MapStartPosition.y) / Tilesize))
-            : Mathf.FloorToInt((float) ((pos.y + Mathf.Abs(MapStartPosition.y)) / Tilesize));
+            ? Mathf.FloorToInt((float) ((pos.y - (int) MapStartPosition.y) / Tilesize))
+            : Mathf.FloorToInt((float) ((pos.y + Mathf.Abs((int) MapStartPosition.y)) / Tilesize));
+        if (x < 0 || x >= Map.GetLength(0) || z < 0 || z >= Map.GetLength(1))
+            return null;
         Node closest = Map[x, z];
 
         // Returns a copy so the search never mutates Map.
@@ -433,11 +435,13 @@ public class Pathfinder2D : MonoBehaviour
     private void FindEndNode(Vector3 pos)
     {
         int x = MapStartPosition.x >= 0
-            ? Mathf.FloorToInt((float) ((pos.x - MapStartPosition.x) / Tilesize))
-            : Mathf.FloorToInt((float) ((pos.x + Mathf.Abs(MapStartPosition.x)) / Tilesize));
+            ? Mathf.FloorToInt((float) ((pos.x - (int) MapStartPosition.x) / Tilesize))
+            : Mathf.FloorToInt((float) ((pos.x + Mathf.Abs((int) MapStartPosition.x)) / Tilesize));
         int z = MapStartPosition.y >= 0
-            ? Mathf.FloorToInt((float) ((pos.y - MapStartPosition.y) / Tilesize))
-            : Mathf.FloorToInt((float) ((pos.y + Mathf.Abs(MapStartPosition.y)) / Tilesize));
+            ? Mathf.FloorToInt((float) ((pos.y - (int) MapStartPosition.y) / Tilesize))
+            : Mathf.FloorToInt((float) ((pos.y + Mathf.Abs((int) MapStartPosition.y)) / Tilesize));
+        if (x < 0 || x >= Map.GetLength(0) || z < 0 || z >= Map.GetLength(1))
+            return;
         Node closest = Map[x, z];
 
         List<Node> availableNodes = new List<Node>();
@@ -958,11 +962,11 @@ public class Pathfinder2D : MonoBehaviour
         foreach (Vector3 v in vList)
         {
             int x = MapStartPosition.x >= 0
-                ? Mathf.FloorToInt((float) ((v.x - MapStartPosition.x) / Tilesize))
-                : Mathf.FloorToInt((float) ((v.x + Mathf.Abs(MapStartPosition.x)) / Tilesize));
+                ? Mathf.FloorToInt((float) ((v.x - (int) MapStartPosition.x) / Tilesize))
+                : Mathf.FloorToInt((float) ((v.x + Mathf.Abs((int) MapStartPosition.x)) / Tilesize));
             int z = MapStartPosition.y >= 0
-                ? Mathf.FloorToInt((float) ((v.y - MapStartPosition.y) / Tilesize))
-                : Mathf.FloorToInt((float) ((v.y + Mathf.Abs(MapStartPosition.y)) / Tilesize));
+                ? Mathf.FloorToInt((float) ((v.y - (int) MapStartPosition.y) / Tilesize))
+                : Mathf.FloorToInt((float) ((v.y + Mathf.Abs((int) MapStartPosition.y)) / Tilesize));
 
 
             // Points outside the grid are ignored.
