@@ -41,15 +41,18 @@ namespace Presets
         protected override IEnumerator ClearRoutine()
         {
             m_IsReady = false;
-            yield return new WaitUntil(() => gifts.TrueForAll(x => !x.IsPlaying));
-            for (int i = 0; i < gifts.Count; i++)
+            var clearing = new List<UIAnimatedGiftList>(gifts);
+            var clearingData = data;
+            yield return new WaitUntil(() => clearing.TrueForAll(x => !x.IsPlaying));
+            for (int i = 0; i < clearing.Count; i++)
             {
-                var gift = gifts[i];
+                var gift = clearing[i];
                 DestroyImmediate(gift.gameObject);
             }
 
-            gifts.Clear();
-            data = null;
+            gifts.RemoveAll(clearing.Contains);
+            if (data == clearingData)
+                data = null;
             m_IsReady = true;
         }
     }
