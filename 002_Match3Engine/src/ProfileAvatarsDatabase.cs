@@ -17,6 +17,10 @@ public class ProfileAvatarsDatabase : ScriptableObject
 
 	private Dictionary<string, Sprite> _fbAvatars = new Dictionary<string, Sprite>();
 
+	private Dictionary<Image, int> pendingAvatarRequests = new Dictionary<Image, int>();
+
+	private int lastAvatarRequestId;
+
 	[SerializeField]
 	private uint fbAvatarsQueueActiveSize = 7u;
 
@@ -24,13 +28,30 @@ public class ProfileAvatarsDatabase : ScriptableObject
 	{
 		private Image avatar;
 
-		public AvatarRequest(Image avatar)
+		private ProfileAvatarsDatabase owner;
+
+		private int requestId;
+
+		public AvatarRequest(Image avatar, ProfileAvatarsDatabase owner, int requestId)
 		{
 			this.avatar = avatar;
+			this.owner = owner;
+			this.requestId = requestId;
 		}
 
 		public void SetAvatar(Sprite sprite)
 		{
+			int currentId;
+			if (!this.owner.pendingAvatarRequests.TryGetValue(this.avatar, out currentId) || currentId != this.requestId)
+			{
+				return;
+			}
+			this.owner.pendingAvatarRequests.Remove(this.avatar);
+			// A failed download (no sprite) leaves the default image in place.
+			if (this.avatar == null || sprite == null)
+			{
+				return;
+			}
 			this.avatar.overrideSprite = sprite;
 		}
 	}
@@ -64,6 +85,7 @@ public class ProfileAvatarsDatabase : ScriptableObject
 			return;
 		}
 		avatar.overrideSprite = this.GetImageById(aid);
+		this.pendingAvatarRequests.Remove(avatar);
 		if (aid == -1 && !string.IsNullOrEmpty(fbid))
 		{
 			Sprite overrideSprite;
@@ -73,8 +95,10 @@ public class ProfileAvatarsDatabase : ScriptableObject
 			}
 			else
 			{
-				// The download callback writes straight into the given Image when it completes.
-				this.AddRequest(FacebookActions.GetAvatarRoutine(fbid, 128, 128, new Action<Sprite>(new ProfileAvatarsDatabase.AvatarRequest(avatar).SetAvatar)));
+				// The download callback writes into the given Image when it completes, unless the Image was destroyed or updated since.
+				this.lastAvatarRequestId++;
+				this.pendingAvatarRequests[avatar] = this.lastAvatarRequestId;
+				this.AddRequest(FacebookActions.GetAvatarRoutine(fbid, 128, 128, new Action<Sprite>(new ProfileAvatarsDatabase.AvatarRequest(avatar, this, this.lastAvatarRequestId).SetAvatar)));
 			}
 		}
 	}
