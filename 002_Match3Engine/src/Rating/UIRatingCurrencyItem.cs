@@ -157,6 +157,9 @@ public class UIRatingCurrencyItem : UICurrencyItem
         if (GameController.HasInstance)
         {
             GameController.Instance.OnCurrencyChanged -= OnCurrencyChanged;
+            GameController.Instance.OnMatch3Completed -= EnableRating;
+            GameController.Instance.OnSoftReset -= EnableRating;
+            GameController.Instance.OnSoftReset -= UpdateValues;
         }
     }
 
