@@ -187,8 +187,8 @@ public class SceneLoader : MonoSingleton<SceneLoader>
 		var _async = SceneManager.LoadSceneAsync(name, mode);
 
 		// With allowSceneActivation left on, progress can pass 0.9 in one frame and reach 1, and
-		// then Approximately(…, 0.9f) never matches. The loop relies on the frame landing at 0.9.
-		while (!Mathf.Approximately(_async.progress, 0.9f))
+		// then no frame lands exactly at 0.9, so the loop waits only while progress is below 0.9.
+		while (_async.progress < 0.9f)
 		{
 			_asyncProgress = _async.progress;
 			yield return null;
