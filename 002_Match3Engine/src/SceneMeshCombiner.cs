@@ -19,18 +19,18 @@ public class SceneMeshCombiner : MonoBehaviour
             Debug.LogError("combinedMeshFilters is not assigned");
             return;
         }
-        // Each source mesh is baked with its world matrix, and its object is then hidden so it is
+        // Each source mesh is baked with its world matrix relative to the target, and its object is then hidden so it is
         // not drawn twice.
         var combine = new CombineInstance[meshFilters.Length];
         for(int i = 0; i < meshFilters.Length; ++i)
         {
             combine[i].mesh = meshFilters[i].sharedMesh;
-            combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
+            combine[i].transform = combinedMeshFilters.transform.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
             meshFilters[i].gameObject.SetActive(false);
         }
 
-        // Vertices end up in world space, so this object's own transform is applied on top of
-        // them.
+        // Vertices end up in the target's local space, so its own transform places them back in
+        // world space.
         combinedMeshFilters.sharedMesh = new Mesh();
         combinedMeshFilters.sharedMesh.CombineMeshes(combine);
     }

@@ -90,6 +90,11 @@ namespace UnityEngine
             get { return Matrix4x4.TRS(position, rotation, lossyScale); }
         }
 
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get { return Matrix4x4.InverseTRS(position, rotation, lossyScale); }
+        }
+
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + localPosition;
