@@ -52,7 +52,7 @@ public class SessionTracker
 		}
 		if (!_dict.ContainsKey(newSessionId))
 		{
-			_dict.Add(newSessionId, new GameServerOfflineEventsPack());
+			_dict.Add(newSessionId, new GameServerOfflineEventsPack(newSessionId));
 		}
 		_dict[newSessionId].List.AddRange(_dict[oldSessionId].List);
 		_dict.Remove(oldSessionId);
