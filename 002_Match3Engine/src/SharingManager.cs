@@ -83,6 +83,10 @@ public class SharingManager : MonoSingleton<SharingManager>
                 AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
                 currentActivity.Call("startActivity", chooser);
+
+                // Focus is still held right after the sheet is started and is lost only later, so
+                // the wait below is for the focus that comes back from the sheet.
+                isFocus = false;
 			}
 
             // Wait for focus to come back from the share sheet before taking another share.
