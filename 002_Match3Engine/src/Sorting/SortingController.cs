@@ -21,7 +21,12 @@ namespace Sorting
 					return seg.IsActive();
 				});
 			}
-			for (int i = 0; i < packsList.Count; i++)
+			if (this._currentBankSegment == null)
+			{
+				return packsList;
+			}
+			int count = packsList.Count;
+			for (int i = 0; i < count; i++)
 			{
 				for (int j = 0; j < this._currentBankSegment.pricesToBeRemoved.Count; j++)
 				{
@@ -33,10 +38,13 @@ namespace Sorting
 						{
 							break;
 						}
-						// After the removal the next element shifts to index i, which this loop
-						// still compares against the remaining prices.
+						// After the removal the next element shifts to index i, which is then
+						// compared against all prices again.
 						packsList.RemoveAt(index);
 						packsList.Add(t);
+						count--;
+						i--;
+						break;
 					}
 				}
 			}
