@@ -4,11 +4,12 @@ using IAP;
 public partial class SpecialOffersController : IPaymentHandler
 {
     /// <summary>
-    /// Whole offers are searched before combined mini-packs, and the first match wins. Throws if
-    /// called before offers have loaded.
+    /// Whole offers are searched before combined mini-packs, and the first match wins. Returns null
+    /// if called before offers have loaded.
     /// </summary>
     public ISpecialOffer GetSpecialOfferByProductKey(string productKey)
     {
+        if (_specialOffers != null)
         foreach (SpecialOffer offer in _specialOffers.Values)
         {
             ISpecialOfferProduct productOffer = offer as ISpecialOfferProduct;
@@ -18,6 +19,7 @@ public partial class SpecialOffersController : IPaymentHandler
             }
         }
 
+        if (_combinedOffers != null)
         foreach (SpecialOffer offer in _combinedOffers)
         {
             foreach (SpecialOfferMiniPack miniPack in (offer as CombinedSpecialOffer).miniPacks)
