@@ -62,7 +62,7 @@ namespace Spin
 
         public void StartSpin() 
         {
-            if(!_rotationIsAvailable)
+            if(!_rotationIsAvailable || _currentSegment == null)
                 return;
 
             Debug.Log("Spin Start");
@@ -130,6 +130,8 @@ namespace Spin
                 _rewardList.Clear();
 
                 _currentSegment = spinEventItem.GetCurrentSegment();
+                if (_currentSegment == null)
+                    return;
                 
                 var childPacks = _currentSegment.productsPack.ChildPacks;
 
@@ -207,6 +209,8 @@ namespace Spin
 
         private void SetTextByKey()
         {
+            if (spinEventItem.GetCurrentSegment() == null)
+                return;
             var key = spinEventItem.GetCurrentSegment().text.key;
             var category = spinEventItem.GetCurrentSegment().text.sheet;
 
