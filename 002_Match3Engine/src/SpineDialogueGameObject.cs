@@ -59,6 +59,8 @@ public class SpineDialogueGameObject : BaseDialogueGameObject
         }
         else
         {
+            if (this._lastTween != null && this._lastTween.IsActive()) this._lastTween.Kill();
+            transform.DOKill();
             // Unknown action types yield null here, which also makes IsActionPlaying return false.
             this._lastTween = GetTweenAction(actionType);
         }
