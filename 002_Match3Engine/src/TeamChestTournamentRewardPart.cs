@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Tournaments.Network;
 using Products;
 
@@ -41,7 +42,7 @@ public class TeamChestTournamentRewardPart : TeamsChestPart
             this.ClearLastPositionByLeaderboard(0);
             // Takes the first event matching tournamentID; the finish cutscene is marked viewed
             // only if its chest part has this part's id.
-            TournamentEventItem events = GameController.Instance.EventController.GetEvents<TournamentEventItem>((TournamentEventItem x) => x.id == this.tournamentID)[0];
+            TournamentEventItem events = GameController.Instance.EventController.GetEvents<TournamentEventItem>((TournamentEventItem x) => x.id == this.tournamentID).FirstOrDefault();
             if (events != null && events.GetPart<TeamsChestPart>().Id == this.Id)
             {
                 events.GetPart<TeamsChestPart>().ViewedFinishCutscene = true;
