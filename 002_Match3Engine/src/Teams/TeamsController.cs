@@ -1030,9 +1030,8 @@ namespace Teams
 		protected virtual void OnGetMyTeamAfterJoin(MyTeamResponse response)
 		{
 			// OnLeaveTeam is raised before the new team loads so listeners drop the old team
-			// first; Invoke throws if there are no subscribers, unlike the SafeCall used
-			// elsewhere.
-			OnLeaveTeam.Invoke();
+			// first; SafeCall does nothing if there are no subscribers.
+			EventHelper.SafeCall(OnLeaveTeam);
 			OnGetMyTeamWithChat(response);
 			if (response.Status == GameServerResponseStatus.Ok)
 			{
