@@ -243,18 +243,18 @@ namespace Teams
 		public void OnChangeRequestLivesCooldown(int prevValue, int newValue)
 		{
 			notReadyAskLivesText.text = DateTimeUtils.GetFormattedString("{0:D2}:{1:D2}:{2:D2}", newValue);
-			// A value of zero or above means the cooldown is still running; only a negative value
+			// A positive value means the cooldown is still running; zero or a negative value
 			// unlocks the request button.
-			notReadyAskLivesButton.gameObject.SetActive(newValue >= 0);
-			askLivesButton.gameObject.SetActive(newValue < 0);
-			askLivesButton.interactable = newValue < 0;
+			notReadyAskLivesButton.gameObject.SetActive(newValue > 0);
+			askLivesButton.gameObject.SetActive(newValue <= 0);
+			askLivesButton.interactable = newValue <= 0;
 
 			// Starts the once-per-second poll only when not already running, so repeated events do
 			// not stack updaters.
 			if (notReadyAskLivesButton.gameObject.activeSelf && !notReadyUpdater.enabled)
 				notReadyUpdater.StartUpdater(UpdateRequestLivesCooldown, 1f);
 
-			if (newValue < 0)
+			if (newValue <= 0)
 				notReadyUpdater.StopUpdater();
 		}
 
