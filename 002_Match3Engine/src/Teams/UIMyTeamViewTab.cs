@@ -124,6 +124,7 @@ namespace Teams
                 uiTeamMembers.Add(uiTeamMember);
                 uiTeamMembersScroll.AddFbHandler(uiTeamMember);
             }
+            membersCountText.text = string.Format("{0}/{1}", uiTeamMembers.Count, teamsController.MaxTeamMembers);
             // Called once after all rows are added, so the scroll sees the full set.
             uiTeamMembersScroll.OnBecomeVisible();
         }
