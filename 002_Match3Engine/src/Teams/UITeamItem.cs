@@ -96,8 +96,9 @@ namespace Teams
             {
                 if (Origin.Type == TeamType.Opened)
                 {
-                    // The listener is added each time Origin is set, so reusing a row for an
-                    // opened team adds one more handler per set.
+                    // The listener is removed before it is added, so reusing a row for an
+                    // opened team keeps a single handler.
+                    joinButton.onClick.RemoveListener(OnJoinButtonClick);
                     joinButton.onClick.AddListener(OnJoinButtonClick);
 
                     joinButton.gameObject.SetActive(true);
@@ -183,7 +184,6 @@ namespace Teams
 
                         teamsController.LeaveTeam(() =>
                         {
-                            teamsController.JoinTeam(Origin.Id);
                             if (isSearchMode == true)
                             {
                                 parentWindow.CloseWindow();
