@@ -171,6 +171,10 @@ namespace Teams
                     {
                         teamsController.JoinTeam(team.Id);
                     }
+                    else
+                    {
+                        teamsController.OnMyTeamReady -= OnMyTeamReady;
+                    }
                 }, Language.Get("Teams.AskJoinTeam", "Journal"), Language.Get("Teams.AskJoinTeamAccept", "Journal"), Language.Get("Teams.AskJoinTeamDeny", "Journal"));
             }
             else
