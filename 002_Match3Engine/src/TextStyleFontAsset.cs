@@ -41,8 +41,11 @@ public class TextStyleFontAsset : TextStyleBase
                                      && MonoSingleton<AssetBundlesLoader>.Instance.IsAssetBundleLoaded("settings"))
         {
             settings = MonoSingleton<AssetBundlesLoader>.Instance.GetTextStyleAtlassesSettings();
-            settings.CurrentAtlass.LoadAtlass();
-            pFontAsset.atlas = settings.CurrentAtlass.asset.atlas;
+            if (settings.CurrentAtlass.asset != null)
+            {
+                settings.CurrentAtlass.LoadAtlass();
+                pFontAsset.atlas = settings.CurrentAtlass.asset.atlas;
+            }
         }
 
         // Without an atlas the element is left unchanged; a null material keeps the element's
