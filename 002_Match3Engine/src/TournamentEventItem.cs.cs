@@ -145,7 +145,7 @@ public class TournamentEventItem : SpecialEventItem {
         }
 
         TournamentType tournamentType = (TournamentType) Enum.Parse(typeof(TournamentType), tournamentData.type);
-        TournamentStatus status = (TournamentStatus) Enum.Parse(typeof(TournamentStatus), tournamentData.st);
+        TournamentStatus status = string.IsNullOrEmpty(tournamentData.st) ? TournamentStatus.none : (TournamentStatus) Enum.Parse(typeof(TournamentStatus), tournamentData.st);
 
         TournamentPart part = null;
         switch(status) {
@@ -392,7 +392,7 @@ public class TournamentPart : EventPart {
         if(string.IsNullOrEmpty(data.st)) return;
 
         if(Id == data.id && Scores > data.s) {
-            unsyncScores = Scores - PrevScores;
+            unsyncScores = Scores - data.s;
         }
         else {
             Id = data.id;
