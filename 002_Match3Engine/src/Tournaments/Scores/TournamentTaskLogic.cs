@@ -144,7 +144,7 @@ namespace Tournaments.Scores
 
 		public override IEnumerator NoTimeRoutine()
 		{
-			UITimeUpWindow outOfTimeWindow = UIMainController.Instance.GetWindow<UITimeUpWindow>("OutOfMoves");
+			UITimeUpWindow outOfTimeWindow = UIMainController.Instance.GetWindow<UITimeUpWindow>("TimeUp");
 			outOfTimeWindow.AddListener(ResetCurrentScores);
 			yield return null;
 		}
