@@ -24,17 +24,23 @@ namespace Tournaments.UI
 
         protected override void OnOriginSet()
         {
+            MonoSingleton<GameController>.Instance.TeamsController.OnUpdateTeam -= UpdateTeam;
             if (Origin.isTeam)
             {
                 UpdateTeam();
-                // Subscribes on every team OnOriginSet call with no matching unsubscribe here, so
-                // repeated calls add the handler again.
+                // Any earlier subscription is removed above, so the handler is attached once.
                 MonoSingleton<GameController>.Instance.TeamsController.OnUpdateTeam += UpdateTeam;
             }
             else
             {
                 UpdatePlayer();
             }
+        }
+
+        private void OnDestroy()
+        {
+            if (MonoSingleton<GameController>.HasInstance)
+                MonoSingleton<GameController>.Instance.TeamsController.OnUpdateTeam -= UpdateTeam;
         }
 
         private void UpdateTeam()
