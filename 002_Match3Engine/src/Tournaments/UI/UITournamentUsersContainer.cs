@@ -61,6 +61,7 @@ namespace Tournaments.UI
 		public void SetData(TournamentLeaderBoardData data, int LastPosition) {
 			int lastPos = LastPosition - 1;
 			Clear();
+			m_selfPos = 0;
 
 			m_leaderBoardData = data;
 			TournamentUserLeaderBoardData[] list = data.list;
