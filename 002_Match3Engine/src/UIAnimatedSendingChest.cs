@@ -139,6 +139,7 @@ public class UIAnimatedSendingChest : UISendingChest
 	protected virtual IEnumerator WaitSendRoutine(bool state, Action<bool> stateSetter)
 	{
 		if (!state) {
+			stateSetter.SafeCall (true);
 			for (int i = 0; i < m_Products.Count; i++)
 			{
 				var card = cards [i];
