@@ -14,7 +14,7 @@ public class UICanvasGroupAlpha : MonoBehaviour
     /// </summary>
     public void Hide(bool visible = false)
     {
-        canvasGroup.alpha = visible ? 0 : 1;
+        canvasGroup.alpha = visible ? 1 : 0;
     }
 
     /// <summary>
