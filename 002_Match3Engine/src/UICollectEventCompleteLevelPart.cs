@@ -70,6 +70,8 @@ public class UICollectEventCompleteLevelPart : UICollectEventWindowBase
 		// Progress is drawn within the current reward step: with rewards at 10 and 25, the first
 		// claimed and progress 14, the bar shows 4 of 15.
 		int lastLevel = m_RewardPart.rewards.FindIndex(x => !x.Received);
+		if (lastLevel == -1)
+			lastLevel = m_RewardPart.rewards.Count - 1;
 		int maxLevelID = m_RewardPart.rewards[lastLevel].level;
 		
 		int prevMaxLevelID = 0;
