@@ -21,9 +21,11 @@ public class UICollectEventTasksForLevelPart : UICollectEventWindowBase
 		if (progress == null)
 			return;
 
-		// Same step calculation as on the completion screen; at least one reward must still be
-		// unclaimed or the index is -1.
+		// Same step calculation as on the completion screen; with every reward claimed the index is
+		// -1 and the bar is left as it was.
 		int lastLevel = m_RewardPart.rewards.FindIndex(x => !x.Received);
+		if (lastLevel < 0)
+			return;
 		int maxLevelID = m_RewardPart.rewards[lastLevel].level;
 		
 		int prevMaxLevelID = 0;
