@@ -104,13 +104,13 @@ namespace Assets.Scripts.Cutscene
                         case "directiontolookafter":
                             DirectionToLookAfter = Convert.ToInt32(value);
                             break;
-                        // Time and speed go through Convert.ToInt32, so fractional values such as
-                        // "1.5" throw and parsing stops.
+                        // Time and speed are read as floats, so fractional values such as "1.5"
+                        // can be given.
                         case "time":
-                            Time = Convert.ToInt32(value);
+                            Time = Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case "speed":
-                            Speed = Convert.ToInt32(value);
+                            Speed = Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case "donotwaitforfinish":
                             DoNotWaitForFinish = Convert.ToBoolean(value);
