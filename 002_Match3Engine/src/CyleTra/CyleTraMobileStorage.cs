@@ -52,7 +52,8 @@ namespace CyleTra
                 // The callback is only queued here; the controller's update loop runs it on the
                 // main thread.
                 if (callback != null)
-                    m_SaveActions.Add(callback);
+                    lock (m_SaveActions)
+                        m_SaveActions.Add(callback);
             });
 
             thread.Start();
