@@ -230,8 +230,8 @@ namespace Backoffice.SessionData
                     // Quoted without escaping.
                     return $"\"{stringValue}\"";
                 case ValueType.@float:
-                    // Uses the current culture, which can write a comma decimal separator.
-                    return floatValue.ToString();
+                    // Uses the invariant culture, so the decimal separator is always a point.
+                    return floatValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // Reached only for a default-constructed SParam, whose zero tag is int, so in practice
