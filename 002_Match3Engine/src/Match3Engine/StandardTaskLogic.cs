@@ -170,21 +170,20 @@ namespace Match3Engine
 
         public override void SendRewardsBeforeConvert(List<Match3Level.LevelReward> rewards)
         {
-            // Assumes a coin reward is present; Find returns null otherwise and reading count
-            // would throw.
+            // A level with no coin reward starts from 0 coins.
             Match3Level.LevelReward reward = rewards.Find(x => x.type == SoftCurrencyType.Coins);
-            coinsBeforeConvert = reward.count;
+            coinsBeforeConvert = reward != null ? reward.count : 0;
             HUDController.ResetProgress();
             // Slot 12 in the collect panel shows coins; AddCollectItem later updates it by slot
             // id.
             HUDController.AddSlotToCollectPanel(12);
-            HUDController.SetCollectPanelSlotData(12, reward.count);
+            HUDController.SetCollectPanelSlotData(12, coinsBeforeConvert);
         }
 
         public override void SendRewardsAfterConvert(List<Match3Level.LevelReward> rewards)
         {
             Match3Level.LevelReward reward = rewards.Find(x => x.type == SoftCurrencyType.Coins);
-            coinsAfterConvert = reward.count;
+            coinsAfterConvert = reward != null ? reward.count : 0;
         }
 
         public override void AddCollectItem(int slotId, int count)
