@@ -110,6 +110,8 @@ public class TweenDialogueGameObject : BaseDialogueGameObject
             Destroy(_goCharacterImage);
         }
 
+        if (_lastTween != null && _lastTween.IsActive()) _lastTween.Kill();
+        transform.DOKill();
         _lastTween = GetTweenAction(actionType);
     }
 
