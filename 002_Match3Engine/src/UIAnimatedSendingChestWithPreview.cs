@@ -30,6 +30,7 @@ public class UIAnimatedSendingChestWithPreview : UIAnimatedSendingChest {
 	protected override IEnumerator WaitSendRoutine(bool state, Action<bool> stateSetter)
 	{
 		if (!state) {
+			stateSetter.SafeCall (true);
 			if (cardAnimator) {
 				cardAnimator.SetInteger (productsCountParam, m_Products.Count);
 				cardAnimator.SetTrigger (showTrigger);
