@@ -34,7 +34,7 @@ public class UITournamentWithFlyObjectNotification : UITournamentNotification
             flyAnimation.Send(string.Format("+{0}", collected), () =>
             {
                 if (m_TournamentPart == null) return;
-                        m_TournamentPart.LastScores = m_TournamentPart.Scores;
+                        m_TournamentPart.LastScores = byIndividualScore ? m_TournamentPart.IndividualScore : m_TournamentPart.Scores;
             });
         }
     }
