@@ -25,7 +25,8 @@ namespace Match3Engine
 
         public override void DestroyChip(bool notify = true)
         {
-            Attack(notify);
+            if (!destroing)
+                Attack(notify);
         }
 
         protected override bool DoMatch(MatchInfo info)
