@@ -165,7 +165,7 @@ namespace GameServerStandIn
                 }
                 // Stopped while answering, or the client has gone: there is no one left to answer.
                 catch (Exception) when (!listener.IsListening) { return; }
-                catch (Exception e) when (e is HttpListenerException || e is IOException) { }
+                catch (Exception e) when (e is HttpListenerException || e is IOException || e is InvalidOperationException) { }
             }
         }
 
