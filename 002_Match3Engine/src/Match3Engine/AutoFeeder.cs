@@ -139,16 +139,13 @@ namespace Match3Engine
 
         public void Attack()
         {
+            // The effect plays and the level decrements only while level is still positive.
             if (level <= 0)
             {
                 return;
             }
             animation.Play("BlockCrush");
-            // The effect plays and the level decrements only while level is still positive.
-            if (level > 0)
-            {
-                Collect();
-            }
+            Collect();
 
             level--;
             // Removing the trough re-enables slot gravity and notifies destroy listeners before

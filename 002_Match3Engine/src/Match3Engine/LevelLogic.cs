@@ -1146,21 +1146,15 @@ namespace Match3Engine {
             yield return wait;
             // Coins that land after the level is marked completed are dropped rather than added.
             if (!LevelLoadController.Completed) {
-                // Initialize adds no Coins reward for a balance with no listed rewards and zero
-                // coins, so one is added here when missing.
-                Match3Level.LevelReward coins = rewards.Find(x => x.type == SoftCurrencyType.Coins);
-                if (coins == null) {
-                    coins = new Match3Level.LevelReward() {type = SoftCurrencyType.Coins, count = 0};
-                    rewards.Add(coins);
-                }
-                coins.count += count;
-                EventManager.Notify<ICoreTaskLogic>(x => x.AddCollectItem(slotId, coins.count));
+                AddCollectSlotValue(slotId, count);
             }
 
             Destroy(go);
         }
 
         private void AddCollectSlotValue(int slotId, int count) {
+            // Initialize adds no Coins reward for a balance with no listed rewards and zero coins,
+            // so one is added here when missing.
             Match3Level.LevelReward coins = rewards.Find(x => x.type == SoftCurrencyType.Coins);
             if (coins == null) {
                 coins = new Match3Level.LevelReward() {type = SoftCurrencyType.Coins, count = 0};

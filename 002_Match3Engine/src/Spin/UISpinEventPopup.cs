@@ -209,15 +209,15 @@ namespace Spin
 
         private void SetTextByKey()
         {
-            if (spinEventItem.GetCurrentSegment() == null)
+            var segment = spinEventItem.GetCurrentSegment();
+            if (segment == null)
                 return;
-            var key = spinEventItem.GetCurrentSegment().text.key;
-            var category = spinEventItem.GetCurrentSegment().text.sheet;
+            var key = segment.text.key;
+            var category = segment.text.sheet;
 
             if (_titleText != null && !string.IsNullOrEmpty(key) && !string.IsNullOrEmpty(category))
             {
-                _titleText.text = Language.Get(spinEventItem.GetCurrentSegment().text.key,
-                                              spinEventItem.GetCurrentSegment().text.sheet);
+                _titleText.text = Language.Get(key, category);
             }
         }
     }
