@@ -41,9 +41,13 @@ public class UICollectPointPopup : UIEventWindow
         }
         base.OpenWindow();
         progressText.text = collectedEventItem.Progress.ToString();
-        // If every reward is received, FindIndex returns -1 and the indexer below throws. The
-        // shown code assumes an active event still has an unreceived reward.
+        // If every reward is received, FindIndex returns -1 and the level of the last reward is
+        // shown instead.
         var index = rewardPart.rewards.FindIndex(x => !x.Received);
+        if (index < 0)
+        {
+            index = rewardPart.rewards.Count - 1;
+        }
         var winningLevel = rewardPart.rewards[index].level;
         // Argument 0 is the current progress and argument 1 is the level of the next reward.
         remainingProgressText.text = string.Format(Language.Get("FirstAttempt.Losing", "Events"), collectedEventItem.Progress, winningLevel);
