@@ -35,6 +35,8 @@ public class UIConditionalChestMatch3Popup : UISpecialEventPopup
         if(activeChestPart == null)
             return;
 
+        _chestPart = (ConditionalChestPart)activeChestPart;
+
         // The same progress value is passed as both the old and the new value, so the bar is set
         // in place without an animated fill.
         progressBar.SetData(_chestPart.match3Data.step, _chestPart.CurrentProgress, _chestPart.CurrentProgress, false, false);
