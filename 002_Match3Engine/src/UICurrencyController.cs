@@ -35,9 +35,18 @@ public class UICurrencyController : MonoBehaviour
 		}
 	}
 
+	private void OnEnable()
+	{
+		if (isGenerated && MonoSingleton<GameController>.HasInstance)
+		{
+			MonoSingleton<GameController>.Instance.OnCurrencyChanged -= OnCurrencyChanged;
+			MonoSingleton<GameController>.Instance.OnCurrencyChanged += OnCurrencyChanged;
+		}
+	}
+
 	/// <summary>
-	/// The handler is removed on disable, but GenerateCurrency will not add it again because
-	/// isGenerated stays true.
+	/// The handler is removed on disable and added again on enable once the currency has been
+	/// generated.
 	/// </summary>
 	private void OnDisable()
 	{
