@@ -35,7 +35,7 @@ public class UICurrencyDisplay : MonoBehaviour
 	public void OnEnable()
 	{
 		int currency = MonoSingleton<StorageController>.Instance.Progress.GetCurrency(this.type);
-		this.currencyItem.SetText(currency.ToString());
+		this.Value = currency;
 		MonoSingleton<GameController>.Instance.OnCurrencyChanged += this.OnCurrencyChanged;
 	}
 
@@ -56,11 +56,12 @@ public class UICurrencyDisplay : MonoBehaviour
 		// Integer division: a gain under 50000 gives t = 0, which is the minimum duration, and
 		// 50000 or more gives t = 1 or above, which is the maximum.
 		float duration = Mathf.Lerp(this.coinsTextAnimationDurationMin, this.coinsTextAnimationDurationMax, (float)((arg.New - arg.Old) / 50000));
+		DOTween.Kill(this, false);
 		// Counts up from the last animated Value, not from arg.Old.
 		Tween value = DOTween.To(() => this.Value, delegate(int x)
 		{
 			this.Value = x;
-		}, arg.New, duration).SetEase(this.ease);
+		}, arg.New, duration).SetEase(this.ease).SetTarget(this);
 		value.Play<Tween>();
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for DOTween's DG.Tweening.TweenSettingsExtensions: the chained settings (ease, delay, loops,
-// auto-kill, callbacks) and the Sequence building calls (Append, Join, Insert, Prepend, intervals,
-// callbacks).
+// auto-kill, target, callbacks) and the Sequence building calls (Append, Join, Insert, Prepend,
+// intervals, callbacks).
 using UnityEngine;
 
 namespace DG.Tweening
@@ -55,6 +55,13 @@ namespace DG.Tweening
         {
             if (t == null || !t.active) return t;
             t.autoKill = autoKillOnCompletion;
+            return t;
+        }
+
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            if (t == null || !t.active) return t;
+            t.target = target;
             return t;
         }
 
