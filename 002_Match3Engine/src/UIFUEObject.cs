@@ -82,9 +82,9 @@ public class UIFUEObject : MonoBehaviour
 
     public void SwitchStage( int stageIndex )
     {
-        currentStage = stageIndex;
         if(stageIndex < stages.Length)
         {
+            currentStage = stageIndex;
             if(stageIndex > 0)
             {
                 HideStage(stageIndex - 1);
@@ -95,6 +95,10 @@ public class UIFUEObject : MonoBehaviour
             {
                 ShowStage(stageIndex);
             }
+        }
+        else if(stageIndex == stages.Length && stageIndex > 0)
+        {
+            HideStage(stageIndex - 1);
         }
     }
 
