@@ -23,7 +23,10 @@ public class UIGameFUEWindow : UIBaseWindow
         // stage being loaded.
         ClearFUEObjects();
         UIFUEObject fueObject = GetFUEGO(stageName);
-        fueObject.OnOpen(stageName, this);
+        if (fueObject != null)
+        {
+            fueObject.OnOpen(stageName, this);
+        }
     }
 
     public void UnloadFUE(string stageName)
@@ -79,7 +82,9 @@ public class UIGameFUEWindow : UIBaseWindow
         {
             CreateFUEGO(fueObjectName);
         }
-        return _fueObjects[fueObjectName];
+        UIFUEObject fueObject;
+        _fueObjects.TryGetValue(fueObjectName, out fueObject);
+        return fueObject;
     }
 
     private void CreateFUEGO(string fueObjectName)
