@@ -21,6 +21,7 @@ public class UIFriend : UIObject<Friend>
     public bool Active = true;
 
     public bool waitForImage { get; private set; }
+    private Sprite _loadedSprite;
 	/// <summary>
 	/// The row stays non-interactive until the picture request finishes successfully.
 	/// </summary>
@@ -80,18 +81,23 @@ public class UIFriend : UIObject<Friend>
         }
         else
         {
-            // A 404 or 403 is only logged; yielding null waits a frame and then still tries to
-            // load the response body as an image.
-            if (req.responseCode == 404 || req.responseCode == 403)
+            // An HTTP error status is logged and the row stays waiting, as on a network error.
+            if (req.isHttpError || req.responseCode == 404 || req.responseCode == 403)
             {
                 Debug.LogFormat("Error: {0}", req.responseCode);
-                yield return null;
+                yield break;
             }
             // LoadImage replaces the 128x128 placeholder size and format with those of the
             // downloaded image.
             Texture2D texture = new Texture2D(128, 128, TextureFormat.DXT1, false);
             texture.LoadImage(req.downloadHandler.data);
-            iconImage.sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));              
+            if (_loadedSprite != null)
+            {
+                Destroy(_loadedSprite.texture);
+                Destroy(_loadedSprite);
+            }
+            _loadedSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            iconImage.sprite = _loadedSprite;
             waitForImage = false;
             SetInteractable(true);
         }
