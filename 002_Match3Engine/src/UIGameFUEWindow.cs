@@ -63,6 +63,8 @@ public class UIFUEObjectAnimalAreas : UIFUEObject
         if (!questJournal.questsContainer.HasQuestElement(questId))
         {
             _fueWindow.CloseWindow();
+            _journalWindow.PreventWindowEscape(false);
+            return;
         }
         questElement = questJournal.questsContainer.GetQuestElement(questId);
         var rectTransform = (RectTransform)questElement.goCompleteButton.transform;
