@@ -114,6 +114,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
 
 	private void OnDestroy()
 	{
+		GameController.OnGameReady -= OnGameStart;
 		// The singleton may already be gone during teardown. Reading Instance here without this
 		// check would touch a destroyed controller.
 		if (MonoSingleton<GameController>.HasInstance)
@@ -432,7 +433,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
 		if (MonoSingleton<GameController>.HasInstance)
 		{
 			// Only the hearts text depends on language here.
-			UpdateHeartsCount();
+			OnInfiniteLivesChanged(MonoSingleton<GameController>.Instance.IsInfiniteLives);
 		}
 	}
 
@@ -638,7 +639,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
 
 	private void OnHeartsChanged(ValueChangedArgs<int> args)
 	{
-		UpdateHeartsCount();
+		OnInfiniteLivesChanged(MonoSingleton<GameController>.Instance.IsInfiniteLives);
 	}
 
 	private void OnCoinsChanged(SoftCurrencyType type, ValueChangedArgs<int> args)
