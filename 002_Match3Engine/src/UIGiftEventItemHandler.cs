@@ -38,7 +38,7 @@ public class UIGiftEventItemHandler : UIInfinityLevelsEventItemHandler
             var currentBlock = levelPart.GetBlock();
 
             // The reward is cached until applied, so repeated updates show the same products.
-            if (reward == null)
+            if (reward == null && rewardPart)
             {
                 reward = rewardPart.GetReward();
             }
