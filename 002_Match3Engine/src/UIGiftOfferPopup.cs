@@ -53,7 +53,7 @@ public class UIGiftOfferPopup : UIBaseSpecialOfferPopup
     }
 
     /// <summary>
-    /// Both branches may run when both references are assigned; the second then replaces the
+    /// Both branches may run when both references are assigned; the second then keeps the
     /// _rewards array made by the first.
     /// </summary>
     private void UpdateRewardsElements()
@@ -87,7 +87,7 @@ public class UIGiftOfferPopup : UIBaseSpecialOfferPopup
             _layoutElements.Clear();
             // The layout group shows only the non-coin products of the pack.
             List<Product> products = RewardsList.GetNotCoinsReward(_specialOffer.ProductsPack);
-            _rewards = new UIBaseProduct[products.Count];
+            if (!_rewardElementsPlacement) _rewards = new UIBaseProduct[products.Count];
 
             int index = 0;
             foreach (Product product in products)
