@@ -81,6 +81,18 @@ public class UILizardRunAwayWindow : UIPopupWindow
             pr.GetComponent<UICollectTaskInfo>().SetData(collectingTask.Collected, collectingTask.Need);
         }
          
+        foreach (var uiProductView in m_UIProducts)
+        {
+            Destroy(uiProductView.gameObject);
+        }
+        m_UIProducts.Clear();
+
+        foreach (var plusView in m_Pluses)
+        {
+            Destroy(plusView);
+        }
+        m_Pluses.Clear();
+
         m_ProductsPack = GameController.Instance.ProductPackStorage.GetPack<NestedProductsPackWithPrice>("LizzardsRunAwayProducts");
 
         if (m_ProductsPack)
@@ -100,8 +112,8 @@ public class UILizardRunAwayWindow : UIPopupWindow
                 if (!uiProduct)
                     continue;
 
-                // Product views and pluses are appended to their lists and are not cleared in this
-                // method, so they build up across repeated SetData calls.
+                // Product views and pluses are appended to their lists, which are cleared at the
+                // start of this method, so they do not build up across repeated SetData calls.
                 var newProduct = this.InstantiateClone(uiProduct, BoostersContainer.transform, Sibling.SetAsLastSibling);
                 newProduct.Origin = product;
                 m_UIProducts.Add(newProduct);
