@@ -237,10 +237,18 @@ public class UIMatch3TaskWindow : UIBaseWindow
 	private void ShowBankPopup(BoosterType booster)
 	{
 		// This window closes while the bank is shown and reopens from the bank's callback.
-		CloseWindow();
+		bool wasFromMatch3 = fromMatch3;
+		if (ResourceManager.GetGameSettings().useNextButtonInMatch3 && wasFromMatch3)
+		{
+			base.CloseWindow();
+		}
+		else
+		{
+			CloseWindow();
+		}
 		MonoSingleton<UIMainController>.Instance.GetWindow<UIBankPopup>("BankPopup").OpenPopup(buySourceTypeId, buySourceId, booster.ToString(), delegate
 		{
-			OpenWindow();
+			OpenWindow(wasFromMatch3);
 		});
 	}
 
