@@ -34,26 +34,17 @@ public class UIMatch3ToScreenWindow : UIBaseWindow
         titleText.text = text;
         
         // The three bonuses follow the same rule, each checked on its own.
-        if (levelBonusCount == 0)
-        {
-            levelBonus.gameObject.SetActive(false);
-        }
+        levelBonus.gameObject.SetActive(levelBonusCount != 0);
 
         levelBonus.SetType(SoftCurrencyType.Coins);
         levelBonus.SetText(levelBonusCount.ToString());
 
-        if (moveBonusCount == 0)
-        {
-            moveBonus.gameObject.SetActive(false);
-        }
+        moveBonus.gameObject.SetActive(moveBonusCount != 0);
 
         moveBonus.SetType(SoftCurrencyType.Coins);
         moveBonus.SetText(moveBonusCount.ToString());
 
-        if (timerBonusCount == 0)
-        {
-            timerBonus.gameObject.SetActive(false);
-        }
+        timerBonus.gameObject.SetActive(timerBonusCount != 0);
 
         timerBonus.SetType(SoftCurrencyType.Coins);
         timerBonus.SetText(timerBonusCount.ToString());
