@@ -21,6 +21,7 @@ public class UIMatch3Tooltip : MonoBehaviour
 	{
 		if (animator)
 		{
+			animator.enabled = true;
 			animator.Play(PLAY_ANIMATION);
 		}
 
