@@ -66,8 +66,8 @@ public class UIProgressBarWithCustomParts : UIProgressBar
             }
             else if (value <= _slider.minValue)
             {
-                // At or below the minimum the current value is kept unchanged.
-                _slider.value = _slider.value;
+                // At or below the minimum the value becomes the slider minimum.
+                _slider.value = _slider.minValue;
             }
             else
             {
