@@ -126,11 +126,11 @@ public class UIProgressBarWithEndPart : UIProgress
     {
         _slider.value = prevValue;
 
-        // With no forward movement nothing animates; the bar still becomes full when already at
-        // the slider max.
+        // With no forward movement nothing animates; the bar still becomes full when the new
+        // value reaches the max.
         if (prevValue >= newValue || newValue <= _slider.minValue)
         {
-            if (prevValue >= _slider.maxValue)
+            if (newValue >= _maxValue)
             {
                 endPart.SetActive(true);
                 _isFull = true;
