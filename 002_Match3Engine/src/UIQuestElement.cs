@@ -203,6 +203,8 @@ public class UIQuestElement : MonoBehaviour, IPoolableObject
                     goFinishZeroQuest.SetActive(false);
                 }
 
+                finishCoinsButton.gameObject.SetActive(false);
+                goTimer.SetActive(false);
                 break;
             case Quest.State.Building:
                 foreach (var pair in _uiCurrencys)
