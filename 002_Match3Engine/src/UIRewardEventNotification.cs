@@ -9,7 +9,7 @@ public class UIRewardEventNotification : UIEventNotification
         base.Init(item);
         // Stays null when the item is not a composite event, and the timer text then never
         // updates.
-        m_rewardPart = (item as InGameEvents.CompositeEventItem).GetPart<RewardPart>();
+        m_rewardPart = (item as InGameEvents.CompositeEventItem)?.GetPart<RewardPart>();
     }
 
     protected override void UpdateTimerText()
