@@ -62,12 +62,11 @@ public class UIRewardPopup : UIBaseRewardPopup {
     }
 
     public override void CloseWindow() {
-        // When GiftsPack is null, everything here is skipped, including the base close.
-        if (GiftsPack == null)
-            return;
-
-        GiftsPack.Use();
-        GiftsPack.Track(8);
+        // When GiftsPack is null, only using and tracking the pack is skipped.
+        if (GiftsPack != null) {
+            GiftsPack.Use();
+            GiftsPack.Track(8);
+        }
 
         EventHelper.SafeCall(_callback, new PopupCallbackParameters() {
             CallbackType = PopupCallbackType.Accepted
