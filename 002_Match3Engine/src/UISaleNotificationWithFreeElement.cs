@@ -51,8 +51,8 @@ public class UISaleNotificationWithFreeElement : UISaleNotificationWithTimeEleme
         if (_percentTextElement != null)
         {
             _percentTextElement.gameObject.SetActive(freeCount <= 0);
-            // Max of the unsold packs' percents; throws if every pack is sold out.
-            var percent = combinedOrigine.miniPacks.Where(x => !x.IsSoldOut()).Select(x => x.Percent).Max().ToString();
+            // Max of the unsold packs' percents; the default value if every pack is sold out.
+            var percent = combinedOrigine.miniPacks.Where(x => !x.IsSoldOut()).Select(x => x.Percent).DefaultIfEmpty().Max().ToString();
             _percentTextElement.text = string.Format(percentFormat, percent);
         }
 
