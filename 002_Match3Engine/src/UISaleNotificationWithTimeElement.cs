@@ -46,7 +46,7 @@ public class UISaleNotificationWithTimeElement : UISaleNotificationElement
         }
 
         var seconds = Origin.GetSecondsLeft();
-        if (seconds >= 0)
+        if (seconds >= 0 && _timerTextElement != null)
         {
             var span = new TimeSpan(0, 0, seconds);
             var hours = (int)Math.Floor(span.TotalHours);
