@@ -6,8 +6,8 @@ public class UIScenePreloader : MonoBehaviour {
   public List<UIBaseWindow> preloadInstances;
 
   private void Awake() {
-    // Never unsubscribed, so the static event keeps a reference to this object after it is
-    // destroyed.
+    // Unsubscribed in OnDestroy, so the static event does not keep a reference to this object
+    // after it is destroyed.
     GameController.OnGameReady += OnStart;
   }
 
@@ -23,6 +23,7 @@ public class UIScenePreloader : MonoBehaviour {
   }
 
   private void OnDestroy() {
+    GameController.OnGameReady -= OnStart;
     // Skips closing when the controller is already gone, as during scene unload or shutdown.
     if (MonoSingleton<UIMainController>.HasInstance) {
       foreach (var preloadInstance in preloadInstances) {
