@@ -35,7 +35,10 @@ public class UIScrollRectObject : UIScrollRect
 		// Fires once timeNow goes below zero, then restarts the countdown from timer.
 		if (timeNow < 0)
 		{
-			OnTimerUpdate();
+			if (withAutoScroll)
+			{
+				OnTimerUpdate();
+			}
 			timeNow = timer;
 		}
 		else
@@ -76,11 +79,13 @@ public class UIScrollRectObject : UIScrollRect
 			{
 				if(current == 0)
 				{
-					prevButton.SetActive(false);									
+					prevButton.SetActive(false);
+					nextButton.SetActive(current != dots.Count - 1);
 				}
 				else if (current == dots.Count - 1)
 				{
 					nextButton.SetActive(false);
+					prevButton.SetActive(true);
 				}
 				else
 				{
