@@ -78,8 +78,9 @@ public class UISeamlessAnimalOutOfMovesWindow : UIOutOfMovesWindow
 		if (!IsWindowVisible() || !GameController.HasInstance)
 			return;
 
-		// Always reads the paid pack, even when SetData showed the free one.
-		var products = m_ProductsPack.ChildPacks[m_FailNumber];
+		// Reads the same pack that SetData showed, free or paid.
+		var currentPack = !FieldAssistant.main.fieldData.freeAdditionalMoves ? m_ProductsPack : m_FreeProductsPack;
+		var products = currentPack.ChildPacks[m_FailNumber];
 
 		if (MonoSingleton<GameController>.Instance.TrySpendCoins(products.Price))
 		{
