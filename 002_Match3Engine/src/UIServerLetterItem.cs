@@ -22,6 +22,8 @@ public class UIServerLetterItem : UIRequestItem, ILocalize
 
 	private void OnResponce(bool ok)
 	{
+		if (!ok)
+			return;
 		Origin.Remove();
 		InboxContainer.Remove(this);
 		gameObject.SetActive(false);
@@ -55,9 +57,8 @@ public class UIServerLetterItem : UIRequestItem, ILocalize
 			}
 			else // прямой текст
 			{
-				// String.Remove returns a new string and the result is discarded, so baseText
-				// keeps its first character.
-				baseText.Remove(0, 1);
+				// String.Remove returns a new string, which is assigned back to baseText.
+				baseText = baseText.Remove(0, 1);
 				OperationTextElement.text = string.Format(baseText, data.args);
 				isLetter = true;
 			}
