@@ -124,11 +124,11 @@ public class UISettingsWindow : UIPopupWindow, ILocalize
     }
 
     /// <summary>
-    /// Same unsubscribe as CloseWindow, for a window destroyed without being closed.
+    /// Removes the login handler whenever the window is destroyed, logged in or not.
     /// </summary>
     private void OnDestroy()
     {
-        if (_fbCallBackIsSetted && !FacebookActions.IsFacebookLoggedIn())
+        if (_fbCallBackIsSetted)
         {
             _fbCallBackIsSetted = false;
             FacebookActions.OnFbLogin -= FbLoginCallBack;
