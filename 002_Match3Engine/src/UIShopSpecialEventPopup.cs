@@ -131,6 +131,10 @@ public class UIShopSpecialEventPopup : UISpecialEventPopup
 				if (!m_RewardPart.rewards[i].Received)
 				{
 					rewardEventData = m_RewardPart.rewards[i];
+					if (i < goals.Length)
+					{
+						rectTransform = goals[i].tooltipPosition;
+					}
 					break;
 				}
 			}
@@ -142,7 +146,7 @@ public class UIShopSpecialEventPopup : UISpecialEventPopup
 		if (rewardEventData != null)
 		{
 			UIRewardTooltipPopup window = MonoSingleton<UIMainController>.Instance.GetWindow<UIRewardTooltipPopup>(tooltipPopupName);
-			window.SetData(rewardEventData.pack.Products, rectTransform.position);
+			window.SetData(rewardEventData.pack.Products, (rectTransform != null) ? rectTransform.position : transform.position);
 			if (window is UIRewardTooltipPopupWithText)
 			{
 				if (!string.IsNullOrEmpty(tooltipTextKey))
