@@ -62,8 +62,15 @@ public class UISpecialOfferElement : MonoBehaviour, ILocalize {
     _percentTextElement2.text = _specialOfferSO.GetLocalizedPercentText();
     var diamondsReward = RewardsList.GetCoinsReward(_miniPack.ProductsPack);
     _coinsTextElement.text = diamondsReward.Count.ToString();
-    // Reward and plus instances are only added to the lists, never removed, so each call adds a
-    // full new set to the layout.
+    // Previous reward and plus instances are removed before a full new set is added to the layout.
+    foreach (var item in _rewardItems) {
+      Destroy(item.gameObject);
+    }
+    _rewardItems.Clear();
+    foreach (var plus in _plusItems) {
+      Destroy(plus);
+    }
+    _plusItems.Clear();
     CreateNotCoinsRewardElements(RewardsList.GetNotCoinsReward(_miniPack.ProductsPack));
   }
 
