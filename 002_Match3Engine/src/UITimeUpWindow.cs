@@ -109,9 +109,12 @@ public class UITimeUpWindow : UIPopupWindow
 
 			if (_actualDeal.time > 0)
 			{
-				// This text is only written when the deal adds time. Otherwise it keeps its
-				// previous text.
+				// This text is only filled when the deal adds time. Otherwise it is cleared.
 				MovesInBonusCount.text = "+" + string.Format(Language.Get("TimeUpWindow.Time", "Match3"), _actualDeal.time);
+			}
+			else
+			{
+				MovesInBonusCount.text = string.Empty;
 			}
 
 			foreach (var booster in _boostersData.Where(b => b.Value > 0))
