@@ -67,7 +67,15 @@ public class UITournamentCupPopup : UIPopupWindow
     public override void OpenWindow()
     {
         // The game HUD is hidden while open, and CloseWindow shows it again.
-        MonoSingleton<UIMainController>.Instance.GetWindow<UIGameWindow>("GameUI").HideHUD();
+        if (MonoSingleton<UIMainController>.Instance.HasWindow("GameUI"))
+        {
+            var gameUI = MonoSingleton<UIMainController>.Instance.GetWindow<UIGameWindow>("GameUI");
+
+            if (gameUI != null)
+            {
+                gameUI.HideHUD();
+            }
+        }
 
         base.OpenWindow();
         CreateCupViews();
