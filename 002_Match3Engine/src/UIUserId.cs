@@ -24,6 +24,14 @@ public class UIUserId : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        if(GameServer.HasInstance)
+        {
+            GameServer.Instance.OnLogin -= OnLogin;
+        }
+    }
+
     void GetUserId()
     {
         text.text = GameServer.Instance.GetActualId;
