@@ -154,9 +154,9 @@ namespace UnityEngine.UI
             yPositions.Sort();
 
             var previousSprite = sprites[0];
-            // Needs at least one part besides the main sprite. With only the main entry this index
-            // throws.
-            var nextSprite = sprites[1];
+            // Uses the first part besides the main sprite, or the main sprite itself when no part
+            // has been added.
+            var nextSprite = sprites.Count > 1 ? sprites[1] : sprites[0];
 
             for (int y = 0; y < yPositions.Count - 1; y++)
             {
@@ -209,8 +209,8 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Mirrors BuildVertical with the axes swapped. The same preconditions on part count and
-        /// order apply.
+        /// Mirrors BuildVertical with the axes swapped. The same expectations on part order
+        /// apply.
         /// </summary>
         public void BuildHorizontal(VertexHelper toFill)
         {
@@ -247,7 +247,7 @@ namespace UnityEngine.UI
             yPositions.Sort();
 
             var previousSprite = sprites[0];
-            var nextSprite = sprites[1];
+            var nextSprite = sprites.Count > 1 ? sprites[1] : sprites[0];
 
             for (int x = 0; x < xPositions.Count - 1; x++)
             {
