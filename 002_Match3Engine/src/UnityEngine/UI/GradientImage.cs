@@ -149,7 +149,7 @@ namespace UnityEngine.UI
                     // Rows end exactly at key heights, so the first key at or above the row top is
                     // the colour for that top edge. If none matches, nextCol keeps its previous
                     // value.
-                    for (int colIndex = 1; colIndex < colorKeys.Length; colIndex++)
+                    for (int colIndex = 0; colIndex < colorKeys.Length; colIndex++)
                     {
                         GradientColorKey col = colorKeys[colIndex];
                         float lerpY = col.time * height + rMin.y;
