@@ -82,7 +82,7 @@ namespace UnityEngine.UI
 				return;
 
 			Vector2 localCursor;
-			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle (transform as RectTransform, eventData.position, eventData.pressEventCamera, out localCursor))
+			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle (viewRect, eventData.position, eventData.pressEventCamera, out localCursor))
 				return;
 
 			m_offset = localCursor - m_PointerStartLocalCursor;
