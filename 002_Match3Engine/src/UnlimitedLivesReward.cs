@@ -26,9 +26,9 @@ public class UnlimitedLivesReward : BaseReward
 		string result = string.Empty;
 		if (amount >= 0)
 		{
-			// Hours excludes days, so 90000 seconds shows 1 hour.
+			// TotalHours includes days, so 90000 seconds shows 25 hours.
 			TimeSpan timeSpan = new TimeSpan(0, 0, amount);
-			int hours = timeSpan.Hours;
+			int hours = (int)timeSpan.TotalHours;
 			if (hours != 0)
 			{
 				string format = Language.Get("TimerFormat.OnlyHours", "Common");
