@@ -221,9 +221,11 @@ namespace ZooParty
                     task.ParentEventItem = this;
                 }
 
-                // A null is added when the id is no longer configured, so the list keeps its size
-                // and order.
-                _runtimeTasks.Add(task);
+                // A task whose id is no longer configured is skipped.
+                if (task)
+                {
+                    _runtimeTasks.Add(task);
+                }
             }
         }
 
