@@ -986,7 +986,7 @@ public static class FacebookActions
             }
             else
             {
-                if (req.responseCode == 404 || req.responseCode == 403)
+                if (req.isHttpError || req.responseCode == 404 || req.responseCode == 403)
                 {
                     Debug.LogFormat("Error: {0}", req.responseCode);
                     FacebookAvatars.LoadingAvatars.Remove(userId);
