@@ -112,7 +112,7 @@ public class HUDController : MonoSingleton<HUDController> {
   }
 
   private void OnHeartsChanged( ValueChangedArgs<int> args ) {
-    UpdateHeartsCount();
+    OnInfiniteLivesChanged( GameController.Instance.IsInfiniteLives );
   }
 
   private void OnCurrencyChanged( SoftCurrencyType type, ValueChangedArgs<int> args ) {
