@@ -132,7 +132,7 @@ public class UISpecialOfferPopup : UIBaseSpecialOfferPopup
 			
 			// Coins are excluded here, so only non-coin products get layout entries.
 			var otherProducts = RewardsList.GetNotCoinsReward(_specialOffer.ProductsPack);
-			_rewards = new UIBaseProduct[otherProducts.Count];
+			if (_rewardElementsPlacement == null) _rewards = new UIBaseProduct[otherProducts.Count];
 
 			int j = 0;
 			foreach (var product in otherProducts)
