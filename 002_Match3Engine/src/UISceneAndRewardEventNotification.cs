@@ -8,7 +8,7 @@ public class UISceneAndRewardEventNotification : UIRewardEventNotification
     public override void Init(InGameEvents.EventItem item)
     {
         base.Init(item);
-        m_rewardPart = (item as InGameEvents.CompositeEventItem).GetPart<RewardPart>();
+        m_rewardPart = (item as InGameEvents.CompositeEventItem)?.GetPart<RewardPart>();
     }
 
     protected override void UpdateTimerText()
