@@ -14,8 +14,8 @@ public class UIPrizeRushEventNotification : UIEventNotification
     public override void Init(EventItem item)
     {
         base.Init(item);
-        _levelEventPart = (item as CompositeEventItem).GetPart<LevelEventPart>();
-        _rewardPart = (item as CompositeEventItem).GetPart<RewardPart>();
+        _levelEventPart = (item as CompositeEventItem)?.GetPart<LevelEventPart>();
+        _rewardPart = (item as CompositeEventItem)?.GetPart<RewardPart>();
 
         HideIconIfAllRewardsReceived();
     }
