@@ -78,6 +78,7 @@ public class DailyBonusBoardBuilding : MonoBehaviour
 
     private void OnDestroy()
     {
+        GameController.OnGameReady -= OnStart;
         // Singletons may already be gone during shutdown; HasInstance avoids touching them.
         if (MonoSingleton<DailyBonusController>.HasInstance)
         {
