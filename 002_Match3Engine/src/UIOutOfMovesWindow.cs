@@ -162,7 +162,7 @@ public class UIOutOfMovesWindow : UIPopupWindow
     {
         if (IsWindowVisible() && GameController.HasInstance)
         {
-            var pack = m_ProductsPack.ChildPacks[m_FailNumber];
+            var pack = (FieldAssistant.main.fieldData.freeAdditionalMoves ? m_FreeProductsPack : m_ProductsPack).ChildPacks[m_FailNumber];
             // The pack is used only after the coins were actually spent.
             if (GameController.Instance.TrySpendCoins(pack.Price))
             {
