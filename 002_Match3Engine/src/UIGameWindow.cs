@@ -557,11 +557,11 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
 	private string GetTimeFormat(int seconds)
 	{
 		TimeSpan timeSpan = new TimeSpan(0, 0, seconds);
-		if (timeSpan.Hours == 0)
+		if ((int)timeSpan.TotalHours == 0)
 		{
 			return string.Format("{0:00}:{1:00}", timeSpan.Minutes, timeSpan.Seconds);
 		}
-		return string.Format("{0:00}:{1:00}:{2:00}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+		return string.Format("{0:00}:{1:00}:{2:00}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
 	}
 
 	private void UpdateCurrencysCount()
