@@ -175,12 +175,12 @@ public class HUDController : MonoSingleton<HUDController> {
 
   /// <summary>
   /// Hours are shown only when not zero: 125 seconds gives "02:05", 3725 gives "01:02:05". Whole
-  /// days are dropped, so 90000 seconds shows "01:00:00".
+  /// days count as hours, so 90000 seconds shows "25:00:00".
   /// </summary>
   private string GetTimeFormat( int seconds ) {
     var timeSpan = new TimeSpan( 0, 0, seconds );
-    return timeSpan.Hours == 0 ? $"{timeSpan.Minutes:00}:{timeSpan.Seconds:00}" :
-                                 $"{timeSpan.Hours:00}:{timeSpan.Minutes:00}:{timeSpan.Seconds:00}";
+    return (int)timeSpan.TotalHours == 0 ? $"{timeSpan.Minutes:00}:{timeSpan.Seconds:00}" :
+                                 $"{(int)timeSpan.TotalHours:00}:{timeSpan.Minutes:00}:{timeSpan.Seconds:00}";
   }
 
   public static void DisableButtons() {
