@@ -78,15 +78,15 @@ public class UILivesPopup : UIPopupWindow
     
     /// <summary>
     /// Hours are shown only when non-zero, for example 3725 seconds gives "01:02:05" and 125 gives
-    /// "02:05". Days are dropped, so 90000 seconds shows "01:00:00".
+    /// "02:05". Days count as hours, so 90000 seconds shows "25:00:00".
     /// </summary>
     private string GetTimeFormat(int seconds)
     {
         TimeSpan time = new TimeSpan(0, 0, seconds);
-        if (time.Hours == 0)
+        if ((int)time.TotalHours == 0)
         {
             return string.Format("{0:00}:{1:00}", time.Minutes, time.Seconds);
         }
-        return string.Format("{0:00}:{1:00}:{2:00}", time.Hours, time.Minutes, time.Seconds);
+        return string.Format("{0:00}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
     }
 }
