@@ -232,7 +232,7 @@ public class UILevelCompleteWindow : UIBaseWindow
     private void AdditionalCoinsReward(int coinsValue)
     {
         // Bonus coins get their own row only when the level rewards have no coins entry; otherwise
-        // the bonus is dropped.
+        // the bonus is already counted in that entry, where the move conversion added it.
         if (this.coinsReward == null) {
 
             coinsReward = new Match3Level.LevelReward();
