@@ -48,7 +48,7 @@ public class ParallaxEffect : MonoBehaviour
 
 	private bool _isParallaxEnabled;
 
-	private float _lerpСoefficient;
+	private float _lerpCoefficient;
 
 	private float _rotationMultiplier;
 
@@ -58,7 +58,7 @@ public class ParallaxEffect : MonoBehaviour
 	private void Awake()
 	{
 		_isParallaxEnabled = MonoSingleton<GameController>.Instance.GameSettings.parallaxSettings.IsParallaxEnabled;
-		_lerpСoefficient = MonoSingleton<GameController>.Instance.GameSettings.parallaxSettings.lerpСoefficient;
+		_lerpCoefficient = MonoSingleton<GameController>.Instance.GameSettings.parallaxSettings.lerpСoefficient;
 		_rotationMultiplier = MonoSingleton<GameController>.Instance.GameSettings.parallaxSettings.rotationMultiplier;
 		_curve = MonoSingleton<GameController>.Instance.GameSettings.parallaxSettings.curve;
 	}
@@ -79,10 +79,10 @@ public class ParallaxEffect : MonoBehaviour
 		_targetRotation = new Vector3(Mathf.Clamp(_targetRotation.x, -1f, 1f), Mathf.Clamp(_targetRotation.y, -1f, 1f), Mathf.Clamp(_targetRotation.z, -1f, 1f));
 		// Setting offsetMin and offsetMax to the same x moves the left and right edges together,
 		// so the panel slides horizontally without resizing.
-		_panelRectTransform.offsetMin = Vector2.Lerp(_panelRectTransform.offsetMin, new Vector2(_curve.Evaluate(_targetRotation.y), _panelRectTransform.offsetMin.y), _lerpСoefficient);
-		_panelRectTransform.offsetMax = Vector2.Lerp(_panelRectTransform.offsetMax, new Vector2(_curve.Evaluate(_targetRotation.y), _panelRectTransform.offsetMax.y), _lerpСoefficient);
+		_panelRectTransform.offsetMin = Vector2.Lerp(_panelRectTransform.offsetMin, new Vector2(_curve.Evaluate(_targetRotation.y), _panelRectTransform.offsetMin.y), _lerpCoefficient);
+		_panelRectTransform.offsetMax = Vector2.Lerp(_panelRectTransform.offsetMax, new Vector2(_curve.Evaluate(_targetRotation.y), _panelRectTransform.offsetMax.y), _lerpCoefficient);
 		// The vertical shift uses the x axis of the rotation while the horizontal shift uses y.
-		_panelRectTransform.localPosition = Vector3.Lerp(_panelRectTransform.localPosition, new Vector2(_panelRectTransform.localPosition.x, _curve.Evaluate(_targetRotation.x)), _lerpСoefficient);
+		_panelRectTransform.localPosition = Vector3.Lerp(_panelRectTransform.localPosition, new Vector2(_panelRectTransform.localPosition.x, _curve.Evaluate(_targetRotation.x)), _lerpCoefficient);
 	}
 
 	/// <summary>
