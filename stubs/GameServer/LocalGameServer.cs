@@ -122,12 +122,12 @@ namespace GameServerStandIn
                     ["id"] = p.Id, ["token"] = p.Token, ["sessions"] = new JsonObject(p.Sessions.Select(x => KeyValuePair.Create(x.Key, (JsonNode)x.Value))),
                     ["name"] = p.Name, ["state"] = p.State?.DeepClone(),
                     ["saveDate"] = p.SaveDate, ["teamId"] = p.TeamId,
-                    ["inbox"] = new JsonArray(p.Inbox.Select(g => (JsonNode)g.DeepClone()).ToArray()), ["scores"] = scores
+                    ["inbox"] = new JsonArray(p.Inbox.Select(g => g.DeepClone()).ToArray()), ["scores"] = scores
                 });
             }
             var state = new JsonObject
             {
-                ["nextId"] = nextId, ["players"] = list, ["teams"] = new JsonArray(teams.Select(t => (JsonNode)t.DeepClone()).ToArray())
+                ["nextId"] = nextId, ["players"] = list, ["teams"] = new JsonArray(teams.Select(t => t.DeepClone()).ToArray())
             };
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(stateFile)));
             File.WriteAllText(stateFile, state.ToJsonString());
@@ -231,7 +231,7 @@ namespace GameServerStandIn
                 case "track":
                 case "notifications.enqueue": return Ok(null);
                 case "gifts_v2.all":
-                case "gifts_v2.list": return Ok(new JsonArray(player.Inbox.Select(g => (JsonNode)g.DeepClone()).ToArray()));
+                case "gifts_v2.list": return Ok(new JsonArray(player.Inbox.Select(g => g.DeepClone()).ToArray()));
                 case "gifts_v2.send": return SendGifts(body, player);
                 case "gifts_v2.accept":
                     var from = (body["from"] as JsonArray)?.Select(x => x.ToString()).ToList() ?? new List<string>();
