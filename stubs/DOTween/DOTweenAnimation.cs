@@ -126,9 +126,9 @@ namespace DG.Tweening
             Component c = target != null ? target : (Component)GetComponent<Graphic>() ?? GetComponent<SpriteRenderer>();
             if (c == null) c = GetComponent<CanvasGroup>();
             Graphic g = c as Graphic;
-            if (g != null) return fade ? (Tween)g.DOFade(endValueFloat, duration) : g.DOColor(endValueColor, duration);
+            if (g != null) return fade ? g.DOFade(endValueFloat, duration) : g.DOColor(endValueColor, duration);
             SpriteRenderer s = c as SpriteRenderer;
-            if (s != null) return fade ? (Tween)s.DOFade(endValueFloat, duration) : s.DOColor(endValueColor, duration);
+            if (s != null) return fade ? s.DOFade(endValueFloat, duration) : s.DOColor(endValueColor, duration);
             CanvasGroup cg = c as CanvasGroup;
             if (cg != null && fade) return cg.DOFade(endValueFloat, duration);
             return null;
