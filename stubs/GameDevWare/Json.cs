@@ -90,7 +90,7 @@ namespace GameDevWare.Serialization
                         name = name,
                         type = p.PropertyType,
                         get = o => prop.GetValue(o),
-                        set = setter == null ? (Action<object, object>)null : (o, v) => prop.SetValue(o, v)
+                        set = setter == null ? null : (o, v) => prop.SetValue(o, v)
                     });
                 }
             }
