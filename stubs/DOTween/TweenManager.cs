@@ -50,8 +50,7 @@ namespace DG.Tweening.Core
         internal static void Update(float deltaTime, float unscaledDeltaTime)
         {
             if (activeTweens.Count == 0) return;
-            Tween[] running = activeTweens.ToArray();
-            foreach (Tween t in running)
+            foreach (Tween t in activeTweens.ToArray())
             {
                 if (!t.active) continue;
                 t.Step(t.isIndependentUpdate ? unscaledDeltaTime : deltaTime);

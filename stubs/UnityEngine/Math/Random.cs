@@ -17,8 +17,7 @@ namespace UnityEngine
         {
             // Fill the four words from the seed with a 32-bit linear congruential step, as xorshift needs a non-zero state.
             var st = new State();
-            uint v = (uint)seed;
-            st.s0 = v;
+            st.s0 = (uint)seed;
             st.s1 = st.s0 * 1812433253u + 1u;
             st.s2 = st.s1 * 1812433253u + 1u;
             st.s3 = st.s2 * 1812433253u + 1u;
