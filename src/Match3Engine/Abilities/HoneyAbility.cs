@@ -126,7 +126,7 @@ namespace Match3Engine.Abilities
                 int[] numArray = dir1.Value;
                 Slot slot2 = FieldAssistant.main.GetSlot(slot1.x + numArray[0], slot1.y + numArray[1]);
                 // A border edge shows where the neighbour is off the field or has no honey.
-                _border.Env[dir1.Key] = slot2 == null || (Object)slot2.GetAbility<HoneyAbility>() == (Object)null;
+                _border.Env[dir1.Key] = slot2 == null || slot2.GetAbility<HoneyAbility>() == null;
             }
             _border.UpdateState();
         }
@@ -140,7 +140,7 @@ namespace Match3Engine.Abilities
         {
             // Reacts only when the dragon aims at this slot; the event is sent early and
             // isAttacked stops a second one later.
-            if (!((Object)targetSlot == (Object)FieldAssistant.main.GetSlot(X, Y)))
+            if (!(targetSlot == FieldAssistant.main.GetSlot(X, Y)))
                 return;
             EventManager.Notify(delegate (IHoneyEventHandler n)
             {
