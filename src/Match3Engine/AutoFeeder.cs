@@ -74,7 +74,7 @@ namespace Match3Engine
             // Level is read before the decrement in Attack, so with startLevel 4 and level 4 the
             // fill becomes 3/4. A startLevel of 0 divides by zero.
             float value = level - 1;
-            SetFilled(value / (float)startLevel);
+            SetFilled(value / startLevel);
         }
 
         /// <summary>

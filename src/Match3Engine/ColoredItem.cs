@@ -224,7 +224,7 @@ namespace Match3Engine
 
         private void CollectColor()
         {
-            var _collectLevelLogic = SessionAssistant.logic as LevelLogic;
+            var _collectLevelLogic = SessionAssistant.logic;
             var param = new CollectItemData
             {
                 id = 1001,
