@@ -1558,8 +1558,8 @@ namespace Match3Engine {
 				// weights.
 				var colorId = this.fieldData.fruits[Random.Range(0, this.fieldData.fruits.Length)].num;
 				var umbrella = GetNewColoredUmbrella(2, colorId, 0, slot.transform.position);
-				slot.SetChip((Chip)umbrella);
-				return (Chip)umbrella;
+				slot.SetChip(umbrella);
+				return umbrella;
 			} else if (id == 1030) {
 				var slot = GetSlot(x, y);
 				var hazelnut = GetNewHazelnut(Mathf.Clamp(fieldData.hazelnutSettings.startLevel, 1, 3), 0, slot.transform.position);
@@ -2353,7 +2353,7 @@ namespace Match3Engine {
 				} else if (id == 1027) {
 					var umbrella = GetNewColoredUmbrella(cell.hp, cell.fruit, cell.locks, new Vector3(0, 2f, 0));
 					var slot = GetSlot(x, y);
-					slot.SetChip((Chip)umbrella);
+					slot.SetChip(umbrella);
 					if (0 < cell.ice) {
 						var iceAbility = ContentAssistant.main.GetItem<IceAbility>("IceAbility");
 						iceAbility.SetPower(cell.ice);
