@@ -156,7 +156,7 @@ namespace Match3Engine {
 			}
 			if(fieldData.nextLevelSettings.seamlessGoal != 0) {
 				// A seamless goal is shown with count 0.
-				dictionary.Add(LocalizationUtils.GetPluralized(Constants.GetLocalizationString(fieldData.nextLevelSettings.seamlessGoal), "Match3", 0), new KeyValuePair<int, int>((int)fieldData.nextLevelSettings.seamlessGoal, 0));
+				dictionary.Add(LocalizationUtils.GetPluralized(Constants.GetLocalizationString(fieldData.nextLevelSettings.seamlessGoal), "Match3", 0), new KeyValuePair<int, int>(fieldData.nextLevelSettings.seamlessGoal, 0));
 			}
 			if(fieldData.goal1 != null && fieldData.goal1.count > 0) {
 				dictionary.Add(LocalizationUtils.GetPluralized(Constants.GetLocalizationString(fieldData.goal1.colorId), "Match3", fieldData.goal1.count), new KeyValuePair<int, int>(fieldData.goal1.colorId, fieldData.goal1.count));
@@ -315,7 +315,7 @@ namespace Match3Engine {
 				gameLevelData = MonoSingleton<AssetBundlesLoader>.Instance.GetMatch3LevelData(null, filepath);
 			}
 			// Instantiate field data
-			var instancedField = (Match3Level.LevelData)UnityEngine.Object.Instantiate(gameLevelData);
+			var instancedField = UnityEngine.Object.Instantiate(gameLevelData);
 			currFieldDataOrigin = gameLevelData.levelData;
 			currFieldDataOrigin.LevelId = fileName;
 			currFieldData = instancedField.levelData;
@@ -379,7 +379,7 @@ namespace Match3Engine {
 			LevelLoaderXML levelLoader = new LevelLoaderXML(filePath);
 			Match3Level.LevelData levelData = levelLoader.Load<Match3Level.LevelData>();
 			
-			Match3Level.LevelData instancedField = (Match3Level.LevelData)UnityEngine.Object.Instantiate(levelData);
+			Match3Level.LevelData instancedField = UnityEngine.Object.Instantiate(levelData);
 			currFieldDataOrigin = levelData.levelData;
 			currLevelDataOrigin = levelData;
 			currFieldData = instancedField.levelData;
