@@ -27,7 +27,7 @@ namespace Match3Engine.Logic.FieldAnalyzing.Hint.Combination
 			var swapRocket = fieldAssistant.GetChip(x, y) as SwapRocket;
 			// Both the chip and its slot must allow swapping; a locked one is not offered as a
 			// move.
-			if(swapRocket != null) result = ((Chip)swapRocket).SwapUnlocked() && swapRocket.parentSlot.slot.SwapUnlocked();
+			if(swapRocket != null) result = swapRocket.SwapUnlocked() && swapRocket.parentSlot.slot.SwapUnlocked();
 
 			return result;
 		}

@@ -26,7 +26,7 @@ namespace Match3Engine.Logic.FieldAnalyzing.Hint.Combination
 
 			var bomb = fieldAssistant.GetChip(x, y) as Bomb;
 			// The neighbour search is part of matching, so a lone bomb never matches here.
-			if(bomb != null) result = ((Chip)bomb).SwapUnlocked() && bomb.parentSlot.slot.SwapUnlocked() && GetTargetBomb(bomb.parentSlot.slot) != null;
+			if(bomb != null) result = bomb.SwapUnlocked() && bomb.parentSlot.slot.SwapUnlocked() && GetTargetBomb(bomb.parentSlot.slot) != null;
 
 			return result;
 		}

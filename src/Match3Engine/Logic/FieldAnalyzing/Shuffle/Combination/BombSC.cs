@@ -18,7 +18,7 @@ namespace Match3Engine.Logic.FieldAnalyzing.Shuffle.Combination
 			var result = false;
 
 			var bomb = fieldAssistant.GetChip(x, y) as Bomb;
-			if(bomb != null) result = ((Chip)bomb).SwapUnlocked() && bomb.parentSlot.slot.SwapUnlocked(); 
+			if(bomb != null) result = bomb.SwapUnlocked() && bomb.parentSlot.slot.SwapUnlocked(); 
 
 			return result;
 		}

@@ -17,7 +17,7 @@ namespace Match3Engine.Logic.FieldAnalyzing.Shuffle.Combination
 			var result = false;
 
 			var swapRocket = fieldAssistant.GetChip(x, y) as SwapRocket;
-			if(swapRocket != null) result = ((Chip)swapRocket).SwapUnlocked() && swapRocket.parentSlot.slot.SwapUnlocked(); 
+			if(swapRocket != null) result = swapRocket.SwapUnlocked() && swapRocket.parentSlot.slot.SwapUnlocked(); 
 
 			return result;
 		}
