@@ -60,14 +60,12 @@ namespace Match3Engine.Creator
                     }
                     return null;
                 case Constants.ChipType.IceChestnut:
-                    var newChestnut = FieldAssistant.main.GetNewIceChestnut(null, Vector3.zero);
-                    return newChestnut;
+                    return FieldAssistant.main.GetNewIceChestnut(null, Vector3.zero);
                 case Constants.ChipType.ColoredUmbrella:
                     // A colour drawn at random from the level's fruit list; the upper bound of
                     // Random.Range is exclusive.
                     var num = FieldAssistant.main.fieldData.fruits[Random.Range(0, FieldAssistant.main.fieldData.fruits.Length)].num;
-                    var newUmbrella = FieldAssistant.main.GetNewColoredUmbrella(2, num, 0, Vector3.zero);
-                    return newUmbrella;
+                    return FieldAssistant.main.GetNewColoredUmbrella(2, num, 0, Vector3.zero);
                 case Constants.ChipType.Hazelnut:
                     // The start level is kept within 1–3, so a configured 5 becomes 3.
                     var newHanzel = FieldAssistant.main.GetNewHazelnut(Mathf.Clamp(
@@ -84,12 +82,10 @@ namespace Match3Engine.Creator
                     return null;
                 case Constants.ChipType.ColorBox:
                     var colorBoxNum = FieldAssistant.main.fieldData.fruits[Random.Range(0, FieldAssistant.main.fieldData.fruits.Length)].num;
-                    var newColorBox = FieldAssistant.main.GetNewColorBox(2, colorBoxNum, 0, Vector3.zero);
-                    return newColorBox;
+                    return FieldAssistant.main.GetNewColorBox(2, colorBoxNum, 0, Vector3.zero);
                 case Constants.ChipType.DragonRocket:
                     var dragonRocketColor = FieldAssistant.main.fieldData.fruits[Random.Range(0, FieldAssistant.main.fieldData.fruits.Length)].num;
-                    var newDragonRocket = FieldAssistant.main.GetNewDragonRocket(dragonRocketColor, Vector3.zero);
-                    return newDragonRocket;
+                    return FieldAssistant.main.GetNewDragonRocket(dragonRocketColor, Vector3.zero);
                 case Constants.ChipType.Jam:
                     // Jam goes through the simple-chip path with its enum value as the id, like
                     // the fruits.
