@@ -114,8 +114,7 @@ namespace Match3Engine.FUE {
 
         public override Vector2 GetPosition()
         {
-            Vector3 pos = MonoSingleton<UIMainController>.Instance.anchorController.GetPosition(AnchorId);
-            return pos;
+            return MonoSingleton<UIMainController>.Instance.anchorController.GetPosition(AnchorId);
         }
     }
 
@@ -334,8 +333,7 @@ namespace Match3Engine.FUE {
             // origin instead of throwing.
             try
             {
-                var tp = HUDController.GetCollectPanelSlotPos(id).Value;
-                return tp;
+                return HUDController.GetCollectPanelSlotPos(id).Value;
             }
             catch
             {
@@ -392,8 +390,7 @@ namespace Match3Engine.FUE {
             UILevelCompleteWindow window = MonoSingleton<UIMainController>.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
             var eventWindow = window.GetChildWindow<UIEventWindow>();
             RectTransform rectTransform = eventWindow.transform as RectTransform;
-            Vector3 screenRightBottomPosition = rectTransform.TransformPoint(rectTransform.rect.center);
-            return screenRightBottomPosition;
+            return rectTransform.TransformPoint(rectTransform.rect.center);
         }
     }
 
