@@ -1289,8 +1289,7 @@ namespace Match3Engine
 
         bool IsGnomeInSlot(int x, int y)
         {
-            bool result = false;
-            return result;
+            return false;
         }
 
         /// <summary>

@@ -245,7 +245,7 @@ namespace Match3Engine {
 		}
 
 		private PatternSettings MakeDefaultPattern(FieldData data) {
-			var pattern = new PatternSettings
+			return new PatternSettings
 			{
 				threshold = -1,
 				rainbowProbability = data.rainbowProbability,
@@ -255,7 +255,6 @@ namespace Match3Engine {
 					fruitlist = data.fruits
 				}
 			};
-			return pattern;
 		}
 
 		private ChipsetSettings GetChipsetSettings(int threshold, PatternSettings[] patternlist) {

@@ -1115,9 +1115,8 @@ namespace Match3Engine {
         /// slots.
         /// </summary>
         protected virtual Slot GetRandomSlotToReplaceChipByRainbow() {
-            Slot result = FieldAssistant.main.GetRandomSlotToReplaceChip(false, (s) => s.GetChip() == null || s.GetChip() && (s.GetChip().bonus != Chip.BonusType.Bonus && s.GetChip().chipType != "Lizard"), true, true,
+            return FieldAssistant.main.GetRandomSlotToReplaceChip(false, (s) => s.GetChip() == null || s.GetChip() && (s.GetChip().bonus != Chip.BonusType.Bonus && s.GetChip().chipType != "Lizard"), true, true,
                 slot => !SessionAssistant.IsSlotLocked(slot));
-            return result;
         }
 
         /// <summary>

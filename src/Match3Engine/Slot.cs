@@ -412,8 +412,7 @@ namespace Match3Engine
         {
             if (slotForChip != null)
             {
-                var chip = slotForChip.GetChip();
-                return chip;
+                return slotForChip.GetChip();
             }
 
             return null;
