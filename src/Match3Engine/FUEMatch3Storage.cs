@@ -26,8 +26,7 @@ namespace Match3Engine
         /// </summary>
         public virtual FUEMatch3Condition GetMatch3FUE(int level, Match3Type match3Type, string match3Key = "")
         {
-            var condition = conditions.Find(x => x.level == level && x.match3Type == match3Type && x.match3Key == match3Key);
-            return condition;
+            return conditions.Find(x => x.level == level && x.match3Type == match3Type && x.match3Key == match3Key);
         }
     }
 

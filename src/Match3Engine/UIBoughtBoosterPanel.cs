@@ -31,8 +31,7 @@ namespace Match3Engine
 				{
 					return false;
 				}
-				bool isReady = MonoSingleton<GameController>.Instance.IsAnyBoosterSelected() && LevelLoadController.currLevelBalance.boosterStep != 0;
-				return isReady;
+				return MonoSingleton<GameController>.Instance.IsAnyBoosterSelected() && LevelLoadController.currLevelBalance.boosterStep != 0;
 			}
 		}
 

@@ -143,8 +143,7 @@ namespace Match3Engine.FUE
             List<MonoBehaviour> items = FieldAssistant.main.GetCachedItems(typeof(RainbowChip));
             if (items != null && items.Count > 0)
             {
-                RainbowChip chip = items[0] as RainbowChip;
-                return chip;
+                return items[0] as RainbowChip;
             }
             return null;
         }
