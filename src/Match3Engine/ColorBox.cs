@@ -224,8 +224,7 @@ namespace Match3Engine
             _mainRenderer.material = skinMaterials[i];
             _mainRenderer.sprite = _skinResource.sprites[skin];
             
-            Sprite topSprite = _skinTopResource.sprites[skin];
-            _topRenderer.sprite = topSprite;
+            _topRenderer.sprite = _skinTopResource.sprites[skin];
         }
     }
 }

@@ -220,8 +220,7 @@ namespace Match3Engine.Core.EventSystem
                 var handler = _handleList[i];
                 if (handler is T)
                 {
-                    var _routine = routine((T)handler);
-                    yield return _routine;
+                    yield return routine((T)handler);
                 }
             }
         }
