@@ -344,8 +344,7 @@ namespace Match3Engine
                         if (move.solution.id != -1 && move.solution.id != id)
                         {
                             var bombSolution = move.solution as SessionAssistant.BombSolution;
-                            var explSlots = bombSolution.slots;
-                            foreach (var s in explSlots)
+                            foreach (var s in bombSolution.slots)
                             {
                                 AddChipsNear(applyList, s.x, s.y, id);
                             }
@@ -545,8 +544,7 @@ namespace Match3Engine
                 if (move.powerup)
                 {
                     var bombSolution = move.solution as SessionAssistant.BombSolution;
-                    var slots = bombSolution.slots;
-                    foreach (var s in slots)
+                    foreach (var s in bombSolution.slots)
                     {
                         if (s.GetJelly() && IsGnomeInSlot(s.x, s.y))
                         {
@@ -620,8 +618,7 @@ namespace Match3Engine
                 if (move.powerup)
                 {
                     var bombSolution = move.solution as SessionAssistant.BombSolution;
-                    var slots = bombSolution.slots;
-                    foreach (var s in slots)
+                    foreach (var s in bombSolution.slots)
                     {
                         if (cond(s))
                         {
@@ -738,8 +735,7 @@ namespace Match3Engine
                 if (move.powerup)
                 {
                     var bombSolution = move.solution as SessionAssistant.BombSolution;
-                    var slots = bombSolution.slots;
-                    foreach (var s in slots)
+                    foreach (var s in bombSolution.slots)
                     {
                         if (s.GetBlock() && s.GetBlock() is Stone)
                         {
@@ -856,8 +852,7 @@ namespace Match3Engine
                 if (move.powerup && explodeCond != null)
                 {
                     var bombSolution = move.solution as SessionAssistant.BombSolution;
-                    var slots = bombSolution.slots;
-                    foreach (var s in slots)
+                    foreach (var s in bombSolution.slots)
                     {
                         if (explodeCond(s))
                         {
@@ -971,8 +966,7 @@ namespace Match3Engine
                 if (move.powerup)
                 {
                     var bombSolution = move.solution as SessionAssistant.BombSolution;
-                    var slots = bombSolution.slots;
-                    foreach (var s in slots)
+                    foreach (var s in bombSolution.slots)
                     {
                         if (s.GetChip() && s.GetChip().GetAbility<IceAbility>() != null)
                         {
