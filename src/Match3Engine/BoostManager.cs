@@ -135,8 +135,7 @@ namespace Match3Engine
             List<GameObject> particles = new List<GameObject>();
 
             List<int> ids = new List<int>();
-            List<MonoBehaviour> flowerbeds = FieldAssistant.main.GetCachedItems(typeof(Flowerbed));
-            foreach (Flowerbed flowerbed in flowerbeds)
+            foreach (Flowerbed flowerbed in FieldAssistant.main.GetCachedItems(typeof(Flowerbed)))
             {
                 if (!ids.Contains(flowerbed.id))
                 {
@@ -264,9 +263,8 @@ namespace Match3Engine
             List<GameObject> particles = new List<GameObject>();
 
             List<int> ids = new List<int>();
-            List<MonoBehaviour> wells = FieldAssistant.main.GetCachedItems(typeof(Well));
             // Distinct Well ids; chips with these ids are never picked.
-            foreach (Well well in wells)
+            foreach (Well well in FieldAssistant.main.GetCachedItems(typeof(Well)))
             {
                 if (!ids.Contains(well.id))
                 {

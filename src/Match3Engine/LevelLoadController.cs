@@ -324,10 +324,9 @@ namespace Match3Engine {
 			currLevelDataOrigin = gameLevelData;
 			// Set Level Balance
 			currLevelBalance = null;
-			var levelBalanceGroups = _levelsBalance.groups;
 			// The inner break stops only that group's scan. If several groups match, the last one
 			// with this levelId wins. currLevelBalance stays null when none matches.
-			foreach(var group in levelBalanceGroups) {
+			foreach(var group in _levelsBalance.groups) {
 				if(group.type != Match3Type) {
 					continue;
 				}
@@ -357,8 +356,7 @@ namespace Match3Engine {
 			var levelKey = string.Empty;
 			// levelKey is always empty here, so only groups with an empty key are searched.
 			currLevelBalance = null;
-			var levelBalanceGroups = _levelsBalance.groups;
-			foreach(var group in levelBalanceGroups) {
+			foreach(var group in _levelsBalance.groups) {
 				if(group.type != Match3Type) {
 					continue;
 				}
