@@ -96,8 +96,7 @@ namespace Match3Engine.Creator
             {
                 // Disabling a slot removes every editor item under it. Destroy runs at the end of
                 // the frame.
-                CreatorItem[] items = GetComponentsInChildren<CreatorItem>();
-                foreach (CreatorItem item in items)
+                foreach (CreatorItem item in GetComponentsInChildren<CreatorItem>())
                 {
                     Destroy(item.gameObject);
                 }

@@ -31,8 +31,7 @@ namespace Match3Engine.Creator
         {
             base.OnDestroy();
             
-            List<Water> waters = FieldAssistant.main.GetCachedItems<Water>();
-            foreach (Water wter in waters)
+            foreach (Water wter in FieldAssistant.main.GetCachedItems<Water>())
             {
                 wter.Initialize();
             }

@@ -87,8 +87,7 @@ namespace Match3Engine.Creator
             }
 
             // Runs after both adding and removing, but not after an early return.
-            List<Transporter> transporters = FieldAssistant.main.GetCachedItems<Transporter>();
-            foreach (var item in transporters)
+            foreach (var item in FieldAssistant.main.GetCachedItems<Transporter>())
             {
                 item.Initialize();
             }

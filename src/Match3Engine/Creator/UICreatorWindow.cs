@@ -72,8 +72,7 @@ namespace Match3Engine.Creator
 		/// </summary>
 		public void OnPreSaveField(Match3Level.FieldData data)
 		{
-			var taskPanels = GetComponentsInChildren<UITaskPanel>();
-			foreach (var panel in taskPanels)
+			foreach (var panel in GetComponentsInChildren<UITaskPanel>())
 			{
 				panel.SetToField(data);
 			}
@@ -82,8 +81,7 @@ namespace Match3Engine.Creator
 
 		public void OnLoadField(Match3Level.FieldData data)
 		{
-			var taskPanels = GetComponentsInChildren<UITaskPanel>();
-			foreach (var panel in taskPanels)
+			foreach (var panel in GetComponentsInChildren<UITaskPanel>())
 			{
 				panel.SetFromField(data);
 			}

@@ -63,8 +63,7 @@ namespace Match3Engine.Creator
 
             // All water items are re-initialised after any change so neighbours can update
             // together.
-            List<Water> waters = FieldAssistant.main.GetCachedItems<Water>();
-            foreach(Water wter in waters)
+            foreach(Water wter in FieldAssistant.main.GetCachedItems<Water>())
             {
                 wter.Initialize();
             }
