@@ -89,9 +89,8 @@ namespace Match3Engine
         {
             activeSectors = new Dictionary<int, ExplodingBoxSector>();
             int selectedFormIndex = 0;
-            int size = colors.Length;
 
-            switch (size)
+            switch (colors.Length)
             {
                 case 4:
                     selectedFormIndex = 0;

@@ -46,8 +46,7 @@ namespace Match3Engine.FUE
                     additionalItems.Add(item);
                     // Positions are given in world space and converted to screen space for the UI
                     // items.
-                    Vector3 worldPosition = FieldCamera.WorldToScreenPoint(positions[i]);
-                    item.transform.position = worldPosition;
+                    item.transform.position = FieldCamera.WorldToScreenPoint(positions[i]);
                     item.transform.localEulerAngles = data.arrowRotation;
                     item.RectTransform.pivot = data.arrowPivot;
                 }

@@ -186,8 +186,7 @@ namespace Match3Engine.FUE {
             positions.Clear();
             // Scans every Immovable in the scene. Positions are de-duplicated, so a multi-slot
             // object that reports the same position is added only once.
-            var list = GameObject.FindObjectsOfType<Immovable>();
-            foreach (Immovable immovable in list)
+            foreach (Immovable immovable in GameObject.FindObjectsOfType<Immovable>())
             {
                 if(immovable)
                 {
