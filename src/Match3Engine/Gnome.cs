@@ -34,7 +34,6 @@ namespace Match3Engine
         void OnDestroy()
         {
             FieldAssistant.main.RemoveCachedItem(this);
-            var field = FieldAssistant.main.field;
         }
 
         public void Initialize()
@@ -54,7 +53,6 @@ namespace Match3Engine
         /// </summary>
         public void Crush(bool destroy)
         {
-            var field = FieldAssistant.main.field;
             for (int i = startX; i <= endX; i++)
             {
                 for (int j = startY; j <= endY; j++)

@@ -1032,8 +1032,6 @@ namespace Match3Engine
             if (slot.locked)
                 return true;
 
-            Field field = FieldAssistant.main.field;
-
             if (FieldAssistant.main.GetSlot(slot.x, slot.y).HasBlock()) return true;
 
             if (FieldAssistant.main.GetSlot(slot.x, slot.y).HasWater()) return true;

@@ -22,7 +22,6 @@ namespace Match3Engine.Creator
         {
             CreatorFieldAssistant.main.Ischanged = true;
             Slot targetSlot = slot.Slot;
-            Field field = FieldAssistant.main.field;
             bool hasCollector = targetSlot.GetComponentInChildren<Collector>() != null;
             switch (creatorActionType)
             {
@@ -44,7 +43,6 @@ namespace Match3Engine.Creator
         public void SetCollector(bool value, CreatorSlot slot)
         {
             Slot targetSlot = slot.Slot;
-            Field field = FieldAssistant.main.field;
             bool hasCollector = targetSlot.GetComponentInChildren<Collector>() != null;
             // Устанавливаем на поле
             if (value)

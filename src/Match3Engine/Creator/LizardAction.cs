@@ -54,7 +54,6 @@ namespace Match3Engine.Creator
         public void SetLizard(bool value, CreatorSlot slot)
         {
             Slot targetSlot = slot.Slot;
-            Field field = FieldAssistant.main.field;
             bool hasLizard = targetSlot.GetComponentInChildren<LizardHole>() != null;
             Debug.Log("Set lizard,  value" + value + ", hasLizard " + hasLizard + " ");
             // Устанавливаем на поле

@@ -38,7 +38,6 @@ namespace Match3Engine.Creator
         public void SetPortal(bool value, CreatorSlot slot, int hasPortal)
         {
             Slot targetSlot = slot.Slot;
-            Field field = FieldAssistant.main.field;
             // Устанавливаем на поле
             if (value)
             {

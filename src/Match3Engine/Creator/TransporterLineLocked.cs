@@ -21,7 +21,6 @@ namespace Match3Engine.Creator
             field.Ischanged = true;
 
             int lineId = fieldAssistant.GetTransporters(slot.Slot);          
-            Field f = FieldAssistant.main.field;
             int x = slot.Slot.x;
             int y = slot.Slot.y;
             CreatorFieldAssistant.TransportLine[,] trans = CreatorFieldAssistant.main.transporterLines;

@@ -51,7 +51,6 @@ namespace Match3Engine.Creator
         {        
             Slot s = slot.Slot;
             hasWall = HasWallOn(s);
-            Field field = FieldAssistant.main.field;
 
             Debug.Log("Set wall,  value" + value + ", hasWall " + hasWall + " ");
             

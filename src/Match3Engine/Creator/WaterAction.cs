@@ -38,7 +38,6 @@ namespace Match3Engine.Creator
         public void SetWater(bool value, CreatorSlot slot)
         {
             Slot s = slot.Slot;
-            Field field = FieldAssistant.main.field;
             // Whether the cell already holds water decides if adding or removing has any
             // effect.
             bool hasWater = s.GetComponentInChildren<Water>() != null;
