@@ -183,7 +183,6 @@ namespace Match3Engine.Core.EventSystem
         private void HandleListeners<T>(Action<T> method)
             where T : IEventHandler
         {
-            var t = typeof(T);
             // The list is indexed live, so a handler added or removed during notification changes
             // which handlers are visited.
             for (int i = 0; i < _handleList.Count; ++i)
@@ -198,7 +197,6 @@ namespace Match3Engine.Core.EventSystem
         private void HandleFirstListener<T>(Action<T> method)
             where T : IEventHandler
         {
-            var t = typeof(T);
             for (int i = 0; i < _handleList.Count; ++i)
             {
                 if (_handleList[i] is T)
