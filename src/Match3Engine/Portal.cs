@@ -119,7 +119,7 @@ namespace Match3Engine
 
             chip.transform.position = Connected.slot.transform.position;
             Connected.slot.SetChip(chip);
-            var showDelay = chip.animController.PlayAnimation( "ChipBorn", false );
+            chip.animController.PlayAnimation( "ChipBorn", false );
             
             UnlockChip(chip);
             

@@ -126,7 +126,7 @@ namespace Match3Engine
 				position = transform.position,
 				rotation = Quaternion.identity
 			});
-			var collect = SessionAssistant.logic.Collect(new CollectItemData
+			SessionAssistant.logic.Collect(new CollectItemData
 			{
 				id = id,
 				item = transform,

@@ -29,7 +29,7 @@ namespace Match3Engine.Explosions
 
             LevelLogic level = SessionAssistant.logic;
             var collectData = new CollectItemData { id = context.id, item = context.transform, bornPos = context.transform.position, prefabName = "EnergyCollectEffect" };
-            bool isCollecting = level.Collect(collectData);
+            level.Collect(collectData);
             if (context.isIgnoreEnergy == false)
             {
                 SessionAssistant.logic.CollectEnergy(context.Energy, context);

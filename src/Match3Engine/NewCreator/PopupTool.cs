@@ -10,7 +10,7 @@ namespace Match3Engine.NewCreator
         public override void Init(RectTransform parrent)
         {
             // Only clones the prefab; no click listener is wired, unlike ClickTool.
-            var instance = tool.InstantiateClone(tool, parrent);
+            tool.InstantiateClone(tool, parrent);
         }
     }
 }
