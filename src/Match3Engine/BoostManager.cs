@@ -63,8 +63,6 @@ namespace Match3Engine
                     int deltaX = Mathf.Abs(a.parentSlot.slot.x - b.parentSlot.slot.x);
                     int deltaY = Mathf.Abs(a.parentSlot.slot.y - b.parentSlot.slot.y);
 
-                    bool sameRadius = bomb.Radius == bomb2.Radius;
-
                     b.parentSlot.SetChip(a);
 
                     b.HideChip();

@@ -215,7 +215,6 @@ namespace Match3Engine
             target.ProcessExplode(new ExplosionInfo(Explosion.FireRocket));
             target.HideSelection();
 
-            var finder = SessionAssistant.logic.GetMatch3MiniLogic<DragonRocketMiniLogic>();
             var blacklist = SessionAssistant.logic.GetMatch3MiniLogic<BlacklistModule>();
 
             target.LockSwap = false;

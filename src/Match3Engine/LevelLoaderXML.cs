@@ -88,8 +88,6 @@ namespace Match3Engine
         /// </summary>
         public void Save<T>(T obj, string fileName, string encodingString = "UTF-8")
         {
-            var document = new XmlDocument();
-
             var serializer = new XmlSerializer(typeof(T));
             // Throws if encodingString is not a name the platform recognises, before the file is
             // touched.

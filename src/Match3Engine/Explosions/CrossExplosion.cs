@@ -102,7 +102,6 @@ namespace Match3Engine.Explosions
             Vector3 direction;
             Vector3 force;
 
-            float distance;
             float expDuration;
 
             for (int i = 0; i < _impulseMap.GetLength(0); i++)
@@ -115,7 +114,6 @@ namespace Match3Engine.Explosions
                     {
                         direction = targetSlot.transform.position - explosionSlot.transform.position;
                         force = direction.normalized;
-                        distance = direction.magnitude;
                         // The push time grows with distance. It is passed as the force argument,
                         // and _duration as the duration.
                         expDuration = direction.magnitude / _force * 0.5f;

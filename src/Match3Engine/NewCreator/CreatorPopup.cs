@@ -204,8 +204,6 @@ namespace Match3Engine.NewCreator {
             int height = FieldAssistant.main.field.height;
             float offset = FieldAssistant.main.slotOffset;
 
-            RectTransform rect = transform as RectTransform;
-
             for (int x = 0; x < width; x++) {
                 for (int y = 0; y < height; y++) {
                     var slot = GameObject.Instantiate<CreatorSlot>(slotTemplate, slotsRoot);
