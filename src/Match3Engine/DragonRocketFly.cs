@@ -51,8 +51,7 @@ namespace Match3Engine
             // in the XY plane.
             var angle = AngleDir(transform.right, target);
             
-            // Plain distance, not squared despite the name.
-            float sqrDistance = Vector3.Distance(transform.position, targetPosition);
+            float distance = Vector3.Distance(transform.position, targetPosition);
             Vector3[] wayPoints = new Vector3[_waypointCount];
  
             var currentPoint = forwardPoint.position; // вперёд
@@ -73,7 +72,7 @@ namespace Match3Engine
                 ref wayPoints);
             // E.g. distance 25 at speed 10 gives 2.5 seconds; the clamped value is not used for
             // the tween.
-            float flyDuration = sqrDistance / _flySpeed;
+            float flyDuration = distance / _flySpeed;
             float clampedDuration = Mathf.Clamp(flyDuration, _durationTresholdMin, _durationTresholdMax);
 
             var tween = transform.DOPath(wayPoints, flyDuration, PathType.CatmullRom, PathMode.TopDown2D,
