@@ -167,11 +167,10 @@ namespace Match3Engine.Analyzing
 
         private bool UnnormalizeLevel()
         {
-            // Holds the match-three fail count despite its name.
-            int currentLevel = MonoSingleton<GameController>.Instance.GetMatch3Fails();
+            int failCount = MonoSingleton<GameController>.Instance.GetMatch3Fails();
             int currentTrend = LevelLoadController.currLevelBalance.d;
             int expected = this.Expected(currentTrend);
-            return 0 < expected && expected <= currentLevel;
+            return 0 < expected && expected <= failCount;
         }
 
         /// <summary>
