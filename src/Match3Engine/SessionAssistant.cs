@@ -487,7 +487,7 @@ namespace Match3Engine
                 {
                     if (mainFueItem == null || mainFueItem.key != fueSettings.settings[i].key)
                     {
-                        minLvl = fueSettings.GetMinFUElevel(fueSettings.settings[i].key);
+                        minLvl = fueSettings.GetMaxFUElevel(fueSettings.settings[i].key);
                         if (minLvl == -1)
                             continue;
 

@@ -47,10 +47,10 @@ namespace Match3Engine.FUE
         }
 
         /// <summary>
-        /// Despite the name, returns the highest match3Level among the item's steps. It returns -1
+        /// Returns the highest match3Level among the item's steps. It returns -1
         /// for an unknown key and 0 when the item has no steps.
         /// </summary>
-        public int GetMinFUElevel(string key)
+        public int GetMaxFUElevel(string key)
         {
             var fue = settings.Find(x => x.key == key);
             if (fue == null)
