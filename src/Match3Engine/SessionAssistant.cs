@@ -473,7 +473,7 @@ namespace Match3Engine
             matching++;
             var fueSettings = MonoSingleton<AssetBundlesLoader>.Instance.GetFUESettings(null, "FUESettings");
             var fueData = MonoSingleton<Assets.Scripts.Core.StorageController>.Instance.data.fueData;
-            int minLvl = -1;
+            int maxLvl = -1;
             FUEItem mainFueItem = null;
             // The keys form a stack, so the tutorial found last in the settings runs first.
             Stack<string> dynamicFUEkeys = new Stack<string>();
@@ -487,14 +487,14 @@ namespace Match3Engine
                 {
                     if (mainFueItem == null || mainFueItem.key != fueSettings.settings[i].key)
                     {
-                        minLvl = fueSettings.GetMaxFUElevel(fueSettings.settings[i].key);
-                        if (minLvl == -1)
+                        maxLvl = fueSettings.GetMaxFUElevel(fueSettings.settings[i].key);
+                        if (maxLvl == -1)
                             continue;
 
-                        // A dynamic tutorial is queued only on levels after its lowest level, only
+                        // A dynamic tutorial is queued only on levels after its highest level, only
                         // if not completed, only if not the level's own tutorial, and only when
                         // its mechanic is on the board.
-                        if (LevelLoadController.CurrentLevel > minLvl && IsMechanicInLevel(fueSettings.settings[i]))
+                        if (LevelLoadController.CurrentLevel > maxLvl && IsMechanicInLevel(fueSettings.settings[i]))
                         {
                             dynamicFUEkeys.Push(fueSettings.settings[i].key);
                         }
