@@ -2436,12 +2436,12 @@ namespace Match3Engine {
 			int[,] chipMap = new int[xBorder, yBorder];
 
 			//Generate map
-			for (int iy = 0; iy < xBorder; iy++) {
-				for (int jx = 0; jx < yBorder; jx++) {
-					cData = GetCell(iy, jx);
+			for (int x = 0; x < xBorder; x++) {
+				for (int y = 0; y < yBorder; y++) {
+					cData = GetCell(x, y);
 
 					result = GetChipId(cData);
-					chipMap[iy, jx] = result;
+					chipMap[x, y] = result;
 				}
 			}
 			return chipMap;
@@ -2455,12 +2455,12 @@ namespace Match3Engine {
 			int[,] chipMap = new int[xBorder, yBorder];
 
 			//Generate map
-			for (int iy = 0; iy < xBorder; iy++) {
-				for (int jx = 0; jx < yBorder; jx++) {
-					cData = GetCell(iy, jx);
+			for (int x = 0; x < xBorder; x++) {
+				for (int y = 0; y < yBorder; y++) {
+					cData = GetCell(x, y);
 
 					result = GetChipMatchId(cData);
-					chipMap[iy, jx] = result;
+					chipMap[x, y] = result;
 				}
 			}
 			return chipMap;
