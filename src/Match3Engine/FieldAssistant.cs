@@ -1648,10 +1648,10 @@ namespace Match3Engine {
 			return chip;
 		}
 
-		public Chip GetNewCap(int x, int y, Vector3 position, int fm, int lockPow = 0, int shellPow = 0, bool setSlot = true) {
+		public Chip GetNewCap(int x, int y, Vector3 position, int freeMoves, int lockPow = 0, int shellPow = 0, bool setSlot = true) {
 			CapChip chip = ContentAssistant.main.GetItem<CapChip>("Cap", position);
 			chip.name = "Cap";
-			chip.SetMoveCount(fm);
+			chip.SetMoveCount(freeMoves);
 			if (setSlot) {
 				GetSlot(x, y).SetChip(chip);
 			}
