@@ -31,7 +31,7 @@ namespace Match3Engine
 		{
 			if(!Sr) Sr = GetComponentInChildren<SpriteRenderer>();
 			chip = GetComponent<Chip>();
-			chip.chipType = "Nut";
+			chip.chipType = Chip.ChipType.Nut;
 				chip.friable = true;
 			chip.LockMatch = true;
 			chip.LockReplace = true;

@@ -340,7 +340,7 @@ namespace Match3Engine
 			{
 				// Prefers an empty slot, or one holding a non-bonus, non-Lizard chip, that sits
 				// next to a chip some task targets. If none is found, the base choice is used.
-				Slot slot = FieldAssistant.main.GetRandomSlotToReplaceChip(false, s => IsTarget(s) && (s.GetChip() == null || (s.GetChip() && s.GetChip().bonus != Chip.BonusType.Bonus && s.GetChip().chipType != "Lizard")),
+				Slot slot = FieldAssistant.main.GetRandomSlotToReplaceChip(false, s => IsTarget(s) && (s.GetChip() == null || (s.GetChip() && s.GetChip().bonus != Chip.BonusType.Bonus && s.GetChip().chipType != Chip.ChipType.Lizard)),
 					withoutTransporters: true,swapPotencial:true,swapCondition:(s) => !SessionAssistant.IsSlotLocked(s));
 				if (!slot)
 				{

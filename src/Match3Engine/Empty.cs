@@ -13,7 +13,7 @@ namespace Match3Engine
         {
             // Needs a Chip on the same GameObject. The type and locks are set on that Chip.
             chip = GetComponent<Chip>();
-            chip.chipType = "Empty";
+            chip.chipType = Chip.ChipType.Empty;
             chip.LockSwap = true;
             chip.LockDestroy = true;
             chip.LockMatch = true;

@@ -121,7 +121,7 @@ namespace Match3Engine
                         {
                             // Slots already picked by a running spread are skipped so two spreads
                             // never target the same slot.
-                            if (I[side].waitChip || I[side].GetChip().chipType == "Lizard" || targetSlots.Contains(I[side]))
+                            if (I[side].waitChip || I[side].GetChip().chipType == Chip.ChipType.Lizard || targetSlots.Contains(I[side]))
                                 continue;
 
                             // A neighbour that is matching or collapsing into a powerup counts as

@@ -53,7 +53,7 @@ public class Juice : Collectible {
 		chip.LockDestroy = true;
 		chip.LockMatch = true;
 		chip.LockReplace = true;
-		chip.chipType = "Juice";
+		chip.chipType = Chip.ChipType.Juice;
 		chip.bonus = Chip.BonusType.Bonus;
 
 		cId = chip.id;

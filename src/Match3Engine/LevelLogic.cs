@@ -1115,7 +1115,7 @@ namespace Match3Engine {
         /// slots.
         /// </summary>
         protected virtual Slot GetRandomSlotToReplaceChipByRainbow() {
-            return FieldAssistant.main.GetRandomSlotToReplaceChip(false, (s) => s.GetChip() == null || s.GetChip() && (s.GetChip().bonus != Chip.BonusType.Bonus && s.GetChip().chipType != "Lizard"), true, true,
+            return FieldAssistant.main.GetRandomSlotToReplaceChip(false, (s) => s.GetChip() == null || s.GetChip() && (s.GetChip().bonus != Chip.BonusType.Bonus && s.GetChip().chipType != Chip.ChipType.Lizard), true, true,
                 slot => !SessionAssistant.IsSlotLocked(slot));
         }
 

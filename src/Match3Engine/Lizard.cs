@@ -41,7 +41,7 @@ namespace Match3Engine
 			if (!Sr) Sr = GetComponentInChildren<SpriteRenderer>();
 			_framesCount = frames.Length;
 			chip = GetComponent<Chip>();
-			chip.chipType = "Lizard";
+			chip.chipType = Chip.ChipType.Lizard;
 			chip.LockReplace = true;
 			cId = chip.id;
 			FieldAssistant.main.CacheItem(this);

@@ -1001,7 +1001,7 @@ namespace Match3Engine
                 return false;
 
             if (!slot.GetChip() || slot.GetChip().matching || slot.GetChip().LockSwap) return false;
-            if (simple && slot.GetChip().chipType != "Berry") return false;
+            if (simple && slot.GetChip().chipType != Chip.ChipType.Berry) return false;
 
             return true;
         }
@@ -1018,7 +1018,7 @@ namespace Match3Engine
             foreach (var item in Utils.straightSides)
             {
                 Slot neighbourSlot = slot[item];
-                if (neighbourSlot && !IsSlotLocked(neighbourSlot, true) && neighbourSlot.GetChip() && !neighbourSlot.GetChip().LockSwap && !neighbourSlot.GetChip().matching && neighbourSlot.GetChip().chipType != "Juice")
+                if (neighbourSlot && !IsSlotLocked(neighbourSlot, true) && neighbourSlot.GetChip() && !neighbourSlot.GetChip().LockSwap && !neighbourSlot.GetChip().matching && neighbourSlot.GetChip().chipType != Chip.ChipType.Juice)
                     return true;
             }
             return false;
@@ -1055,7 +1055,7 @@ namespace Match3Engine
             if (!slot.GetChip() || slot.GetChip().LockReplace || slot.GetChip().matching)
                 return false;
 
-            if (simple && slot.GetChip().chipType != "Berry")
+            if (simple && slot.GetChip().chipType != Chip.ChipType.Berry)
                 return false;
 
             return true;
@@ -1114,7 +1114,7 @@ namespace Match3Engine
                     }
 
                     SlotForChip sfc = slot.GetComponent<SlotForChip>();
-                    a = sfc.chip != null ? sfc.chip.chipType : "Berry";
+                    a = sfc.chip != null ? sfc.chip.chipType : Chip.ChipType.Berry;
 
                     // Potencial is the sum of what both swapped slots would match. The stored
                     // solution is the stronger of the two, and the from side is kept on a tie.
@@ -1134,7 +1134,7 @@ namespace Match3Engine
 
                     sfc = slot.GetComponent<SlotForChip>();
                     solution = sfc.MatchAnaliz();
-                    b = sfc.chip != null ? sfc.chip.chipType : "Berry";
+                    b = sfc.chip != null ? sfc.chip.chipType : Chip.ChipType.Berry;
                     if (solution != null)
                     {
                         if (move.potencial < solution.potencial || move.solution == null)
@@ -1148,7 +1148,7 @@ namespace Match3Engine
                     // A move with no match is kept only when neither side is a Berry. A missing
                     // chip is treated as a Berry here, so moves into empty slots with no match are
                     // dropped. Special chips may still be swapped without making a line.
-                    if (move.potencial == 0 && (a == "Berry" || b == "Berry")) continue;
+                    if (move.potencial == 0 && (a == Chip.ChipType.Berry || b == Chip.ChipType.Berry)) continue;
 
                     resultList.Add(move);
                 }
@@ -1191,7 +1191,7 @@ namespace Match3Engine
                     }
 
                     SlotForChip sfc = sllot.GetComponent<SlotForChip>();
-                    a = sfc.chip != null ? sfc.chip.chipType : "Berry";
+                    a = sfc.chip != null ? sfc.chip.chipType : Chip.ChipType.Berry;
 
                     Solution solution = sfc.MatchAnaliz();
                     if (solution != null)
@@ -1209,7 +1209,7 @@ namespace Match3Engine
 
                     sfc = sllot.GetComponent<SlotForChip>();
                     solution = sfc.MatchAnaliz();
-                    b = sfc.chip != null ? sfc.chip.chipType : "Berry";
+                    b = sfc.chip != null ? sfc.chip.chipType : Chip.ChipType.Berry;
                     if (solution != null)
                     {
                         if (move.potencial < solution.potencial || move.solution == null)
@@ -1220,7 +1220,7 @@ namespace Match3Engine
                         move.potencial += solution.potencial;
                     AnalizSwap(move);
 
-                    if (move.potencial == 0 && (a == "Berry" || b == "Berry")) continue;
+                    if (move.potencial == 0 && (a == Chip.ChipType.Berry || b == Chip.ChipType.Berry)) continue;
 
                     resultList.Add(move);
                 }

@@ -48,7 +48,7 @@ namespace Match3Engine.NewCreator
                     if (cellData.exists && cellData.fruit == -1 && cellData.id == -1)
                     {
                         Chip chip = GetChip(x, y);
-                        if (chip && chip.chipType == "Berry")
+                        if (chip && chip.chipType == Chip.ChipType.Berry)
                         {
                             chip.artRoot.SetActive(enable);
                         }
