@@ -45,7 +45,7 @@ namespace Match3Engine.Abilities
 			HiddenAnimalBlockChip hiddenAnimalBlockChip = GetRoot() as HiddenAnimalBlockChip;
 			if ((bool)hiddenAnimalBlockChip && hiddenAnimalBlockChip.IsOpen)
 			{
-				animator.SetTrigger("action");
+				animator.SetTrigger(ACTION_TRIGGER);
 			}
 			return false;
 		}
@@ -168,14 +168,14 @@ namespace Match3Engine.Abilities
 		public void Hide(Action callback = null)
 		{
 			component.Fade(transparent, 0.05f, fadeDelay);
-			StartCoroutine(PlayTriggerAnimation("hide", callback));
+			StartCoroutine(PlayTriggerAnimation(HIDE_TRIGGER, callback));
 		}
 
 		public void Appear(Action callback = null)
 		{
 			component.Fade(Color.white, 0.05f, 0f);
 			animator.enabled = ((HiddenAnimalBlockChip)GetRoot()).IsOpen;
-			StartCoroutine(PlayTriggerAnimation("appear", callback));
+			StartCoroutine(PlayTriggerAnimation(APPEAR_TRIGGER, callback));
 		}
 
 		private IEnumerator PlayTriggerAnimation(string triggerId, Action callback)

@@ -108,7 +108,7 @@ namespace Match3Engine.Abilities
 
         public void Shake()
         {
-            animController.Play("HiddenAnimalBlockChipShake");
+            animController.Play(HIDDEN_BLOCK_CHIP_SHAKE_ANIMATION);
             ParticleEffect item = ContentAssistant.main.GetItem<ParticleEffect>("JellyCrush1");
             item.transform.position = base.transform.position;
             item.sortingOrder = _frontSpriteRenderer.sortingOrder + 1;
@@ -125,7 +125,7 @@ namespace Match3Engine.Abilities
             ParentRemove();
             AudioAssistant.Shot("GrassCrush");
             // Waits for the crush animation length before destroying the object.
-            yield return new WaitForSeconds(animController.PlayAnimation("HiddenAnimalBlockChipCrush", false));
+            yield return new WaitForSeconds(animController.PlayAnimation(HIDDEN_BLOCK_CHIP_CRUSH_ANIMATION, false));
             UnityEngine.Object.Destroy(base.gameObject);
         }
 
