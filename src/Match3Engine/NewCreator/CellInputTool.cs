@@ -13,7 +13,7 @@ namespace Match3Engine.NewCreator
         public override void OnSelect()
         {
             base.OnSelect();
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             // SkipDefault is saved for OnDeselect and held false while this tool is selected.
             skipDefault = creator.inspectPopup.SkipDefault;
             creator.inspectPopup.SkipDefault = false;
@@ -24,7 +24,7 @@ namespace Match3Engine.NewCreator
         public override void OnDeselect()
         {
             base.OnDeselect();
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             creator.inspectPopup.Close();
             // Writes back what OnSelect saved, so OnSelect must have run first.
             creator.inspectPopup.SkipDefault = skipDefault;

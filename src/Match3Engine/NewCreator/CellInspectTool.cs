@@ -28,7 +28,7 @@ namespace Match3Engine.NewCreator
 
         public void OnEndEdit()
         {
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             creator.RegisterAction();
             creator.UpdateOverlay();
         }

@@ -29,7 +29,7 @@ namespace Match3Engine.NewCreator
         /// </summary>
         public override void OnSelect()
         {
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             creator.SetCellTool(this);
         }
 

@@ -15,7 +15,7 @@ namespace Match3Engine.NewCreator
 
         public override void OnSelect()
         {
-            creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             skip = creator.inspectPopup.SkipDefault;
             // Forced off only when a field list is given; a null list keeps the current setting.
             if (Fields() != null)

@@ -16,7 +16,7 @@ namespace Match3Engine.NewCreator
         [ContextMenu(nameof(OnSelect))]
         public override void OnSelect()
         {
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             var field = creator.targetData.levelData;
             // Same action on every cell; i runs over width, j over height, passed in that order.
             for (int i = 0; i < field.width; i++)

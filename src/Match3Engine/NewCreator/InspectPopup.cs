@@ -64,7 +64,7 @@ namespace Match3Engine.NewCreator
         public static InspectPopup GetInstance()
         {
             // Requires a window registered as "CreatorPopup" with its inspectPopup assigned.
-            return MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup").inspectPopup;
+            return MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME).inspectPopup;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Match3Engine.NewCreator
 
         public override void OnSelect()
         {
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             skip = creator.inspectPopup.SkipDefault;
             // Saved value is restored in OnEndEdit; forced off while the level settings are
             // edited.
@@ -28,7 +28,7 @@ namespace Match3Engine.NewCreator
 
         public virtual void OnEndEdit()
         {
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             creator.inspectPopup.SkipDefault = skip;
             // Removed before Close, because Close calls EndEdit with active still true and would
             // run this handler again.

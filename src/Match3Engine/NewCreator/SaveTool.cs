@@ -12,7 +12,7 @@ namespace Match3Engine.NewCreator
 
         public override void OnSelect()
         {
-            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+            var creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
             var clone = creator.targetData;
 
             string folderFullPath = string.Format("{0}/{1}", Application.persistentDataPath, folderPath);

@@ -73,7 +73,7 @@ namespace Match3Engine.NewCreator {
     }
 
     void Awake() {
-      creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+      creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
     }
 
     /// <summary>

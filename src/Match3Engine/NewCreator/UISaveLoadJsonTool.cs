@@ -69,7 +69,7 @@ namespace Match3Engine.NewCreator {
     }
 
     void Awake() {
-      creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+      creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
     }
 
     public void OnClick(bool value) {

@@ -65,7 +65,7 @@ namespace Match3Engine.NewCreator {
     }
 
     void Awake() {
-      creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>("CreatorPopup");
+      creator = MonoSingleton<UIMainController>.Instance.GetWindow<CreatorPopup>(CreatorPopup.NAME);
     }
 
     public void OnClick(bool value) {
