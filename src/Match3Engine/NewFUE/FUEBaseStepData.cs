@@ -19,8 +19,7 @@ namespace Match3Engine.NewFUE
 
             float distance = Vector3.Distance(size, zeroSize);
             // 135 screen units give scale 1; a 270-unit diagonal gives 2.
-            float toScale = distance / 135;
-            return toScale;
+            return distance / 135;
         }
     }
 
