@@ -91,7 +91,7 @@ public class WaterNomadChip : Chip, ICollectHandler, IDragonEventHandler, IColla
         // The color is clamped to the available skins, so out-of-range colors map to the first or
         // last skin instead of failing.
         color = Mathf.Clamp(color, 0, skeletonSkinNames.Count - 1);
-        startStage = Mathf.Clamp(startStage, 0, MaxStage);
+        startStage = Mathf.Clamp(startStage, MinStage, MaxStage);
 
         _startStage = startStage;
 
@@ -240,9 +240,9 @@ public class WaterNomadChip : Chip, ICollectHandler, IDragonEventHandler, IColla
     {
         _stage -= 1;
 
-        if(_stage < 0)
+        if(_stage < MinStage)
         {
-            _stage = 0;
+            _stage = MinStage;
         }
         
         SetStage(_stage);
