@@ -91,7 +91,7 @@ namespace Match3Engine
             Chip chip = ((slot == null) ? null : slot.GetChip());
             Abilities.HiddenAnimalBlockChip hiddenAnimalBlockChip = chip as Abilities.HiddenAnimalBlockChip;
             // Preferred destinations are empty blocks with more than one layer left.
-            return (bool)hiddenAnimalBlockChip && hiddenAnimalBlockChip.Level > 1 && !hiddenAnimalBlockChip.IsAnimalInside;
+            return hiddenAnimalBlockChip && hiddenAnimalBlockChip.Level > 1 && !hiddenAnimalBlockChip.IsAnimalInside;
         }
 
         private bool FindRandomLevelChips(Slot slot)
@@ -189,7 +189,7 @@ namespace Match3Engine
             for (int l = 0; l < this.path.Count; l++)
             {
                 Abilities.HiddenAnimalBlockChip hiddenAnimalBlockChip = ((this.path[l] == null) ? null : this.path[l].GetChip() as Abilities.HiddenAnimalBlockChip);
-                if ((bool)hiddenAnimalBlockChip && hiddenAnimalBlockChip.IsAnimalInside && (hiddenAnimalBlockChip.X != owner.X || hiddenAnimalBlockChip.Y != owner.Y))
+                if (hiddenAnimalBlockChip && hiddenAnimalBlockChip.IsAnimalInside && (hiddenAnimalBlockChip.X != owner.X || hiddenAnimalBlockChip.Y != owner.Y))
                 {
                     index = l;
                     break;
@@ -226,11 +226,11 @@ namespace Match3Engine
             MoveByPath();
             Chip chip = newSlot.GetChip();
             Chip chip2 = prevSlot.GetChip();
-            if ((bool)chip)
+            if (chip)
             {
                 owner.transform.SetParent(chip.transform);
             }
-            else if ((bool)chip2)
+            else if (chip2)
             {
                 owner.transform.SetParent(chip2.transform);
             }
@@ -253,7 +253,7 @@ namespace Match3Engine
         {
             // Only the animal whose block was cleared is collected; the active check skips
             // disabled objects.
-            if ((bool)owner.GetRoot() && chip.X == owner.X && chip.Y == owner.Y && base.gameObject.activeInHierarchy)
+            if (owner.GetRoot() && chip.X == owner.X && chip.Y == owner.Y && base.gameObject.activeInHierarchy)
             {
                 isProcessing = false;
                 owner.Collect();

@@ -123,7 +123,7 @@ namespace Match3Engine
             Chip chip = FieldAssistant.main.GetChip(X, Y);
             Abilities.HiddenAnimalBlockChip hiddenAnimalBlockChip = chip as Abilities.HiddenAnimalBlockChip;
             // Any block with a level other than zero is walkable.
-            return (bool)hiddenAnimalBlockChip && hiddenAnimalBlockChip.Level != 0;
+            return hiddenAnimalBlockChip && hiddenAnimalBlockChip.Level != 0;
         }
     }
 }

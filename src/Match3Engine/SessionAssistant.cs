@@ -117,9 +117,9 @@ namespace Match3Engine
 
         public static bool IsPlaying
         {
-            // The bool cast uses Unity's object check, so a destroyed instance counts as not
+            // The bool test uses Unity's object check, so a destroyed instance counts as not
             // playing.
-            get { return (bool) main && main.isPlaying; }
+            get { return main && main.isPlaying; }
         }
 
         public static void AddExtraMoves(int value)

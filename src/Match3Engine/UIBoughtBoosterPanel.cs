@@ -47,7 +47,7 @@ namespace Match3Engine
 			// Only the first panel entry of the given type is removed; a type that was never added
 			// is ignored.
 			UIBonusBomb bonusBomb = boosters.Find((UIBonusBomb x) => x.BoosterType == type);
-			if ((bool)bonusBomb)
+			if (bonusBomb)
 			{
 				boosters.Remove(bonusBomb);
 				OnBoosterRemoved(bonusBomb);

@@ -43,7 +43,7 @@ namespace Match3Engine.Abilities
 		public override bool OnClick(IHandlerVisitor visitor)
 		{
 			HiddenAnimalBlockChip hiddenAnimalBlockChip = GetRoot() as HiddenAnimalBlockChip;
-			if ((bool)hiddenAnimalBlockChip && hiddenAnimalBlockChip.IsOpen)
+			if (hiddenAnimalBlockChip && hiddenAnimalBlockChip.IsOpen)
 			{
 				animator.SetTrigger(ACTION_TRIGGER);
 			}

@@ -34,7 +34,7 @@ namespace Match3Engine.Abilities
         /// <summary>
         /// True while any HiddenAnimalAbility subtype is attached.
         /// </summary>
-        public bool IsAnimalInside => (bool)GetAbilityWithDerived<Match3Engine.Abilities.HiddenAnimalAbility>();
+        public bool IsAnimalInside => GetAbilityWithDerived<Match3Engine.Abilities.HiddenAnimalAbility>();
 
         public virtual void Initialize(Match3Level.HiddenAnimalItem hA)
         {

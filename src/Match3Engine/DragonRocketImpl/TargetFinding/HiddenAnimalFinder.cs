@@ -16,9 +16,9 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
         public HiddenAnimalFinder()
         {
             _cacheItemlist = new List<Slot>();
-            // The bool cast on parentSlot uses Unity's object test, so a parent slot that has been
+            // The bool test on parentSlot uses Unity's object test, so a parent slot that has been
             // destroyed fails here too.
-            _hiddenAnimalBlockChipFilter = new CastFilter<HiddenAnimalBlockChip, Slot>(hiddenAnimalBlockChip => hiddenAnimalBlockChip != null && (bool)hiddenAnimalBlockChip.parentSlot && hiddenAnimalBlockChip.parentSlot.slot != null, hiddenAnimalBlockChip => hiddenAnimalBlockChip.parentSlot.slot);
+            _hiddenAnimalBlockChipFilter = new CastFilter<HiddenAnimalBlockChip, Slot>(hiddenAnimalBlockChip => hiddenAnimalBlockChip != null && hiddenAnimalBlockChip.parentSlot && hiddenAnimalBlockChip.parentSlot.slot != null, hiddenAnimalBlockChip => hiddenAnimalBlockChip.parentSlot.slot);
         }
         
         public void Get(ref List<Slot> result, int count, List<Slot> blacklist, FieldAssistant field)

@@ -16,9 +16,9 @@ namespace Match3Engine.DragonRocketImpl.TargetFinding
         public HiddenAnimalNYFinder()
         {
             _cacheItemlist = new List<Slot>();
-            // The bool cast on parentSlot uses Unity's object test, so a parent slot that has been
+            // The bool test on parentSlot uses Unity's object test, so a parent slot that has been
             // destroyed fails here too.
-            _hiddenAnimalNYBlockChipFilter = new CastFilter<HiddenAnimalNYBlockChip, Slot>(hiddenAnimalNYBlockChip => hiddenAnimalNYBlockChip != null && (bool)hiddenAnimalNYBlockChip.parentSlot && hiddenAnimalNYBlockChip.parentSlot.slot != null, hiddenAnimalBlockChip => hiddenAnimalBlockChip.parentSlot.slot);
+            _hiddenAnimalNYBlockChipFilter = new CastFilter<HiddenAnimalNYBlockChip, Slot>(hiddenAnimalNYBlockChip => hiddenAnimalNYBlockChip != null && hiddenAnimalNYBlockChip.parentSlot && hiddenAnimalNYBlockChip.parentSlot.slot != null, hiddenAnimalBlockChip => hiddenAnimalBlockChip.parentSlot.slot);
         }
         
         public void Get(ref List<Slot> result, int count, List<Slot> blacklist, FieldAssistant field)
