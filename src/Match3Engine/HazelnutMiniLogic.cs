@@ -21,7 +21,7 @@ namespace Match3Engine
         private CollectLevelLogic _collectLogic;
         private List<MonoBehaviour> _cachedHazelnuts;
         private List<MonoBehaviour> specialSlotGenerator;
-        private int Hid;
+        private int _hazelnutId;
         
         public override void Initialize(Match3Level.FieldData fd)
         {
@@ -33,7 +33,7 @@ namespace Match3Engine
             _bornChance = fd.hazelnutSettings.chance;
             _maxOnField = fd.hazelnutSettings.maxAmount;
             _total = fd.hazelnutSettings.total;
-            Hid = 1030;
+            _hazelnutId = 1030;
             _cachedHazelnuts = FieldAssistant.main.ForceCachedItemsList(typeof(Hazelnut));
             // Hazelnuts already placed on the field count toward the total born.
             _bornCount = _cachedHazelnuts.Count;
@@ -80,8 +80,8 @@ namespace Match3Engine
                     _waitForGeneration = true;
                     // Adds the hazelnut id to the generation set with the configured chance, once
                     // only.
-                    if (!ChipSet.HasChip(Hid))
-                        ChipSet.AddExtraChip(Hid, _bornChance);
+                    if (!ChipSet.HasChip(_hazelnutId))
+                        ChipSet.AddExtraChip(_hazelnutId, _bornChance);
                     foreach (var sg in FieldAssistant.main.allSlotGenerators)
                     {
                         sg.OnChipGenerated += ChipGenerationHandler;
@@ -118,14 +118,14 @@ namespace Match3Engine
             if (_waitForGeneration)
             {
                 // Chips of any other id are ignored, but a null chip still counts as a birth.
-                if (generatedChip != null && generatedChip.id != Hid)
+                if (generatedChip != null && generatedChip.id != _hazelnutId)
                     return;
                 _bornCount++;
                 // Stops generating once the field cap or the total is reached; otherwise the
                 // handlers stay attached and later hazelnuts keep counting.
                 if (_maxOnField <= _cachedHazelnuts.Count || _total <= _bornCount)
                 {
-                    ChipSet.RemoveChip(Hid);
+                    ChipSet.RemoveChip(_hazelnutId);
                     foreach (var ssg in FieldAssistant.main.allSlotGenerators)
                     {
                         ssg.OnChipGenerated -= ChipGenerationHandler;
