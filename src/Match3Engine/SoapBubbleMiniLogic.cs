@@ -20,7 +20,7 @@ namespace Match3Engine
         private List<MonoBehaviour> _cachedSoapBubbles;
         private List<MonoBehaviour> specialSlotGenerator;
         private Match3Level.FieldData _fd;
-        private int SBid;
+        private int _soapBubbleId;
 
         public override bool IsComplete
         {
@@ -52,7 +52,7 @@ namespace Match3Engine
 
             _maxOnField = fd.soapBubbleSettings.maxAmount;
             _total = fd.soapBubbleSettings.total;
-            SBid = 1031;
+            _soapBubbleId = 1031;
             
             _cachedSoapBubbles = FieldAssistant.main.GetCachedItems(typeof(SoapBubbleAbility));
             // Bubbles already placed on the field count as born, so a level that starts with 3
