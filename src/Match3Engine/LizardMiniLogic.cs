@@ -25,7 +25,7 @@ namespace Match3Engine
         private List<MonoBehaviour> _cachedBlockedLizard;
         private int lastCachedLizardCount;
         private int _movingCounter = 0;
-        private Match3Level.FieldData _fd;
+        private Match3Level.FieldData _fieldData;
         private float swapDuration = 0.2f;
         private Transporter transporterMain;
 
@@ -34,7 +34,7 @@ namespace Match3Engine
         public override void Initialize(Match3Level.FieldData fd)
         {
             base.Initialize(fd);
-            _fd = fd;
+            _fieldData = fd;
             // This level counts as complete from the start.
             _complete = true;
 
@@ -70,8 +70,8 @@ namespace Match3Engine
         public override void ResetAll()
         {
             base.ResetAll();
-            _bornMoves = _fd.lizardSettings.bornMovesCount;
-            _rebornMoves = _fd.lizardSettings.reBornMovesCount;
+            _bornMoves = _fieldData.lizardSettings.bornMovesCount;
+            _rebornMoves = _fieldData.lizardSettings.reBornMovesCount;
             movesToBorn = SessionAssistant.MovesCount - _bornMoves;
             lastCachedLizardCount = 0;
             // Max on field and total become zero, so no spawning happens until Initialize runs

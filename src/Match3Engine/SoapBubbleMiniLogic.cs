@@ -19,7 +19,7 @@ namespace Match3Engine
         private CollectLevelLogic _collectLogic;
         private List<MonoBehaviour> _cachedSoapBubbles;
         private List<MonoBehaviour> specialSlotGenerator;
-        private Match3Level.FieldData _fd;
+        private Match3Level.FieldData _fieldData;
         private int _soapBubbleId;
 
         public override bool IsComplete
@@ -43,7 +43,7 @@ namespace Match3Engine
         public override void Initialize(Match3Level.FieldData fd)
         {
             base.Initialize(fd);
-            _fd = fd;
+            _fieldData = fd;
 
             // Without soap bubble settings no limits are read and no move handler is subscribed,
             // so this logic never spawns anything.
@@ -133,7 +133,7 @@ namespace Match3Engine
 
         private bool CheckId(Chip generatedChip)
         {
-            foreach (Match3Level.ChanceStruct chance in _fd.soapBubbleSettings.chanceArray)
+            foreach (Match3Level.ChanceStruct chance in _fieldData.soapBubbleSettings.chanceArray)
             {
                 if (chance.id == generatedChip.id)
                 {

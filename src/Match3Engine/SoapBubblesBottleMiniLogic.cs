@@ -12,14 +12,14 @@ namespace Match3Engine
     {
         private int _bornCount = 0;
         private CollectLevelLogic _collectLogic;
-        private Match3Level.FieldData _fd;
+        private Match3Level.FieldData _fieldData;
         
         private List<Slot> _futureSoapBubbleAbilitySlots = new List<Slot>();
 
         public override void Initialize(Match3Level.FieldData fd)
         {
             base.Initialize(fd);
-            _fd = fd;
+            _fieldData = fd;
             var cachedSoapBubbles = FieldAssistant.main.GetCachedItems(typeof(SoapBubbleAbility));
             // Bubbles already on the field at start are counted as born.
             _bornCount = cachedSoapBubbles == null ? 0 : cachedSoapBubbles.Count;
