@@ -117,7 +117,7 @@ namespace Match3Engine
     public class SceneSlot
     {
         Slot slot;
-        Vector3 slotWorldPosition;
+        Vector3 slotScreenPosition;
         Vector3 slotPosition;
         Collider2D collider;
 
@@ -130,15 +130,15 @@ namespace Match3Engine
         /// Recomputes the value on every read while the slot exists. After the slot is gone, the
         /// last computed value is returned, or zero if it was never read.
         /// </summary>
-        public Vector3 SlotWorldPosition
+        public Vector3 SlotScreenPosition
         {
             get
             {
                 if (slot)
                 {
-                    slotWorldPosition = FieldCamera.WorldToScreenPoint(slot.transform.position);
+                    slotScreenPosition = FieldCamera.WorldToScreenPoint(slot.transform.position);
                 }
-                return slotWorldPosition;
+                return slotScreenPosition;
             }
         }
 

@@ -17,7 +17,7 @@ namespace Match3Engine.FUE
 
         protected virtual Vector3 GetCenterOfSwapUI()
         {
-            return (centerSlot.SlotWorldPosition +  nearSlot.SlotWorldPosition) * 0.5f;
+            return (centerSlot.SlotScreenPosition +  nearSlot.SlotScreenPosition) * 0.5f;
         }
     }
 }

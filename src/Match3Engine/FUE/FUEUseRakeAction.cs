@@ -48,9 +48,9 @@ namespace Match3Engine.FUE
             {
                 AdditionalItem item = additionalItems[i];
 
-                // Uses the slot's world position, unlike the other slot actions, which use
+                // Uses the slot's screen position, unlike the other slot actions, which use
                 // SlotPosition.
-                item.transform.position = centerSlot.SlotWorldPosition;
+                item.transform.position = centerSlot.SlotScreenPosition;
                 item.transform.localEulerAngles = Vector3.zero;
             }
         }

@@ -73,7 +73,7 @@ namespace Match3Engine.NewFUE
             });
 
             centerSlot = new SceneSlot(pumpkin.GetChip().parentSlot.slot);
-            var position = centerSlot.SlotWorldPosition;
+            var position = centerSlot.SlotScreenPosition;
             float scale = data.GetScale();
 
             ShowMask(data.maskProperties, position, 0, 1, scale * 2, scale, 1);

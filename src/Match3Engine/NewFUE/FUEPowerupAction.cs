@@ -17,8 +17,8 @@ namespace Match3Engine.NewFUE
 
         protected virtual Vector3 GetCenterOfSwapUI()
         {
-            // World-space midpoint, unlike GetCenterOfSwap which uses slot positions.
-            return ((centerSlot.SlotWorldPosition + nearSlot.SlotWorldPosition) * 0.5f);
+            // Screen-space midpoint, unlike GetCenterOfSwap which uses slot positions.
+            return ((centerSlot.SlotScreenPosition + nearSlot.SlotScreenPosition) * 0.5f);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Match3Engine.NewFUE
 			ShowPopup(data.popupShownPositions[0], data.popupHidePositions, data.popupTextKey);
 			// The mask is centred on the target cell and sized from the data's scale value, e.g. a
 			// scale of 1.5 passes 3 and 1.5.
-			ShowMask(data.maskProperties, centerSlot.SlotWorldPosition, 0, 1.0f, 2 * scale, scale, 1.0f);
+			ShowMask(data.maskProperties, centerSlot.SlotScreenPosition, 0, 1.0f, 2 * scale, scale, 1.0f);
 			ShowAdditionalItems();
 			yield break;
 		}
@@ -45,7 +45,7 @@ namespace Match3Engine.NewFUE
 			for(var i = 0; i < additionalItems.Count; i++)
 			{
 				var item = additionalItems[i];
-				item.transform.position = centerSlot.SlotWorldPosition;
+				item.transform.position = centerSlot.SlotScreenPosition;
 				item.transform.localEulerAngles = Vector3.zero;
 			}
 		}
