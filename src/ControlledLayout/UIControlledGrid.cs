@@ -67,16 +67,16 @@ namespace ControlledLayout
 			{
 				// The -0.001 stops float error from adding a column on an exact fit: 6/2 = 3 stays
 				// 3.
-				x = (y = Mathf.CeilToInt((float)rectChildren.Count / (float)m_ConstraintCount - 0.001f));
+				x = (y = Mathf.CeilToInt((float)rectChildren.Count / m_ConstraintCount - 0.001f));
 			}
 			else
 			{
 				x = 1;
-				y = Mathf.CeilToInt(Mathf.Sqrt((float)rectChildren.Count));
+				y = Mathf.CeilToInt(Mathf.Sqrt(rectChildren.Count));
 			}
 			// Width = padding + columns·(cell+spacing) − one spacing; with 3 columns of 100 and
 			// spacing 10 that gives padding+320.
-			SetLayoutInputForAxis(padding.horizontal + (cellSize.x + spacing.x) * (float)x - spacing.x, 0);
+			SetLayoutInputForAxis(padding.horizontal + (cellSize.x + spacing.x) * x - spacing.x, 0);
 			// The vertical input must be set before placement, so GetTotalSize reads fresh values
 			// when resizing.
 			CalculateLayoutInputVertical();
@@ -101,7 +101,7 @@ namespace ControlledLayout
 			if (m_Constraint == GridLayoutGroup.Constraint.FixedColumnCount)
 			{
 				// 5 children with 2 columns give ceil(2.5 − 0.001) = 3 rows.
-				rows = Mathf.CeilToInt((float)rectChildren.Count / (float)m_ConstraintCount - 0.001f);
+				rows = Mathf.CeilToInt((float)rectChildren.Count / m_ConstraintCount - 0.001f);
 			}
 			else if (m_Constraint == GridLayoutGroup.Constraint.FixedRowCount)
 			{
@@ -113,9 +113,9 @@ namespace ControlledLayout
 				// The +spacing allows for no gap after the last cell. Max(1) keeps at least one
 				// column even when the width is too small.
 				int cellsPerRow = Mathf.Max(1, Mathf.FloorToInt((x - padding.horizontal + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
-				rows = Mathf.CeilToInt((float)rectChildren.Count / (float)cellsPerRow);
+				rows = Mathf.CeilToInt((float)rectChildren.Count / cellsPerRow);
 			}
-			float totalHeight = padding.vertical + (cellSize.y + spacing.y) * (float)rows - spacing.y;
+			float totalHeight = padding.vertical + (cellSize.y + spacing.y) * rows - spacing.y;
 			SetLayoutInputForAxis(totalHeight, 1);
 		}
 
@@ -154,12 +154,12 @@ namespace ControlledLayout
 			if (m_Constraint == GridLayoutGroup.Constraint.FixedColumnCount)
 			{
 				cellCountX = m_ConstraintCount;
-				cellCountY = Mathf.CeilToInt((float)rectChildren.Count / (float)cellCountX - 0.001f);
+				cellCountY = Mathf.CeilToInt((float)rectChildren.Count / cellCountX - 0.001f);
 			}
 			else if (m_Constraint == GridLayoutGroup.Constraint.FixedRowCount)
 			{
 				cellCountY = m_ConstraintCount;
-				cellCountX = Mathf.CeilToInt((float)rectChildren.Count / (float)cellCountY - 0.001f);
+				cellCountX = Mathf.CeilToInt((float)rectChildren.Count / cellCountY - 0.001f);
 			}
 			else
 			{
@@ -180,15 +180,15 @@ namespace ControlledLayout
 				// The clamps cap the used rows and columns to the children present, so alignment
 				// centres only occupied cells. With no children the upper bound drops below 1.
 				actualCellCountX = Mathf.Clamp(cellCountX, 1, rectChildren.Count);
-				actualCellCountY = Mathf.Clamp(cellCountY, 1, Mathf.CeilToInt((float)rectChildren.Count / (float)cellsPerMainAxis));
+				actualCellCountY = Mathf.Clamp(cellCountY, 1, Mathf.CeilToInt((float)rectChildren.Count / cellsPerMainAxis));
 			}
 			else
 			{
 				cellsPerMainAxis = cellCountY;
 				actualCellCountY = Mathf.Clamp(cellCountY, 1, rectChildren.Count);
-				actualCellCountX = Mathf.Clamp(cellCountX, 1, Mathf.CeilToInt((float)rectChildren.Count / (float)cellsPerMainAxis));
+				actualCellCountX = Mathf.Clamp(cellCountX, 1, Mathf.CeilToInt((float)rectChildren.Count / cellsPerMainAxis));
 			}
-			Vector2 requiredSpace = new Vector2((float)actualCellCountX * cellSize.x + (float)(actualCellCountX - 1) * spacing.x, (float)actualCellCountY * cellSize.y + (float)(actualCellCountY - 1) * spacing.y);
+			Vector2 requiredSpace = new Vector2(actualCellCountX * cellSize.x + (actualCellCountX - 1) * spacing.x, actualCellCountY * cellSize.y + (actualCellCountY - 1) * spacing.y);
 			Vector2 startOffset = new Vector2(GetStartOffset(0, requiredSpace.x), GetStartOffset(1, requiredSpace.y));
 			for (int i = 0; i < rectChildren.Count; i++)
 			{
@@ -214,8 +214,8 @@ namespace ControlledLayout
 				{
 					positionY = actualCellCountY - 1 - positionY;
 				}
-				SetChildAlongAxis(rectChildren[i], 0, startOffset.x + (cellSize[0] + spacing[0]) * (float)positionX, cellSize[0]);
-				SetChildAlongAxis(rectChildren[i], 1, startOffset.y + (cellSize[1] + spacing[1]) * (float)positionY, cellSize[1]);
+				SetChildAlongAxis(rectChildren[i], 0, startOffset.x + (cellSize[0] + spacing[0]) * positionX, cellSize[0]);
+				SetChildAlongAxis(rectChildren[i], 1, startOffset.y + (cellSize[1] + spacing[1]) * positionY, cellSize[1]);
 			}
 		}
 	}
