@@ -83,7 +83,7 @@ namespace Business
             }
           );
 
-        Tween size = ((Graphic) cloneIcon).rectTransform.DOSizeDelta(_cachedCurrencyParent.sizeDelta, 1f);
+        Tween size = cloneIcon.rectTransform.DOSizeDelta(_cachedCurrencyParent.sizeDelta, 1f);
 
         var sequence = DOTween.Sequence();
         sequence.Append(path);

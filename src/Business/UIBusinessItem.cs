@@ -230,8 +230,8 @@ namespace Business
 
           // Example: 3725 seconds left shows 01:02:05.
           int hours = time / 3600;
-          int minutes = (int)((time % 3600) / 60);
-          int seconds = (int)((time % 3600) % 60);
+          int minutes = (time % 3600) / 60;
+          int seconds = (time % 3600) % 60;
         
           actionProgress.InfoText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, seconds);
 

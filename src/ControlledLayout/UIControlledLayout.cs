@@ -72,7 +72,7 @@ namespace ControlledLayout
 
 		protected float GetStartOffset(int axis, float requiredSpaceWithoutPadding)
 		{
-			float requiredSpace = requiredSpaceWithoutPadding + (float)((axis != 0) ? padding.vertical : padding.horizontal);
+			float requiredSpace = requiredSpaceWithoutPadding + ((axis != 0) ? padding.vertical : padding.horizontal);
 			float surplusSpace = rectTransform.rect.size[axis] - requiredSpace;
 			float alignmentOnAxis = GetAlignmentOnAxis(axis);
 			// Offset = leading padding + surplus × alignment (0, 0.5, 1). With a width of 500, a

@@ -138,7 +138,7 @@ namespace DailyTasks
 			seconds = seconds >= 0 ? seconds : 0;
 			if (seconds >= 0)
 			{
-				TimeSpan timeSpan = new TimeSpan(0, 0,(int) seconds);
+				TimeSpan timeSpan = new TimeSpan(0, 0, seconds);
 				int value = timeSpan.Days;
 				int value2 = timeSpan.Hours;
 			

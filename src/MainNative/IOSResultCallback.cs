@@ -25,7 +25,7 @@ namespace MainNative
 		{
 			if (this.onGetResult != null)
 			{
-				this.onGetResult((int)Convert.ToInt16(buttonIndex));
+				this.onGetResult(Convert.ToInt16(buttonIndex));
 			}
 			UnityEngine.Object.Destroy(base.gameObject);
 		}

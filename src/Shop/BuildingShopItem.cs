@@ -65,8 +65,8 @@ namespace Shop
                         productName = "Coins",
                         movement_source_type_id = 4,
                         product_action_id = 16,
-                        amount = (int)m_Price.value,
-                        priceCoins = (int)m_Price.value,
+                        amount = m_Price.value,
+                        priceCoins = m_Price.value,
                         movement_source_id = "Location",
                         action = AnalyticsConstants.ProductMovementAction.Spend,
                         triggerId = string.Format("{0}.{1}", buildingName, skin.Name),
@@ -87,7 +87,7 @@ namespace Shop
                         movement_source_type_id = 4,
                         product_action_id = 3,
                         amount = 1,
-                        priceCoins = (int)m_Price.value,
+                        priceCoins = m_Price.value,
                         movement_source_id = "Location",
                         action = AnalyticsConstants.ProductMovementAction.Received,
                         product_balance = 1
@@ -158,7 +158,7 @@ namespace Shop
             var data = new DTOShop()
             {
                 itemId = key,
-                spentCount = (int)m_Price.value,
+                spentCount = m_Price.value,
                 currencyType = m_Price.currencyType,
                 categoryId = "buildings",
             };

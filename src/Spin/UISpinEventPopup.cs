@@ -173,7 +173,7 @@ namespace Spin
             // turns gives (0.25 + 4) × 360 = 1530°. The maximum is inclusive because the int Range
             // excludes its upper bound.
             _rotationEndValue = new Vector3(0f, 0f,
-                ((_rewardIndex - _indexPreviousSector) * (1f / (float)rewardRoots.Count) +
+                ((_rewardIndex - _indexPreviousSector) * (1f / rewardRoots.Count) +
                  Random.Range(_minTurnovers, (_maxTurnovers + 1))) * 360f + _sectorOffset);
             
             _wheel.DORotate(_rotationEndValue, _animDuration, _rotateMode).SetEase(_rotateAnimationCurve).OnComplete((() =>

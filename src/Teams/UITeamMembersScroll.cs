@@ -64,7 +64,7 @@ namespace Teams
 		{
 			// Scroll y runs from 1 at top to 0 at bottom; with 7 per screen, y=0.5 gives centre
 			// index 3.
-			int centerIndex = Mathf.FloorToInt((value.y - 1f) * (float)(objectsPerScreen - 1) * -1f);
+			int centerIndex = Mathf.FloorToInt((value.y - 1f) * (objectsPerScreen - 1) * -1f);
 			int from = Mathf.Max(0, centerIndex - objectsPerScreen);
 			int to = Mathf.Min(fbHandlers.Count, centerIndex + objectsPerScreen + 1);
 			// Iterates backwards because each loaded handler is removed from the list inside the

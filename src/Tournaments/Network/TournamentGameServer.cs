@@ -241,7 +241,7 @@ namespace Tournaments.Network
 			else
 			{
 				var leaderboard = new TournamentLeaderBoardResponse();
-				(leaderboard as BaseServerResponse).SetStatus("ok");
+				leaderboard.SetStatus("ok");
 				leaderboard.data = cacheLeaderboards[cachedKey];
 				callback.Invoke(leaderboard);
 			}
@@ -283,7 +283,7 @@ namespace Tournaments.Network
 			else
 			{
 				var leaderboard = new ChampionsTournamentLeaderBoardResponse();
-				(leaderboard as BaseServerResponse).SetStatus("ok");
+				leaderboard.SetStatus("ok");
 				leaderboard.data = cacheChempionsLeaderboards[cachedKey];
 				callback.Invoke(leaderboard);
 			}

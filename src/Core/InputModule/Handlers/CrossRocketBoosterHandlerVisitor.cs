@@ -346,7 +346,7 @@ namespace Core.InputModule.Handlers
 			// The apply event fires before these checks, so listeners hear it even when the
 			// booster is refused.
 			if (!CoolDown(BoosterType.CrossRocket) && AvailableSlot(slot) &&
-			    (bool) SessionAssistant.main.CanIWait())
+			    SessionAssistant.main.CanIWait())
 			{
 				slot.StartCoroutine(ApplyCrossRocketBoosterRoutine(slot, itemAction, callback));
 			}
