@@ -111,8 +111,7 @@ namespace CharacterSystem
             if (_transform == null)
                 return Vector3.zero;
 
-            Vector3 rot = _transform.eulerAngles;
-            return rot;
+            return _transform.eulerAngles;
         }
 
         public void SetPosition(Vector3 pos)

@@ -168,8 +168,7 @@ namespace ClassInspector {
         public object DefaultValue(FieldInfo field) {
             var attribs = field.GetCustomAttributes(typeof(System.ComponentModel.DefaultValueAttribute), false);
             if (attribs.Count() > 0) {
-                object obj = (attribs.First() as System.ComponentModel.DefaultValueAttribute).Value;
-                return obj;
+                return (attribs.First() as System.ComponentModel.DefaultValueAttribute).Value;
             }
             return null;
         }

@@ -76,8 +76,7 @@ namespace Assets.Scripts.Cutscene
 				float num = _zCurve.Evaluate(time);
 				// The z curve is added to the starting orthographic size, so a z of 0 keeps the
 				// original zoom.
-				float b = _startOrthograpicSize + num;
-				return b;
+				return _startOrthograpicSize + num;
 			}
 		}
 

@@ -38,8 +38,7 @@ namespace Assets.Scripts.Cutscene
         {
             // Instantiate copies serialized fields; non-serialized runtime state is not carried
             // over.
-            var target = Instantiate(this);
-            return target;
+            return Instantiate(this);
         }
     }
 }
