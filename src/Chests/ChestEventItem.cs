@@ -25,8 +25,7 @@ namespace Chests
         {
             // Finds the first part whose saved type and key both match; null when no chest belongs
             // to that level set.
-            var part = GetParts<ChestPart>().Find(x => x.match3Data.type == type && x.match3Data.key == key);
-            return part;
+            return GetParts<ChestPart>().Find(x => x.match3Data.type == type && x.match3Data.key == key);
         }
 
         public override void ShowPopup()

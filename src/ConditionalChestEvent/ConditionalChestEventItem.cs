@@ -62,8 +62,7 @@ namespace ConditionalChestEvent
         public override ChestPart GetActiveChestPart(Match3Engine.Match3Type type, string key)
         {
             // Returns the first part that matches, or null when none does.
-            var chest = GetParts<ConditionalChestPart>().Find(x => IsConditionalChestPartActive(x, type, key));
-            return chest;
+            return GetParts<ConditionalChestPart>().Find(x => IsConditionalChestPartActive(x, type, key));
         }
 
         /// <summary>

@@ -87,8 +87,7 @@ namespace InGameEvents
 		{
 			var item = m_GenerateItems.Find(x => x.id == id);
 			var prefab = ContentAssistant.main.GetItem(item.name);
-			var newChip = prefab.GetComponent<Chip>();
-			return newChip;
+			return prefab.GetComponent<Chip>();
 		}
 		
 		protected int GetChipID(Chip chip)

@@ -31,9 +31,7 @@ namespace LevelCompleteEvent
 
         public LevelCompleteEventPart GetActivePart()
         {
-            LevelCompleteEventPart levelCompleteEventPart = GetPart<LevelCompleteEventPart>(x => x.IsActive);
-
-            return levelCompleteEventPart;
+            return GetPart<LevelCompleteEventPart>(x => x.IsActive);
         }
 
         public override UIEventNotification GetNotificationElementPrefab()

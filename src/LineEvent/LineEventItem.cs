@@ -31,8 +31,7 @@ namespace LineEvent
 
         public LineEventPart GetActivePart()
         {
-            var part = GetPart<LineEventPart>(x => x.IsActive);
-            return part;
+            return GetPart<LineEventPart>(x => x.IsActive);
         }
 
         public override UIEventNotification GetNotificationElementPrefab()

@@ -18,9 +18,7 @@ namespace Products
 		/// </summary>
 		public BaseProductsPack GetPack(string key)
 		{
-			BaseProductsPack _Pack = m_Packs.Find(x => x.Key == key);
-
-			return _Pack;
+			return m_Packs.Find(x => x.Key == key);
 		}
 
 		/// <summary>
@@ -44,9 +42,7 @@ namespace Products
 			if (predicate == null)
 				return null;
 
-			BaseProductsPack _Pack = m_Packs.Find(predicate);
-
-			return _Pack;
+			return m_Packs.Find(predicate);
 		}
 
 		public T GetPack<T>(Predicate<BaseProductsPack> predicate) where T : BaseProductsPack

@@ -157,8 +157,7 @@ namespace Shop
         /// </summary>
         public virtual Products.ProductsPack GetProduct()
         {
-            Products.ProductsPack pack = MonoSingleton<GameController>.Instance.ProductPackStorage.GetPack<Products.ProductsPack>(giftPackName);
-            return pack;          
+            return MonoSingleton<GameController>.Instance.ProductPackStorage.GetPack<Products.ProductsPack>(giftPackName);
         }
 
         public virtual string LocalizedShopItemDescription

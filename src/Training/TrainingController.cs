@@ -51,8 +51,7 @@ namespace Training
 
         public List<TrainingItem> GetTrainingItems(AnimalType animalType)
         {
-            var trainings = trainingItems.FindAll(x => x.animalType == animalType);
-            return trainings;
+            return trainingItems.FindAll(x => x.animalType == animalType);
         }
 
         public void TryIncreaseCurrentTrainingItemProgress()

@@ -41,8 +41,7 @@ namespace Training
             // returns null, e.g. 3 prices at progress 3.
             if (upgrade.upgrade.currentProgress < upgrade.prices.Count)
             {
-                var price = upgrade.prices[upgrade.upgrade.currentProgress];
-                return price;
+                return upgrade.prices[upgrade.upgrade.currentProgress];
             }
             return null;
         }

@@ -48,9 +48,7 @@ namespace Treasures
 
         public TreasuresEventPart GetActivePart()
         {
-            var activePart = GetPart<TreasuresEventPart>(x => x.IsActive);
-            
-            return activePart;
+            return GetPart<TreasuresEventPart>(x => x.IsActive);
         }
 
         /// <summary>
