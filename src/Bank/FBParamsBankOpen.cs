@@ -39,8 +39,7 @@ namespace Bank
             var serverBundleVersion = settingsBundle.version;
             var clientMajorVersion = ResourceManager.GetGeneralSettings().MajorBundleVersionInt;
             // Client major version 2 and server bundle 15 give "2.15".
-            var fullVer = string.Format("{0}.{1}", clientMajorVersion,serverBundleVersion);
-            fullBundleVer = fullVer;
+            fullBundleVer = string.Format("{0}.{1}", clientMajorVersion,serverBundleVersion);
             
             var offerSegments = MonoSingleton<GameController>.Instance.SpecialOffers._segments;
             
@@ -90,8 +89,7 @@ namespace Bank
         
             var serverBundleVersion = settingsBundle.version;
             var clientMajorVersion = ResourceManager.GetGeneralSettings().MajorBundleVersionInt;
-            var fullVer = string.Format("{0}.{1}", clientMajorVersion,serverBundleVersion);
-            fullBundleVer = fullVer;
+            fullBundleVer = string.Format("{0}.{1}", clientMajorVersion,serverBundleVersion);
             
             var offerSegments = MonoSingleton<GameController>.Instance.SpecialOffers._segments;
             
