@@ -69,8 +69,7 @@ namespace CyleTra
             
             ReadAndSendEvents();
 
-            bool result = PlayerPrefs.GetInt("BraredexLogs") == 1;
-            LogEnable = result;
+            LogEnable = PlayerPrefs.GetInt("BraredexLogs") == 1;
         }
 
         public void SetData(TrackerData.STracker data)

@@ -1039,14 +1039,13 @@ namespace Teams
 				// Find returns null if this player is not among the members, and reading its
 				// fields then throws.
 				TeamMemberItem teamMemberItem = currentTeam.MemberItems.Find(x => x.Id.ToString() == ServerId);
-				ChatUserData chatUserData = new ChatUserData
+				ChatUserData messageData = new ChatUserData
 				{
 					n = teamMemberItem.Name,
 					lvl = teamMemberItem.Level,
 					fb = teamMemberItem.Fb,
 					aid = teamMemberItem.Aid
 				};
-				ChatUserData messageData = chatUserData;
 				SendChatMessage("joined_group", messageData.ToString());
 				MonoSingleton<AnalyticsController>.Instance.Call<ITeamHandler>(delegate (ITeamHandler x)
 				{

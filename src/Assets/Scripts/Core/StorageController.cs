@@ -112,8 +112,7 @@ namespace Assets.Scripts.Core
             }
 
             foundCharacter.CharacterName = chr.characterName;
-            bool idleEnable = (chr.CharacterAI != null ? chr.CharacterAI.IsEnabled : false);
-            foundCharacter.IdleEnabled = idleEnable;
+            foundCharacter.IdleEnabled = (chr.CharacterAI != null ? chr.CharacterAI.IsEnabled : false);
             foundCharacter.Position = chr.GetPosition();
 
             // New records are added only after all fields are filled.

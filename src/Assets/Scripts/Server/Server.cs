@@ -197,8 +197,7 @@ public class Server : MonoSingleton<Server>
 		string url = ConstantsNetwork.GetBaseURL() + "v2/log";
 		byte[] body = Encoding.UTF8.GetBytes(json.ToString());
 
-		WWW www = new WWW(url, body);
-		yield return www;
+		yield return new WWW(url, body);
 	}
 
 	public void DelayedCheckServer(float time)
