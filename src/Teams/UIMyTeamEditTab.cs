@@ -41,8 +41,6 @@ namespace Teams
             // There is no internet check here, unlike creation.
             if (!CheckMyLevel()) return;
 
-            MyTeamItem team = teamsController.CurrentTeam;
-
             string teamName = teamNameInput.text;
             string description = descriptionInput.text;
             int minLevelForJoin = 0;

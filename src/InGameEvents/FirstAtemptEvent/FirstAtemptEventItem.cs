@@ -52,8 +52,6 @@ namespace InGameEvents.FirstAtemptEvent
 
         public override void StartEvent()
         {
-            bool isWasStarted = IsStarted();
-            
             base.StartEvent();
             // Every start resets to the first-attempt state.
             LosingValue = 0;

@@ -73,12 +73,6 @@ namespace UnityEngine.UI
                 return;
             }
             
-            Vector2 min = rectTransform.rect.min;
-            Vector2 max = rectTransform.rect.max;
-
-            var width = rectTransform.rect.width;
-            var height = rectTransform.rect.height;
-
             yUvs.Clear();
             xUvs.Clear();
 

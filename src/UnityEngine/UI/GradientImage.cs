@@ -42,8 +42,6 @@ namespace UnityEngine.UI
             }
 
             Vector2 rMin = rectTransform.rect.min;
-            Vector2 rMax = rectTransform.rect.max;
-            float width = rectTransform.rect.width;
             float height = rectTransform.rect.height;
 
             int i;

@@ -94,8 +94,6 @@ namespace Assets.Scripts.Core.EventSystem
         /// </summary>
         void HandleListeners<T>(Action<T> method) where T : IEventHandler
         {
-            var type = typeof(T);
-
             for (var i = 0; i < m_HandleList.Count; i++)
             {
                 // Only handlers that implement T are called. They are called in the order they
