@@ -58,21 +58,19 @@ namespace ControlledLayout
 			// x only sets the width input. With fixed rows, 7 children in 2 rows give ceil(3.5) =
 			// 4 columns.
 			int x = 0;
-			int y = 0;
 			if (m_Constraint == GridLayoutGroup.Constraint.FixedColumnCount)
 			{
-				x = (y = m_ConstraintCount);
+				x = m_ConstraintCount;
 			}
 			else if (m_Constraint == GridLayoutGroup.Constraint.FixedRowCount)
 			{
 				// The -0.001 stops float error from adding a column on an exact fit: 6/2 = 3 stays
 				// 3.
-				x = (y = Mathf.CeilToInt((float)rectChildren.Count / m_ConstraintCount - 0.001f));
+				x = Mathf.CeilToInt((float)rectChildren.Count / m_ConstraintCount - 0.001f);
 			}
 			else
 			{
 				x = 1;
-				y = Mathf.CeilToInt(Mathf.Sqrt(rectChildren.Count));
 			}
 			// Width = padding + columns·(cell+spacing) − one spacing; with 3 columns of 100 and
 			// spacing 10 that gives padding+320.
