@@ -55,26 +55,26 @@ namespace ControlledLayout
 		public override void CalculateLayout()
 		{
 			base.CalculateLayout();
-			// x only sets the width input. With fixed rows, 7 children in 2 rows give ceil(3.5) =
-			// 4 columns.
-			int x = 0;
+			// columns only sets the width input. With fixed rows, 7 children in 2 rows give
+			// ceil(3.5) = 4 columns.
+			int columns = 0;
 			if (m_Constraint == GridLayoutGroup.Constraint.FixedColumnCount)
 			{
-				x = m_ConstraintCount;
+				columns = m_ConstraintCount;
 			}
 			else if (m_Constraint == GridLayoutGroup.Constraint.FixedRowCount)
 			{
 				// The -0.001 stops float error from adding a column on an exact fit: 6/2 = 3 stays
 				// 3.
-				x = Mathf.CeilToInt((float)rectChildren.Count / m_ConstraintCount - 0.001f);
+				columns = Mathf.CeilToInt((float)rectChildren.Count / m_ConstraintCount - 0.001f);
 			}
 			else
 			{
-				x = 1;
+				columns = 1;
 			}
 			// Width = padding + columns·(cell+spacing) − one spacing; with 3 columns of 100 and
 			// spacing 10 that gives padding+320.
-			SetLayoutInputForAxis(padding.horizontal + (cellSize.x + spacing.x) * x - spacing.x, 0);
+			SetLayoutInputForAxis(padding.horizontal + (cellSize.x + spacing.x) * columns - spacing.x, 0);
 			// The vertical input must be set before placement, so GetTotalSize reads fresh values
 			// when resizing.
 			CalculateLayoutInputVertical();
