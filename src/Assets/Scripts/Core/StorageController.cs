@@ -98,11 +98,11 @@ namespace Assets.Scripts.Core
 
         public void AddCharactersInCache(BaseCharacter chr)
         {
-            List<CharacterData.SCharacter> сharacters = data.SceneData.cd.сharacters;
+            List<CharacterData.SCharacter> characters = data.SceneData.cd.сharacters;
 
             // Records are matched by name; an existing record is updated in place rather than
             // duplicated.
-            CharacterData.SCharacter foundCharacter = сharacters.Find(x => x.CharacterName == chr.characterName);
+            CharacterData.SCharacter foundCharacter = characters.Find(x => x.CharacterName == chr.characterName);
 
             bool newRecord = false;
             if (foundCharacter == null)
@@ -118,30 +118,30 @@ namespace Assets.Scripts.Core
             // New records are added only after all fields are filled.
             if (newRecord)
             {
-                сharacters.Add(foundCharacter);
+                characters.Add(foundCharacter);
             }
 
         }
 
         public void RemoveCharacterFromCache(BaseCharacter chr)
         {
-            List<CharacterData.SCharacter> сharacters = data.SceneData.cd.сharacters;
+            List<CharacterData.SCharacter> characters = data.SceneData.cd.сharacters;
 
-            int foundIndex = сharacters.FindIndex(x => x.CharacterName == chr.characterName);
+            int foundIndex = characters.FindIndex(x => x.CharacterName == chr.characterName);
 
             // FindIndex returns -1 when the name is absent; only the first match is removed.
             if (foundIndex != -1)
             {
-                сharacters.RemoveAt(foundIndex);
+                characters.RemoveAt(foundIndex);
             }
 
         }
 
         public bool HasCharacterInCache(string characterName)
         {
-            List<CharacterData.SCharacter> сharacters = data.SceneData.cd.сharacters;
+            List<CharacterData.SCharacter> characters = data.SceneData.cd.сharacters;
 
-            int foundIndex = сharacters.FindIndex(x => x.CharacterName == characterName);
+            int foundIndex = characters.FindIndex(x => x.CharacterName == characterName);
 
             return (foundIndex != -1);
         }
