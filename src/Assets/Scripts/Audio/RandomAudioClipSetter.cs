@@ -25,16 +25,14 @@ namespace Assets.Scripts.Audio
 		/// </summary>
 		public override bool Set()
 		{
-			bool flag = !base.Set();
 			bool result;
-			if (flag)
+			if (!base.Set())
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = this.audioClips.Count == 0;
-				if (flag2)
+				if (this.audioClips.Count == 0)
 				{
 					result = false;
 				}
@@ -43,8 +41,7 @@ namespace Assets.Scripts.Audio
 					this.sourceVolume = this.audioSource.volume;
 					this.audioSource.volume = 0f;
 					bool flag3 = this.SetRandomClip();
-					bool flag4 = flag3 && this.audioSource.playOnAwake;
-					if (flag4)
+					if (flag3 && this.audioSource.playOnAwake)
 					{
 						this.audioSource.Play();
 					}
@@ -52,8 +49,7 @@ namespace Assets.Scripts.Audio
 					this.nextChangeTime = Time.time + this.clipChangeTime;
 					// Without visibility, clip rotation starts here and keeps running. With
 					// visibility, OnBecameVisible starts it.
-					bool flag5 = !this.byVisibility;
-					if (flag5)
+					if (!this.byVisibility)
 					{
 						this.checkRoutine = base.StartCoroutine(this.CkeckRoutine());
 					}
@@ -70,8 +66,7 @@ namespace Assets.Scripts.Audio
 		{
 			while (true)
 			{
-				bool flag = Time.time > this.nextChangeTime;
-				if (flag)
+				if (Time.time > this.nextChangeTime)
 				{
 					this.SetRandomClip();
 					this.nextChangeTime = Time.time + this.clipChangeTime;
@@ -82,9 +77,8 @@ namespace Assets.Scripts.Audio
 		}
 		protected bool SetRandomClip()
 		{
-			bool flag = this.audioClips.Count == 0;
 			bool result;
-			if (flag)
+			if (this.audioClips.Count == 0)
 			{
 				result = false;
 			}
@@ -108,11 +102,9 @@ namespace Assets.Scripts.Audio
 		public void DoFade(float endValue, float duration)
 		{
 			// Does nothing before a successful Set.
-			bool flag = !this.setted;
-			if (!flag)
+			if (this.setted)
 			{
-				bool flag2 = this.currentTween != null && !this.currentTween.IsComplete();
-				if (flag2)
+				if (this.currentTween != null && !this.currentTween.IsComplete())
 				{
 					// Kill(false) stops the running fade without completing it, so volume
 					// continues from where it stopped.
@@ -131,8 +123,7 @@ namespace Assets.Scripts.Audio
 		}
 		protected void OnBecameVisible()
 		{
-			bool flag = this.byVisibility;
-			if (flag)
+			if (this.byVisibility)
 			{
 				// Zero forces a new clip on the first frame after becoming visible.
 				this.nextChangeTime = 0f;
@@ -142,11 +133,9 @@ namespace Assets.Scripts.Audio
 		}
 		protected void OnBecameInvisible()
 		{
-			bool flag = this.byVisibility;
-			if (flag)
+			if (this.byVisibility)
 			{
-				bool flag2 = this.checkRoutine != null;
-				if (flag2)
+				if (this.checkRoutine != null)
 				{
 					base.StopCoroutine(this.checkRoutine);
 				}

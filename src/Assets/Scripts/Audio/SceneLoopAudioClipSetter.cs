@@ -21,11 +21,9 @@ namespace Assets.Scripts.Audio
 		}
 		public void DoFade(float endValue, float duration)
 		{
-			bool flag = !this.setted;
-			if (!flag)
+			if (this.setted)
 			{
-				bool flag2 = this.currentTween != null && !this.currentTween.IsComplete();
-				if (flag2)
+				if (this.currentTween != null && !this.currentTween.IsComplete())
 				{
 					this.currentTween.Kill(false);
 				}
@@ -45,16 +43,14 @@ namespace Assets.Scripts.Audio
 		/// </summary>
 		private void OnBecameVisible()
 		{
-			bool flag = this.byVisibility;
-			if (flag)
+			if (this.byVisibility)
 			{
 				this.FadeIn();
 			}
 		}
 		private void OnBecameInvisible()
 		{
-			bool flag = this.byVisibility;
-			if (flag)
+			if (this.byVisibility)
 			{
 				this.FadeOut();
 			}
