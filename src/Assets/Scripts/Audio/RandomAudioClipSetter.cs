@@ -40,12 +40,12 @@ namespace Assets.Scripts.Audio
 				{
 					this.sourceVolume = this.audioSource.volume;
 					this.audioSource.volume = 0f;
-					bool flag3 = this.SetRandomClip();
-					if (flag3 && this.audioSource.playOnAwake)
+					bool clipSet = this.SetRandomClip();
+					if (clipSet && this.audioSource.playOnAwake)
 					{
 						this.audioSource.Play();
 					}
-					this.setted = flag3;
+					this.setted = clipSet;
 					this.nextChangeTime = Time.time + this.clipChangeTime;
 					// Without visibility, clip rotation starts here and keeps running. With
 					// visibility, OnBecameVisible starts it.
@@ -53,7 +53,7 @@ namespace Assets.Scripts.Audio
 					{
 						this.checkRoutine = base.StartCoroutine(this.CkeckRoutine());
 					}
-					result = flag3;
+					result = clipSet;
 				}
 			}
 			return result;
