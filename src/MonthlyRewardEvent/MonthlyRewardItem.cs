@@ -23,19 +23,19 @@ namespace MonthlyRewardEvent
 		public string iapProductKey;
 
 		/// <summary>
-		/// The purchase is logged to analytics only when this call actually starts the event. flag
-		/// records whether it had already started beforehand.
+		/// The purchase is logged to analytics only when this call actually starts the event.
+		/// wasStarted records whether it had already started beforehand.
 		/// </summary>
 		public override void StartEvent()
 		{
-			bool flag = false;
+			bool wasStarted = false;
 			if (IsStarted())
 			{
-				flag = true;
+				wasStarted = true;
 			}
 			base.StartEvent();
 			// A key that is not in storage exits quietly, with nothing logged.
-			if (!flag && iapProductKey != null)
+			if (!wasStarted && iapProductKey != null)
 			{
 				IAPProduct itemByProductKey = MonoSingleton<IapController>.Instance.ProductsStorage.GetItemByProductKey(iapProductKey);
 				if (itemByProductKey == null)
