@@ -139,24 +139,24 @@ namespace DailyTasks
 			if (seconds >= 0)
 			{
 				TimeSpan timeSpan = new TimeSpan(0, 0, seconds);
-				int value = timeSpan.Days;
-				int value2 = timeSpan.Hours;
+				int days = timeSpan.Days;
+				int hours = timeSpan.Hours;
 			
-				if (value != 0)
+				if (days != 0)
 				{
-					string text = Language.Get("TimerFormat.OnlyDays", "Common");
-					timerTextElement.text = string.Format(text, value);
+					string daysFormat = Language.Get("TimerFormat.OnlyDays", "Common");
+					timerTextElement.text = string.Format(daysFormat, days);
 					return;
 				} 
-				if (value2 != 0)
+				if (hours != 0)
 				{
-					string text2 = Language.Get("TimerFormat.OnlyHours", "Common");
-					timerTextElement.text = string.Format(text2, value2);
+					string hoursFormat = Language.Get("TimerFormat.OnlyHours", "Common");
+					timerTextElement.text = string.Format(hoursFormat, hours);
 					return;
 				} 
 
-				string text3 = Language.Get("TimerFormat.OnlyMinutes", "Common");
-				timerTextElement.text = string.Format(text3, timeSpan.Minutes);
+				string minutesFormat = Language.Get("TimerFormat.OnlyMinutes", "Common");
+				timerTextElement.text = string.Format(minutesFormat, timeSpan.Minutes);
 			}
 		}
 
