@@ -43,25 +43,25 @@ namespace Assets.Scripts.Cutscene
 			}
 			_characterMoveController = characterByName.MovementController;
 			// An empty points list gives 0 here, and the lookup below then fails.
-			int num = UnityEngine.Random.Range(0, points.Count);
+			int pointIndex = UnityEngine.Random.Range(0, points.Count);
 			if (points.Count >= 2)
 			{
 				// With two or more points, the roll is repeated until it differs from the
 				// character's last target point.
-				for (; _characterMoveController.GetLastTargetPointName() == points[num] || num >= points.Count; num = UnityEngine.Random.Range(0, points.Count))
+				for (; _characterMoveController.GetLastTargetPointName() == points[pointIndex] || pointIndex >= points.Count; pointIndex = UnityEngine.Random.Range(0, points.Count))
 				{
 				}
 			}
-			Target = points[num];
+			Target = points[pointIndex];
 			// Directions pair with points by index; a missing entry means -1, keeping the current
 			// facing.
-			if (directions.Count == 0 || num >= directions.Count)
+			if (directions.Count == 0 || pointIndex >= directions.Count)
 			{
 				DirectionToLookAfter = -1;
 			}
 			else
 			{
-				DirectionToLookAfter = directions[num];
+				DirectionToLookAfter = directions[pointIndex];
 			}
 			_characterMoveController.MoveToTarget(Target, Speed, DirectionToLookAfter, false);
 		}
