@@ -145,10 +145,10 @@ namespace Tournaments.Match3
             }
 
             // Boosters without an entry score nothing; score is multiplied by count.
-            int num = tournamentConstants.scoreByBooster.FindIndex((TournamentConstants.BoosterScore x) => x.type == type);
-            if (num != -1)
+            int scoreIndex = tournamentConstants.scoreByBooster.FindIndex((TournamentConstants.BoosterScore x) => x.type == type);
+            if (scoreIndex != -1)
             {
-                m_CurrentScores.Value = m_CurrentScores.Value + tournamentConstants.scoreByBooster[num].score * count;
+                m_CurrentScores.Value = m_CurrentScores.Value + tournamentConstants.scoreByBooster[scoreIndex].score * count;
             }
         }
 
