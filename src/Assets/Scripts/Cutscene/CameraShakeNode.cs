@@ -60,9 +60,9 @@ namespace Assets.Scripts.Cutscene
 			{
 				// Curves give offsets from the position captured at construction, not from the
 				// current position.
-				float num = _startPosition.x + _xCurve.Evaluate(time);
-				float num2 = _startPosition.y + _yCurve.Evaluate(time);
-				return new Vector2(num, num2);
+				float x = _startPosition.x + _xCurve.Evaluate(time);
+				float y = _startPosition.y + _yCurve.Evaluate(time);
+				return new Vector2(x, y);
 			}
 
 			public Vector2? ShouldUpdateTargetPosition(CameraController cameraController)
@@ -73,10 +73,10 @@ namespace Assets.Scripts.Cutscene
 
 			public float Zoom(float currentZoom, float targetZoom)
 			{
-				float num = _zCurve.Evaluate(time);
+				float zOffset = _zCurve.Evaluate(time);
 				// The z curve is added to the starting orthographic size, so a z of 0 keeps the
 				// original zoom.
-				return _startOrthograpicSize + num;
+				return _startOrthograpicSize + zOffset;
 			}
 		}
 
