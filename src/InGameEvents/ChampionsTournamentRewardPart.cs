@@ -80,23 +80,23 @@ namespace InGameEvents
 			}
 			Action<Tournaments.Network.ChampionsTournamentLeaderboardData> callback = delegate(Tournaments.Network.ChampionsTournamentLeaderboardData x)
 			{
-				ChampionsTournamentBattle[] array = null;
+				ChampionsTournamentBattle[] battles = null;
 				if (stage == 1)
 				{
-					array = x.r1;
+					battles = x.r1;
 				}
 				if (stage == 2)
 				{
-					array = x.r2;
+					battles = x.r2;
 				}
 				if (stage == 3)
 				{
-					array = x.r3;
+					battles = x.r3;
 				}
-				// Stage 0 or a missing round leaves array null, so the fallback below is reported.
-				if (array != null)
+				// Stage 0 or a missing round leaves battles null, so the fallback below is reported.
+				if (battles != null)
 				{
-					foreach (ChampionsTournamentBattle championsTournamentBattle in array)
+					foreach (ChampionsTournamentBattle championsTournamentBattle in battles)
 					{
 						if (championsTournamentBattle.t0.tid == teamId)
 						{
