@@ -232,12 +232,12 @@ namespace InGameEvents
 		{
 			if (cellData.id == 1001)
 			{
-				int[] array = Array.ConvertAll(cellData.coloredItemTargetColors.Split(','), int.Parse);
+				int[] targetColors = Array.ConvertAll(cellData.coloredItemTargetColors.Split(','), int.Parse);
 				for (int i = 0; i < possibleChips.Count; i++)
 				{
-					for (int j = 0; j < array.Length; j++)
+					for (int j = 0; j < targetColors.Length; j++)
 					{
-						if (possibleChips[i] == array[j])
+						if (possibleChips[i] == targetColors[j])
 						{
 							possibleChips.RemoveAt(i);
 							i--;
@@ -274,10 +274,10 @@ namespace InGameEvents
 			{
 				// The bottle's colour list is parsed again for each candidate. A malformed entry
 				// throws just as it does for coloured items.
-				int[] array = Array.ConvertAll(cellData.bottleTargetColors.Split(','), int.Parse);
-				for (int j = 0; j < array.Length; j++)
+				int[] targetColors = Array.ConvertAll(cellData.bottleTargetColors.Split(','), int.Parse);
+				for (int j = 0; j < targetColors.Length; j++)
 				{
-					if (possibleChips[i] == Convert.ToInt32(array[j]))
+					if (possibleChips[i] == Convert.ToInt32(targetColors[j]))
 					{
 						possibleChips.RemoveAt(i);
 						i--;
