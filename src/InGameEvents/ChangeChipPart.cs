@@ -277,7 +277,7 @@ namespace InGameEvents
 				int[] targetColors = Array.ConvertAll(cellData.bottleTargetColors.Split(','), int.Parse);
 				for (int j = 0; j < targetColors.Length; j++)
 				{
-					if (possibleChips[i] == Convert.ToInt32(targetColors[j]))
+					if (possibleChips[i] == targetColors[j])
 					{
 						possibleChips.RemoveAt(i);
 						i--;
