@@ -559,28 +559,28 @@ namespace Core.InputModule.Handlers
 		{
 			// Only colour ids 0 to 6 are counted; chips with other ids, locked chips, chips
 			// without a slot and chips on locked slots are ignored.
-			int[] array = new int[7];
+			int[] colorCounts = new int[7];
 			foreach (Chip allChip in FieldAssistant.main.allChips)
 			{
 				if (0 <= allChip.id && allChip.id < 7 && 
 				    !allChip.LockMatch && allChip.parentSlot != null && !allChip.parentSlot.slot.LockMatch)
 				{
-					array[allChip.id]++;
+					colorCounts[allChip.id]++;
 				}
 			}
 
 			int collectColor = 0;
 			int maxCount = 0;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < colorCounts.Length; i++)
 			{
 				// Strict comparison keeps the lowest id on ties; with nothing counted the colour
 				// falls back to 0.
-				if (array[i] <= maxCount)
+				if (colorCounts[i] <= maxCount)
 				{
 					continue;
 				}
 
-				maxCount = array[i];
+				maxCount = colorCounts[i];
 				collectColor = i;
 			}
 			rainbow.Collect(collectColor, null);
