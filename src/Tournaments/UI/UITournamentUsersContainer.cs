@@ -176,9 +176,9 @@ namespace Tournaments.UI
 			// usersPerScreen rows on each side, clamped to the list, so 8 per screen covers rows
 			// 17 to 33.
 			int pos = Mathf.FloorToInt((value-1)*(m_count-1)*-1);
-			int st = Mathf.Max(0, pos-usersPerScreen);
+			int start = Mathf.Max(0, pos-usersPerScreen);
 			int end = Mathf.Min(m_count, pos+usersPerScreen+1);
-			for (int i = st; i < end; ++i) {
+			for (int i = start; i < end; ++i) {
 				GetAvatar(m_userPanels[i]);
 			}
 		}
