@@ -107,10 +107,10 @@ namespace InGameEvents
                 gameObject.SetActive(true);
             }//Show in other cases
 
-            // Round is 1-based, so r is the roundsText index. Round 0 gives -1, which skips the
-            // label and hides roundNameObject.
-            int r = championsTournamentPart.Round - 1;
-            if (roundName != null && r > -1 && r < roundsText.Length)
+            // Round is 1-based, so roundIndex is the roundsText index. Round 0 gives -1, which
+            // skips the label and hides roundNameObject.
+            int roundIndex = championsTournamentPart.Round - 1;
+            if (roundName != null && roundIndex > -1 && roundIndex < roundsText.Length)
             {
                 // Text priority runs loss, then round name, then delay. The delay text overwrites
                 // the others once the event time is over.
@@ -121,7 +121,7 @@ namespace InGameEvents
                 }
                 else
                 {
-                    roundName.text = Language.Get(roundsText[r].key, roundsText[r].sheet);
+                    roundName.text = Language.Get(roundsText[roundIndex].key, roundsText[roundIndex].sheet);
                 }
 
                 var championsTournamentEventItem = championsTournamentPart.EventItem as ChampionsTournamentEventItem;
@@ -133,7 +133,7 @@ namespace InGameEvents
 
             if (roundNameObject != null)
             {
-                roundNameObject.SetActive(!Offline && r != -1);
+                roundNameObject.SetActive(!Offline && roundIndex != -1);
             }
 
             if (offlineObject != null)
