@@ -19,9 +19,9 @@ namespace Assets.Scripts.UI.Elements.Test
             toogle.onValueChanged.AddListener(OnValueChanged);
         }
 
-        private void OnValueChanged(bool arg0)
+        private void OnValueChanged(bool isOn)
         {
-            PlayerPrefs.SetInt(key, arg0 ? 1 : 0);
+            PlayerPrefs.SetInt(key, isOn ? 1 : 0);
         }
     }
 }
