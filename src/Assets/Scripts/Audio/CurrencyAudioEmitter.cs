@@ -6,10 +6,10 @@ namespace Assets.Scripts.Audio
     {
         public SoftCurrencyType currency;
 
-        private void OnCurrencyChanged(SoftCurrencyType arg1, ValueChangedArgs<int> arg2)
+        private void OnCurrencyChanged(SoftCurrencyType currencyType, ValueChangedArgs<int> args)
         {
             // Plays only when this currency goes up, never when it goes down.
-            if(arg1 == currency && arg2.New > arg2.Old)
+            if(currencyType == currency && args.New > args.Old)
             {
                 PlayUISound();
             }
