@@ -239,9 +239,9 @@ public class Server : MonoSingleton<Server>
 					}
 					else
 					{
-						int _fr = _checkRespone.data.requests;
-						int _gr = _checkRespone.data.gifts;
-						int cnt = _fr + _gr;
+						int requestCount = _checkRespone.data.requests;
+						int giftCount = _checkRespone.data.gifts;
+						int cnt = requestCount + giftCount;
 
 						if (cnt > 0 && UpdateMessangesCount != null)
 						{
