@@ -43,12 +43,12 @@ namespace Assets.Scripts.Cutscene
 				Finish();
 				return;
 			}
-			string id = ParentQuest.ParentDay.ParentChapter.Id;
-			int id2 = ParentQuest.ParentDay.Id;
+			string chapterId = ParentQuest.ParentDay.ParentChapter.Id;
+			int dayId = ParentQuest.ParentDay.Id;
 			UIBaseRewardPopup window = MonoSingleton<UIMainController>.Instance.GetWindow<UIBaseRewardPopup>("DayCompletedRewardPopup");
 			// The pack key is the chapter id, "Day", the day id, then "Reward", e.g. chapter "Ch1"
 			// and day 3 give "Ch1Day3Reward".
-			string requestString = string.Format("{0}Day{1}Reward", id, id2);
+			string requestString = string.Format("{0}Day{1}Reward", chapterId, dayId);
 			Products.ProductsPack pack = MonoSingleton<GameController>.Instance.ProductPackStorage.GetPack<Products.ProductsPack>(requestString);
 			window.GiftsPack = pack;
 			window.OpenPopup(OnClosePopupWindow, false);
