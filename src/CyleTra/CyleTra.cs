@@ -224,18 +224,18 @@ namespace CyleTra
         {
             // Reads the first entry time at check time, so the result can change as the
             // registration day advances.
-            var fet = 0;
+            var firstEntryTime = 0;
             MonoSingleton<AnalyticsController>.Instance.Call<CyleTraController>(
                 x =>
                 {
-                    // Call only assigns fet if the controller is reached; otherwise fet stays 0
-                    // and that value is passed to the day check.
-                    fet = x.data.firstEntryTime;
+                    // Call only assigns firstEntryTime if the controller is reached; otherwise it
+                    // stays 0 and that value is passed to the day check.
+                    firstEntryTime = x.data.firstEntryTime;
                 });
 
             // The base level match is checked first and short-circuits the day window test when
             // the level does not match.
-            return base.IsReady() && DateTimeUtils.IsTimeBetweenDays(fet, minDay, regDay);
+            return base.IsReady() && DateTimeUtils.IsTimeBetweenDays(firstEntryTime, minDay, regDay);
         }
     }
 }
@@ -268,16 +268,16 @@ namespace CyleTra
 
         public override bool IsReady()
         {
-            var fet = 0;
+            var firstEntryTime = 0;
             MonoSingleton<AnalyticsController>.Instance.Call<CyleTraController>(
                 x =>
                 {
-                    fet = x.data.firstEntryTime;
+                    firstEntryTime = x.data.firstEntryTime;
                 });
 
             // The session condition from the base class must hold as well as the registration day
             // window.
-            return base.IsReady() && DateTimeUtils.IsTimeBetweenDays(fet, minDay, regDay);
+            return base.IsReady() && DateTimeUtils.IsTimeBetweenDays(firstEntryTime, minDay, regDay);
         }
     }
 }
