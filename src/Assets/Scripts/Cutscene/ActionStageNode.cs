@@ -16,14 +16,14 @@ namespace Assets.Scripts.Cutscene
         {
             for (int i = 0; i < action.Count; ++i)
             {
-                var tmp = action[i];
-                if (tmp != null)
+                var actionNode = action[i];
+                if (actionNode != null)
                 {
                     // Resetting to Waiting lets the same node instances be queued again when the
                     // stage is replayed.
-                    tmp.CurrentState = ActionNode.State.Waiting;
-                    stage.ActionQueue.Add(tmp);
-                    tmp.ParentStage = stage;
+                    actionNode.CurrentState = ActionNode.State.Waiting;
+                    stage.ActionQueue.Add(actionNode);
+                    actionNode.ParentStage = stage;
                 }
             }
         }
