@@ -154,12 +154,12 @@ namespace Culling
         public bool RemoveItem(Predicate<ICullingItem> predicate)
         {
             // Only the first match is shown and removed; returns false when nothing matches.
-            var temp = cullingItems.Find(predicate);
-            if(temp!=null)
+            var item = cullingItems.Find(predicate);
+            if(item!=null)
             {
-                temp.SetActive(true);
+                item.SetActive(true);
             }
-            return cullingItems.Remove(temp);
+            return cullingItems.Remove(item);
         }
 
         /// <summary>
