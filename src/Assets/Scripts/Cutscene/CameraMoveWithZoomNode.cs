@@ -25,18 +25,18 @@ namespace Assets.Scripts.Cutscene {
 			_cameraController.IsFreezed = true;
 			_cameraController.ForceZoom = true;
 
-			var vector = Target;
+			var targetPosition = Target;
 
 			if(!string.IsNullOrEmpty(CharacterToFollow)) {
 				_character = GameController.Instance.GetCharacterByName(CharacterToFollow);
 				if(_character != null) {
 					// A named character that is found overrides the x/y target with its current
 					// position.
-					vector = _character.transform.position;
+					targetPosition = _character.transform.position;
 				}
 			}
 
-			_cameraController.QuestMoveWithZoom(vector, zoomValue);
+			_cameraController.QuestMoveWithZoom(targetPosition, zoomValue);
 		}
 
 		public override void Finish() {
