@@ -86,8 +86,8 @@ namespace Assets.Scripts.Audio
 			{
 				// The upper bound is exclusive, so the index stays within 0 to Count-1.
 				int index = UnityEngine.Random.Range(0, this.audioClips.Count);
-                var _clipName = audioClips[index];
-				AssetBundleAudioClip assetBundleAudioClip = MonoSingleton<AudioManager>.Instance.GetAssetBundleAudioClip(_clipName.containerName, _clipName.clipName);
+                var clipInfo = audioClips[index];
+				AssetBundleAudioClip assetBundleAudioClip = MonoSingleton<AudioManager>.Instance.GetAssetBundleAudioClip(clipInfo.containerName, clipInfo.clipName);
 				this.audioSource.clip = assetBundleAudioClip.GetSource();
 				float scale = assetBundleAudioClip.volumeScale;
 				if (this.clipVolumeScale != 0f)
