@@ -75,7 +75,7 @@ public class ChampionsTournamentPart : TeamTournamentPart
 		else
 		{
 			(EventItem as TournamentEventItem).Offline = true;
-			EventHelper.SafeCall(callback, (ChampionsTournamentLeaderboardData)null);
+			EventHelper.SafeCall(callback, null);
 		}
 	}
 
