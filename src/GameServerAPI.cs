@@ -68,7 +68,7 @@ public class GameServerAPI : MonoSingleton<GameServerAPI>
             {
                 TResp resp = new TResp();
                 resp.SetStatus(www.error);
-                EventHelper.SafeCall<TResp>(gsRequest.callback, resp as TResp);
+                EventHelper.SafeCall<TResp>(gsRequest.callback, resp);
                 yield break;
             }
 
