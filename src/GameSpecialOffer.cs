@@ -31,7 +31,7 @@ public class GameSpecialOffer : SpecialOffer
 
 	public override float GetLocalizedNewPriceValue()
 	{
-		return (float)this.Price;
+		return this.Price;
 	}
 
 	public override void Use()

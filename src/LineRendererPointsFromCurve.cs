@@ -32,7 +32,7 @@ public class LineRendererPointsFromCurve : MonoBehaviour
                 line.numPositions = pointsCount;
             }
             for (var i = 0; i < pointsCount; ++i)
-                line.SetPosition(i, Evaluate(i / ((float)pointsCount - 1f)));
+                line.SetPosition(i, Evaluate(i / (pointsCount - 1f)));
         }
     }
 
