@@ -38,19 +38,19 @@ public class BoosterReward : BaseReward
 		switch (this._boosterType)
 		{
 		case BoosterType.Hammer:
-			key = 11;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_HAMMER_ID;
 			value = "BoosterHammer";
 			break;
 		case BoosterType.TwoBombs:
-			key = 8;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_TWO_BOMBS_ID;
 			value = "BoosterTwoBombs";
 			break;
 		case BoosterType.Lightning:
-			key = 9;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_LIGHTING_ID;
 			value = "BoosterLightning";
 			break;
 		case BoosterType.DynamiteAndLightning:
-			key = 10;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_DYNAMITE_AND_LIGHTING_ID;
 			value = "BoosterDynamiteAndLightning";
 			break;
 		}
@@ -64,16 +64,16 @@ public class BoosterReward : BaseReward
 		switch (this._boosterType)
 		{
 		case BoosterType.Hammer:
-			key = 11;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_HAMMER_ID;
 			break;
 		case BoosterType.TwoBombs:
-			key = 8;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_TWO_BOMBS_ID;
 			break;
 		case BoosterType.Lightning:
-			key = 9;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_LIGHTING_ID;
 			break;
 		case BoosterType.DynamiteAndLightning:
-			key = 10;
+			key = AnalyticsConstants.GS_PRODUCT_BOOSTER_DYNAMITE_AND_LIGHTING_ID;
 			break;
 		}
 		// The balance is read for any booster type, even when the key stays 0.
