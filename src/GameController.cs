@@ -920,7 +920,7 @@ public class GameController : MonoSingleton<GameController>
                 productId = productIdAndName.Key,
                 productName = productIdAndName.Value,
                 movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-                product_action_id = 8,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD,
                 amount = rewards[i].count,
                 movement_source_id = "Match3",
                 action = AnalyticsConstants.ProductMovementAction.Received,
@@ -1060,10 +1060,10 @@ public class GameController : MonoSingleton<GameController>
             AddCoins(amount, invokeUpdate: true);
             AnalyticsController.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct
             {
-                productId = 1,
+                productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
                 productName = "Coins",
-                movement_source_type_id = 8,
-                product_action_id = 8,
+                movement_source_type_id = AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_SOCIAL_PROFILE,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD,
                 amount = amount,
                 movement_source_id = "Facebook",
                 isReward = true,
@@ -1092,8 +1092,8 @@ public class GameController : MonoSingleton<GameController>
         {
             productId = productIdAndName.Key,
             productName = productIdAndName.Value,
-            movement_source_type_id = 4,
-            product_action_id = 8,
+            movement_source_type_id = AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_LOCATION,
+            product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD,
             amount = amount,
             movement_source_id = "Location",
             action = AnalyticsConstants.ProductMovementAction.Rewarded,
@@ -1378,10 +1378,10 @@ public class GameController : MonoSingleton<GameController>
 
             AnalyticsController.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct
             {
-                productId = 1,
+                productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
                 productName = "Coins",
                 movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-                product_action_id = 16,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND,
                 amount = boosterPrice,
                 priceCoins = boosterPrice,
                 movement_source_id = "Match3",
@@ -1396,7 +1396,7 @@ public class GameController : MonoSingleton<GameController>
                 productId = productIdAndName.Key,
                 productName = productIdAndName.Value,
                 movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-                product_action_id = 3,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_BUY,
                 amount = boosterCount,
                 priceCoins = boosterPrice,
                 movement_source_id = "Match3",
@@ -1433,7 +1433,7 @@ public class GameController : MonoSingleton<GameController>
                 productId = productIdAndName.Key,
                 productName = productIdAndName.Value,
                 movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-                product_action_id = 6,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_ACTIVATE,
                 amount = 1,
                 movement_source_id = "Match3",
                 action = AnalyticsConstants.ProductMovementAction.Spend,
@@ -2008,10 +2008,10 @@ public class GameController : MonoSingleton<GameController>
                 AddHearts(1);
                 AnalyticsController.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct
                 {
-                    productId = 2,
+                    productId = AnalyticsConstants.GS_PRODUCT_LIVES_ID,
                     productName = "Lives",
-                    movement_source_type_id = 12,
-                    product_action_id = 1,
+                    movement_source_type_id = AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_TIMER,
+                    product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVE,
                     amount = 1,
                     movement_source_id = "Location",
                     action = AnalyticsConstants.ProductMovementAction.Received,
@@ -2187,7 +2187,7 @@ public class GameController : MonoSingleton<GameController>
                 productId = productIdAndName.Key,
                 productName = productIdAndName.Value,
                 movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-                product_action_id = 8,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD,
                 amount = 3,
                 movement_source_id = "Match3",
                 action = AnalyticsConstants.ProductMovementAction.Rewarded,
