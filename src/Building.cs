@@ -277,7 +277,7 @@ public class Building
 				{
 					x.ProductMovements (new DTOProduct () 
 						{
-							productId = 1,
+							productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
 							productName = "Coins",
 							movement_source_type_id = (int)AnalyticsConstants.ProductMovementSource.Location,
 							product_action_id = (int)AnalyticsConstants.ProductMovementType.SpendedByPlayerFromApp,
@@ -298,7 +298,7 @@ public class Building
 							productId = skinOption.BackofficeId,
 							productName = skinOption.Name,
 							movement_source_type_id = (int)AnalyticsConstants.ProductMovementSource.Location,
-							product_action_id = 3,
+							product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_BUY,
 							amount = 1,
 							priceCoins = skinOption.Price,
 							movement_source_id = AnalyticsConstants.ProductMovementSourceString.Location,

@@ -95,8 +95,8 @@ public class CombinedSpecialOffer : SpecialOffer, ICombinedSpecialOffer
 				{
 					productId = source.ProductId,
 					productName = source.ProductName,
-					movement_source_type_id = 5,
-					product_action_id = 8,
+					movement_source_type_id = AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_STORE,
+					product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD,
 					amount = product.Count,
 					priceCoins = 0,
 					movement_source_id = "Location",

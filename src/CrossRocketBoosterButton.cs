@@ -290,10 +290,10 @@ public class CrossRocketBoosterButton : MonoBehaviour
 				{
 					x.ProductMovements(new DTOProduct
 					{
-						productId = 1,
+						productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
 						productName = "Coins",
 						movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-						product_action_id = 16,
+						product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND,
 						amount = priceCoins,
 						priceCoins = priceCoins,
 
@@ -308,10 +308,10 @@ public class CrossRocketBoosterButton : MonoBehaviour
 				{
 					x.ProductMovements(new DTOProduct
 					{
-						productId = 17,
+						productId = AnalyticsConstants.GS_PRODUCT_BOOSTER_CROSS_ROCKET_ID,
 						productName = "BoosterCrossRocket",
 						movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type),
-						product_action_id = 3,
+						product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_BUY,
 						amount = 3,
 						priceCoins = priceCoins,
 

@@ -301,10 +301,10 @@ public class GloveBoosterButton : MonoBehaviour
                     {
                         IProductHandler p = y;
                         DTOProduct dTOProduct = new DTOProduct();
-                        dTOProduct.productId = 1;
+                        dTOProduct.productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID;
                         dTOProduct.productName = "Coins";
                         dTOProduct.movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type);
-                        dTOProduct.product_action_id = 16;
+                        dTOProduct.product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND;
                         dTOProduct.amount = priceCoins;
                         dTOProduct.priceCoins = priceCoins;
                         dTOProduct.movement_source_id = "Match3";
@@ -319,10 +319,10 @@ public class GloveBoosterButton : MonoBehaviour
                     {
                         IProductHandler p = y;
                         DTOProduct dTOProduct = new DTOProduct();
-                        dTOProduct.productId = 20;
+                        dTOProduct.productId = AnalyticsConstants.GS_PRODUCT_BOOSTER_GLOVE_ID;
                         dTOProduct.productName = "BoosterGlove";
                         dTOProduct.movement_source_type_id = AnalyticsConstants.GetMovementSourceId(LevelLoadController.Match3Type);
-                        dTOProduct.product_action_id = 3;
+                        dTOProduct.product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_BUY;
                         dTOProduct.amount = 3;
                         dTOProduct.priceCoins = priceCoins;
                         dTOProduct.movement_source_id = "Match3";

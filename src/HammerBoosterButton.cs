@@ -176,10 +176,10 @@ public class HammerBoosterButton : MonoBehaviour
                     {
                         y.ProductMovements(new DTOProduct()
                         {
-                            productId = 1,
+                            productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
                             productName = "Coins",
                             movement_source_type_id = AnalyticsConstants.GetMovementSourceId(Match3Engine.LevelLoadController.Match3Type),
-                            product_action_id = 16,
+                            product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND,
                             amount = priceCoins,
                             priceCoins = priceCoins,
                             movement_source_id = "Match3",
@@ -193,10 +193,10 @@ public class HammerBoosterButton : MonoBehaviour
                     {
                         y.ProductMovements(new DTOProduct()
                         {
-                            productId = 11,
+                            productId = AnalyticsConstants.GS_PRODUCT_BOOSTER_HAMMER_ID,
                             productName = "BoosterHammer",
                             movement_source_type_id = AnalyticsConstants.GetMovementSourceId(Match3Engine.LevelLoadController.Match3Type),
-                            product_action_id = 3,
+                            product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_BUY,
                             amount = 3,
                             priceCoins = priceCoins,
                             movement_source_id = "Match3",
