@@ -29,10 +29,10 @@ public class CharacterData : BaseData
     {
         for (int i = 0; i < сharacters.Count; i++)
         {
-            SCharacter сharacter = сharacters[i];
-            BaseCharacter gameCharacter = MonoSingleton<GameController>.Instance.GetCharacterByName(сharacter.CharacterName);
+            SCharacter character = сharacters[i];
+            BaseCharacter gameCharacter = MonoSingleton<GameController>.Instance.GetCharacterByName(character.CharacterName);
 
-            UpdateSaveCharacterByGameCharacter(сharacter, gameCharacter);
+            UpdateSaveCharacterByGameCharacter(character, gameCharacter);
         }
     }
 
@@ -68,9 +68,9 @@ public class CharacterData : BaseData
             {
                 continue;
             }
-            SCharacter сharacter = new SCharacter();
-            UpdateSaveCharacterByGameCharacter(сharacter, pair.Value);
-            сharacters.Add(сharacter);
+            SCharacter character = new SCharacter();
+            UpdateSaveCharacterByGameCharacter(character, pair.Value);
+            сharacters.Add(character);
         }
     }
 
@@ -84,20 +84,20 @@ public class CharacterData : BaseData
     
         for (int i = сharacters.Count - 1; i >= 0; i--)
         {
-            SCharacter сharacter = сharacters[i];
+            SCharacter character = сharacters[i];
             
-            if (characters.ContainsKey(сharacter.CharacterName) && characters[сharacter.CharacterName] != null)
+            if (characters.ContainsKey(character.CharacterName) && characters[character.CharacterName] != null)
             {
                 continue;
             }
             
             if(ResourceManager.GetGeneralSettings().DebugMode)
             {
-                Debug.LogFormat("Spawning {0}", сharacter.CharacterName);
+                Debug.LogFormat("Spawning {0}", character.CharacterName);
             }
             
             // Rotation is restored around y only, with x and z set to 0.
-            MonoSingleton<GameController>.Instance.ApplyCharacterData(сharacter.CharacterName, сharacter.skin, сharacter.Position, new Vector3(0, сharacter.r, 0), сharacter.IdleEnabled);
+            MonoSingleton<GameController>.Instance.ApplyCharacterData(character.CharacterName, character.skin, character.Position, new Vector3(0, character.r, 0), character.IdleEnabled);
         }
     }
 }
