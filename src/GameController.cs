@@ -1861,8 +1861,7 @@ public class GameController : MonoSingleton<GameController>
     /// </summary>
     public void DisableCharacters()
     {
-        var characters = GetAllCharacters();
-        foreach (var characterPair in characters)
+        foreach (var characterPair in GetAllCharacters())
         {
             BaseCharacter character = characterPair.Value;
             if (character.CharacterAI == null)
@@ -1887,8 +1886,7 @@ public class GameController : MonoSingleton<GameController>
     /// </summary>
     public void EnableCharacters()
     {
-        var characters = GetAllCharacters();
-        foreach (var characterPair in characters)
+        foreach (var characterPair in GetAllCharacters())
         {
             BaseCharacter character = characterPair.Value;
 
@@ -1909,8 +1907,7 @@ public class GameController : MonoSingleton<GameController>
 
     public void DisableCharactersGO()
     {
-        var characters = GetAllCharacters();
-        foreach (var characterPair in characters)
+        foreach (var characterPair in GetAllCharacters())
         {
             if (characterPair.Value.CharacterAI == null)
             {
@@ -1925,8 +1922,7 @@ public class GameController : MonoSingleton<GameController>
 
     public void EnableCharactersGO()
     {
-        var characters = GetAllCharacters();
-        foreach (var characterPair in characters)
+        foreach (var characterPair in GetAllCharacters())
         {
             if (characterPair.Value != null)
             {
