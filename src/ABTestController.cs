@@ -56,8 +56,7 @@ public class ABTestController : ScriptableObject
         // Unknown scenario ids get variant 0, the same as a bucket past every threshold.
         if (id == -1)
             return 0;
-        int val = scenarios[id].GetVariant(UserId);
-        return val;
+        return scenarios[id].GetVariant(UserId);
         
     }
 }

@@ -21,7 +21,6 @@ public class AnalyticsBaseParameters
         var serverBundleVersion = settingsBundle.version;
         var clientMajorVersion = ResourceManager.GetGeneralSettings().MajorBundleVersionInt;
         // Client major version 2 and server bundle 15 give "2.15".
-        var fullVer = string.Format("{0}.{1}", clientMajorVersion,serverBundleVersion);
-        bundleVersion = fullVer;
+        bundleVersion = string.Format("{0}.{1}", clientMajorVersion,serverBundleVersion);
     }
 }

@@ -962,9 +962,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader> {
         uint crc = GetBundleCRC(bundleName);
 
         //Check for CRC
-        bool result = StreamingBundlesStorage.EqualCRC(bundleName, crc);
-
-        return result;
+        return StreamingBundlesStorage.EqualCRC(bundleName, crc);
     }
 
     public void ClearBundleParams() {

@@ -113,8 +113,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
 
         // Logging is switched on only when the stored flag equals 1. A missing key reads as 0, so
         // logging is off and the value from settings is overridden.
-        var v = PlayerPrefs.GetInt("BraredexLogs") == 1 ? true : false;
-        LogEnable = v;
+        LogEnable = PlayerPrefs.GetInt("BraredexLogs") == 1 ? true : false;
     }
 
     /// <summary>

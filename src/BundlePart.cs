@@ -14,8 +14,7 @@ public class BundlePart : InGameEvents.BaseEventPart
     {
         get
         {
-            string[] array = bundles;
-            foreach (string bundleName in array)
+            foreach (string bundleName in bundles)
             {
                 if (!MonoSingleton<AssetBundlesLoader>.Instance.IsAssetBundleLoaded(bundleName))
                 {

@@ -799,8 +799,7 @@ public class CameraController : MonoBehaviour
         var ray = new Ray(targetPosition, -_targetForward);
         if (_cameraPlane.Raycast(ray, out distance))
         {
-            var rayPoint = ray.GetPoint(distance);
-            cameraPosition = rayPoint;
+            cameraPosition = ray.GetPoint(distance);
 
             return true;
         }

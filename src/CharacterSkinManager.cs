@@ -16,8 +16,7 @@ public class CharacterSkinManager
     public CharacterSkin GetSkin(string skinName)
     {
         // Returns the first skin with a matching name, or null when none matches.
-        CharacterSkin skin = skins.Find(x => x.name == skinName);
-        return skin;
+        return skins.Find(x => x.name == skinName);
     }
 
     public CharacterSkin GetFirstSkin()

@@ -112,8 +112,7 @@ public class CutscenesPart : InGameEvents.EventPart
 		{
 			// Saved data holds the indices of viewed entries; an index missing from the list means
 			// not viewed.
-			bool viewed = sEvent.cutscenes.FindIndex((int x) => x == i) != -1;
-			cutScenesData[i].Viewed = viewed;
+			cutScenesData[i].Viewed = sEvent.cutscenes.FindIndex((int x) => x == i) != -1;
 		}
 	}
 

@@ -177,8 +177,6 @@ public class LevelStat : MonoSingleton<LevelStat>
     
     public static Dictionary<int, List<LevelProgress>> ReadData(string filepath)
     {
-        var dict = new Dictionary<int, List<LevelProgress>>();
-
-        return dict;
+        return new Dictionary<int, List<LevelProgress>>();
     }
 }
