@@ -441,7 +441,6 @@ public class CameraController : MonoBehaviour
         {
             var t1 = touch0.position;
             var t2 = touch1.position;
-            var myPosition = transform.position;
 
             var isUIRaycastTouch1 = CheckUIRaycast(touch0.position);
             var isUIRaycastTouch2 = CheckUIRaycast(touch1.position);
@@ -462,8 +461,6 @@ public class CameraController : MonoBehaviour
         {
             float currentDistance = Vector2.Distance(touch0.position, touch1.position);
             float scaleFactor = GetScaleFactor(currentDistance);
-
-            Vector2 currentMid = (touch0.position + touch1.position) * 0.5f;
 
             ChangeOrthographicSizeByMultiTouch(_initialOrthograpicSize * scaleFactor);
         }

@@ -20,7 +20,7 @@ public class FlyAnimationWithTextAndTweenerHelperObject : FlyAnimationWithTextOb
         var duration = Vector3.Distance(transform.position, pos) / speed *
             UnityEngine.Random.Range(0.8f, 1f);
 
-        var tween = tweenHelper.Play(transform, transform.position, pos, tweenId, 
+        tweenHelper.Play(transform, transform.position, pos, tweenId, 
             targetCanvasGroup: canvasGroup, duration: duration);
 
         // The returned duration is used by callers to destroy the object, so it must match the

@@ -6,7 +6,6 @@ public class LoadAdditionalSceneBundles {
     /// in the dictionary keep their existing task.
     /// </summary>
     public static void CreateTasks(ref Dictionary<string, BaseBundleAssetTask> tasksDict) {
-        SceneSettings settings = MonoSingleton<SceneLoader>.Instance.MainSceneSettings;
         foreach (var bundle in MonoSingleton<SceneLoader>.Instance.MainSceneSettings.bundles) {
             if (!tasksDict.ContainsKey(bundle)) {
                 if (MonoSingleton<AssetBundlesLoader>.Instance.IsServerContainsBundle(bundle)) {
@@ -21,7 +20,6 @@ public class LoadAdditionalSceneBundles {
     /// that already have a task.
     /// </summary>
     public static void CreateUnloadTasks(ref Dictionary<string, BaseBundleAssetTask> tasksDict) {
-        SceneSettings settings = MonoSingleton<SceneLoader>.Instance.MainSceneSettings;
         foreach (var bundle in MonoSingleton<SceneLoader>.Instance.MainSceneSettings.bundles) {
             if (!tasksDict.ContainsKey(bundle)) {
                 tasksDict.Add(bundle, new UnloadBundleTask(bundle));
