@@ -183,11 +183,7 @@ public static class AppUtils
 
     public static string GetDeviceId()
     {
-        string result = string.Empty;
-
-        result = UnityEngine.SystemInfo.deviceUniqueIdentifier;
-
-        return result;
+        return UnityEngine.SystemInfo.deviceUniqueIdentifier;
     }
 
     private static Regex _osVersionRegex = new Regex(@"\d+\.\d+(\.\d+)?");

@@ -206,7 +206,6 @@ public class BundlesStorage
 
     public string Serialize()
     {
-        string serializedResult = string.Empty;
         JSONClass output = new JSONClass();
         output.Add("status", "ok");
         JSONClass dataClass = new JSONClass();
@@ -232,8 +231,7 @@ public class BundlesStorage
         }
         dataClass.Add("main", dictClass);
         output.Add("data", dataClass);
-        serializedResult = output.ToString();
-        return serializedResult;
+        return output.ToString();
     }
 
     public bool SaveToFile(string responce)

@@ -47,8 +47,7 @@ public class CharacterData : BaseData
         // Only the y rotation is kept, truncated to int; for example, 89.9 is stored as 89.
         saveCharacter.r        = (int) gameCharacter.GetRotation().y;
 
-        bool isidle = gameCharacter.CharacterAI != null && gameCharacter.CharacterAI.IsEnabled;
-        saveCharacter.IdleEnabled  = isidle;    
+        saveCharacter.IdleEnabled  = gameCharacter.CharacterAI != null && gameCharacter.CharacterAI.IsEnabled;    
         saveCharacter.CharacterName = gameCharacter.characterName;
         saveCharacter.skin =  gameCharacter.skinManager.currentSkin;
     }

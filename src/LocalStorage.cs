@@ -75,9 +75,7 @@ public class LocalStorage
 
     public string GetGameToken()
     {
-        string token = null;
-        token = PlayerPrefs.GetString(Constants.GetKeyGameToken(), null);
-        return token;
+        return PlayerPrefs.GetString(Constants.GetKeyGameToken(), null);
     }
     public void SaveGameToken(string token)
     {
@@ -86,9 +84,7 @@ public class LocalStorage
 
     public string GetGameId()
     {
-        string token = null;
-        token = PlayerPrefs.GetString(Constants.GetKeyGameId(), null);
-        return token;
+        return PlayerPrefs.GetString(Constants.GetKeyGameId(), null);
     }
     public void SaveGameId(string token)
     {
