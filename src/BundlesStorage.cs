@@ -227,7 +227,7 @@ public class BundlesStorage
             itemClass.Add("isExist", exist);
             JSONData forceUpdate = new JSONData(value.forceUpdate);
             itemClass.Add("fu", forceUpdate);
-            dictClass.Add((item as BundleParams?).Value.name, itemClass);
+            dictClass.Add(item.name, itemClass);
         }
         dataClass.Add("main", dictClass);
         output.Add("data", dataClass);
