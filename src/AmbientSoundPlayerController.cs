@@ -203,11 +203,11 @@ public class AmbientSoundPlayerController : MonoBehaviour
         return SceneLoader.Instance.IsMainScene() ? AmbientType.AmbientSound : AmbientType.None;
     }
 
-    private void SceneManager_activeSceneChanged(string arg0, string arg1)
+    private void SceneManager_activeSceneChanged(string prevScene, string newScene)
     {
         // In the main scene ambient playback waits for game ready; each entry into it adds one
         // more handler, which is never removed.
-        if (SceneLoader.Instance.IsMainScene(arg1))
+        if (SceneLoader.Instance.IsMainScene(newScene))
             GameController.OnGameReady += PlayAmbient;
         else
             StopAmbient();

@@ -394,16 +394,16 @@ public class AudioManager : MonoSingleton<AudioManager>
         }
     }
 
-    private void SceneManager_activeSceneChanged(string arg0, string arg1)
+    private void SceneManager_activeSceneChanged(string prevScene, string newScene)
     {
         // Match3Scene turns off scene sounds and stops music; the main scene turns them back on.
-        if ("Match3Scene".Equals(arg1))
+        if ("Match3Scene".Equals(newScene))
         {
             m_scene = false;
             StopMusic();
             UpdateSceneSource();
         }
-        if (SceneLoader.Instance.IsMainScene(arg1))
+        if (SceneLoader.Instance.IsMainScene(newScene))
         {
             m_scene = true;
             UpdateMusicPlayers();

@@ -631,9 +631,9 @@ public class GameController : MonoSingleton<GameController>
         }
     }
 
-    private void SceneManager_activeSceneChanged(string arg0, string arg1)
+    private void SceneManager_activeSceneChanged(string prevScene, string newScene)
     {
-        if (arg0 == "SplashScreen")
+        if (prevScene == "SplashScreen")
         {
             return;
         }
@@ -644,7 +644,7 @@ public class GameController : MonoSingleton<GameController>
             return;
         }
 
-        if (SceneLoader.Instance.IsMainScene(arg1))
+        if (SceneLoader.Instance.IsMainScene(newScene))
         {
             CameraController.Instance.Enable();
             ActionManager.Instance.Pause(false);
@@ -686,13 +686,13 @@ public class GameController : MonoSingleton<GameController>
         }
 
         Debug.LogWarning("is after winning: " + StorageController.Instance.Progress.WinningStreak);
-        if (arg0 == "Match3Scene" && SceneLoader.Instance.IsMainScene(arg1))
+        if (prevScene == "Match3Scene" && SceneLoader.Instance.IsMainScene(newScene))
         {
             Tooltips.TooltipsController.Instance.ShowTooltip();
             EventHelper.SafeCall(OnMatch3Completed, StorageController.Instance.Progress.WinningStreak > 0);
         }
 
-        if (arg1 == "Match3Scene")
+        if (newScene == "Match3Scene")
         {
             CameraController.Instance.Disable();
             ActionManager.Instance.Pause(true);
