@@ -2,18 +2,18 @@ using UnityEngine;
 
 public class IOSLogs : MonoSingleton<IOSLogs>
 {
-	private static Application.LogCallback fac;
+	private static Application.LogCallback logCallback;
 
 	private void Awake()
 	{
 		// The delegate is cached in a static field, so the same handler instance is subscribed
 		// every time Awake runs.
-		if (fac == null)
+		if (logCallback == null)
 		{
-			fac = LogToiOS;
+			logCallback = LogToiOS;
 		}
 
-		Application.logMessageReceived += fac;
+		Application.logMessageReceived += logCallback;
 	}
 
 	public static void LogToiOS(string logString, string stackTrace, LogType type)
