@@ -78,12 +78,12 @@ public class BusinessData : BaseData
 			else
 			{
 				BusinessItem oldBusinessItem = business[i];
-				var bl1 = oldBusinessItem.state == Business.BusinessItem.State.AvailableFree ||
+				var wasFreeOrBuilt = oldBusinessItem.state == Business.BusinessItem.State.AvailableFree ||
 				          business[i].state == Business.BusinessItem.State.Built;
 				// The && binds tighter, so any move to Unknown is rejected, and so is a move from
 				// AvailableFree or Built back to Available; the old entry is kept.
 				var blBusinessItemError =
-					bl1 && businessItemData.state == Business.BusinessItem.State.Available
+					wasFreeOrBuilt && businessItemData.state == Business.BusinessItem.State.Available
 					    || businessItemData.state == Business.BusinessItem.State.Unknown;
 				if (blBusinessItemError)
 				{
