@@ -23,10 +23,10 @@ public class CheckPointLevelEventPart : LevelEventPart
         AdditionalMatch3Data additionalMatch3Data = GlobalStorageController.Instance.LocalStorage.CachedUserProgress.progressData.GetMatch3Data(match3Data.key, match3Data.type);
         for (int num = checkPoints.Length - 1; num >= 0; num--)
         {
-            int num2 = checkPoints[num];
-            if (additionalMatch3Data.level >= num2)
+            int checkPoint = checkPoints[num];
+            if (additionalMatch3Data.level >= checkPoint)
             {
-                additionalMatch3Data.level = num2;
+                additionalMatch3Data.level = checkPoint;
                 return true;
             }
         }
