@@ -22,12 +22,12 @@ public class LivesRefillReward : BaseReward
 	public override KeyValuePair<int, string> GetProduct()
 	{
 		// Shares product id 2 with the other lives rewards.
-		return new KeyValuePair<int, string>(2, "Lives");
+		return new KeyValuePair<int, string>(AnalyticsConstants.GS_PRODUCT_LIVES_ID, "Lives");
 	}
 
 	public override KeyValuePair<int, int> GetProductBalance()
 	{
 		int num = MonoSingleton<GameController>.Instance.GetHearts();
-		return new KeyValuePair<int, int>(2, num);
+		return new KeyValuePair<int, int>(AnalyticsConstants.GS_PRODUCT_LIVES_ID, num);
 	}
 }
