@@ -16,8 +16,8 @@ public abstract class BaseInteractableGameobject : MonoBehaviour, IPointerEvents
 		}
 		// A click counts only when released within maxClickDuration of the last pointer down, 0.5
 		// s by default.
-		float num = Time.time - this._lastPointerDownTime;
-		if (num < this.maxClickDuration)
+		float pressDuration = Time.time - this._lastPointerDownTime;
+		if (pressDuration < this.maxClickDuration)
 		{
 			this.OnClick(eventData);
 		}
