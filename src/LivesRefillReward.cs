@@ -27,7 +27,7 @@ public class LivesRefillReward : BaseReward
 
 	public override KeyValuePair<int, int> GetProductBalance()
 	{
-		int num = MonoSingleton<GameController>.Instance.GetHearts();
-		return new KeyValuePair<int, int>(AnalyticsConstants.GS_PRODUCT_LIVES_ID, num);
+		int hearts = MonoSingleton<GameController>.Instance.GetHearts();
+		return new KeyValuePair<int, int>(AnalyticsConstants.GS_PRODUCT_LIVES_ID, hearts);
 	}
 }
