@@ -92,9 +92,9 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
 	/// </summary>
 	public bool IsReadyByType(PlayType playType)
 	{
-		bool flag = advertisementSource != null && advertisementSource.IsReady;
-		bool flag2 = DateTimeUtils.GetCurrentTime() >= advertisements[(int)playType].time + settings.GetTime(playType);
-		return flag && flag2 && IsReadyByDays(playType);
+		bool isSourceReady = advertisementSource != null && advertisementSource.IsReady;
+		bool isCooldownOver = DateTimeUtils.GetCurrentTime() >= advertisements[(int)playType].time + settings.GetTime(playType);
+		return isSourceReady && isCooldownOver && IsReadyByDays(playType);
 	}
 
 	/// <summary>
@@ -103,8 +103,8 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
 	/// </summary>
 	public bool IsReadyByTime(PlayType playType)
 	{
-		bool flag = DateTimeUtils.GetCurrentTime() >= advertisements[(int)playType].time + settings.GetTime(playType);
-		return flag && IsReadyByDays(playType);
+		bool isCooldownOver = DateTimeUtils.GetCurrentTime() >= advertisements[(int)playType].time + settings.GetTime(playType);
+		return isCooldownOver && IsReadyByDays(playType);
 	}
 
 	public void Show(PlayType type)
