@@ -59,15 +59,15 @@ public class CutscenesPart : InGameEvents.EventPart
 			return;
 		}
 		AdditionalMatch3Data match3Data = m_LevelPart.match3Data;
-		AdditionalMatch3Data match3Data2 = MonoSingleton<GameController>.Instance.GetMatch3Data(match3Data.key, match3Data.type);
+		AdditionalMatch3Data savedMatch3Data = MonoSingleton<GameController>.Instance.GetMatch3Data(match3Data.key, match3Data.type);
 		// The stored level is the next level to play, so subtracting one gives the last completed
 		// level.
-		int num = match3Data2.level - 1;
+		int lastCompletedLevel = savedMatch3Data.level - 1;
 		for (int i = 0; i < cutScenesData.Count; i++)
 		{
 			CutSceneData cutSceneData = cutScenesData[i];
 			// At most one cutscene is played per call, the first unviewed one in list order.
-			if (cutSceneData.level < num && !cutSceneData.Viewed)
+			if (cutSceneData.level < lastCompletedLevel && !cutSceneData.Viewed)
 			{
 				MonoSingleton<ActionManager>.Instance.PlayQuestObject(cutSceneData.cutScene, new Quest(), true);
 				cutSceneData.Viewed = true;
