@@ -62,15 +62,15 @@ public class ChampionsTournamentPart : TeamTournamentPart
 		}, type, teamTableType, null);
 	}
 
-	protected virtual void OnGetChampionsLeaderBoard(ChampionsTournamentLeaderBoardResponse x, Action<ChampionsTournamentLeaderboardData> callback)
+	protected virtual void OnGetChampionsLeaderBoard(ChampionsTournamentLeaderBoardResponse response, Action<ChampionsTournamentLeaderboardData> callback)
 	{
 		// Offline is kept in step with each response; on failure _leaderboardData keeps its
 		// previous value and the callback gets null.
-		if (x.Status == GameServerResponseStatus.Ok)
+		if (response.Status == GameServerResponseStatus.Ok)
 		{
 			(EventItem as TournamentEventItem).Offline = false;
-			_leaderboardData = x.data;
-			EventHelper.SafeCall(callback, x.data);
+			_leaderboardData = response.data;
+			EventHelper.SafeCall(callback, response.data);
 		}
 		else
 		{
