@@ -56,10 +56,10 @@ public class BuildingSkinComponent : MonoBehaviour
     /// The flag set and the transition type use different encodings: a transition value n maps to
     /// bit 1 &lt;&lt; n. For example, type 2 checks bit 4, which is FreeCustomization.
     /// </summary>
-    public static bool HasFlag(BuildingTransitionAnimationType a, BuildingTransitionType b)
+    public static bool HasFlag(BuildingTransitionAnimationType flags, BuildingTransitionType transitionType)
     {
-        int v = 1 << (int) b;
-        int t = (int) a;
+        int v = 1 << (int) transitionType;
+        int t = (int) flags;
         return (t & v) == v;
     }
 }
