@@ -29,7 +29,7 @@ public class GameServerTimer
     /// availableServerTime is the allowed drift in seconds, 1800 by default. A zero _serverTS means
     /// no sync has happened yet, and the device time is returned as is.
     /// </summary>
-    public GameServerTimerResult GetCurrentServerTS(int availableServerTime = 1800)
+    public GameServerTimerResult GetCurrentServerTS(int availableServerTime = ConstantsNetwork.MAX_SERVER_TIME_SPAN)
     {
         var timerResult = new GameServerTimerResult();
         if (_serverTS == 0)
