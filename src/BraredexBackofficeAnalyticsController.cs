@@ -361,7 +361,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
             eventParams.level_type_id = AnalyticsConstants.GetLevelTypeId(data.type);
             analytics.AddEvent(eventParams);
         }
-        ProgressStart(1, data);
+        ProgressStart(AnalyticsConstants.GS_PROGRESS_TYPE_GET, data);
     }
     #endregion //IBaseAnalyticsHandler
 
@@ -601,7 +601,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
         eventParams.keyname = data.levelId.ToString();
         eventParams.main_level = MainLevel;
         eventParams.state = 3; //levelEnd
-        eventParams.progress_type = 4.ToString();
+        eventParams.progress_type = AnalyticsConstants.GS_PROGRESS_TYPE_FINISH.ToString();
         eventParams.quest_order_id = 1;
         eventParams.secondary_level = SecondaryLevel;
 
@@ -664,7 +664,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
     }
 
     public void LevelOpened(DTOLevel data) {
-        ProgressStart(2, data);
+        ProgressStart(AnalyticsConstants.GS_PROGRESS_TYPE_OPEN, data);
     }
 
     /// <summary>
@@ -673,8 +673,8 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
     /// </summary>
     public void LevelLoaded(DTOLevel data) {
         SetLastLevel(data.type, data.key, data.levelId);
-        if (data.levelId == 1) ProgressStart(1, data);
-        ProgressStart(3, data);
+        if (data.levelId == 1) ProgressStart(AnalyticsConstants.GS_PROGRESS_TYPE_GET, data);
+        ProgressStart(AnalyticsConstants.GS_PROGRESS_TYPE_START, data);
     }
 
     /// <summary>
@@ -687,7 +687,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
         SetBaseData(eventParams);
 
 
-        eventParams.progress_type = 7.ToString();
+        eventParams.progress_type = AnalyticsConstants.GS_PROGRESS_TYPE_RANK.ToString();
         eventParams.category_type = "Match3";
         eventParams.main_level = MainLevel;
         eventParams.secondary_level = SecondaryLevel;
@@ -864,7 +864,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
         eventParams.keyname = data.taskId;
 
         //1 -> 3 пришлось изменить. Квест триггер.
-        eventParams.progress_type = 3.ToString();
+        eventParams.progress_type = AnalyticsConstants.GS_PROGRESS_TYPE_START.ToString();
 
         eventParams.quest_order_id = 1;
         eventParams.main_level = MainLevel;
@@ -906,7 +906,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
         eventParams.keyname = data.taskId;
 
         //1 -> 4 пришлось изменить. Квест триггер.
-        eventParams.progress_type = 4.ToString();
+        eventParams.progress_type = AnalyticsConstants.GS_PROGRESS_TYPE_FINISH.ToString();
 
         eventParams.quest_order_id = 1;
         eventParams.main_level = MainLevel;
@@ -1057,12 +1057,12 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
     /// set.
     /// </summary>
     public void LevelComplete(DTOLevel data) {
-        ProgressFinish(4, data);
+        ProgressFinish(AnalyticsConstants.GS_PROGRESS_TYPE_FINISH, data);
         //Специально обнуляем идентификатор матча, если был провал.
         if (!data.completed) {
             ClearLevelInstance(data.type, data.key, data.levelId);
         }
-        if (data.completed) ProgressFinish(5, data);
+        if (data.completed) ProgressFinish(AnalyticsConstants.GS_PROGRESS_TYPE_CLAIM, data);
     }
 
     public void AccountEntered() {
