@@ -600,7 +600,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
         eventParams.is_time_depended = 0;
         eventParams.keyname = data.levelId.ToString();
         eventParams.main_level = MainLevel;
-        eventParams.state = 3; //levelEnd
+        eventParams.state = AnalyticsConstants.GS_PROGRESS_STATUS_ABORT; //levelEnd
         eventParams.progress_type = AnalyticsConstants.GS_PROGRESS_TYPE_FINISH.ToString();
         eventParams.quest_order_id = 1;
         eventParams.secondary_level = SecondaryLevel;
@@ -757,7 +757,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
         eventParams.keyname = data.levelId.ToString();
         eventParams.main_level = MainLevel;
         // An exit takes priority over a completed flag.
-        eventParams.state = data.exit ? 3 : data.completed ? 1 : 2; //1 - выйграл, 2 - проиграл, 3 - вышел из уровня
+        eventParams.state = data.exit ? AnalyticsConstants.GS_PROGRESS_STATUS_ABORT : data.completed ? AnalyticsConstants.GS_PROGRESS_STATUS_SUCCESS : AnalyticsConstants.GS_PROGRESS_STATUS_FAILURE; //1 - выйграл, 2 - проиграл, 3 - вышел из уровня
         eventParams.progress_type = progressType.ToString();
         eventParams.quest_order_id = 1;
         eventParams.secondary_level = SecondaryLevel;
@@ -910,7 +910,7 @@ public class BraredexBackofficeAnalyticsController : MonoBehaviour,
 
         eventParams.quest_order_id = 1;
         eventParams.main_level = MainLevel;
-        eventParams.state = 1;
+        eventParams.state = AnalyticsConstants.GS_PROGRESS_STATUS_SUCCESS;
         eventParams.secondary_level = SecondaryLevel;
 
         eventParams.attributeData[5].Set("bundle_ver", ResourceManager.GetGeneralSettings().MajorBundleVersionInt);
