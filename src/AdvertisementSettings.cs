@@ -22,8 +22,7 @@ public class AdvertisementSettings : ScriptableObject
 	{
 		get
 		{
-			AdvertisementSource result = AdvertisementSource.Supersonic;
-			return result;
+			return AdvertisementSource.Supersonic;
 		}
 	}
 
