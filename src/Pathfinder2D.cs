@@ -771,7 +771,7 @@ public class Pathfinder2D : MonoBehaviour
             {
                 // Parent slot is (index-1)/2. For example, slots 5 and 6 both have slot 2 as their
                 // parent.
-                int parentNode = (int) Mathf.FloorToInt((index - 1) / 2);
+                int parentNode = Mathf.FloorToInt((index - 1) / 2);
 
                 if (index == 0)
                 {
@@ -807,7 +807,7 @@ public class Pathfinder2D : MonoBehaviour
 
         while (activeSwitch)
         {
-            int parentNode = (int) Mathf.FloorToInt((index - 1) / 2);
+            int parentNode = Mathf.FloorToInt((index - 1) / 2);
 
             if (index == 0)
             {
