@@ -41,7 +41,7 @@ public class SeamlessAnimalPart : EventPart
     public override void Load(SEvent sEventData)
     {
         base.Load(sEventData);
-        SEvent data = sEventData as SEvent;
+        SEvent data = sEventData;
 
         _maxMovesCount = data.progress;
         _lastMovesCount = data.progress;

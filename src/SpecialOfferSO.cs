@@ -132,7 +132,7 @@ public class SpecialOfferSO : ScriptableObject
 			if ((specialOffer.LocationFlags & SpecialOfferLocation.AnyBank) != 0)
 			{
 				UIBankPopup window = UIMainController.Instance.GetWindow<UIBankPopup>("BankPopup");
-				result = UnityEngine.Object.Instantiate(((Component)component).gameObject).GetComponent<UIBaseSpecialOfferPopup>();
+				result = UnityEngine.Object.Instantiate(component.gameObject).GetComponent<UIBaseSpecialOfferPopup>();
 				result.nameId = text;
 				UIMainController.Instance.AddWindow(result);
 				window.AddPack(result);
