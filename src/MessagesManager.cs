@@ -179,9 +179,8 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
 
 	public Product GetRequestProductById(int id)
 	{
-		var product = MonoSingleton<RequestsManager>.Instance
+		return MonoSingleton<RequestsManager>.Instance
 			.settings.DefaultPack.Products.Find(x => x.Source.ProductId == id);
-		return product;
 	}
 
 	public int GetIdByRequestProduct(Product product)

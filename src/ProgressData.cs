@@ -160,9 +160,7 @@ public class ProgressData : BaseData, ISerializationCallbackReceiver
 
     public AdditionalMatch3Data GetMatch3Data(string key)
     {
-        AdditionalMatch3Data data = additionalMatch3Levels.Find((x) => x.key == key);
-
-        return data;
+        return additionalMatch3Levels.Find((x) => x.key == key);
     }
 
     /// <summary>
@@ -210,8 +208,7 @@ public class ProgressData : BaseData, ISerializationCallbackReceiver
             var curr = Currencys[i];
             if (Currency.ContainsKey((int)curr.type))
             {
-                int value = Currency[(int)curr.type];
-                curr.value = value;
+                curr.value = Currency[(int)curr.type];
             }
         }
 

@@ -12,8 +12,7 @@ public class SharingSettings : ScriptableObject
     /// </summary>
     public SharingItem GetItem(string id)
     {
-        var returnVal = items.Find(x => x.id == id);
-        return returnVal;
+        return items.Find(x => x.id == id);
     }
 }
 

@@ -5,8 +5,7 @@ public class TeamChestTournamentEventItem : TeamsTournamentEventItem
 {
     protected TeamsChestPart GetActivePart()
     {
-        var part = GetPart<TeamsChestPart>();
-        return part;
+        return GetPart<TeamsChestPart>();
     }
 
     public override bool IsEventEnd()
