@@ -24,9 +24,7 @@ public class QuestCameraMovement : ICameraMovement
     public Vector2 Move(Transform currentTransform, Vector2 targetPosition)
     {
         float f = _curve.Evaluate((Time.time - _startTime) * _scale);
-        Vector2 newPosition = Vector2.Lerp(_startPosition, targetPosition, f);
-
-        return newPosition;
+        return Vector2.Lerp(_startPosition, targetPosition, f);
     }
 
     public virtual bool IsMoving(CameraController cameraController)

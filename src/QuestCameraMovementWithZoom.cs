@@ -62,9 +62,7 @@ public class QuestCameraMovementWithZoom : ICameraMovement, ICameraZoom
     public Vector2 Move(Transform currentTransform, Vector2 targetPosition)
     {
         float f = _moveCurve.Evaluate((Time.time - _startTime) * _scale);
-        Vector2 newPosition = Vector2.Lerp(_startPosition, targetPosition, f);
-
-        return newPosition;
+        return Vector2.Lerp(_startPosition, targetPosition, f);
     }
 
     public bool IsMoving(CameraController cameraController)
@@ -89,7 +87,6 @@ public class QuestCameraMovementWithZoom : ICameraMovement, ICameraZoom
         float add = _addZoomCurve.Evaluate(f) * distance * _distanceMultiplier * factor;
         // The extra zoom is added on top of the lerp, so a target size is only reached where the
         // add curve is 0.
-        float newZoom = Mathf.Lerp(_startOrthograpicSize, targetZoom, f2) + add;
-        return newZoom;
+        return Mathf.Lerp(_startOrthograpicSize, targetZoom, f2) + add;
     }
 }
