@@ -100,9 +100,7 @@ public class RepairSaveManager
     /// </summary>
     void RepairQuests()
 	{
-		Dictionary<string, Quest> allQuests = QuestSystem.Instance.AllQuests;
-		
-		foreach (KeyValuePair<string, Quest> q in allQuests)
+		foreach (KeyValuePair<string, Quest> q in QuestSystem.Instance.AllQuests)
 		{
 			Quest quest = q.Value;
 

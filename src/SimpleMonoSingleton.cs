@@ -15,8 +15,7 @@ public class SimpleMonoSingleton<T> : MonoBehaviour where T: MonoBehaviour
 			if (_instance == null)
 			{
 				var gameObject = new GameObject(typeof(T).Name);
-				var monoBehaviour = (T) gameObject.AddComponent(typeof(T));
-				_instance = monoBehaviour;
+				_instance = (T) gameObject.AddComponent(typeof(T));
 			}
 
 			return _instance;

@@ -18,9 +18,7 @@ public class SpeedUpBehaviour : StateMachineBehaviour
             speed = baseSpeed;
         }
 
-        float newSpeed = speed / baseSpeed;
-
-        animator.speed = newSpeed;
+        animator.speed = speed / baseSpeed;
     }
 
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

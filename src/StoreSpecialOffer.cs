@@ -53,8 +53,7 @@ public class StoreSpecialOffer : SpecialOffer, ISpecialOfferProduct, IPaymentHan
     public override float GetLocalizedNewPriceValue()
     {
         var iapPrice = GetIAPProduct();
-        var iapCount = iapPrice.GetPrice();
-        return iapCount;
+        return iapPrice.GetPrice();
     }
 
     public override void Use()

@@ -361,8 +361,7 @@ public class TestPopup : UIPopupWindow
 
 	public void SetABGroup()
 	{
-		var groupName = abInput.text;
-		MonoSingleton<StorageController>.Instance.data.abData.groupId = groupName;
+		MonoSingleton<StorageController>.Instance.data.abData.groupId = abInput.text;
 	}
 
 	public void SetSaveButton()

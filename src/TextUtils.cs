@@ -65,9 +65,7 @@ public static class TextUtils
         string key = match.Groups[1].Value;
         string input = GameController.Instance.GetUserInput(key);
 
-        string result = string.IsNullOrEmpty( input ) ? key : input;
-
-        return result;
+        return string.IsNullOrEmpty( input ) ? key : input;
     }
     
     /// <summary>
@@ -79,9 +77,7 @@ public static class TextUtils
         bool success = true;
         if (input.Contains(","))
         {
-            string[] parts = input.Split(',');
-
-            foreach (string part in parts)
+            foreach (string part in input.Split(','))
             {
                 success &= NumberCompare( part, toCompare );
             }
