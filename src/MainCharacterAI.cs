@@ -163,7 +163,7 @@ public class MainCharacterAI : MonoBehaviour, IActionOwner
 		AvailableActions = new Dictionary<string, ActionStage>();
 		ActionQueue      = new List<ActionStage>();
 		var actionStage   = characterName + ACTIONS_CLICK;
-		var result = AddActionStage(actionStage, false);
+		AddActionStage(actionStage, false);
 	}
 
 

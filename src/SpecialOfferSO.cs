@@ -57,7 +57,7 @@ public class SpecialOfferSO : ScriptableObject
 
 	public void AddToBank(SpecialOffer specialOffer)
 	{
-		UIBaseSpecialOfferPopup specialOfferPopup = GetSpecialOfferPopup(specialOffer);
+		GetSpecialOfferPopup(specialOffer);
 	}
 
 	public void ShowNotificationItem(SpecialOffer specialOffer)

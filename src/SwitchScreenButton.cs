@@ -32,7 +32,6 @@ public class SwitchScreenButton : BaseTestObject
         }
 
         SeamlessMatch3MiniLogic seamlessLogic = SessionAssistant.logic.GetMatch3MiniLogic<SeamlessMatch3MiniLogic>();
-        CollectLevelLogic collectLevelLogic = SessionAssistant.logic as CollectLevelLogic;
         // Unity object truthiness: a missing or destroyed seamless logic also hides the panel.
         if (!seamlessLogic || !seamlessLogic.MoveAllLevel) {
             main.SetActive(false);

@@ -180,7 +180,7 @@ public class TestPopup : UIPopupWindow
 		eventData.end = (DateTimeUtils.GetCurrentTime() + 3600) * 1000;
 		MonoSingleton<GameController>.Instance.EventController.AddEvent(eventData);
 
-		var eventItem = MonoSingleton<GameController>.Instance.EventController.GetByKey(id);
+		MonoSingleton<GameController>.Instance.EventController.GetByKey(id);
 
 		MonoSingleton<GameController>.Instance.EventController.StartEvents();
 	}
