@@ -40,7 +40,7 @@ public abstract class ScriptableSingleton<T> : ScriptableObject where T : Script
 			lock (lockObject)
 			{
 				_instance = instance;
-				((ScriptableSingleton<T>)(object)_instance).Init();
+				_instance.Init();
 			}
 		}
 
