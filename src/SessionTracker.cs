@@ -294,7 +294,7 @@ public class SessionTracker
 			string internalId = Internal.GetInternalId(LevelLoadController.Match3Type, LevelLoadController.LevelKey, LevelLoadController.CurrentLevel);
 			if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				Debug.Log((object)("START: " + internalId));
+				Debug.Log("START: " + internalId);
 			}
 			dictionary.Add("attribute_name9", "level_instance_id");
 			dictionary.Add("attribute_value9", internalId);
@@ -309,7 +309,7 @@ public class SessionTracker
 			dictionary.Add("attribute_value9", internalId2);
 			if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				Debug.Log((object)((progressType != 4) ? "CLAIM: " : "FINISH: ") + internalId2);
+				Debug.Log(((progressType != 4) ? "CLAIM: " : "FINISH: ") + internalId2);
 			}
 			dictionary.Add("resource11_id", 11.ToString());
 			int value = 0;
@@ -489,7 +489,7 @@ public class SessionTracker
 		});
 		if (ResourceManager.GetGeneralSettings().DebugMode)
 		{
-			Debug.Log((object)("SavingEvents: " + value));
+			Debug.Log("SavingEvents: " + value);
 		}
 		// A failed PlayerPrefs write is logged and the events remain only in memory.
 		try
@@ -498,7 +498,7 @@ public class SessionTracker
 		}
 		catch (Exception ex)
 		{
-			Debug.Log((object)("WRITE SESSIONS TO PREFS EXCEPTION " + ex.Message));
+			Debug.Log("WRITE SESSIONS TO PREFS EXCEPTION " + ex.Message);
 		}
 	}
 
@@ -524,7 +524,7 @@ public class SessionTracker
 			string @string = PlayerPrefs.GetString("SESSIONS_HISTORY");
 			if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				Debug.Log((object)("Reading events: " + @string));
+				Debug.Log("Reading events: " + @string);
 			}
 			if (!string.IsNullOrEmpty(@string))
 			{
@@ -543,14 +543,14 @@ public class SessionTracker
 			}
 			else if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				Debug.Log((object)"No sessions data stored yet");
+				Debug.Log("No sessions data stored yet");
 			}
 		}
 		catch (Exception ex)
 		{
 			if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				Debug.Log((object)("READ SESSIONS FROM PREFS EXCEPTION " + ex.Message));
+				Debug.Log("READ SESSIONS FROM PREFS EXCEPTION " + ex.Message);
 			}
 		}
 	}
