@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public class SessionTracker
 {
-	private readonly Dictionary<string, GameServerOfflineEventsPack> _dict = new Dictionary<string, GameServerOfflineEventsPack>();
+	private readonly Dictionary<string, GameServerOfflineEventsPack> _sessionPacks = new Dictionary<string, GameServerOfflineEventsPack>();
 
 	private long _pauseTime;
 
@@ -46,16 +46,16 @@ public class SessionTracker
 	{
 		// Missing old id is a no-op. If the new id already exists, the old events are appended
 		// after its existing ones.
-		if (!_dict.ContainsKey(oldSessionId))
+		if (!_sessionPacks.ContainsKey(oldSessionId))
 		{
 			return;
 		}
-		if (!_dict.ContainsKey(newSessionId))
+		if (!_sessionPacks.ContainsKey(newSessionId))
 		{
-			_dict.Add(newSessionId, new GameServerOfflineEventsPack(newSessionId));
+			_sessionPacks.Add(newSessionId, new GameServerOfflineEventsPack(newSessionId));
 		}
-		_dict[newSessionId].List.AddRange(_dict[oldSessionId].List);
-		_dict.Remove(oldSessionId);
+		_sessionPacks[newSessionId].List.AddRange(_sessionPacks[oldSessionId].List);
+		_sessionPacks.Remove(oldSessionId);
 	}
 
 	public void TrackOfflineEvents()
@@ -68,7 +68,7 @@ public class SessionTracker
 			UpdateSessionId("UNAUTH", currentSessionId);
 			// Every pack is sent, not only the current one, so sessions restored from disk are
 			// flushed here as well.
-			foreach (GameServerOfflineEventsPack value in _dict.Values)
+			foreach (GameServerOfflineEventsPack value in _sessionPacks.Values)
 			{
 				value.SendAll();
 			}
@@ -92,15 +92,15 @@ public class SessionTracker
 		if (_pauseTime > 0 && DateTimeUtils.GetCurrentTimeInMs() > _pauseTime + 600000)
 		{
 			string currentSessionId = GameServer.Instance.GetCurrentSessionId();
-			bool flag = GameServer.Instance.IsOnline();
+			bool isOnline = GameServer.Instance.IsOnline();
 			// The disconnect is backdated to the pause start, and the Connect that follows uses
 			// the current time, so the gap covers the whole pause.
-			AddEvent(currentSessionId, GameServerOfflineEventType.Disconnect, flag, _pauseTime, new Dictionary<string, object> { 
+			AddEvent(currentSessionId, GameServerOfflineEventType.Disconnect, isOnline, _pauseTime, new Dictionary<string, object> { 
 			{
 				"linked_player_id",
 				GameServer.Instance.GetActualId
 			} });
-			AddEvent(currentSessionId, GameServerOfflineEventType.Connect, flag);
+			AddEvent(currentSessionId, GameServerOfflineEventType.Connect, isOnline);
 		}
 	}
 
@@ -185,49 +185,49 @@ public class SessionTracker
 		ProgressData progressData = StorageController.Instance.data.progressData;
 		AdditionalMatch3Data match3Data = progressData.GetMatch3Data("Materials", Match3Type.Additional);
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		string text = "Regular level";
-		int num = 1;
+		string categoryType = "Regular level";
+		int categoryId = 1;
 		switch (LevelLoadController.Match3Type)
 		{
 		case Match3Type.Additional:
-			text = "Animal levels";
-			num = 8;
+			categoryType = "Animal levels";
+			categoryId = 8;
 			break;
 		case Match3Type.Business:
-			text = "Food cart upgrade level_" + LevelLoadController.LevelKey;
-			num = 21;
+			categoryType = "Food cart upgrade level_" + LevelLoadController.LevelKey;
+			categoryId = 21;
 			break;
 		case Match3Type.Training:
 			// Training keys not listed keep the Regular level defaults with category 1.
 			switch (LevelLoadController.LevelKey)
 			{
 			case "TigerMaleJump":
-				text = "Tiger traning_" + LevelLoadController.LevelKey;
-				num = 15;
+				categoryType = "Tiger traning_" + LevelLoadController.LevelKey;
+				categoryId = 15;
 				break;
 			case "PantherMaleSalto":
 			case "PantherMaleJump":
-				text = "panther traning_" + LevelLoadController.LevelKey;
-				num = 17;
+				categoryType = "panther traning_" + LevelLoadController.LevelKey;
+				categoryId = 17;
 				break;
 			case "LionMaleJumpFail":
 			case "LionMaleJump":
-				text = "Lion traning_" + LevelLoadController.LevelKey;
-				num = 16;
+				categoryType = "Lion traning_" + LevelLoadController.LevelKey;
+				categoryId = 16;
 				break;
 			}
 			break;
 		case Match3Type.Default:
-			text = "Regular level";
-			num = 1;
+			categoryType = "Regular level";
+			categoryId = 1;
 			break;
 		}
-		dictionary.Add("category_id", num.ToString());
-		dictionary.Add("category_type", text);
+		dictionary.Add("category_id", categoryId.ToString());
+		dictionary.Add("category_type", categoryType);
 		dictionary.Add("is_time_depended", 0);
 		// keyid is the category name without spaces plus the level, e.g. "Animal levels" and level
 		// 12 give "Animallevels_12".
-		dictionary.Add("keyid", text.Replace(" ", string.Empty) + "_" + levelNum);
+		dictionary.Add("keyid", categoryType.Replace(" ", string.Empty) + "_" + levelNum);
 		dictionary.Add("keyname", levelNum);
 		dictionary.Add("progress_type", progressType);
 		dictionary.Add("secondary_level", match3Data.level);
@@ -238,21 +238,21 @@ public class SessionTracker
 		// Task attributes start at index 2 since slot 1 holds moves; a level with more than 3
 		// tasks would reach index 5, and the Enclosures entry below would then throw on the
 		// duplicate key.
-		int num2 = 0;
+		int taskIndex = 0;
 		using (Dictionary<string, KeyValuePair<int, int>>.Enumerator enumerator = levelTasks.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				KeyValuePair<string, KeyValuePair<int, int>> task = enumerator.Current;
 				string nameByID = TaskDatabase.GetNameByID(task.Value.Key);
-				dictionary.Add("attribute_name" + (num2 + 2), nameByID);
-				dictionary.Add("attribute_value" + (num2 + 2), null);
+				dictionary.Add("attribute_name" + (taskIndex + 2), nameByID);
+				dictionary.Add("attribute_value" + (taskIndex + 2), null);
 				TaskDataBase taskSettings = ResourceManager.GetTaskSettings();
 				// Progress type 3 reports each task's target amount, type 4 the collected amount
 				// from data; any other type leaves the value null.
 				if (progressType == 3)
 				{
-					dictionary["attribute_value" + (num2 + 2)] = task.Value.Value;
+					dictionary["attribute_value" + (taskIndex + 2)] = task.Value.Value;
 				}
 				if (progressType == 4)
 				{
@@ -261,14 +261,14 @@ public class SessionTracker
 					CollectingTask collectingTask = data.goals.Find((CollectingTask x) => x.TargetId == task.Value.Key);
 					if (collectingTask != null)
 					{
-						dictionary["attribute_value" + (num2 + 2)] = collectingTask.Collected;
+						dictionary["attribute_value" + (taskIndex + 2)] = collectingTask.Collected;
 					}
 					else
 					{
-						dictionary["attribute_value" + (num2 + 2)] = 0;
+						dictionary["attribute_value" + (taskIndex + 2)] = 0;
 					}
 				}
-				num2++;
+				taskIndex++;
 			}
 		}
 		if (MonoSingleton<GameController>.HasInstance && MonoSingleton<GameController>.Instance.Journal != null)
@@ -324,24 +324,24 @@ public class SessionTracker
 			dictionary.Add("resource_amount_13", data.coinsSpent);
 			// State 3 is exit, 1 is a win, 2 a failure; exit takes precedence over the failed
 			// flag.
-			int value3 = 2;
+			int state = 2;
 			if (data.exit)
 			{
-				value3 = 3;
+				state = 3;
 			}
 			else if (!data.failed)
 			{
-				value3 = 1;
+				state = 1;
 			}
-			dictionary.Add("state", value3);
+			dictionary.Add("state", state);
 			if (data.goals != null && data.goals.Count > 0)
 			{
-				float num3 = 0f;
+				float completedGoals = 0f;
 				foreach (CollectingTask goal in data.goals)
 				{
 					if (goal.Complete)
 					{
-						num3 += 1f;
+						completedGoals += 1f;
 					}
 				}
 				// finishRate is a 0..1 fraction, so 0.5 is sent as "50%".
@@ -354,8 +354,8 @@ public class SessionTracker
 	public void AddEvent(GameServerOfflineEventType type, Dictionary<string, object> rest = null)
 	{
 		string currentSessionId = GameServer.Instance.GetCurrentSessionId();
-		bool eventType = GameServer.Instance.IsOnline();
-		AddEvent(currentSessionId, type, eventType, 0L, rest);
+		bool isOnline = GameServer.Instance.IsOnline();
+		AddEvent(currentSessionId, type, isOnline, 0L, rest);
 	}
 
 	public void SaveSession()
@@ -402,10 +402,10 @@ public class SessionTracker
 
 	public void AddIAPEvent(GameServerOfflineEventType type, IAPProduct iapProduct, MetaData metaData, int txnStatus = 0)
 	{
-		IapController instance = MonoSingleton<IapController>.Instance;
+		IapController iapController = MonoSingleton<IapController>.Instance;
 		// The previous product is looked up only for offers with a PreviousKey; it is the base
 		// used for the bonus and the original price.
-		IAPProduct iAPProduct = ((!iapProduct.IsOfferProduct || string.IsNullOrEmpty(iapProduct.PreviousKey)) ? null : instance.ProductsStorage.GetItemByProductKey(iapProduct.PreviousKey));
+		IAPProduct previousProduct = ((!iapProduct.IsOfferProduct || string.IsNullOrEmpty(iapProduct.PreviousKey)) ? null : iapController.ProductsStorage.GetItemByProductKey(iapProduct.PreviousKey));
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
 		dictionary.Add("deposit_amount", Convert.ToSingle(metaData.localizedPrice));
 		dictionary.Add("deposit_currency", metaData.currencyCode);
@@ -418,18 +418,18 @@ public class SessionTracker
 		dictionary.Add("offer_id", iapProduct.Key);
 		int totalCoinsValue = iapProduct.GetTotalCoinsValue();
 		dictionary.Add("receive_amount_1", totalCoinsValue);
-		if (iapProduct.IsOfferProduct && iAPProduct != null)
+		if (iapProduct.IsOfferProduct && previousProduct != null)
 		{
 			// Bonus is the offer's coins minus the base product's, e.g. 1200 - 1000 gives 200.
-			int value = totalCoinsValue - iAPProduct.GetTotalCoinsValue();
+			int value = totalCoinsValue - previousProduct.GetTotalCoinsValue();
 			dictionary.Add("bonus_amount_1", value);
 		}
 		if (type == GameServerOfflineEventType.SendTransaction)
 		{
 			dictionary.Add("transaction_source_id", 0);
-			if (iapProduct.IsOfferProduct && iAPProduct != null)
+			if (iapProduct.IsOfferProduct && previousProduct != null)
 			{
-				dictionary.Add("original_offer_amount", Convert.ToSingle(iAPProduct.GetPrice()));
+				dictionary.Add("original_offer_amount", Convert.ToSingle(previousProduct.GetPrice()));
 				ISpecialOfferProduct specialOfferProduct = Enumerable.FirstOrDefault(MonoSingleton<GameController>.Instance.SpecialOffers.GetSpecialOffersProducts(), (ISpecialOfferProduct x) => x.GetProductKey() == iapProduct.Key);
 				if (specialOfferProduct != null && specialOfferProduct is AdvancedStoreSpecialOffer)
 				{
@@ -439,7 +439,7 @@ public class SessionTracker
 				dictionary.Add("attribute_name8", "price_usd");
 				dictionary.Add("attribute_value8", iapProduct.PriceUSD);
 			}
-			dictionary.Add("payment_method_id", instance.PaymentSystem.GetPaymentMethodId());
+			dictionary.Add("payment_method_id", iapController.PaymentSystem.GetPaymentMethodId());
 		}
 		if (StorageController.Instance.data.abData.level != 0)
 		{
@@ -464,11 +464,11 @@ public class SessionTracker
 		// Events raised before storage and progress are loaded are silently dropped, not queued.
 		if (IsProgressLoaded())
 		{
-			if (!_dict.ContainsKey(sessionId))
+			if (!_sessionPacks.ContainsKey(sessionId))
 			{
-				_dict.Add(sessionId, new GameServerOfflineEventsPack(sessionId));
+				_sessionPacks.Add(sessionId, new GameServerOfflineEventsPack(sessionId));
 			}
-			_dict[sessionId].AddEvent(type, isOnlineEvent, customTime, rest);
+			_sessionPacks[sessionId].AddEvent(type, isOnlineEvent, customTime, rest);
 		}
 	}
 
@@ -476,7 +476,7 @@ public class SessionTracker
 	{
 		// Empty packs are not persisted, so sessions that never recorded an event do not reappear
 		// after a restart.
-		IEnumerable<GameServerOfflineEventsPack> packs = from x in _dict.Values
+		IEnumerable<GameServerOfflineEventsPack> packs = from x in _sessionPacks.Values
 			where !x.IsEmpty
 			select x;
 		// The saved snapshot carries a Disconnect event stamped 300000 ms (5 minutes) after the
@@ -507,13 +507,13 @@ public class SessionTracker
 		string breakSid = sessionDTO.BreakSid;
 		if (!string.IsNullOrEmpty(breakSid))
 		{
-			if (!_dict.ContainsKey(breakSid))
+			if (!_sessionPacks.ContainsKey(breakSid))
 			{
-				_dict.Add(breakSid, new GameServerOfflineEventsPack(breakSid));
+				_sessionPacks.Add(breakSid, new GameServerOfflineEventsPack(breakSid));
 			}
 			// The break event is appended after any stored events of that session, so a restart
 			// always logs one disconnect for the session that was active at save time.
-			_dict[breakSid].List.Add(sessionDTO.BreakEvent);
+			_sessionPacks[breakSid].List.Add(sessionDTO.BreakEvent);
 		}
 	}
 
@@ -521,23 +521,23 @@ public class SessionTracker
 	{
 		try
 		{
-			string @string = PlayerPrefs.GetString("SESSIONS_HISTORY");
+			string savedSessions = PlayerPrefs.GetString("SESSIONS_HISTORY");
 			if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				Debug.Log("Reading events: " + @string);
+				Debug.Log("Reading events: " + savedSessions);
 			}
-			if (!string.IsNullOrEmpty(@string))
+			if (!string.IsNullOrEmpty(savedSessions))
 			{
 				// The key is deleted before deserializing, so a payload that throws is dropped
 				// rather than retried on every start; events already loaded stay only in memory
 				// until the next save.
 				PlayerPrefs.DeleteKey("SESSIONS_HISTORY");
-				SessionsDTO sessionsDTO = SerializationUtils.Deserialize<SessionsDTO>(@string);
+				SessionsDTO sessionsDTO = SerializationUtils.Deserialize<SessionsDTO>(savedSessions);
 				sessionsDTO.Packs.ForEach(delegate(GameServerOfflineEventsPack x)
 				{
 					// Dictionary.Add throws on a duplicate session id, and the catch below then
 					// abandons the remaining packs and the pending disconnect event.
-					_dict.Add(x.SessionId, x);
+					_sessionPacks.Add(x.SessionId, x);
 				});
 				AddPreviousDisconnectEvent(sessionsDTO);
 			}
