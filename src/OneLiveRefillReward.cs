@@ -26,7 +26,6 @@ public class OneLiveRefillReward : BaseReward
 
 	public override KeyValuePair<int, int> GetProductBalance()
 	{
-		int num = MonoSingleton<GameController>.Instance.GetHearts();
-		return new KeyValuePair<int, int>(2, num);
+		return new KeyValuePair<int, int>(2, MonoSingleton<GameController>.Instance.GetHearts());
 	}
 }
