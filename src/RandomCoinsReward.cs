@@ -17,8 +17,8 @@ public class RandomCoinsReward : BaseReward
 	{
 		// Random.Range with ints excludes the upper bound, hence +1: min 5, max 10 gives 5 to 10
 		// inclusive.
-		int num = UnityEngine.Random.Range(this._minCoins, this._maxCoins + 1);
-		MonoSingleton<GameController>.Instance.AddRewardCoins(num);
+		int coins = UnityEngine.Random.Range(this._minCoins, this._maxCoins + 1);
+		MonoSingleton<GameController>.Instance.AddRewardCoins(coins);
 	}
 
 	public override bool ReadAdditionalParamsFromXml(XmlReader subtree)

@@ -87,9 +87,9 @@ public class RewardPart : InGameEvents.EventPart
 	/// </summary>
 	public void ApplyRewardByLevel(int level)
 	{
-		for (int num = rewards.Count - 1; num >= 0; num--)
+		for (int i = rewards.Count - 1; i >= 0; i--)
 		{
-			RewardEventData rewardEventData = rewards[num];
+			RewardEventData rewardEventData = rewards[i];
 			if (!rewardEventData.Received && level >= rewardEventData.level)
 			{
 				rewardEventData.pack.Use();

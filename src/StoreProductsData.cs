@@ -16,10 +16,10 @@ public class StoreProductsData : ScriptableObject
 		{
 			foreach (RewardData rewardData in iapproductData.rewards)
 			{
-				int num;
-				if (int.TryParse(rewardData.type, out num))
+				int typeId;
+				if (int.TryParse(rewardData.type, out typeId))
 				{
-					rewardData.type = ((RewardType)num).ToString();
+					rewardData.type = ((RewardType)typeId).ToString();
 				}
 			}
 		}
