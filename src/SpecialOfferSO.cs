@@ -116,46 +116,46 @@ public class SpecialOfferSO : ScriptableObject
 
 	public UIBaseSpecialOfferPopup GetSpecialOfferPopup(ISpecialOffer specialOffer)
 	{
-		UIBaseSpecialOfferPopup component = AssetBundlesLoader.Instance.GetBundleAssetByName<GameObject>("uibundle", popupName, true).GetComponent<UIBaseSpecialOfferPopup>();
+		UIBaseSpecialOfferPopup popupPrefab = AssetBundlesLoader.Instance.GetBundleAssetByName<GameObject>("uibundle", popupName, true).GetComponent<UIBaseSpecialOfferPopup>();
 		// The prefab asset's nameId is temporarily suffixed with the offer Id so each offer gets
 		// its own window name; it is restored below because the asset is shared by every offer
 		// using this popup.
-		string text = component.nameId + specialOffer.Id;
-		string nameId = component.nameId;
-		component.nameId = text;
+		string offerNameId = popupPrefab.nameId + specialOffer.Id;
+		string nameId = popupPrefab.nameId;
+		popupPrefab.nameId = offerNameId;
 		UIBaseSpecialOfferPopup result;
 		// An existing window for this offer is reused without calling Init again.
-		if (!UIMainController.Instance.HasWindow(text))
+		if (!UIMainController.Instance.HasWindow(offerNameId))
 		{
 			// Any bank location flag makes the popup a shop pack instead of a popup over the game
 			// screen.
 			if ((specialOffer.LocationFlags & SpecialOfferLocation.AnyBank) != 0)
 			{
 				UIBankPopup window = UIMainController.Instance.GetWindow<UIBankPopup>("BankPopup");
-				result = UnityEngine.Object.Instantiate(component.gameObject).GetComponent<UIBaseSpecialOfferPopup>();
-				result.nameId = text;
+				result = UnityEngine.Object.Instantiate(popupPrefab.gameObject).GetComponent<UIBaseSpecialOfferPopup>();
+				result.nameId = offerNameId;
 				UIMainController.Instance.AddWindow(result);
 				window.AddPack(result);
 				result.Init(specialOffer, this);
 			}
 			else
 			{
-				UIGameWindow window2 = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+				UIGameWindow gameWindow = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
 				// AddChildPopup receives the prefab itself carrying the suffixed nameId, so the
 				// window it registers is found by that name on the next line; restoring the name
 				// before this call would break the lookup.
-				window2.AddChildPopup(component);
-				result = UIMainController.Instance.GetWindow<UIBaseSpecialOfferPopup>(text);
+				gameWindow.AddChildPopup(popupPrefab);
+				result = UIMainController.Instance.GetWindow<UIBaseSpecialOfferPopup>(offerNameId);
 				result.Init(specialOffer, this);
 			}
 		}
 		else
 		{
-			result = UIMainController.Instance.GetWindow<UIBaseSpecialOfferPopup>(text);
+			result = UIMainController.Instance.GetWindow<UIBaseSpecialOfferPopup>(offerNameId);
 		}
 		// Must run on every path, otherwise the shared prefab keeps this offer's suffix and the
 		// next offer would get a doubled name.
-		component.nameId = nameId;
+		popupPrefab.nameId = nameId;
 		return result;
 	}
 }
