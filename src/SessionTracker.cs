@@ -117,7 +117,7 @@ public class SessionTracker
 		{
 			{
 				"category_id",
-				2.ToString()
+				AnalyticsConstants.GS_CATEGORY_TYPE_ID_QUEST.ToString()
 			},
 			{ "category_type", "Quest" },
 			{ "is_time_depended", 0 },
@@ -178,7 +178,7 @@ public class SessionTracker
 	public void AddLevelProgressEvent(GameServerOfflineEventType eventType, int progressType, int levelNum, TrackLevelData data = null)
 	{
 		// Match3Type 0 is Default; other level types produce no progress event.
-		if (LevelLoadController.Match3Type != Match3Type.Additional && LevelLoadController.Match3Type != Match3Type.Training && LevelLoadController.Match3Type != Match3Type.Business && LevelLoadController.Match3Type != 0)
+		if (LevelLoadController.Match3Type != Match3Type.Additional && LevelLoadController.Match3Type != Match3Type.Training && LevelLoadController.Match3Type != Match3Type.Business && LevelLoadController.Match3Type != Match3Type.Default)
 		{
 			return;
 		}
@@ -186,16 +186,16 @@ public class SessionTracker
 		AdditionalMatch3Data match3Data = progressData.GetMatch3Data("Materials", Match3Type.Additional);
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
 		string categoryType = "Regular level";
-		int categoryId = 1;
+		int categoryId = AnalyticsConstants.GS_CATEGORY_TYPE_ID_REGULAR_LEVEL;
 		switch (LevelLoadController.Match3Type)
 		{
 		case Match3Type.Additional:
 			categoryType = "Animal levels";
-			categoryId = 8;
+			categoryId = AnalyticsConstants.GS_CATEGORY_TYPE_ID_ANIMALS_LEVEL;
 			break;
 		case Match3Type.Business:
 			categoryType = "Food cart upgrade level_" + LevelLoadController.LevelKey;
-			categoryId = 21;
+			categoryId = AnalyticsConstants.GS_CATEGORY_TYPE_ID_FOOD_CART_LEVEL;
 			break;
 		case Match3Type.Training:
 			// Training keys not listed keep the Regular level defaults with category 1.
@@ -203,23 +203,23 @@ public class SessionTracker
 			{
 			case "TigerMaleJump":
 				categoryType = "Tiger traning_" + LevelLoadController.LevelKey;
-				categoryId = 15;
+				categoryId = AnalyticsConstants.GS_CATEGORY_TYPE_ID_TIGER_LEVEL;
 				break;
 			case "PantherMaleSalto":
 			case "PantherMaleJump":
 				categoryType = "panther traning_" + LevelLoadController.LevelKey;
-				categoryId = 17;
+				categoryId = AnalyticsConstants.GS_CATEGORY_TYPE_ID_PANTHER_LEVEL;
 				break;
 			case "LionMaleJumpFail":
 			case "LionMaleJump":
 				categoryType = "Lion traning_" + LevelLoadController.LevelKey;
-				categoryId = 16;
+				categoryId = AnalyticsConstants.GS_CATEGORY_TYPE_ID_LION_LEVEL;
 				break;
 			}
 			break;
 		case Match3Type.Default:
 			categoryType = "Regular level";
-			categoryId = 1;
+			categoryId = AnalyticsConstants.GS_CATEGORY_TYPE_ID_REGULAR_LEVEL;
 			break;
 		}
 		dictionary.Add("category_id", categoryId.ToString());
@@ -250,11 +250,11 @@ public class SessionTracker
 				TaskDataBase taskSettings = ResourceManager.GetTaskSettings();
 				// Progress type 3 reports each task's target amount, type 4 the collected amount
 				// from data; any other type leaves the value null.
-				if (progressType == 3)
+				if (progressType == AnalyticsConstants.GS_PROGRESS_TYPE_START)
 				{
 					dictionary["attribute_value" + (taskIndex + 2)] = task.Value.Value;
 				}
-				if (progressType == 4)
+				if (progressType == AnalyticsConstants.GS_PROGRESS_TYPE_FINISH)
 				{
 					// Type 4 dereferences data.goals without the null check used further down, so
 					// callers must pass data for finish events.
@@ -286,7 +286,7 @@ public class SessionTracker
 			dictionary.Add("attribute_name10", StorageController.Instance.data.abData.groupId ?? string.Empty);
 			dictionary.Add("attribute_value10", StorageController.Instance.data.abData.variant);
 		}
-		if (progressType == 3)
+		if (progressType == AnalyticsConstants.GS_PROGRESS_TYPE_START)
 		{
 			// On start the previous instance id is cleared so this attempt gets a fresh id that
 			// the matching finish or claim event reuses.
@@ -299,7 +299,7 @@ public class SessionTracker
 			dictionary.Add("attribute_name9", "level_instance_id");
 			dictionary.Add("attribute_value9", internalId);
 		}
-		if ((progressType == 4 || progressType == 5) && data != null)
+		if ((progressType == AnalyticsConstants.GS_PROGRESS_TYPE_FINISH || progressType == AnalyticsConstants.GS_PROGRESS_TYPE_CLAIM) && data != null)
 		{
 			// Reported moves for a finish or claim are moves spent including extra bought moves,
 			// replacing the level's move budget set above.
@@ -309,29 +309,29 @@ public class SessionTracker
 			dictionary.Add("attribute_value9", internalId2);
 			if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				Debug.Log(((progressType != 4) ? "CLAIM: " : "FINISH: ") + internalId2);
+				Debug.Log(((progressType != AnalyticsConstants.GS_PROGRESS_TYPE_FINISH) ? "CLAIM: " : "FINISH: ") + internalId2);
 			}
-			dictionary.Add("resource11_id", 11.ToString());
+			dictionary.Add("resource11_id", AnalyticsConstants.GS_PRODUCT_BOOSTER_HAMMER_ID.ToString());
 			int value = 0;
 			if (data.boostersUsage != null)
 			{
 				data.boostersUsage.TryGetValue(BoosterType.Hammer, out value);
 			}
 			dictionary.Add("resource_amount_11", value);
-			dictionary.Add("resource12_id", 5.ToString());
+			dictionary.Add("resource12_id", AnalyticsConstants.GS_PRODUCT_MOVES_ID.ToString());
 			dictionary.Add("resource_amount_12", data.stepPurchases);
 			dictionary.Add("resource13_id", "1");
 			dictionary.Add("resource_amount_13", data.coinsSpent);
 			// State 3 is exit, 1 is a win, 2 a failure; exit takes precedence over the failed
 			// flag.
-			int state = 2;
+			int state = AnalyticsConstants.GS_PROGRESS_STATUS_FAILURE;
 			if (data.exit)
 			{
-				state = 3;
+				state = AnalyticsConstants.GS_PROGRESS_STATUS_ABORT;
 			}
 			else if (!data.failed)
 			{
-				state = 1;
+				state = AnalyticsConstants.GS_PROGRESS_STATUS_SUCCESS;
 			}
 			dictionary.Add("state", state);
 			if (data.goals != null && data.goals.Count > 0)
@@ -372,7 +372,7 @@ public class SessionTracker
 		{
 			dictionary.Add("movement_source_id", movement_source_id);
 		}
-		else if (sourceTypeId == 2 || sourceTypeId == 1 || sourceTypeId == 16 || sourceTypeId == 17)
+		else if (sourceTypeId == AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_ANIMAL_LEVEL || sourceTypeId == AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_MAIN_LEVEL || sourceTypeId == AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_TRAINING_LEVEL || sourceTypeId == AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_BUSSINES_LEVEL)
 		{
 			dictionary.Add("movement_source_id", LevelLoadController.CurrentLevel);
 		}
@@ -389,7 +389,7 @@ public class SessionTracker
 		if (priceCoins > 0)
 		{
 			dictionary.Add("payment_amount_1", priceCoins);
-			dictionary.Add("payment_product_id_1", 1.ToString());
+			dictionary.Add("payment_product_id_1", AnalyticsConstants.GS_PRODUCT_GOLD_ID.ToString());
 			dictionary.Add("payment_product_name_1", "Gold");
 		}
 		if (StorageController.Instance.data.abData.level != 0)
