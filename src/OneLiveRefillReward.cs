@@ -21,11 +21,11 @@ public class OneLiveRefillReward : BaseReward
 
 	public override KeyValuePair<int, string> GetProduct()
 	{
-		return new KeyValuePair<int, string>(2, "Lives");
+		return new KeyValuePair<int, string>(AnalyticsConstants.GS_PRODUCT_LIVES_ID, "Lives");
 	}
 
 	public override KeyValuePair<int, int> GetProductBalance()
 	{
-		return new KeyValuePair<int, int>(2, MonoSingleton<GameController>.Instance.GetHearts());
+		return new KeyValuePair<int, int>(AnalyticsConstants.GS_PRODUCT_LIVES_ID, MonoSingleton<GameController>.Instance.GetHearts());
 	}
 }

@@ -31,13 +31,13 @@ public class RandomCoinsReward : BaseReward
 
 	public override KeyValuePair<int, string> GetProduct()
 	{
-		return new KeyValuePair<int, string>(1, "Coins");
+		return new KeyValuePair<int, string>(AnalyticsConstants.GS_PRODUCT_GOLD_ID, "Coins");
 	}
 
 	public override KeyValuePair<int, int> GetProductBalance()
 	{
 		int currency = MonoSingleton<GameController>.Instance.GetCurrency(SoftCurrencyType.Coins);
-		return new KeyValuePair<int, int>(1, currency);
+		return new KeyValuePair<int, int>(AnalyticsConstants.GS_PRODUCT_GOLD_ID, currency);
 	}
 
 	private int _minCoins;
