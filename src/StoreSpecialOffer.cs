@@ -52,8 +52,7 @@ public class StoreSpecialOffer : SpecialOffer, ISpecialOfferProduct, IPaymentHan
 
     public override float GetLocalizedNewPriceValue()
     {
-        var iapPrice = GetIAPProduct();
-        return iapPrice.GetPrice();
+        return GetIAPProduct().GetPrice();
     }
 
     public override void Use()
