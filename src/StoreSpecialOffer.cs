@@ -36,18 +36,18 @@ public class StoreSpecialOffer : SpecialOffer, ISpecialOfferProduct, IPaymentHan
 
     public override string GetLocalizedOldPriceText()
     {
-        var iapPrice = GetPreviousIAPProduct();
-        var iapCount = iapPrice.GetPrice();
-        var iapCurrency = iapPrice.GetCurrency();
-        return string.Format("{0} {1}", iapCount, iapCurrency);
+        var iapProduct = GetPreviousIAPProduct();
+        var iapPrice = iapProduct.GetPrice();
+        var iapCurrency = iapProduct.GetCurrency();
+        return string.Format("{0} {1}", iapPrice, iapCurrency);
     }
     
     public override string GetLocalizedNewPriceText()
     {
-        var iapPrice = GetIAPProduct();
-        var iapCount = iapPrice.GetPrice();
-        var iapCurrency = iapPrice.GetCurrency();
-        return string.Format("{0} {1}", iapCount, iapCurrency);
+        var iapProduct = GetIAPProduct();
+        var iapPrice = iapProduct.GetPrice();
+        var iapCurrency = iapProduct.GetCurrency();
+        return string.Format("{0} {1}", iapPrice, iapCurrency);
     }
 
     public override float GetLocalizedNewPriceValue()
