@@ -432,11 +432,11 @@ public class MovementController : MonoBehaviour
 
 		if (direction != ZERO)
 		{
-			// Lerp clamps fId to 1. Beyond 0.5 units the character faces the node; at 0.25 it
+			// Lerp clamps lerpFactor to 1. Beyond 0.5 units the character faces the node; at 0.25 it
 			// faces halfway toward the next one.
-			float fId = direction.magnitude * 2f;
+			float lerpFactor = direction.magnitude * 2f;
 			if (!oldRotation)
-				direction = Vector3.Lerp(nextNodePosition, nodePosition, fId) - position;
+				direction = Vector3.Lerp(nextNodePosition, nodePosition, lerpFactor) - position;
 
 			Quaternion rot = Quaternion.LookRotation(direction);
 
