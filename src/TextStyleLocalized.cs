@@ -16,7 +16,7 @@ public class TextStyleLocalized : TextStyleBase
     /// Built once on first use and never serialized; later list edits are not picked up, and
     /// duplicate language codes throw on Add.
     /// </summary>
-    [System.NonSerialized] private Dictionary<LanguageCode, LanguageTextStyles> _dict;
+    [System.NonSerialized] private Dictionary<LanguageCode, LanguageTextStyles> _stylesByLanguage;
 
     public override void ApplyStyle(TMP_Text textElement)
     {
@@ -33,23 +33,23 @@ public class TextStyleLocalized : TextStyleBase
 
     private TextStyleBase[] GetTextStylesByLanguageCode(LanguageCode languageCode)
     {
-        if (_dict == null)
+        if (_stylesByLanguage == null)
         {
-            _dict = new Dictionary<LanguageCode, LanguageTextStyles>();
+            _stylesByLanguage = new Dictionary<LanguageCode, LanguageTextStyles>();
 
             for (int i = 0; i < languageTextStyles.Count; i++)
             {
-                LanguageTextStyles lfa = languageTextStyles[i];
-                _dict.Add(lfa.languageCode, lfa);
+                LanguageTextStyles languageStyles = languageTextStyles[i];
+                _stylesByLanguage.Add(languageStyles.languageCode, languageStyles);
             }
         }
 
-        if (!_dict.ContainsKey(languageCode))
+        if (!_stylesByLanguage.ContainsKey(languageCode))
         {
             return defaultTextStyles;
         }
 
-        return _dict[languageCode].textStyles;
+        return _stylesByLanguage[languageCode].textStyles;
     }
 
     [System.Serializable]
