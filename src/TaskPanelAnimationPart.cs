@@ -149,7 +149,7 @@ public class TaskPanelAnimationPart : EventPart
     protected bool IsReady()
     {
         // The condition is optional. When none is assigned, the part is always ready.
-        if ((bool)condition)
+        if (condition)
         {
             condition.Update();
             return condition.GetState();

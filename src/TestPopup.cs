@@ -545,7 +545,7 @@ public class TestPopup : UIPopupWindow
 	private string GetABTestGroup()
 	{
 		ABTestController controller = ResourceManager.GetABTestController();
-		if ((bool) controller)
+		if (controller)
 		{
 			int randID = controller.GetVariant("ShopItemsSorting");
 			// Any positive variant counts as group B; zero, negative or no controller gives A.
