@@ -63,7 +63,7 @@ public class UIBattlePassPopup : UISpecialEventPopup
             }
             // With maxProgress at 0 this divides to infinity or NaN, because float division does
             // not throw.
-            OnSetProgressNormalized.Invoke((float)(newProgress) / (float)m_BattlePassPart.maxProgress);
+            OnSetProgressNormalized.Invoke((float)(newProgress) / m_BattlePassPart.maxProgress);
             UpdateRewards();
             if (lastShownGoal != m_BattlePassPart.LastShownGoal)
             {

@@ -112,7 +112,7 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 		int num = firstTeamScore + secondTeamScore;
 		// Left team share of the total, e.g. 30 vs 10 gives 0.75, i.e. 750; with both at zero it
 		// stays at 0.5.
-		float num2 = ((num != 0) ? ((float)firstTeamScore / (float)num) : 0.5f);
+		float num2 = ((num != 0) ? ((float)firstTeamScore / num) : 0.5f);
 		_progressBar.SetData(PROGRESS_MULTIPLIER, Mathf.RoundToInt(num2 * 1000f), Mathf.RoundToInt(_previousProgress * 1000f), true, false);
 		_previousProgress = num2;
 	}

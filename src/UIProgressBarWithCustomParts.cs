@@ -109,13 +109,13 @@ public class UIProgressBarWithCustomParts : UIProgressBar
             // Both anchors share one point so the marker sits exactly at the value ratio; for
             // example value 3 of max 12 places it at 0.25. m_MaxValue 0 yields a non-finite
             // anchor.
-            newGo.anchorMin = new Vector2(newGo.anchorMin.x, (float)value / (float)m_MaxValue);
-            newGo.anchorMax = new Vector2(newGo.anchorMax.x, (float)value / (float)m_MaxValue);
+            newGo.anchorMin = new Vector2(newGo.anchorMin.x, (float)value / m_MaxValue);
+            newGo.anchorMax = new Vector2(newGo.anchorMax.x, (float)value / m_MaxValue);
         }
         else
         {
-            newGo.anchorMin = new Vector2((float)value / (float)m_MaxValue, newGo.anchorMin.y);
-            newGo.anchorMax = new Vector2((float)value / (float)m_MaxValue, newGo.anchorMax.y);
+            newGo.anchorMin = new Vector2((float)value / m_MaxValue, newGo.anchorMin.y);
+            newGo.anchorMax = new Vector2((float)value / m_MaxValue, newGo.anchorMax.y);
         }
         // Resets the offset so the anchors alone decide the position.
         newGo.anchoredPosition = Vector2.zero;

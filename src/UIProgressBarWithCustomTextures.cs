@@ -65,7 +65,7 @@ public class UIProgressBarWithCustomTextures : UIProgressBarWithCustomParts
         {
             SpritePart spritePart = new SpritePart
             {
-                fillAmount = (float)value / (float)m_MaxValue,
+                fillAmount = (float)value / m_MaxValue,
                 sprite = _initialSprites[index]
             };
 

@@ -31,7 +31,7 @@ public class UIProgressBarWithGradient : UIProgressBarWithCustomParts
         if (index < colorKeys.Length - 1)
         {
             GradientColorKey key = new GradientColorKey();
-            key.time = (float)value / (float)m_MaxValue;
+            key.time = (float)value / m_MaxValue;
             key.color = colorKeys[index + 1].color;
 
             // Prevents the same key being added twice when a part is created again.

@@ -82,7 +82,7 @@ public class UIProgressLine : UIProgress
         {
             // The gradient split point; for example needValue 3 with maxValue 8 gives 0.5.
             // maxValue 2 divides by zero.
-            float maxValueOnBar = (float)needValue / (float)(maxValue - 2);
+            float maxValueOnBar = (float)needValue / (maxValue - 2);
             var gradientColorKey1 = new GradientColorKey(keyColor, 0);
             var gradientColorKey2 = new GradientColorKey(keyColor, maxValueOnBar);
             var gradientColorKey3 = new GradientColorKey(key2Color, 1);

@@ -30,7 +30,7 @@ public class UIScrollRectShop : UIScrollRect
 		SetCurrentImmediately(0);
 
 		// Rounds up so a partial page still gets a page; 7 items with pageSize 3 gives 3 pages.
-		int pagesCount = Mathf.CeilToInt((float)items.Count / (float)pageSize);
+		int pagesCount = Mathf.CeilToInt((float)items.Count / pageSize);
 		size = pagesCount;
 		for (int i = 0; i < pagesCount; i++)
 		{
