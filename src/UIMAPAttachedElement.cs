@@ -56,7 +56,7 @@ public class UIMapAttachedElement : MonoBehaviour
 		Rect rect = parentRectTransform.rect;
 		// Scales screen pixels to the parent rect; e.g. x 540 on a 1080-wide screen and a 800-wide
 		// parent gives 400.
-		rectTransform.anchoredPosition = new Vector2(rect.width * vector.x / (float)Screen.width, rect.height * vector.y / (float)Screen.height);
+		rectTransform.anchoredPosition = new Vector2(rect.width * vector.x / Screen.width, rect.height * vector.y / Screen.height);
 		if (!useBordersRect)
 		{
 			return;
