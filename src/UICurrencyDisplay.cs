@@ -55,7 +55,7 @@ public class UICurrencyDisplay : MonoBehaviour
 		}
 		// Integer division: a gain under 50000 gives t = 0, which is the minimum duration, and
 		// 50000 or more gives t = 1 or above, which is the maximum.
-		float duration = Mathf.Lerp(this.coinsTextAnimationDurationMin, this.coinsTextAnimationDurationMax, (float)((arg.New - arg.Old) / 50000));
+		float duration = Mathf.Lerp(this.coinsTextAnimationDurationMin, this.coinsTextAnimationDurationMax, (arg.New - arg.Old) / 50000);
 		DOTween.Kill(this, false);
 		// Counts up from the last animated Value, not from arg.Old.
 		Tween value = DOTween.To(() => this.Value, delegate(int x)

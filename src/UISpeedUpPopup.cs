@@ -72,7 +72,7 @@ public class UISpeedUpPopup : UIPopupWindow
         // At zero or below, the timer text keeps its last value, while the price is still
         // refreshed.
         if(time > 0)
-            timerTextElement.text =  TextUtils.SecondsToText((int)time);
+            timerTextElement.text =  TextUtils.SecondsToText(time);
         var skipPrice = _targetQuest.GetSkipPrice();
         skipPriceTextElement.text = skipPrice.ToString();
     }
