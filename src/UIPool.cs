@@ -79,7 +79,7 @@ public struct UIPool<T> where T : Component, IPoolableObject
     /// </summary>
     public T Instantiate(bool notAddToPool = false)
     {
-        var gameObject = (T)GameObject.Instantiate(_baseObject);
+        var gameObject = GameObject.Instantiate(_baseObject);
 
         gameObject.transform.SetParent(_poolParent);
         gameObject.gameObject.SetActive(false);

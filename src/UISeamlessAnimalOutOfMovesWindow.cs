@@ -88,7 +88,7 @@ public class UISeamlessAnimalOutOfMovesWindow : UIOutOfMovesWindow
 
 			AudioAssistant.Shot("Buy_Additional_Moves");
 
-			MonoSingleton<AnalyticsController>.Instance.Call<IProductHandler>((Action<IProductHandler>) (x => x.ProductMovements(new DTOProduct()
+			MonoSingleton<AnalyticsController>.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct()
 			{
 				productId = 1, productName = "Coins",
 				movement_source_type_id = products.SourceTypeId,
@@ -100,7 +100,7 @@ public class UISeamlessAnimalOutOfMovesWindow : UIOutOfMovesWindow
 				triggerId = products.Key.ToString(),
 				triggerSourceId = products.SourceId,
 				product_balance = GameController.Instance.GetCurrency(SoftCurrencyType.Coins)
-			})));
+			}));
 			
 			// Only the moves product is tracked and reported; other items in the pack are just
 			// used.
