@@ -93,6 +93,6 @@ public class UIBoosterElement : MonoBehaviour
             forLock[i].material = mat;
         }
 
-        Tweener sat = mat.DOFloat(1, MATERIAL_PROPERTY, UnlockAnimationDuration).Play();
+        mat.DOFloat(1, MATERIAL_PROPERTY, UnlockAnimationDuration).Play();
     }
 }

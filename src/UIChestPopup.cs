@@ -144,8 +144,6 @@ public class UIChestPopup : UISpecialEventPopup
 
     protected void OnSendComplete(UIChest chest, Chests.ChestPart part)
     {
-        var animatedChest = chest as UIAnimatedSendingChest;
-
         // The reward is used only after all flights finish. The CanGetReward check keeps a
         // repeated callback from using it twice.
         if (part.CanGetReward)
