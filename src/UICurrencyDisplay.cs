@@ -34,8 +34,7 @@ public class UICurrencyDisplay : MonoBehaviour
 	/// </summary>
 	public void OnEnable()
 	{
-		int currency = MonoSingleton<StorageController>.Instance.Progress.GetCurrency(this.type);
-		this.Value = currency;
+		this.Value = MonoSingleton<StorageController>.Instance.Progress.GetCurrency(this.type);
 		MonoSingleton<GameController>.Instance.OnCurrencyChanged += this.OnCurrencyChanged;
 	}
 

@@ -27,8 +27,7 @@ public class UICustomizeBuildingHint : MonoBehaviour
         if (useTitle)
         {
             // Title key is "BuildingId.Name", looked up in the Buildings table.
-            string localize = Language.Get(string.Format("{0}.{1}", skinOption.BuildingId, skinOption.Name), "Buildings");
-            titleTextElement.text = localize;
+            titleTextElement.text = Language.Get(string.Format("{0}.{1}", skinOption.BuildingId, skinOption.Name), "Buildings");
         }
 
         //Price
@@ -45,8 +44,7 @@ public class UICustomizeBuildingHint : MonoBehaviour
         else
         {           
             // The localized format string takes the price as its {0} argument.
-            string priceStr = string.Format(Language.Get("Custmoization.PriceFmt", "Common"), skinOption.Price);
-            priceTextElement.text = priceStr;
+            priceTextElement.text = string.Format(Language.Get("Custmoization.PriceFmt", "Common"), skinOption.Price);
             goAlreadyPurchased.SetActive(false);
             goPrice.SetActive(true);
         }

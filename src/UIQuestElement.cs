@@ -275,8 +275,7 @@ public class UIQuestElement : MonoBehaviour, IPoolableObject
         }
 
         int seconds = GetSecondsLeft();
-        string timeStr = TextUtils.SecondsToText(seconds);
-        timerTextElement.text = timeStr;
+        timerTextElement.text = TextUtils.SecondsToText(seconds);
         int skipPrice = GetSkipPrice();
         finishUsingCoinsButtonTextElement.text = skipPrice.ToString();
     }

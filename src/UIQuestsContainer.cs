@@ -121,8 +121,7 @@ public class UIQuestsContainer : MonoBehaviour, ILocalize
 
     public void RemoveCompletedQuests()
     {
-        Dictionary<string, QuestGroup> groups = QuestSystem.Instance.AllQuestGroups;
-        foreach (KeyValuePair<string, QuestGroup> pair in groups)
+        foreach (KeyValuePair<string, QuestGroup> pair in QuestSystem.Instance.AllQuestGroups)
         {
             // Any group with no available quest is removed with the destroy animation, whether or
             // not it is shown.
@@ -172,8 +171,7 @@ public class UIQuestsContainer : MonoBehaviour, ILocalize
     {
         QuestSystem questSystem = QuestSystem.Instance;
         Chapter chapter = questSystem.GetCurrentChapter();
-        List<QuestGroup> groups = chapter.GetCurrentDay().GetAvailableQuestGroups();
-        return groups;
+        return chapter.GetCurrentDay().GetAvailableQuestGroups();
     }
 
     public List<QuestGroup> GetAvailableEventsQuestGroups()

@@ -14,7 +14,6 @@ public class UIRandomizeIcon : MonoBehaviour
 
         // Random.Range with int arguments excludes the upper bound, so any index from 0 to Length
         // - 1.
-        Sprite sprite = sprites[Random.Range(0, sprites.Length)];
-        image.sprite = sprite;
+        image.sprite = sprites[Random.Range(0, sprites.Length)];
     }
 }

@@ -109,8 +109,7 @@ public class UISceneLoadingScreen : UIBaseWindow, IUIDisableAutoClose
     public void ChangeLoadingMode(LoadingMode loadingMode)
     {
         // Throws if the mode has no entry in _loadingModes.
-        var loader = _loadingModes[loadingMode];
-        _currentLoadingMode = loader;
+        _currentLoadingMode = _loadingModes[loadingMode];
         
         // A mode change while the window is showing restarts the progress updates.
         if (IsWindowVisible())

@@ -55,8 +55,7 @@ public class UIServerRequestItem : UIRequestItem, ILocalize
 		if (www.isNetworkError == false)
 		{
 			Texture2D tex = DownloadHandlerTexture.GetContent(www);
-			var sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), pivot);
-			iconImage.overrideSprite = sprite;
+			iconImage.overrideSprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), pivot);
 		}
 	}
 

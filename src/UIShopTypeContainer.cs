@@ -39,8 +39,7 @@ public class UIShopTypeContainer : UIContainerWithPool<UIShopTypeObject, ShopTyp
     {
         // One tab per dictionary key; a new ShopType is compared through GetKey, so existing tabs
         // are reused.
-        var dictionary = MonoSingleton<ShopController>.Instance.shopItemsDictionary;
-        foreach (var pair in dictionary)
+        foreach (var pair in MonoSingleton<ShopController>.Instance.shopItemsDictionary)
         {
             var shopType = new ShopType();
             shopType.shopType = (ShopPackType)pair.Key;

@@ -13,8 +13,7 @@ public class UITextMeshAssetRef : BaseAssetReference
     /// </summary>
     public override void LoadObject()
     {
-        var styleComponents = GetComponents<TextStyleComponent>();
-        foreach (var item in styleComponents)
+        foreach (var item in GetComponents<TextStyleComponent>())
         {
             item.ApplyStyle();
         }

@@ -115,8 +115,7 @@ public class UnityPool<T> where T : UnityEngine.Object, IUnityPoolable
     {
         foreach (string key in _objectPools.Keys)
         {
-            T[] objectReferences = _objectPools[key].GetObjectReferences();
-            foreach (T obj in objectReferences)
+            foreach (T obj in _objectPools[key].GetObjectReferences())
             {
                 UnityEngine.Object.Destroy(obj);
             }
