@@ -192,7 +192,7 @@ public class UIAdvertisementPopup : UIPopupWindow
 
     protected virtual void TrackCoinsAnalytics(UIAnimatedProduct gift)
     {
-        gift.Origin.Track(8, placement);
+        gift.Origin.Track(AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD, placement);
         TrackCoinsData data = new TrackCoinsData("gift", "ads");
         MonoSingleton<AnalyticsController>.Instance.TrackCoinsReceived(gift.Origin.Count, data);
     }

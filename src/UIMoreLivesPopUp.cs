@@ -77,10 +77,10 @@ public class UIMoreLivesPopUp : UIPopupWindow
             // Two analytics records describe one purchase: coins spent, then lives received.
             AnalyticsController.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct()
             {
-                productId = 1,
+                productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
                 productName = "Coins",
-                movement_source_type_id = 4,
-                product_action_id = 16,
+                movement_source_type_id = AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_LOCATION,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND,
                 amount = _heartPrice,
                 priceCoins = _heartPrice,
                 movement_source_id = "Location",
@@ -92,10 +92,10 @@ public class UIMoreLivesPopUp : UIPopupWindow
             
             AnalyticsController.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct()
             {
-                productId = 2,
+                productId = AnalyticsConstants.GS_PRODUCT_LIVES_ID,
                 productName = "Lives",
-                movement_source_type_id = 4,
-                product_action_id = 3,
+                movement_source_type_id = AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_LOCATION,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_BUY,
                 amount = 1,
                 priceCoins = _heartPrice,
                 movement_source_id = "Location",

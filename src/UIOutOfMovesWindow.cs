@@ -149,8 +149,8 @@ public class UIOutOfMovesWindow : UIPopupWindow
             var movesProduct = pack.Products.Find(x => x.Source is Match3MovesSource);
             if (movesProduct != null)
             {
-                movesProduct.Track(8);
-                EventManager.Notify((IMovesHandler x) => x.BuyMovesDeal(pack.Price, movesProduct.Count, 8));
+                movesProduct.Track(AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD);
+                EventManager.Notify((IMovesHandler x) => x.BuyMovesDeal(pack.Price, movesProduct.Count, AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD));
             }
 
             HUDController.HideAlice();
@@ -171,11 +171,11 @@ public class UIOutOfMovesWindow : UIPopupWindow
                 // The balance is read after spending, so it is the balance that remains.
                 AnalyticsController.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct
                 {
-                    productId = 1,
+                    productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
                     productName = "Coins",
                     movement_source_type_id = pack.SourceTypeId,
                     movement_source_id = pack.SourceId,
-                    product_action_id = 16,
+                    product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND,
                     amount = pack.Price,
                     priceCoins = pack.Price,
                     action = AnalyticsConstants.ProductMovementAction.Spend,
@@ -187,8 +187,8 @@ public class UIOutOfMovesWindow : UIPopupWindow
                 var movesProduct = pack.Products.Find(x => x.Source is Match3MovesSource);
                 if (movesProduct != null)
                 {
-                    movesProduct.Track(3, pack.Price);
-                    EventManager.Notify((IMovesHandler x) => x.BuyMovesDeal(pack.Price, movesProduct.Count, 3));
+                    movesProduct.Track(AnalyticsConstants.GS_PRODUCT_ACTION_BUY, pack.Price);
+                    EventManager.Notify((IMovesHandler x) => x.BuyMovesDeal(pack.Price, movesProduct.Count, AnalyticsConstants.GS_PRODUCT_ACTION_BUY));
                 }
 
                 // The bought pack may carry boosters, so the booster buttons re-read their counts.
@@ -232,11 +232,11 @@ public class UIOutOfMovesWindow : UIPopupWindow
             AudioAssistant.Shot("Buy_Additional_Moves");
             AnalyticsController.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct
             {
-                productId = 1,
+                productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID,
                 productName = "Coins",
                 movement_source_type_id = pack.SourceTypeId,
                 movement_source_id = pack.SourceId,
-                product_action_id = 16,
+                product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND,
                 amount = pack.Price,
                 priceCoins = pack.Price,
                 action = AnalyticsConstants.ProductMovementAction.Spend,
@@ -248,8 +248,8 @@ public class UIOutOfMovesWindow : UIPopupWindow
             var movesProduct = pack.Products.Find(x => x.Source is Match3MovesSource);
             if (movesProduct != null)
             {
-                movesProduct.Track(3, pack.Price);
-                EventManager.Notify((IMovesHandler x) => x.BuyMovesDeal(pack.Price, movesProduct.Count, 3));
+                movesProduct.Track(AnalyticsConstants.GS_PRODUCT_ACTION_BUY, pack.Price);
+                EventManager.Notify((IMovesHandler x) => x.BuyMovesDeal(pack.Price, movesProduct.Count, AnalyticsConstants.GS_PRODUCT_ACTION_BUY));
             }
 
             HUDController.Instance.hammerButton.Refresh();

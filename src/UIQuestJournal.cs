@@ -181,8 +181,8 @@ public class UIQuestJournal : MonoBehaviour
                     {
                         productId = productIdAndName.Key,
                         productName = productIdAndName.Value,
-                        movement_source_type_id = 3,
-                        product_action_id = 6,
+                        movement_source_type_id = AnalyticsConstants.GS_MOVEMENT_SOURCE_TYPE_QUEST,
+                        product_action_id = AnalyticsConstants.GS_PRODUCT_ACTION_ACTIVATE,
                         amount = amount,
                         movement_source_id = "Location",
                         action = AnalyticsConstants.ProductMovementAction.Spend,

@@ -65,7 +65,7 @@ public class UIRewardPopup : UIBaseRewardPopup {
         // When GiftsPack is null, only using and tracking the pack is skipped.
         if (GiftsPack != null) {
             GiftsPack.Use();
-            GiftsPack.Track(8);
+            GiftsPack.Track(AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD);
         }
 
         EventHelper.SafeCall(_callback, new PopupCallbackParameters() {

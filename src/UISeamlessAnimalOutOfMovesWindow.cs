@@ -90,10 +90,10 @@ public class UISeamlessAnimalOutOfMovesWindow : UIOutOfMovesWindow
 
 			MonoSingleton<AnalyticsController>.Instance.Call<IProductHandler>(x => x.ProductMovements(new DTOProduct()
 			{
-				productId = 1, productName = "Coins",
+				productId = AnalyticsConstants.GS_PRODUCT_GOLD_ID, productName = "Coins",
 				movement_source_type_id = products.SourceTypeId,
 				movement_source_id = products.SourceId,
-				product_action_id = 16,
+				product_action_id = AnalyticsConstants.GS_PRODUCT_ACITON_SPEND,
 				amount = products.Price,
 				priceCoins = products.Price,
 				action = AnalyticsConstants.ProductMovementAction.Spend,
@@ -107,9 +107,9 @@ public class UISeamlessAnimalOutOfMovesWindow : UIOutOfMovesWindow
 			var movesProduct = products.Products.Find(x => x.Source is Products.Match3MovesSource);
 			if (movesProduct != null)
 			{
-				movesProduct.Track(3, products.Price);
+				movesProduct.Track(AnalyticsConstants.GS_PRODUCT_ACTION_BUY, products.Price);
                 EventManager.Notify<IMovesHandler>(
-                    x => x.BuyMovesDeal(products.Price, movesProduct.Count, 3));
+                    x => x.BuyMovesDeal(products.Price, movesProduct.Count, AnalyticsConstants.GS_PRODUCT_ACTION_BUY));
 			}
 
 			// Pack items may include boosters, so the booster buttons are refreshed to show new
