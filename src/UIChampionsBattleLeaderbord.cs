@@ -70,10 +70,10 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 				ChampionsTournamentMember myMember = ((myTeamBattle.t0.tid != teamId) ? myTeamBattle.t1 : myTeamBattle.t0);
 				ChampionsTournamentMember opponentMember = ((myTeamBattle.t0.tid != teamId) ? myTeamBattle.t0 : myTeamBattle.t1);
 				// Looked up in teams by id; null when the id is missing from the list.
-				ChampionsTournamentTeamData team = leaderBoardData.teams.FirstOrDefault((ChampionsTournamentTeamData x) => x.tid == myMember.tid);
-				ChampionsTournamentTeamData team2 = leaderBoardData.teams.FirstOrDefault((ChampionsTournamentTeamData x) => x.tid == opponentMember.tid);
-				_leftTeam.SetData(team, myMember);
-				_rightTeam.SetData(team2, opponentMember);
+				ChampionsTournamentTeamData myTeam = leaderBoardData.teams.FirstOrDefault((ChampionsTournamentTeamData x) => x.tid == myMember.tid);
+				ChampionsTournamentTeamData opponentTeam = leaderBoardData.teams.FirstOrDefault((ChampionsTournamentTeamData x) => x.tid == opponentMember.tid);
+				_leftTeam.SetData(myTeam, myMember);
+				_rightTeam.SetData(opponentTeam, opponentMember);
 				SetProgressBar(myMember.s, opponentMember.s, round);
 				UpdateLeaderBack(myTeamBattle);
 				_roundText.text = Language.Get(_roundsTextLocalization[round].key, _roundsTextLocalization[round].sheet);
@@ -109,12 +109,12 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 			_previousProgress = 0.5f;
 			_previousRound = roundNumber;
 		}
-		int num = firstTeamScore + secondTeamScore;
+		int totalScore = firstTeamScore + secondTeamScore;
 		// Left team share of the total, e.g. 30 vs 10 gives 0.75, i.e. 750; with both at zero it
 		// stays at 0.5.
-		float num2 = ((num != 0) ? ((float)firstTeamScore / num) : 0.5f);
-		_progressBar.SetData(PROGRESS_MULTIPLIER, Mathf.RoundToInt(num2 * 1000f), Mathf.RoundToInt(_previousProgress * 1000f), true, false);
-		_previousProgress = num2;
+		float firstTeamShare = ((totalScore != 0) ? ((float)firstTeamScore / totalScore) : 0.5f);
+		_progressBar.SetData(PROGRESS_MULTIPLIER, Mathf.RoundToInt(firstTeamShare * 1000f), Mathf.RoundToInt(_previousProgress * 1000f), true, false);
+		_previousProgress = firstTeamShare;
 	}
 
 	private void UpdateLeaderBack(ChampionsTournamentBattle myBattle)
@@ -130,13 +130,13 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 		{
 			teamId = teamsController.CurrentTeam.Id;
 		}
-		ChampionsTournamentMember championsTournamentMember = ((myBattle.t0.tid != teamId) ? myBattle.t1 : myBattle.t0);
-		ChampionsTournamentMember championsTournamentMember2 = ((myBattle.t0.tid != teamId) ? myBattle.t0 : myBattle.t1);
+		ChampionsTournamentMember myMember = ((myBattle.t0.tid != teamId) ? myBattle.t1 : myBattle.t0);
+		ChampionsTournamentMember opponentMember = ((myBattle.t0.tid != teamId) ? myBattle.t0 : myBattle.t1);
 		// Highlights and bar effects are updated only while the battle has no winner; after that
 		// they keep their last state.
 		if (myBattle.wtid == 0)
 		{
-			if (championsTournamentMember.s > championsTournamentMember2.s)
+			if (myMember.s > opponentMember.s)
 			{
 				for (int i = 0; i < leftLeaderBack.Length; i++)
 				{
@@ -148,7 +148,7 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 				}
 				StartCoroutine(EnableBarEffect(0));
 			}
-			else if (championsTournamentMember2.s > championsTournamentMember.s)
+			else if (opponentMember.s > myMember.s)
 			{
 				for (int k = 0; k < rightLeaderBack.Length; k++)
 				{
@@ -205,9 +205,9 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 		championsTournamentBattle.t1.tid = 2;
 		championsTournamentBattle.t1.w = 0;
 		championsTournamentBattle.wtid = 0;
-		ChampionsTournamentMember t = championsTournamentBattle.t0;
-		ChampionsTournamentMember t2 = championsTournamentBattle.t1;
-		SetProgressBar(t.s, t2.s, 1);
+		ChampionsTournamentMember firstMember = championsTournamentBattle.t0;
+		ChampionsTournamentMember secondMember = championsTournamentBattle.t1;
+		SetProgressBar(firstMember.s, secondMember.s, 1);
 		UpdateLeaderBack(championsTournamentBattle);
 	}
 
@@ -229,9 +229,9 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 		championsTournamentBattle.t1.tid = 2;
 		championsTournamentBattle.t1.w = 0;
 		championsTournamentBattle.wtid = 0;
-		ChampionsTournamentMember t = championsTournamentBattle.t0;
-		ChampionsTournamentMember t2 = championsTournamentBattle.t1;
-		SetProgressBar(t.s, t2.s, 1);
+		ChampionsTournamentMember firstMember = championsTournamentBattle.t0;
+		ChampionsTournamentMember secondMember = championsTournamentBattle.t1;
+		SetProgressBar(firstMember.s, secondMember.s, 1);
 		UpdateLeaderBack(championsTournamentBattle);
 	}
 }
