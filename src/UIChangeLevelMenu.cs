@@ -24,35 +24,35 @@ public class UIChangeLevelMenu : MonoBehaviour
 	private void Start()
 	{
 		List<AdditionalMatch3Data> additionalMatch3Levels = MonoSingleton<StorageController>.Instance.Progress.additionalMatch3Levels;
-		List<string> strings = new List<string>();
-		strings.Add("Default");
-		List<string> strings1 = new List<string>();
+		List<string> typeOptions = new List<string>();
+		typeOptions.Add("Default");
+		List<string> keyOptions = new List<string>();
 		// Empty first key pairs with "Default", which has no key; both lists skip duplicates so
 		// each option shows once.
-		strings1.Add(string.Empty);
+		keyOptions.Add(string.Empty);
 		for (int i = 0; i < additionalMatch3Levels.Count; i++)
 		{
 			AdditionalMatch3Data item = additionalMatch3Levels[i];
-			string str = item.type.ToString();
-			string str1 = item.key;
-			if (!strings.Contains(str))
+			string typeName = item.type.ToString();
+			string key = item.key;
+			if (!typeOptions.Contains(typeName))
 			{
-				strings.Add(str);
+				typeOptions.Add(typeName);
 			}
-			if (!strings1.Contains(str1))
+			if (!keyOptions.Contains(key))
 			{
-				strings1.Add(str1);
+				keyOptions.Add(key);
 			}
 		}
-		match3TypeDropdown.AddOptions(strings);
-		match3TypeKeyDropdown.AddOptions(strings1);
+		match3TypeDropdown.AddOptions(typeOptions);
+		match3TypeKeyDropdown.AddOptions(keyOptions);
 	}
 
 	public void SetLevel()
 	{
 		// Throws on empty or non-numeric text, and Enum.Parse throws if the caption is not a
 		// Match3Type name.
-		int num = int.Parse(match3LevelInput.text);
+		int level = int.Parse(match3LevelInput.text);
 		Match3Engine.Match3Type type = (Match3Engine.Match3Type)System.Enum.Parse(typeof(Match3Engine.Match3Type), match3TypeDropdown.captionText.text);
 		string key = match3TypeKeyDropdown.captionText.text;
 		AdditionalMatch3Data additionalMatch3Data = MonoSingleton<StorageController>.Instance.Progress.additionalMatch3Levels.Find((AdditionalMatch3Data x) => 
@@ -63,16 +63,16 @@ public class UIChangeLevelMenu : MonoBehaviour
 		// level, and any other type without an entry changes nothing stored.
 		if (additionalMatch3Data != null)
 		{
-			additionalMatch3Data.level = num;
+			additionalMatch3Data.level = level;
 		}
 		else if (type == Match3Engine.Match3Type.Default)
 		{
-			MonoSingleton<StorageController>.Instance.Progress.Match3Level = num;
+			MonoSingleton<StorageController>.Instance.Progress.Match3Level = level;
 		}
 		match3LevelInput.text = string.Empty;
 		Match3Engine.LevelLoadController.LevelKey = key;
 		Match3Engine.LevelLoadController.Match3Type = type;
-		Match3Engine.LevelLoadController.CurrentLevel = num;
+		Match3Engine.LevelLoadController.CurrentLevel = level;
 		UISettingsWindow uISettingsWindow = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
 		uISettingsWindow.SwitchWindow("TasksForLevel");
 		// Saves after the loader and window switch so the new level stays after a restart.
@@ -109,9 +109,9 @@ public class UIChangeLevelMenu : MonoBehaviour
 		if (!string.IsNullOrEmpty(currencyInput.text))
 		{
 			// One value goes to both Materials and Stars, e.g. 50 adds 50 to each.
-			int num = int.Parse(currencyInput.text);
-			MonoSingleton<GameController>.Instance.AddCurrency(num, SoftCurrencyType.Materials);
-			MonoSingleton<GameController>.Instance.AddCurrency(num, SoftCurrencyType.Stars);
+			int amount = int.Parse(currencyInput.text);
+			MonoSingleton<GameController>.Instance.AddCurrency(amount, SoftCurrencyType.Materials);
+			MonoSingleton<GameController>.Instance.AddCurrency(amount, SoftCurrencyType.Stars);
 			currencyInput.text = string.Empty;
 		}
 	}
@@ -120,9 +120,9 @@ public class UIChangeLevelMenu : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(currencyInput.text))
 		{
-			int num = int.Parse(currencyInput.text);
-			MonoSingleton<GameController>.Instance.TrySubstractCurrency(num, SoftCurrencyType.Materials);
-			MonoSingleton<GameController>.Instance.TrySubstractCurrency(num, SoftCurrencyType.Stars);
+			int amount = int.Parse(currencyInput.text);
+			MonoSingleton<GameController>.Instance.TrySubstractCurrency(amount, SoftCurrencyType.Materials);
+			MonoSingleton<GameController>.Instance.TrySubstractCurrency(amount, SoftCurrencyType.Stars);
 			currencyInput.text = string.Empty;
 		}
 	}
