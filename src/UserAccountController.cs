@@ -72,18 +72,18 @@ public class UserAccountController
     /// </summary>
     public bool UpdateUserAccount()
     {
-        UserAccount currentAccount = _currentAccount;
+        UserAccount previousAccount = _currentAccount;
         _currentAccount = GetActualAccount();
         _currentToken = _currentAccount.GetToken();
         _currentId = _currentAccount.GetUserId();
         // Reference comparison, so the first call (previous account null) counts as a change. A
         // new token within the same account does not.
-        bool flag = currentAccount != _currentAccount;
-        if (flag)
+        bool accountChanged = previousAccount != _currentAccount;
+        if (accountChanged)
         {
             UnityEngine.Debug.Log("ACCOUNT CHANGED");
         }
-        return flag;
+        return accountChanged;
     }
 
     private UserAccount GetActualAccount()
