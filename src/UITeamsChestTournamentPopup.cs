@@ -100,16 +100,16 @@ public class UITeamsChestTournamentPopup : UITournamentPopup
             return;
         }
 
-        int num = 0;
+        int teamScore = 0;
         // Team progress is the sum of every member's score on the first tournament, e.g. scores
         // 120, 80 and 0 give 200 toward pointTarget.
         foreach (var leaderBoardData in tournaments[0].leaderBoard.list)
         {
-            num += leaderBoardData.score;
+            teamScore += leaderBoardData.score;
         }
 
         int pointTarget = usersContainer.GetLeaderBoard().pointTarget;
-        progressBar.SetData(pointTarget, num, lastScore, false);
+        progressBar.SetData(pointTarget, teamScore, lastScore, false);
     }
 
     public void UpdateMyTeamLeaderboard()
