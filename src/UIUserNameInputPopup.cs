@@ -136,8 +136,8 @@ public class UIUserNameInputPopup : UIPopupWindow
 			}
 			return false;
 		}
-		bool flag = Censored.BadWordController.HasBadWord(this.inputField.text);
-		if (flag)
+		bool hasBadWord = Censored.BadWordController.HasBadWord(this.inputField.text);
+		if (hasBadWord)
 		{
 			if (!string.IsNullOrEmpty(this.badWordKey.key))
 			{
