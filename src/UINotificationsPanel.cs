@@ -67,10 +67,10 @@ public class UINotificationsPanel : MonoBehaviour
 			return;
 		}
 		// The mail badge is visible only while at least one mail is queued.
-		bool flag = MonoSingleton<MailManager>.Instance.mails.Count > 0;
+		bool hasMail = MonoSingleton<MailManager>.Instance.mails.Count > 0;
 		if (mailNotificationElement != null)
 		{
-			mailNotificationElement.gameObject.SetActive(flag);
+			mailNotificationElement.gameObject.SetActive(hasMail);
 		}
 	}
 
