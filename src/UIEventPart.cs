@@ -91,10 +91,10 @@ public class UIEventPart : InGameEvents.EventPart
 	public virtual void RemoveUIWindows(string windowId)
 	{
 		// Only the first window with that id is dropped from tracking.
-		int num = m_ControllableWindows.FindIndex((UIEventWindow x) => x.nameId == windowId);
-		if (num != -1)
+		int index = m_ControllableWindows.FindIndex((UIEventWindow x) => x.nameId == windowId);
+		if (index != -1)
 		{
-			m_ControllableWindows.RemoveAt(num);
+			m_ControllableWindows.RemoveAt(index);
 		}
 	}
 
