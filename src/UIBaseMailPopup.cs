@@ -52,11 +52,11 @@ public class UIBaseMailPopup : UIPopupWindow
         // missing keys blank the element.
         for (int i = 0; i < textElements.Length; i++)
         {
-            string text = string.Format("{0}.{1}", _mail.MailTextKey, i);
-            if (Language.Has(text, "Mails"))
+            string lineKey = string.Format("{0}.{1}", _mail.MailTextKey, i);
+            if (Language.Has(lineKey, "Mails"))
             {
-                string text2 = Language.Get(text, "Mails");
-                textElements[i].text = TextUtils.ReplaceDialogueTextByUserInput(text2);
+                string lineText = Language.Get(lineKey, "Mails");
+                textElements[i].text = TextUtils.ReplaceDialogueTextByUserInput(lineText);
             }
             else
             {
