@@ -420,10 +420,10 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
 
 	public void OpenTournamentCupPopup()
 	{
-		DTOTrackProfile dTO = new DTOTrackProfile("Open");
+		DTOTrackProfile dto = new DTOTrackProfile("Open");
 		MonoSingleton<AnalyticsController>.Instance.Call(delegate(IProfileHandler x)
 		{
-			x.TrackProfile(dTO);
+			x.TrackProfile(dto);
 		});
 		MonoSingleton<UIMainController>.Instance.GetWindow<UITournamentCupPopup>("TournamentCupPopup").OpenWindowInQueue();
 	}
