@@ -91,12 +91,12 @@ public class UIMatch3TaskWindow : UIBaseWindow
 		Dictionary<string, KeyValuePair<int, int>> levelTasks = LevelLoadController.GetLevelTasks(currentLevel);
 		if (levelTasks != null)
 		{
-			foreach (KeyValuePair<string, KeyValuePair<int, int>> item2 in levelTasks)
+			foreach (KeyValuePair<string, KeyValuePair<int, int>> task in levelTasks)
 			{
 				GameObject gameObject = Object.Instantiate(LevelTaskTemplate, LevelTasksContainer, false);
 				UICollectTaskInfo component = gameObject.GetComponent<UICollectTaskInfo>();
-				component.SetIcon(item2.Value.Key);
-				component.SetData(item2.Value.Value);
+				component.SetIcon(task.Value.Key);
+				component.SetData(task.Value.Value);
 			}
 		}
 	}
