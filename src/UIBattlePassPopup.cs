@@ -158,8 +158,8 @@ public class UIBattlePassPopup : UISpecialEventPopup
         {
             if (infoPopup is UIEventWindow)
             {
-                var tmp = infoPopup as UIEventWindow;
-                tmp.Init(Item);
+                var eventWindow = infoPopup as UIEventWindow;
+                eventWindow.Init(Item);
             }
             // This popup closes while the other one is open and reopens from its callback,
             // whatever the result.
