@@ -61,12 +61,12 @@ public class UIMapAttachedElement : MonoBehaviour
 		{
 			return;
 		}
-		Rect rect2 = bordersRectTransform.rect;
-		Rect rect3 = elementRectTransform.rect;
+		Rect bordersRect = bordersRectTransform.rect;
+		Rect elementRect = elementRectTransform.rect;
 		// Keeps the whole element inside the border rect, using the element's width so its far
 		// edge stays inside.
-		float x = Mathf.Clamp(rectTransform.anchoredPosition.x, bordersRectTransform.offsetMin.x, rect2.width + bordersRectTransform.offsetMax.x - rect3.width);
-		float y = Mathf.Clamp(rectTransform.anchoredPosition.y, bordersRectTransform.offsetMin.y, rect2.height - bordersRectTransform.offsetMax.y - rect3.height);
+		float x = Mathf.Clamp(rectTransform.anchoredPosition.x, bordersRectTransform.offsetMin.x, bordersRect.width + bordersRectTransform.offsetMax.x - elementRect.width);
+		float y = Mathf.Clamp(rectTransform.anchoredPosition.y, bordersRectTransform.offsetMin.y, bordersRect.height - bordersRectTransform.offsetMax.y - elementRect.height);
 		rectTransform.anchoredPosition = new Vector2(x, y);
 	}
 
