@@ -25,12 +25,12 @@ public class UIAvatar : MonoBehaviour
 	public void UpdateView(AvatarItem item)
 	{
 		this.Id = item.id;
-		string iD = null;
+		string userId = null;
 		if (Facebook.Unity.FB.IsLoggedIn)
 		{
-			iD = Facebook.Unity.AccessToken.CurrentAccessToken.UserId;
+			userId = Facebook.Unity.AccessToken.CurrentAccessToken.UserId;
 		}
-		MonoSingleton<GameController>.Instance.GameSettings.avatarsSettings.UpdateAvatar(item.id, iD, ref this.image);
+		MonoSingleton<GameController>.Instance.GameSettings.avatarsSettings.UpdateAvatar(item.id, userId, ref this.image);
 		// Locked avatars are hidden if isHide is set, otherwise greyed with the disabled material.
 		if (!item.IsAvailable())
 		{
