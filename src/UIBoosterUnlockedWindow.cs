@@ -51,11 +51,11 @@ public class UIBoosterUnlockedWindow : UIPopupWindow
 
         // Preview prefabs are matched by GameObject name equal to the enum name; with no match the
         // container stays empty but the label is still set.
-        var invodator = boosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
+        var boosterPrefab = boosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
 
-        if (invodator)
+        if (boosterPrefab)
         {
-            m_booster = Instantiate(invodator).transform as RectTransform;
+            m_booster = Instantiate(boosterPrefab).transform as RectTransform;
             m_booster.SetParent(BoosterContainer, false);
         }
 

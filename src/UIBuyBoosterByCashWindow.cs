@@ -121,16 +121,16 @@ public class UIBuyBoosterByCashWindow : UIBuyBoosterWindow, IPaymentHandler
         }
         
 
-        var invodator = boosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
-        var paidInvodator = paidBoosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
+        var boosterPrefab = boosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
+        var paidBoosterPrefab = paidBoosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
 
         // Unlike the base class there is no null check: both prefab arrays must hold an entry
         // named after every booster type offered here.
-        _booster = Instantiate(invodator).transform as RectTransform;
+        _booster = Instantiate(boosterPrefab).transform as RectTransform;
         _booster.SetParent(BoosterContainer, false);
         _booster.localPosition = Vector3.zero;
 
-        _paidBooster = Instantiate(paidInvodator).transform as RectTransform;
+        _paidBooster = Instantiate(paidBoosterPrefab).transform as RectTransform;
         _paidBooster.SetParent(PaidBoosterContainer, false);
         _paidBooster.localPosition = Vector3.zero;
 

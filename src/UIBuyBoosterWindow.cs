@@ -35,11 +35,11 @@ public class UIBuyBoosterWindow : UIPopupWindow
 
         // Prefabs are matched by name equal to the enum name; with no match no preview is shown
         // and the old one stays destroyed.
-        var invodator = boosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
+        var boosterPrefab = boosters.array.FirstOrDefault(x => x.name == boosterType.ToString());
 
-        if (invodator)
+        if (boosterPrefab)
         {
-            _booster = Instantiate(invodator).transform as RectTransform;
+            _booster = Instantiate(boosterPrefab).transform as RectTransform;
             _booster.SetParent(BoosterContainer, false);
             _booster.localPosition = Vector3.zero;
         }
