@@ -37,8 +37,7 @@ public class UIAssetReferences : MonoBehaviour
     /// </summary>
     public void FillData()
     {
-        var temp = GetComponentsInChildren<BaseAssetReference>(true);
-            references=  temp.Where(x=>x.NeedLoad() == true).ToArray();
+        references = GetComponentsInChildren<BaseAssetReference>(true).Where(x=>x.NeedLoad() == true).ToArray();
     }
 
     /// <summary>
