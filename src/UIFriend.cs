@@ -57,10 +57,10 @@ public class UIFriend : UIObject<Friend>
     /// <summary>
     /// Sets the checked state without updating the active or inactive colours.
     /// </summary>
-    public void Check (bool op)
+    public void Check (bool isChecked)
     {
-        Active = op;
-        iconCheckbox.SetActive(op);
+        Active = isChecked;
+        iconCheckbox.SetActive(isChecked);
     }
 
     /// <summary>
