@@ -91,8 +91,8 @@ public class UIAnimatedProduct : MonoBehaviour
 		{
 			this.gift.transform.position,
 			this.showPosition.transform.position
-		}, 1f, PathType.Linear));
-		this.sequence.Join(this.gift.transform.DOScale(Vector3.one, 1f));
+		}, START_TWEEN_DURATION, PathType.Linear));
+		this.sequence.Join(this.gift.transform.DOScale(Vector3.one, START_TWEEN_DURATION));
 		this.sequence.Play<Sequence>();
 		yield return new WaitUntil(() => !this.sequence.IsPlaying());
 		yield break;
@@ -107,7 +107,7 @@ public class UIAnimatedProduct : MonoBehaviour
 		});
 		// Flies from showPosition to the matching game UI item after a 0.1 s delay, then destroys
 		// the gift.
-		this.sequence.Join(this.gift.gameObject.FlyToPoint(this.showPosition, this.Origin.Source.GetItemOnGameUIByProductSource(), 0.666f, PathType.CatmullRom, PathMode.Full3D).SetDelay(0.1f));
+		this.sequence.Join(this.gift.gameObject.FlyToPoint(this.showPosition, this.Origin.Source.GetItemOnGameUIByProductSource(), FLY_TO_POINT_DURATION, PathType.CatmullRom, PathMode.Full3D).SetDelay(FLY_TO_POINT_DELAY));
 		// Reparenting to the main UI keeps the gift visible if this popup closes during the
 		// flight.
 		this.gift.transform.SetParent(MonoSingleton<UIMainController>.Instance.transform);
