@@ -113,7 +113,7 @@ public class UIChampionsBattleLeaderbord : UIChampionsTournamentLeaderboard
 		// Left team share of the total, e.g. 30 vs 10 gives 0.75, i.e. 750; with both at zero it
 		// stays at 0.5.
 		float firstTeamShare = ((totalScore != 0) ? ((float)firstTeamScore / totalScore) : 0.5f);
-		_progressBar.SetData(PROGRESS_MULTIPLIER, Mathf.RoundToInt(firstTeamShare * 1000f), Mathf.RoundToInt(_previousProgress * 1000f), true, false);
+		_progressBar.SetData(PROGRESS_MULTIPLIER, Mathf.RoundToInt(firstTeamShare * PROGRESS_MULTIPLIER), Mathf.RoundToInt(_previousProgress * PROGRESS_MULTIPLIER), true, false);
 		_previousProgress = firstTeamShare;
 	}
 
