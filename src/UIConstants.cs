@@ -5,8 +5,7 @@
 public class UIConstants
 {
     /// <summary>
-    /// UIImageWithAnchor uses its own literal 100f rather than this constant, so changing this
-    /// value alone does not change that calculation.
+    /// The pixels per unit that UIImageWithAnchor scales sprite pivots to.
     /// </summary>
     public const int REFERENCE_PIXELS_PER_UNIT = 100;
 

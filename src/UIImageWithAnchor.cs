@@ -18,7 +18,7 @@ public class UIImageWithAnchor : MonoBehaviour
         RectTransform rectTransform = transform as RectTransform;
         // Pivot pixels are scaled to 100 pixels per unit. At 50 PPU the multiplier is 2, so a 30
         // px pivot moves the image to -60.
-        float unitMultiplier = 100f / sprite.pixelsPerUnit;
+        float unitMultiplier = UIConstants.REFERENCE_PIXELS_PER_UNIT / sprite.pixelsPerUnit;
         // Offsetting by the negated pivot puts the sprite's pivot on the anchor. A mirrored scale
         // flips the sign.
         float pivotX = ignoreX ? rectTransform.anchoredPosition.x : -Mathf.Sign(rectTransform.localScale.x) * sprite.pivot.x * unitMultiplier;
