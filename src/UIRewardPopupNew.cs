@@ -6,7 +6,7 @@ public class UIRewardPopupNew : UIBaseRewardPopup
     public Transform rewardsLayour;
 
     protected List<UIBaseProduct> gifts = new List<UIBaseProduct>();
-    public int overridedActionId = 8;
+    public int overridedActionId = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD;
 
     public override void OpenPopup(System.Action<PopupCallbackParameters> callback, bool queue = false)
     {
@@ -70,7 +70,7 @@ public class UIRewardPopupNew : UIBaseRewardPopup
 
         // The action id goes back to 8 after every close, so an override lasts for one showing
         // only.
-        overridedActionId = 8;
+        overridedActionId = AnalyticsConstants.GS_PRODUCT_ACTION_RECEIVED_AS_REWARD;
 
         base.CloseWindow();
     }
