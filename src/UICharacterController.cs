@@ -12,7 +12,7 @@ public class UICharacterController : MonoBehaviour
     private string[] animationName;
     private float animDuration;
     private float scaleTime;
-    private bool activObj;
+    private bool startAnimPending;
 
     private void OnEnable()
     {
@@ -33,15 +33,15 @@ public class UICharacterController : MonoBehaviour
 
         // Re-armed on each enable, so the start animation plays once per enable, on the first
         // frame tergetObj is active.
-        activObj = true;
+        startAnimPending = true;
     }
 
     void Update()
     {
-        if (tergetObj != null && tergetObj.activeSelf == true && activObj == true)
+        if (tergetObj != null && tergetObj.activeSelf == true && startAnimPending == true)
         {
             ChangesAnim();
-            activObj = false;
+            startAnimPending = false;
         }
     }
 

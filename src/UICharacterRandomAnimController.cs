@@ -23,7 +23,7 @@ public class UICharacterRandomAnimController : MonoBehaviour
     private string[] animationName;
     private float animDuration;
     private float scaleTime;
-    private bool activObj;
+    private bool startAnimPending;
     private string startAnim;
     private string idleAnim;
 
@@ -43,15 +43,15 @@ public class UICharacterRandomAnimController : MonoBehaviour
             Debug.LogError("Not Assigned tergetObj");
         }
 
-        activObj = true;
+        startAnimPending = true;
     }
 
     void Update()
     {
-        if (tergetObj != null && tergetObj.activeSelf == true && activObj == true)
+        if (tergetObj != null && tergetObj.activeSelf == true && startAnimPending == true)
         {
             ChangesAnim();
-            activObj = false;
+            startAnimPending = false;
         }
     }
     void ChangesAnim()
