@@ -12,8 +12,8 @@ public class UIFirstCutscene : MonoBehaviour
         var source = cutsceneReference.GetSource();
         // The prefab becomes a child of this transform and must carry a CallbackEvent, which
         // forwards to onEnd.
-        var ual = Instantiate(source, transform);
-        var comp = ual.GetComponent<MonoBehaviourEvents.CallbackEvent>();
-        comp.AddListener(onEnd.Invoke);
+        var cutscene = Instantiate(source, transform);
+        var callbackEvent = cutscene.GetComponent<MonoBehaviourEvents.CallbackEvent>();
+        callbackEvent.AddListener(onEnd.Invoke);
     }
 }
