@@ -47,10 +47,10 @@ public class UIAssetReferences : MonoBehaviour
     public void Reset()
     {
         FillData();
-        var wind = GetComponent<UIBaseWindow>();
-        if (wind)
+        var window = GetComponent<UIBaseWindow>();
+        if (window)
         {
-            wind.assetReferences = this;
+            window.assetReferences = this;
         }
     }
 }
