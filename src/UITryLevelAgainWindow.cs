@@ -55,11 +55,11 @@ public class UITryLevelAgainWindow : UIBaseWindow
         AudioAssistant.ShotWithFadeMusic("YouLose", 0.5f, 3, -3);
 
         // A nonzero override level takes precedence over the current level for the title.
-        var cl = LevelLoadController.CurrentOverrideLevel != 0 ? LevelLoadController.CurrentOverrideLevel : LevelLoadController.CurrentLevel;
+        var level = LevelLoadController.CurrentOverrideLevel != 0 ? LevelLoadController.CurrentOverrideLevel : LevelLoadController.CurrentLevel;
 
         if (LevelLoadController.Match3Type == Match3Type.Default || LevelLoadController.Match3Type == Match3Type.Additional)
         {
-            LevelNum.text = string.Format(Language.Get("PopupTitle.Level", "Match3"), cl);
+            LevelNum.text = string.Format(Language.Get("PopupTitle.Level", "Match3"), level);
         }
         else
         {
@@ -69,8 +69,8 @@ public class UITryLevelAgainWindow : UIBaseWindow
                 ResourceManager.GetGameSettings().GetMaxMatch3Level(LevelLoadController.Match3Type,
                     LevelLoadController.LevelKey) - 1;
 
-            LevelNum.text = step > 0 ? string.Format(Language.Get("PopupTitle.LevelStep", "Match3"), cl, step) :
-                            string.Format(Language.Get("PopupTitle.Level", "Match3"), cl);
+            LevelNum.text = step > 0 ? string.Format(Language.Get("PopupTitle.LevelStep", "Match3"), level, step) :
+                            string.Format(Language.Get("PopupTitle.Level", "Match3"), level);
         }
     }
 
