@@ -178,10 +178,10 @@ public class UILevelCompleteWindow : UIBaseWindow
 
             // When the next level reaches or passes the maximum, only Quit shows; e.g. current 9
             // with max 10 gives next 10, so Quit.
-            bool is_same = max_level <= next_level;
+            bool maxLevelReached = max_level <= next_level;
 
-            quitButton.SetActive(is_same);
-            playButton.SetActive(!is_same);
+            quitButton.SetActive(maxLevelReached);
+            playButton.SetActive(!maxLevelReached);
             continueButton.SetActive(false);
         }
         else
