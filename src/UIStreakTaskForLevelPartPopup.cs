@@ -46,8 +46,8 @@ public class UIStreakTaskForLevelPartPopup : UISpecialEventPopup
     {
         // Complexity 0 uses the plain window id, and any other value adds the number as a suffix,
         // e.g. 2 gives "TasksForLevel2".
-        var worldIndex_ = Match3Engine.LevelLoadController.currLevelBalance.complexity;
-        var key  = worldIndex_ == 0 ? "TasksForLevel" : $"TasksForLevel{worldIndex_}";
+        var complexity = Match3Engine.LevelLoadController.currLevelBalance.complexity;
+        var key  = complexity == 0 ? "TasksForLevel" : $"TasksForLevel{complexity}";
         var popup = MonoSingleton<UIMainController>.Instance.GetWindow<UIMatch3TaskWindow>(key);
         // The task window is closed first so the event popup does not open on top of it.
         if (popup != null)
