@@ -119,9 +119,6 @@ public class UIHorizontalGridLayout : LayoutGroup
             return;
         }
 
-        float width = rectTransform.rect.size.x;
-        float height = rectTransform.rect.size.y;
-
         // m_Constraint is never read here, so constraintCount is always the number of cells in one
         // row.
         int cellCountY = 1;
