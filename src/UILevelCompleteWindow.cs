@@ -116,9 +116,7 @@ public class UILevelCompleteWindow : UIBaseWindow
                 var newCoin = InstantiateExtension.InstantiateClone(this, uiData.currencyImage).rectTransform;
                 newCoin.transform.SetParent(CurrencyContainer);
 
-                var size = currencyCoinsItem.currencyImage.rectTransform.sizeDelta;
-
-                newCoin.sizeDelta = size;
+                newCoin.sizeDelta = currencyCoinsItem.currencyImage.rectTransform.sizeDelta;
 
                 newCoin.transform.position = uiData.GetIconTransform().position;
 

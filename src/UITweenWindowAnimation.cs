@@ -135,9 +135,7 @@ public class UITweenWindowAnimation : UIBaseWindowAnimation
 
     public override void StopAnimation()
     {
-        var list = _tweenAnimations.Where(x => x.tween != null && x.tween.IsPlaying());
-        
-        foreach (var tween in list)
+        foreach (var tween in _tweenAnimations.Where(x => x.tween != null && x.tween.IsPlaying()))
         {
             tween.DOComplete();
         }
