@@ -15,10 +15,14 @@ public class UITweenMoveAnimationWithDisable : UITweenMoveAnimation
     {
         base.HideElement(mode);
         // This replaces the base OnComplete callback, so onHideComplete does not fire for tweened
-        // hides.
-        GetLastTween().OnComplete(() =>
+        // hides. A hide that a later move has overtaken leaves the element as that move left it.
+        Tween hideTween = GetLastTween();
+        hideTween.OnComplete(() =>
         {
-            gameObject.SetActive(false);
+            if (GetLastTween() == hideTween)
+            {
+                gameObject.SetActive(false);
+            }
         });
     }
 
