@@ -14,6 +14,12 @@ public class UITweenMoveAnimationWithDisable : UITweenMoveAnimation
     public override void HideElement(UIAnimationMode mode = UIAnimationMode.Default)
     {
         base.HideElement(mode);
+        // Immediate mode makes no tween, so the element is deactivated at once.
+        if (mode == UIAnimationMode.Immediate)
+        {
+            gameObject.SetActive(false);
+            return;
+        }
         // This replaces the base OnComplete callback, so onHideComplete does not fire for tweened
         // hides. A hide that a later move has overtaken leaves the element as that move left it.
         Tween hideTween = GetLastTween();
