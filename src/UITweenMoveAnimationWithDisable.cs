@@ -20,11 +20,15 @@ public class UITweenMoveAnimationWithDisable : UITweenMoveAnimation
             gameObject.SetActive(false);
             return;
         }
-        // This replaces the base OnComplete callback, so onHideComplete does not fire for tweened
-        // hides. A hide that a later move has overtaken leaves the element as that move left it.
+        // This replaces the base OnComplete callback, so it fires onHideComplete itself. A hide
+        // that a later move has overtaken leaves the element as that move left it.
         Tween hideTween = GetLastTween();
         hideTween.OnComplete(() =>
         {
+            if (onHideComplete != null)
+            {
+                onHideComplete.Invoke();
+            }
             if (GetLastTween() == hideTween)
             {
                 gameObject.SetActive(false);
