@@ -7,9 +7,9 @@ namespace Products
 	public class WeightedChildsComplexProductsPack : BaseGenericProductsPack<WeightedChildsComplexProduct>
 	{
 		/// <summary>
-		/// Replays a stored selection. indexes needs at least Products.Count entries. RandomIndex
-		/// is set for every product, but a product is added only when its index is below that
-		/// product's child count, so the result can be shorter than Products.
+		/// Replays a stored selection. indexes needs at least Products.Count entries. A product
+		/// is added only when its index is below that product's child count, so the result can be
+		/// shorter than Products; a product whose index is not gets RandomIndex -1 (no child).
 		/// </summary>
 		protected void GetProductsByIndexes(List<Product> outProducts, int[] indexes)
 		{
@@ -17,7 +17,7 @@ namespace Products
 			{
 				WeightedChildsComplexProduct necessaryProduct = Products[i];
 				int necessaryIndex = indexes[i];
-				necessaryProduct.RandomIndex = indexes[i];
+				necessaryProduct.RandomIndex = necessaryIndex < necessaryProduct.ChildProducts.Count ? necessaryIndex : -1;
 				if (necessaryIndex < necessaryProduct.ChildProducts.Count)
 				{
 					WeightedProduct product = necessaryProduct.ChildProducts[necessaryIndex];
