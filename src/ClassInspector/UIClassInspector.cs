@@ -18,6 +18,11 @@ namespace ClassInspector {
         ObjectsPoolWithList<UIArrayLenghtInput> arrayLengthPool;
         ObjectsPoolWithList<UIArrayPrimitiveInput> primitiveArrayFieldPool;
         ObjectsPoolWithList<UILabel> labelsPool;
+        /// <summary>
+        /// Struct values are drawn from boxed copies; these write each copy back to its owner,
+        /// innermost first.
+        /// </summary>
+        System.Collections.Generic.List<System.Action> writeBacks = new System.Collections.Generic.List<System.Action>();
 
         public bool skipDefaultValues = false;
 
@@ -62,6 +67,7 @@ namespace ClassInspector {
                 }
                 var input = fieldsPool.Pop();
                 input.Init(fieldInfo, target);
+                input.onValueSet = WriteBack;
             } else if (fieldInfo.FieldType.IsArray) {
                 System.Array array = fieldInfo.GetValue(target) as System.Array;
                 if (array == null) {
@@ -78,9 +84,9 @@ namespace ClassInspector {
 
                 var lenInput = arrayLengthPool.Pop();
                 lenInput.Init(fieldInfo, target, array);
-                // Changing the length redraws the whole inspector, so the element rows match the
-                // new size.
-                lenInput.onResize = Repaint;
+                // Changing the length writes it back to any struct holding the array, then redraws
+                // the whole inspector, so the element rows match the new size.
+                lenInput.onResize = () => { WriteBack(); Repaint(); };
 
                 System.Type arrtype = lenInput.array.GetType().GetElementType();
 
@@ -94,6 +100,10 @@ namespace ClassInspector {
                         // Non-primitive array elements are drawn as nested objects, with no
                         // per-element label.
                         DrawObject(item);
+                        if (arrtype.IsValueType) {
+                            int index = i;
+                            writeBacks.Add(() => array.SetValue(item, index));
+                        }
                     }
 
             } else if (fieldInfo.FieldType.IsClass || !fieldInfo.FieldType.IsPrimitive) {
@@ -105,7 +115,11 @@ namespace ClassInspector {
                 var lb = labelsPool.Pop();
                 lb.Init(fieldInfo.Name);
 
-                DrawObject(fieldInfo.GetValue(target));
+                object value = fieldInfo.GetValue(target);
+                DrawObject(value);
+                if (fieldInfo.FieldType.IsValueType) {
+                    writeBacks.Add(() => fieldInfo.SetValue(target, value));
+                }
             }
         }
         public void DrawObject(object target, bool skipDefault = false) {
@@ -137,6 +151,13 @@ namespace ClassInspector {
             arrayLengthPool.Clear();
             labelsPool.Clear();
             primitiveArrayFieldPool.Clear();
+            writeBacks.Clear();
+        }
+
+        private void WriteBack() {
+            foreach (var writeBack in writeBacks) {
+                writeBack();
+            }
         }
 
         public void Repaint() {

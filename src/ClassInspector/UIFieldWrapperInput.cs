@@ -16,6 +16,7 @@ namespace ClassInspector {
         protected FieldInfo fieldInfo;
         protected object target;
         protected object value;
+        public System.Action onValueSet;
 
         public void Init(FieldInfo fieldInfo, object target) {
             this.fieldInfo = fieldInfo;
@@ -70,11 +71,12 @@ namespace ClassInspector {
         }
         /// <summary>
         /// Writes the field twice: once through the wrapper, then again through the stored
-        /// FieldInfo with the same value.
+        /// FieldInfo with the same value; then calls onValueSet.
         /// </summary>
         public virtual void SetValue() {
             field.SetValue(target);
             fieldInfo.SetValue(target, field.Value);
+            onValueSet?.Invoke();
         }
 
         public void BoolTrigger() {
