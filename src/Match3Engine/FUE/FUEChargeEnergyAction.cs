@@ -9,7 +9,7 @@ namespace Match3Engine.FUE
     {
         /// <summary>
         /// Waits 0.7 seconds with HUD buttons off, then holds matching with a counter before
-        /// showing the energy bar hint.
+        /// showing the energy bar hint; closing the popup releases it.
         /// </summary>
         public override IEnumerator PlayAction()
         {
@@ -17,7 +17,6 @@ namespace Match3Engine.FUE
 
             yield return new WaitForSeconds(0.7f);
 
-            // Unlike the base step, no close handler here decrements this counter.
             SessionAssistant.main.matching++;
 
             Vector2 position = data.GetPosition();
@@ -29,6 +28,9 @@ namespace Match3Engine.FUE
             ShowPopup(data.popupShownPositions[0], data.popupHidePositions, data.popupTextKey, data.popupAdditionalIcons);
 
             ShowAdditionalItems();
+
+            // As in the base step, closing the popup decrements the counter again.
+            FUEController.fueInProgress.popup.onClose = () => SessionAssistant.main.matching--;
         }
     }
 }
