@@ -14,7 +14,7 @@ namespace Match3Engine.NewFUE
         {
             HUDController.DisableButtons();
             yield return new WaitForSeconds(0.7f);
-            // Raises matching while the hint shows; nothing in this action lowers it again.
+            // Raises matching while the hint shows; closing the popup lowers it again.
             SessionAssistant.main.matching++;
 
             Vector2 position = data.GetPosition();
@@ -23,6 +23,7 @@ namespace Match3Engine.NewFUE
             ShowMask(data.maskProperties, position, 0.0f, 1, scale * 2, scale, 1);
             ShowPopup(data.popupShownPositions[0], data.popupHidePositions, data.popupTextKey);
             ShowAdditionalItems();
+            FUEController.fueInProgress.popup.onClose = () => SessionAssistant.main.matching--;
 
             yield break;
         }
