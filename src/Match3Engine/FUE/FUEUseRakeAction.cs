@@ -48,9 +48,7 @@ namespace Match3Engine.FUE
             {
                 AdditionalItem item = additionalItems[i];
 
-                // Uses the slot's screen position, unlike the other slot actions, which use
-                // SlotPosition.
-                item.transform.position = centerSlot.SlotScreenPosition;
+                item.transform.position = centerSlot.SlotPosition;
                 item.transform.localEulerAngles = Vector3.zero;
             }
         }
