@@ -45,7 +45,7 @@ namespace Match3Engine.NewFUE
 			for(var i = 0; i < additionalItems.Count; i++)
 			{
 				var item = additionalItems[i];
-				item.transform.position = centerSlot.SlotScreenPosition;
+				item.transform.position = centerSlot.SlotPosition;
 				item.transform.localEulerAngles = Vector3.zero;
 			}
 		}
