@@ -51,8 +51,8 @@ namespace Training
         /// </summary>
         public virtual void PlayCutSceneAction()
         {
-            // Runs only while cutsceneState still holds the enum default. It is then set to
-            // Finished even if another cutscene was already running, so this runs at most once.
+            // Runs only while cutsceneState still holds the enum default. It is set to Finished
+            // only once the cutscene starts, so a call while another cutscene runs can be repeated.
             if (cutsceneState == default(CutsceneState))
             {
                 var journal = MonoSingleton<UIMainController>.Instance.GetWindow<UIQuestJournalWindow>("Journal");
@@ -83,9 +83,8 @@ namespace Training
                     }
 
                     ActionManager.Instance.DoStart();
+                    cutsceneState = CutsceneState.Finished;
                 }
-
-                cutsceneState = CutsceneState.Finished;
             }
         }
         
