@@ -19,8 +19,8 @@ namespace Assets.Scripts.Cutscene
 		{
 			base.Start();
 			ShowFUE();
-			// Without waiting, the step finishes right after showing the stage.
-			if (!shouldWaitForFinish)
+			// Without waiting, or when ShowFUE showed no window, the step finishes right away.
+			if (!shouldWaitForFinish || _fueWindow == null)
 			{
 				Finish();
 				return;
@@ -38,7 +38,7 @@ namespace Assets.Scripts.Cutscene
 		public override void Finish()
 		{
 			base.Finish();
-			if (shouldWaitForFinish)
+			if (shouldWaitForFinish && _fueWindow != null)
 			{
 				_fueWindow.OnFUEComplete -= Finish;
 			}
