@@ -167,8 +167,8 @@ namespace Training
         /// </summary>
         public bool Available()
         {
-            // Checks the serialized status, not currentStatus.
-            return status != Status.locked && cutsceneState != CutsceneState.Finished;
+            // Checks the runtime currentStatus, not the serialized default status.
+            return currentStatus != Status.locked && cutsceneState != CutsceneState.Finished;
         }
 
         public bool Finished()
