@@ -25,7 +25,16 @@ namespace Training
         public void UpdateContainer(AnimalType animalType)
         {
             var items = TrainingController.Instance.GetTrainingItems(animalType);
-            // A null or empty list leaves the current views as they are.
+            // Views of other animal types go first, so an empty list leaves no views.
+            foreach (var view in new List<UITrainingItem>(GetAllItems().Values))
+            {
+                if (view.Origin.animalType != animalType)
+                {
+                    Remove(view);
+                }
+            }
+
+            // A null or empty list adds nothing.
             if (items != null && items.Count != 0)
             {
                 UpdateContainer(items);
