@@ -11,9 +11,9 @@ namespace Assets.Scripts.Cutscene
 	{
 		public override void Start()
 		{
-			// The base Start has already issued the move; the lookup and move here run a second
-			// time.
-			base.Start();
+			// GoToNode.Start would create a missing character and issue the move, so only the
+			// state is set here, as ActionNode.Start sets it.
+			CurrentState = DoNotWaitForFinish ? State.RunningDetached : State.Running;
 			string characterName = CharacterName;
 			if (ParentStage != null && ParentStage.ActionOwner != null && string.IsNullOrEmpty(CharacterName))
 			{
