@@ -74,6 +74,13 @@ namespace Game.Tests
             Assert.False(Host.QuitRequested);
             Assert.True(Tap(update, "Exit"));
             Assert.True(Host.QuitRequested);
+
+            // A device whose secure connection to the server fails: the bundle list is not fetched again over plain
+            // http (the mirror URLs); the start goes on as offline, with the word that the server could not be reached.
+            StartToMap(true, () => JsonUtility.FromJsonOverwrite("{\"serverBaseUrls\":[\"" + Server.BaseUrl.Replace("http:", "https:") + "\"]}", ResourceManager.GetGeneralSettings()));
+            Assert.False(ResourceManager.GetGeneralSettings().UseHTTP);
+            Assert.DoesNotContain(Server.Requests, r => r.StartsWith("bundles_v2"));
+            Assert.True(GameStart.WindowOpen("LostConnection"));
         }
     }
 }

@@ -465,14 +465,7 @@ public class Server : MonoSingleton<Server>
                 bool isSuccessBaseLoaded = bndLoader.StreamingBundlesStorage.LoadFromFile();
 
                 bool isSuccessServerLoaded = bndLoader.ServerBundlesStorage.LoadFromFile();
-                bool sslError = error.Contains("SSL CA certificate error") || error.Contains("Unknown Error") || error.Contains("SSL connection");
-                // для пользователей с багованной версией андройда
-                if (sslError && !gs.UseHTTP)
-                {
-                    gs.SwithToHttpProtocol(true);
-                    DownloadBundleList();
-                }
-                else if (!isSuccessServerLoaded)
+                if (!isSuccessServerLoaded)
                 {
                     ShowLostConnectionPopup(() =>
                         {
