@@ -91,9 +91,6 @@ namespace Tournaments.Network
 
 		protected void OnUpdateTournaments(TournamentsResponse responce)
 		{
-			// Any tournament response drops pending score data, since the server state now
-			// supersedes it.
-			m_ScoreData.Clear();
 			if( responce.Status == GameServerResponseStatus.Ok )
 			{
 				SetDirtyLeaderBoards();
