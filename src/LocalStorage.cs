@@ -143,7 +143,11 @@ public class LocalStorage
 
     public void WriteLocalSaves(SaveUserData data)
     {
-        var toJson = JsonUtility.ToJson(data);
+        WriteLocalSaves(JsonUtility.ToJson(data));
+    }
+
+    public void WriteLocalSaves(string toJson)
+    {
         var encJson = EncryptStringSample.StringCipher.Encrypt(toJson, "YOUR_SAVE_ENCRYPTION_KEY");
         WriteLocalSaves(Encoding.UTF8.GetBytes(encJson));
     }

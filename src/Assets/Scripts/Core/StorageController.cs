@@ -86,13 +86,16 @@ namespace Assets.Scripts.Core
             waitWritting = true;
             
             GameServer.Instance.UploadSave(data);
-            Thread thread = new Thread(Save);
+            // Turned to text here, on the main thread, as the game goes on changing data while the
+            // thread writes the file.
+            string json = JsonUtility.ToJson(data);
+            Thread thread = new Thread(() => Save(json));
             thread.Start();
         }
 
-        void Save()
+        void Save(string json)
         {
-            GlobalStorageController.Instance.LocalStorage.SaveUserProgress(data);
+            GlobalStorageController.Instance.LocalStorage.WriteLocalSaves(json);
             waitWritting = false;
         }
 
