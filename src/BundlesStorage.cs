@@ -137,10 +137,10 @@ public class BundlesStorage
         // Existing entries are cleared before parsing, so a failed parse leaves the storage empty
         // or partly filled.
         Clear();
-        var node = JSONNode.Parse(resultString);
         int count = 0;
         try
         {
+            var node = JSONNode.Parse(resultString);
             JSONClass data = node.AsObject["data"] as JSONClass;
             JSONClass list = data.AsObject["main"] as JSONClass;
             foreach (var item in list)

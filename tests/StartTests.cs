@@ -36,6 +36,10 @@ namespace Game.Tests
                 Assert.True(GameStart.RunUntil(() => GameStart.WindowOpen("LostConnection"), 300));
                 Host.RunFrames(60);
                 Assert.Single(Object.FindObjectsOfType<CameraController>());
+                // A device whose saved bundle list was cut short as it was written: offline, the same word comes.
+                StartToMap(false, () => System.IO.File.WriteAllText(Host.PersistentDataPath + "/" + string.Format(BundlesStorage.BUNDLES_FILENAME_FORMAT,
+                    ResourceManager.GetGeneralSettings().MajorBundleVersionInt), "{\"status\":\"ok\",\"data\":{\"main\":{"));
+                Assert.True(GameStart.WindowOpen("LostConnection"));
                 return;
             }
 
