@@ -17,9 +17,10 @@ namespace Products
 			{
 				WeightedChildsComplexProduct necessaryProduct = Products[i];
 				int necessaryIndex = indexes[i];
-				necessaryProduct.RandomIndex = necessaryIndex < necessaryProduct.ChildProducts.Count ? necessaryIndex : -1;
+				necessaryProduct.RandomIndex = -1;
 				if (necessaryIndex < necessaryProduct.ChildProducts.Count)
 				{
+					necessaryProduct.RandomIndex = necessaryIndex;
 					WeightedProduct product = necessaryProduct.ChildProducts[necessaryIndex];
 					outProducts.Add(product);
 				}
